@@ -1,0 +1,1239 @@
+using System;
+
+partial class Module1
+{
+    /// <summary>
+    /// Copies every stored field from source into a, the two points through the point copy and the
+    /// rest word by word, and returns a so calls can be chained.
+    /// </summary>
+    internal static unsafe CLineZokusei* hcw(CLineZokusei* a, CLineZokusei* source)
+    {
+        CLineZokusei* functionReturnValue = default;
+        eya((CPointD*)a, (CPointD*)source);
+        eya((CPointD*)((nint)a + 24), (CPointD*)((nint)source + 24));
+        *(int*)((nint)a + 48) = *(int*)((nint)source + 48);
+        *(int*)((nint)a + 52) = *(int*)((nint)source + 52);
+        *(int*)((nint)a + 56) = *(int*)((nint)source + 56);
+        *(int*)((nint)a + 60) = *(int*)((nint)source + 60);
+        *(int*)((nint)a + 64) = *(int*)((nint)source + 64);
+        *(int*)((nint)a + 68) = *(int*)((nint)source + 68);
+        *(int*)((nint)a + 72) = *(int*)((nint)source + 72);
+        *(int*)((nint)a + 76) = *(int*)((nint)source + 76);
+        *(int*)((nint)a + 80) = *(int*)((nint)source + 80);
+        *(double*)((nint)a + 88) = *(double*)((nint)source + 88);
+        *(double*)((nint)a + 96) = *(double*)((nint)source + 96);
+        *(int*)((nint)a + 104) = *(int*)((nint)source + 104);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int ezm(CLine* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int ezn(CLine* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 1 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool ezr(CLine* a, int pn)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = pn;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Frees the attribute object held in the line, if any; the slot is not cleared, so it must not
+    /// be freed a second time.
+    /// </summary>
+    internal static unsafe void ezs(CLine* a)
+    {
+        CLineZokusei* ptr = (CLineZokusei*)*(int*)((nint)a + 2 * 4);
+        void* released = ptr != null ? ezi(ptr, 3u) : null;
+    }
+
+    internal static unsafe bool ezv(CLineZokusei* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 8) = x;
+        *(double*)((nint)a + 16) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool ezw(CLineZokusei* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 32) = x;
+        *(double*)((nint)a + 40) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool ezx(CLineZokusei* a, int pn)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 48) = pn;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool ezy(CLineZokusei* a, int pn)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 52) = pn;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool ezz(CLineZokusei* a, int pn)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 72) = pn;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool faa(CLineZokusei* a, int ls)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 76) = ls;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fab(CLineZokusei* a, int tbl)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 80) = tbl;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fac(CLineZokusei* a, double rf)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 88) = rf;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fad(CLineZokusei* a, double kt)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 96) = kt;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fae(CLineZokusei* a, int fl)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 104) = fl;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fah(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 48);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fai(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 52);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int faj(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 72);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fak(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 104);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fal(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 76);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fam(CLineZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 80);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double fan(CLineZokusei* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 88);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double fao(CLineZokusei* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 96);
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Sets the block number to 0 and the node number to -1.
+    /// </summary>
+    internal static unsafe CBlock_Sima* fap(CBlock_Sima* a)
+    {
+        CBlock_Sima* functionReturnValue = default;
+        *(int*)a = 0;
+        *(int*)((nint)a + 1 * 4) = -1;
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int faq(CBlock_Sima* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int far(CBlock_Sima* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 1 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fas(CBlock_Sima* a, int bno)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = bno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fat(CBlock_Sima* a, int nno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 4) = nno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Frees the buffer held at word 2; the slot is not cleared afterwards.
+    /// </summary>
+    internal static unsafe void fav(CBlock_Sm* a)
+    {
+        gvs(*(int*)((nint)a + 2 * 4));
+    }
+
+    internal static unsafe int faw(CBlock_Sm* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fax(CBlock_Sm* a, int cnt)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = cnt;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Sets the counts and the block number to 0 and the node number to -1; the buffer slots at
+    /// words 1 and 3 are not set here.
+    /// </summary>
+    internal static unsafe CBlock_Riku* fba(CBlock_Riku* a)
+    {
+        CBlock_Riku* functionReturnValue = default;
+        *(int*)a = 0;
+        *(int*)((nint)a + 2 * 4) = 0;
+        *(int*)((nint)a + 4 * 4) = 0;
+        *(int*)((nint)a + 5 * 4) = -1;
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Frees the buffer at word 1 without clearing the slot, so the call must not be made twice on
+    /// one set-up.
+    /// </summary>
+    internal static unsafe bool fbb(CBlock_Riku* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 1 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbc(CBlock_Riku* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 3 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbd(CBlock_Riku* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 4 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbe(CBlock_Riku* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 5 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbf(CBlock_Riku* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbg(CBlock_Riku* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 2 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbj(CBlock_Riku* a, int bno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 4 * 4) = bno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbk(CBlock_Riku* a, int nno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 5 * 4) = nno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbp(CBlock_Rk* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbq(CBlock_Rk* a, int cnt)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = cnt;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Sets the count and the block number to 0 and the node number to -1; the buffer slot at word
+    /// 1 is not set here.
+    /// </summary>
+    internal static unsafe CBlock_Mizu* fbt(CBlock_Mizu* a)
+    {
+        CBlock_Mizu* functionReturnValue = default;
+        *(int*)a = 0;
+        *(int*)((nint)a + 2 * 4) = 0;
+        *(int*)((nint)a + 3 * 4) = -1;
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbu(CBlock_Mizu* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 1 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbv(CBlock_Mizu* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 2 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbw(CBlock_Mizu* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 3 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fbx(CBlock_Mizu* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fbz(CBlock_Mizu* a, int bno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 2 * 4) = bno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fca(CBlock_Mizu* a, int nno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 3 * 4) = nno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fce(CBlock_Mz* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fcf(CBlock_Mz* a, int cnt)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = cnt;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Sets the count and the block number to 0 and the node number to -1; the buffer slots at
+    /// words 1 and 2 are not set here.
+    /// </summary>
+    internal static unsafe CBlock_Mesh* fci(CBlock_Mesh* a)
+    {
+        CBlock_Mesh* functionReturnValue = default;
+        *(int*)a = 0;
+        *(int*)((nint)a + 3 * 4) = 0;
+        *(int*)((nint)a + 4 * 4) = -1;
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Frees both buffers without clearing their slots.
+    /// </summary>
+    internal static unsafe bool fcj(CBlock_Mesh* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 1 * 4));
+        gvs(*(int*)((nint)a + 2 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fck(CBlock_Mesh* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 3 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fcl(CBlock_Mesh* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 4 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fcm(CBlock_Mesh* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fco(CBlock_Mesh* a, int bno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 3 * 4) = bno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fcp(CBlock_Mesh* a, int nno)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 4 * 4) = nno;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fct(CBlock_Ms* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fcu(CBlock_Ms* a, int cnt)
+    {
+        bool functionReturnValue = default;
+        *(int*)a = cnt;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdb(CBlockZokusei* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 1 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdc(CBlockZokusei* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 2 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdd(CBlockZokusei* a)
+    {
+        bool functionReturnValue = default;
+        gvs(*(int*)((nint)a + 4 * 4));
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdf(CBlockZokusei* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 8 * 4) = x;
+        *(double*)((nint)a + 10 * 4) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdg(CBlockZokusei* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 14 * 4) = x;
+        *(double*)((nint)a + 16 * 4) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdh(CBlockZokusei* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 20 * 4) = x;
+        *(double*)((nint)a + 22 * 4) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdi(CBlockZokusei* a, int flag)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 24 * 4) = flag;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdj(CBlockZokusei* a, int NS_no)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 25 * 4) = NS_no;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fdk(CBlockZokusei* a, double dep)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 26 * 4) = dep;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fdl(CBlockZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fdm(CBlockZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 3 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fdu(CBlockZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 24 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fdv(CBlockZokusei* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 25 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double fdw(CBlockZokusei* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 26 * 4);
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Copies all fields from source; the five leading words are copied as raw values, so any
+    /// buffer slots among them end up shared with source.
+    /// </summary>
+    internal static unsafe CBlockZokusei* fdz(CBlockZokusei* a, CBlockZokusei* source)
+    {
+        CBlockZokusei* functionReturnValue = default;
+        *(int*)a = *(int*)source;
+        *(int*)((nint)a + 1 * 4) = *(int*)((nint)source + 1 * 4);
+        *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
+        *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
+        *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
+        // The field at word 5 is copied through its own copy routine rather than word by word.
+        gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
+        eya((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
+        eya((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
+        eya((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
+        *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
+        *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
+        *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Does the same as fdz, field for field.
+    /// </summary>
+    internal static unsafe CBlockZokusei* hcy(CBlockZokusei* a, CBlockZokusei* source)
+    {
+        CBlockZokusei* functionReturnValue = default;
+        *(int*)a = *(int*)source;
+        *(int*)((nint)a + 1 * 4) = *(int*)((nint)source + 1 * 4);
+        *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
+        *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
+        *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
+        gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
+        eya((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
+        eya((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
+        eya((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
+        *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
+        *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
+        *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    internal static unsafe int feb(CBlock* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Does nothing and always reports success.
+    /// </summary>
+    internal static unsafe bool fej(CBlock* a, CDC* pDC, int index)
+    {
+        bool functionReturnValue = default;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Does nothing and always reports success.
+    /// </summary>
+    internal static unsafe bool fel(CBlock* a, CDC* pDC, int index)
+    {
+        bool functionReturnValue = default;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe double fer(CCalArea* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 14 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fes(CCalArea* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 16 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fet(CCalArea* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 17 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool feu(CCalArea* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 4 * 4) = x;
+        *(double*)((nint)a + 6 * 4) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fev(CCalArea* a, double x, double y)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 10 * 4) = x;
+        *(double*)((nint)a + 12 * 4) = y;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool few(CCalArea* a, double pit)
+    {
+        bool functionReturnValue = default;
+        *(double*)((nint)a + 14 * 4) = pit;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fex(CCalArea* a, int ms)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 16 * 4) = ms;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    internal static unsafe bool fey(CCalArea* a, int ms)
+    {
+        bool functionReturnValue = default;
+        *(int*)((nint)a + 17 * 4) = ms;
+        functionReturnValue = true;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// sw 0 reads the first value, any other sw reads the scaled value.
+    /// </summary>
+    internal static unsafe double ffd(CCalValue* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+        {
+            functionReturnValue = *(double*)((nint)a + 8 * 4);
+        }
+        else
+        {
+            functionReturnValue = *(double*)((nint)a + 10 * 4);
+        }
+        return functionReturnValue;
+    }
+
+    internal static unsafe int ffe(CCalValue* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 12 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fff(CCalValue* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 13 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe void ffg(CCalValue* a, double x, double y)
+    {
+        *(double*)((nint)a + 4 * 4) = x;
+        *(double*)((nint)a + 6 * 4) = y;
+    }
+
+    internal static unsafe void ffh(CCalValue* a, double kd)
+    {
+        *(double*)((nint)a + 8 * 4) = kd;
+    }
+
+    /// <summary>
+    /// Grid column index: distance from the left edge times 10, divided by ml, cut toward zero; x =
+    /// 125, mix = 100, ml = 5 gives (25 * 10) / 5 = 50.
+    /// </summary>
+    internal static unsafe void ffi(CCalValue* a, double mix, double ml)
+    {
+        *(int*)((nint)a + 12 * 4) = (int)((*(double*)((nint)a + 4 * 4) - mix) * 10d / ml);
+    }
+
+    /// <summary>
+    /// Grid row index, worked out the same way from y and miy; the position must be set before this
+    /// is called.
+    /// </summary>
+    internal static unsafe void ffj(CCalValue* a, double miy, double ml)
+    {
+        *(int*)((nint)a + 13 * 4) = (int)((*(double*)((nint)a + 6 * 4) - miy) * 10d / ml);
+    }
+
+    /// <summary>
+    /// Stores the second value as the first value times inh; the first value must be set before
+    /// this is called.
+    /// </summary>
+    internal static unsafe void ffk(CCalValue* a, double inh)
+    {
+        *(double*)((nint)a + 10 * 4) = *(double*)((nint)a + 8 * 4) * inh;
+    }
+
+    /// <summary>
+    /// Copies the position, both values and both grid indices; the base object part is left as it
+    /// was.
+    /// </summary>
+    internal static unsafe CCalValue* ffl(CCalValue* a, CCalValue* second)
+    {
+        CCalValue* functionReturnValue = default;
+        eya((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
+        *(double*)((nint)a + 8 * 4) = *(double*)((nint)second + 8 * 4);
+        *(double*)((nint)a + 10 * 4) = *(double*)((nint)second + 10 * 4);
+        *(int*)((nint)a + 12 * 4) = *(int*)((nint)second + 12 * 4);
+        *(int*)((nint)a + 13 * 4) = *(int*)((nint)second + 13 * 4);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Saves or loads the base object, the position and the first value; the scaled value and the
+    /// grid indices are not stored and must be worked out again after loading.
+    /// </summary>
+    internal static unsafe void ffm(CCalValue* a, CArchive* archive, uint ver)
+    {
+        ena((CObject*)a, archive);
+        eyb((CPointD*)((nint)a + 2 * 4), archive, ver);
+        // A non-zero result means the archive is saving; otherwise the value is read back into the
+        // field.
+        if (fot(archive) != 0)
+            foq(archive, *(double*)((nint)a + 8 * 4));
+        else
+            fop(archive, (double*)((nint)a + 8 * 4));
+    }
+
+    /// <summary>
+    /// Sets up the buffer of doubles for set sw, sized from that set's count; any sw other than 0
+    /// or 1 is treated as 1.
+    /// </summary>
+    internal static unsafe void ffr(CContPara* a, int sw)
+    {
+        // Any sw other than 0 or 1 is folded to 1, so offsets 26 + sw and 28 + sw only ever pick
+        // one of the two sets.
+        switch (sw)
+        {
+            case 0:
+                {
+
+                    break;
+                }
+
+            case 1:
+                {
+                    break;
+                }
+
+            default:
+                {
+                    sw = 1;
+                    break;
+                }
+        }
+
+        // The work buffer is set up only for a positive count; a count of zero or less leaves the
+        // buffer slot unchanged.
+        if (*(int*)((nint)a + (26 + sw) * 4) > 0)
+        {
+            // 536870911 is the largest count whose size in bytes (count * 8) still fits in 32
+            // bits; a larger count asks for 4294967295 bytes, which is meant to fail.
+            if (*(int*)((nint)a + (26 + sw) * 4) <= 536870911u)
+                *(int*)((nint)a + (28 + sw) * 4) = (int)gwy((uint)*(int*)((nint)a + (26 + sw) * 4) * 8u);
+            else
+                *(int*)((nint)a + (28 + sw) * 4) = (int)gwy(4294967295u);
+
+            // A failed allocation ends the process instead of leaving a null buffer that later
+            // reads would follow.
+            if (*(int*)((nint)a + (28 + sw) * 4) == 0)
+                exit(1);
+        }
+    }
+
+    /// <summary>
+    /// Frees the buffer of set sw and clears its slot to zero, so a second call does nothing and a
+    /// later set-up starts from an empty slot.
+    /// </summary>
+    internal static unsafe void ffs(CContPara* a, int sw)
+    {
+        switch (sw)
+        {
+            case 0:
+                {
+
+                    break;
+                }
+
+            case 1:
+                {
+                    break;
+                }
+
+            default:
+                {
+                    sw = 1;
+                    break;
+                }
+        }
+
+        // A zero slot means no buffer, so nothing is freed.
+        if (*(int*)((nint)a + (28 + sw) * 4) != 0)
+        {
+            gvs(*(int*)((nint)a + (28 + sw) * 4));
+            *(int*)((nint)a + (28 + sw) * 4) = 0;
+        }
+    }
+
+    internal static unsafe double fft(CContPara* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 2 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffu(CContPara* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 4 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffv(CContPara* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(double*)((nint)a + (6 + 2 * 0) * 4);
+        else
+            functionReturnValue = *(double*)((nint)a + 8 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffw(CContPara* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(double*)((nint)a + (10 + 2 * 0) * 4);
+        else
+            functionReturnValue = *(double*)((nint)a + 12 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffx(CContPara* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(double*)((nint)a + (14 + 2 * 0) * 4);
+        else
+            functionReturnValue = *(double*)((nint)a + 16 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffy(CContPara* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(double*)((nint)a + (18 + 2 * 0) * 4);
+        else
+            functionReturnValue = *(double*)((nint)a + 20 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe double ffz(CContPara* a, int sw)
+    {
+        double functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(double*)((nint)a + (22 + 2 * 0) * 4);
+        else
+            functionReturnValue = *(double*)((nint)a + 24 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe int fga(CContPara* a, int sw)
+    {
+        int functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = *(int*)((nint)a + 26 * 4);
+        else
+            functionReturnValue = *(int*)((nint)a + 27 * 4);
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Returns the buffer slot of set sw as a pointer; it is null until the buffer has been set up
+    /// and after it has been freed.
+    /// </summary>
+    internal static unsafe double* fgb(CContPara* a, int sw)
+    {
+        double* functionReturnValue = default;
+        if (sw == 0)
+            functionReturnValue = (double*)*(int*)((nint)a + (28 + 1 * 0) * 4);
+        else
+            functionReturnValue = (double*)*(int*)((nint)a + 29 * 4);
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Stores 1.3 times the length of the diagonal whose sides are the larger of hl4 and mp, and
+    /// mp; hl4 = 3, mp = 4 gives sqrt(16 + 16) * 1.3 = 7.35.
+    /// </summary>
+    internal static unsafe void fgc(CContPara* a, double hl4, double mp)
+    {
+        double d;
+
+        if (hl4 > mp)
+            d = hl4;
+        else
+            d = mp;
+
+        var value = d;
+        *(double*)((nint)a + 2 * 4) = Math.Sqrt(Math.Pow(value, 2d) + Math.Pow(mp, 2d)) * 1.3d;
+    }
+
+    /// <summary>
+    /// Stores the smaller of hl4 and mp divided by 18; hl4 = 36, mp = 90 gives 2.
+    /// </summary>
+    internal static unsafe void fgd(CContPara* a, double hl4, double mp)
+    {
+        double d;
+
+        if (hl4 < mp)
+            d = hl4;
+        else
+            d = mp;
+
+        var value = d;
+        *(double*)((nint)a + 4 * 4) = value / 18d;
+    }
+
+    internal static unsafe void fge(CContPara* a, int sw, double clrr1)
+    {
+        if (sw == 0)
+            *(double*)((nint)a + (6 + 2 * 0) * 4) = clrr1;
+        else
+            *(double*)((nint)a + 8 * 4) = clrr1;
+    }
+
+    internal static unsafe void fgf(CContPara* a, int sw, double clrr2)
+    {
+        if (sw == 0)
+            *(double*)((nint)a + (10 + 2 * 0) * 4) = clrr2;
+        else
+            *(double*)((nint)a + 12 * 4) = clrr2;
+    }
+
+    internal static unsafe void fgg(CContPara* a, int sw, double z1)
+    {
+        if (sw == 0)
+            *(double*)((nint)a + (14 + 2 * 0) * 4) = z1;
+        else
+            *(double*)((nint)a + 16 * 4) = z1;
+    }
+
+    internal static unsafe void fgh(CContPara* a, int sw, double z2)
+    {
+        if (sw == 0)
+            *(double*)((nint)a + (18 + 2 * 0) * 4) = z2;
+        else
+            *(double*)((nint)a + 20 * 4) = z2;
+    }
+
+    internal static unsafe void fgi(CContPara* a, int sw, double pitch)
+    {
+        if (sw == 0)
+            *(double*)((nint)a + (22 + 2 * 0) * 4) = pitch;
+        else
+            *(double*)((nint)a + 24 * 4) = pitch;
+    }
+
+    internal static unsafe void fgj(CContPara* a, int sw, int elsecnt)
+    {
+        if (sw == 0)
+            *(int*)((nint)a + 26 * 4) = elsecnt;
+        else
+            *(int*)((nint)a + 27 * 4) = elsecnt;
+    }
+
+    internal static unsafe double fgo(CContHgtPos* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 12 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe void fgr(CContHgtPos* a, double z)
+    {
+        *(double*)((nint)a + 12 * 4) = z;
+    }
+
+    /// <summary>
+    /// Copies the position and three int fields from second; the base object part is left as it
+    /// was.
+    /// </summary>
+    internal static unsafe CContPoint* fgu(CContPoint* a, CContPoint* second)
+    {
+        CContPoint* functionReturnValue = default;
+        eya((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
+        *(int*)((nint)a + 8 * 4) = *(int*)((nint)second + 8 * 4);
+        *(int*)((nint)a + 9 * 4) = *(int*)((nint)second + 9 * 4);
+        *(int*)((nint)a + 10 * 4) = *(int*)((nint)second + 10 * 4);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Saves or loads a contour point; only the fields at words 8 and 10 are stored, so the field
+    /// at word 9 keeps whatever it held before loading.
+    /// </summary>
+    internal static unsafe void fgv(CContPoint* a, CArchive* archive, uint ver)
+    {
+        ena((CObject*)a, archive);
+        eyb((CPointD*)((nint)a + 2 * 4), archive, ver);
+        if (fot(archive) != 0)
+        {
+            hda(archive, *(int*)((nint)a + 8 * 4));
+            hda(archive, *(int*)((nint)a + 10 * 4));
+        }
+        else
+        {
+            hcz(archive, (int*)((nint)a + 8 * 4));
+            hcz(archive, (int*)((nint)a + 10 * 4));
+        }
+    }
+
+    /// <summary>
+    /// Copies the count, the height and the point buffer slot, so both objects then point at the
+    /// same buffer, and freeing it through one leaves the other pointing at freed memory.
+    /// </summary>
+    internal static unsafe CContPolyLine* fgy(CContPolyLine* a, CContPolyLine* second)
+    {
+        CContPolyLine* functionReturnValue = default;
+        *(int*)((nint)a + 1 * 4) = *(int*)((nint)second + 1 * 4);
+        *(double*)((nint)a + 2 * 4) = *(double*)((nint)second + 2 * 4);
+        *(int*)((nint)a + 4 * 4) = *(int*)((nint)second + 4 * 4);
+        functionReturnValue = a;
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Saves or loads the polyline and then each of its points in turn.
+    /// </summary>
+    internal static unsafe void fha(CContPolyLine* a, CArchive* archive, uint ver)
+    {
+        int i;
+
+        ena((CObject*)a, archive);
+        // When saving, only the count and the height are written here; when loading, they are read
+        // back in the same order, so the two branches must keep matching field order.
+        if (fot(archive) != 0)
+        {
+            hda(archive, *(int*)((nint)a + 1 * 4));
+            foq(archive, *(double*)((nint)a + 2 * 4));
+        }
+        else
+        {
+            hcz(archive, (int*)((nint)a + 1 * 4));
+            fop(archive, (double*)((nint)a + 2 * 4));
+            // Rejects a negative count, and one so large that count * 48 bytes would not fit in 32
+            // bits; 4294967295 / 48 = 89478485 points at most.
+            if (*(int*)((nint)a + 1 * 4) < 0 || *(int*)((nint)a + 1 * 4) > (int)(4294967295u / (12u * 4u)))
+                exit(1);
+            // The buffer for the points is set up here, after the count has been read and checked,
+            // so its size follows the loaded count.
+            fhd(a);
+            // A positive count with a null point buffer means the buffer could not be set up, and
+            // the process ends rather than writing points through a null pointer.
+            if (*(int*)((nint)a + 1 * 4) > 0 && *(int*)((nint)a + 4 * 4) == 0)
+                exit(1);
+        }
+
+        i = 0;
+        // The loop runs the same way when saving and when loading, and a count of zero reads or
+        // writes no points.
+        while (i < *(int*)((nint)a + 1 * 4))
+        {
+            // Each point takes 12 * 4 = 48 bytes, so point i starts at buffer + i * 48; point 2
+            // starts 96 bytes in.
+            fgv((CContPoint*)(*(int*)((nint)a + 4 * 4) + i * 12 * 4), archive, ver);
+            i = i + 1;
+        }
+    }
+
+    internal static unsafe int fhb(CContPolyLine* a)
+    {
+        int functionReturnValue = default;
+        functionReturnValue = *(int*)((nint)a + 1 * 4);
+        return functionReturnValue;
+    }
+
+    /// <summary>
+    /// Changes only the count; the point buffer is not resized, so the count must not go beyond the
+    /// points it holds.
+    /// </summary>
+    internal static unsafe void fhc(CContPolyLine* a, int cnt)
+    {
+        *(int*)((nint)a + 1 * 4) = cnt;
+    }
+
+    internal static unsafe double fhf(CContPolyLine* a)
+    {
+        double functionReturnValue = default;
+        functionReturnValue = *(double*)((nint)a + 2 * 4);
+        return functionReturnValue;
+    }
+
+    internal static unsafe void fhg(CContPolyLine* a, double z)
+    {
+        *(double*)((nint)a + 2 * 4) = z;
+    }
+}

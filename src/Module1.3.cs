@@ -1,0 +1,1507 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    internal static unsafe void fhm(CContGroup* @this, CArchive* archive, uint ver)
+    {
+        ena((CObject*)@this, archive);
+
+        // fot is nonzero when storing. The three counts are written and read in the same order,
+        // which the file format depends on.
+        if (fot(archive) != 0)
+        {
+            hda(archive, *(int*)((nint)@this + 24));
+            hda(archive, *(int*)((nint)@this + 28));
+            hda(archive, *(int*)((nint)@this + 32));
+        }
+        else
+        {
+            hcz(archive, (int*)((nint)@this + 24));
+            hcz(archive, (int*)((nint)@this + 28));
+            hcz(archive, (int*)((nint)@this + 32));
+            fhw(@this);
+        }
+
+        // On load the counts are read first, because the loop bound is the count at +24. fhw runs
+        // between the counts and the elements. Elements sit 24 bytes apart from the pointer at
+        // +56.
+        for (int index = 0; index < *(int*)((nint)@this + 24); index++)
+        {
+            fha(*(int*)((nint)@this + 56) + index * 24, archive, ver);
+        }
+    }
+
+    internal static unsafe int fhn(CContGroup* @this)
+    {
+        int result = *(int*)((nint)@this + 24);
+        return result;
+    }
+
+    internal static unsafe void fho(CContGroup* @this, int cnt)
+    {
+        *(int*)((nint)@this + 24) = cnt;
+    }
+
+    internal static unsafe int fhp(CContGroup* @this)
+    {
+        int result = *(int*)((nint)@this + 28);
+        return result;
+    }
+
+    internal static unsafe void fhq(CContGroup* @this, int cnt)
+    {
+        *(int*)((nint)@this + 28) = cnt;
+    }
+
+    internal static unsafe void fhr(CContGroup* @this, int cnt)
+    {
+        *(int*)((nint)@this + 32) = cnt;
+    }
+
+    internal static unsafe double fhs(CContGroup* @this)
+    {
+        double result = *(double*)((nint)@this + 40);
+        return result;
+    }
+
+    internal static unsafe void fht(CContGroup* @this, double kdh)
+    {
+        *(double*)((nint)@this + 40) = kdh;
+    }
+
+    internal static unsafe double fhu(CContGroup* @this)
+    {
+        double result = *(double*)((nint)@this + 48);
+        return result;
+    }
+
+    internal static unsafe void fhv(CContGroup* @this, double kdh)
+    {
+        *(double*)((nint)@this + 48) = kdh;
+    }
+
+    internal static unsafe int fhz(CContGroup* @this, int index)
+    {
+        int result;
+        // Only the count at +24 is tested, so index must not be negative. Out of range returns 0.
+        if (index >= *(int*)((nint)@this + 24))
+        {
+            result = 0;
+        }
+        else
+        {
+            result = fhb(*(int*)((nint)@this + 56) + index * 24);
+        }
+
+        return result;
+    }
+
+    internal static unsafe void fia(CContGroup* @this, int index, int cnt)
+    {
+        // Guarded by the count at +28, not the +24 used by fhz and fid. Out-of-range calls do
+        // nothing.
+        if (index < *(int*)((nint)@this + 28))
+        {
+            fhc(*(int*)((nint)@this + 56) + index * 24, cnt);
+        }
+    }
+
+    internal static unsafe void fib(CContGroup* @this, int index)
+    {
+        if (index < *(int*)((nint)@this + 28))
+        {
+            fhd(*(int*)((nint)@this + 56) + index * 24);
+        }
+    }
+
+    internal static unsafe void fic(CContGroup* @this, int index)
+    {
+        if (index < *(int*)((nint)@this + 24))
+        {
+            fhe(*(int*)((nint)@this + 56) + index * 24);
+        }
+    }
+
+    internal static unsafe double fid(CContGroup* @this, int index)
+    {
+        double result;
+        // Out of range returns 0.0, which cannot be told apart from a stored zero.
+        if (index >= *(int*)((nint)@this + 24))
+        {
+            result = 0.0;
+        }
+        else
+        {
+            result = fhf(*(int*)((nint)@this + 56) + index * 24);
+        }
+
+        return result;
+    }
+
+    internal static unsafe void fie(CContGroup* @this, int index, double z)
+    {
+        if (index < *(int*)((nint)@this + 28))
+        {
+            fhg(*(int*)((nint)@this + 56) + index * 24, z);
+        }
+    }
+
+    internal static unsafe void fip(CTriLineZokusei* @this)
+    {
+        enk((CObject*)@this);
+    }
+
+    internal static unsafe CTriLineZokusei* fiq(CTriLineZokusei* @this, CTriLineZokusei* second)
+    {
+        *(int*)((nint)@this + 4) = *(int*)((nint)second + 4);
+        *(int*)((nint)@this + 8) = *(int*)((nint)second + 8);
+        *(int*)((nint)@this + 12) = *(int*)((nint)second + 12);
+        *(int*)((nint)@this + 16) = *(int*)((nint)second + 16);
+        *(double*)((nint)@this + 24) = *(double*)((nint)second + 24);
+
+        return @this;
+    }
+
+    internal static unsafe void fir(CTriLineZokusei* @this, CArchive* archive, uint ver)
+    {
+        ena((CObject*)@this, archive);
+
+        // Only +4 and +8 go into the archive. +12, +16 and +24 are not stored, so after a load
+        // they keep their earlier values.
+        if (fot(archive) != 0)
+        {
+            hda(hda(archive, *(int*)((nint)@this + 4)), *(int*)((nint)@this + 8));
+            return;
+        }
+
+        hcz(hcz(archive, (int*)((nint)@this + 4)), (int*)((nint)@this + 8));
+    }
+
+    internal static unsafe int fis(CTriLineZokusei* @this)
+    {
+        int result = *(int*)((nint)@this + 4);
+        return result;
+    }
+
+    internal static unsafe int fit(CTriLineZokusei* @this)
+    {
+        int result = *(int*)((nint)@this + 8);
+        return result;
+    }
+
+    internal static unsafe int fiu(CTriLineZokusei* @this)
+    {
+        int result = *(int*)((nint)@this + 12);
+        return result;
+    }
+
+    internal static unsafe int fiv(CTriLineZokusei* @this)
+    {
+        int result = *(int*)((nint)@this + 16);
+        return result;
+    }
+
+    internal static unsafe double fiw(CTriLineZokusei* @this)
+    {
+        double result = *(double*)((nint)@this + 24);
+        return result;
+    }
+
+    internal static unsafe void fix(CTriLineZokusei* @this, int st)
+    {
+        *(int*)((nint)@this + 4) = st;
+    }
+
+    internal static unsafe void fiy(CTriLineZokusei* @this, int ed)
+    {
+        *(int*)((nint)@this + 8) = ed;
+    }
+
+    internal static unsafe void fiz(CTriLineZokusei* @this, int idx)
+    {
+        *(int*)((nint)@this + 12) = idx;
+    }
+
+    internal static unsafe void fiz(CTriLineZokusei* @this, double sx, double ex, double mix, double ml)
+    {
+        // Truncates toward zero before scaling by 10. Example: sx 25, ex 47, mix 0, ml 10 gives 20
+        // and 40, and 30 is stored. A position half a cell below mix also truncates to 0. ml must
+        // be nonzero.
+        int startIndex = (int)((sx - mix) / ml) * 10;
+        int endIndex = (int)((ex - mix) / ml) * 10;
+
+        *(int*)((nint)@this + 12) = (int)((startIndex + endIndex) * 0.5);
+    }
+
+    internal static unsafe void fja(CTriLineZokusei* @this, int idy)
+    {
+        *(int*)((nint)@this + 16) = idy;
+    }
+
+    internal static unsafe void fja(CTriLineZokusei* @this, double sy, double ey, double miy, double ml)
+    {
+        // Same rule as the x overload, along y.
+        int startIndex = (int)((sy - miy) / ml) * 10;
+        int endIndex = (int)((ey - miy) / ml) * 10;
+
+        *(int*)((nint)@this + 16) = (int)((startIndex + endIndex) * 0.5);
+    }
+
+    internal static unsafe void fjb(CTriLineZokusei* @this, double ln)
+    {
+        *(double*)((nint)@this + 24) = ln;
+    }
+
+    internal static unsafe void fjf(CTriLine* @this, CArchive* archive, uint ver)
+    {
+        ena((CObject*)@this, archive);
+
+        if (fot(archive) != 0)
+        {
+            hda(archive, *(int*)((nint)@this + 4));
+        }
+        else
+        {
+            hcz(archive, (int*)((nint)@this + 4));
+            fji(@this);
+        }
+
+        // Elements sit 32 bytes apart from the pointer at +8. fji runs after the count is read and
+        // before this loop.
+        for (int index = 0; index < *(int*)((nint)@this + 4); index++)
+        {
+            fir((CTriLineZokusei*)(*(int*)((nint)@this + 8) + index * 32), archive, ver);
+        }
+    }
+
+    internal static unsafe int fjg(CTriLine* @this)
+    {
+        int result = *(int*)((nint)@this + 4);
+        return result;
+    }
+
+    internal static unsafe void fjh(CTriLine* @this, int cnt)
+    {
+        *(int*)((nint)@this + 4) = cnt;
+    }
+
+    internal static unsafe CTriLineZokusei* fjm(CTriLine* @this)
+    {
+        // The array pointer is held in a 4-byte field, so this layout holds only in a 32-bit
+        // process.
+        CTriLineZokusei* result = (CTriLineZokusei*)*(int*)((nint)@this + 8);
+        return result;
+    }
+
+    internal static unsafe int fjr(CDigitalMap* @this)
+    {
+        int result = *(int*)((nint)@this + 4);
+        return result;
+    }
+
+    internal static unsafe void fjs(CDigitalMap* @this, int cnt)
+    {
+        *(int*)((nint)@this + 4) = cnt;
+    }
+
+    internal static unsafe int fjt(CDigitalMap* @this)
+    {
+        int result = *(int*)((nint)@this + 8);
+        return result;
+    }
+
+    internal static unsafe void fju(CDigitalMap* @this, int cnt)
+    {
+        *(int*)((nint)@this + 8) = cnt;
+    }
+
+    internal static unsafe int fjv(CDigitalMap* @this)
+    {
+        int result = *(int*)((nint)@this + 12);
+        return result;
+    }
+
+    internal static unsafe void fjw(CDigitalMap* @this, int cnt)
+    {
+        *(int*)((nint)@this + 12) = cnt;
+    }
+
+    internal static unsafe int fjx(CDigitalMap* @this)
+    {
+        int result = *(int*)((nint)@this + 16);
+        return result;
+    }
+
+    internal static unsafe void fjy(CDigitalMap* @this, int cnt)
+    {
+        *(int*)((nint)@this + 16) = cnt;
+    }
+
+    /// <summary>
+    /// Frees the buffer at +24 and clears the field, so a second call does nothing.
+    /// </summary>
+    internal static unsafe void fkh(CDigitalMap* @this)
+    {
+        if (*(int*)((nint)@this + 24) != 0)
+        {
+            gvs(*(int*)((nint)@this + 24));
+            *(int*)((nint)@this + 24) = 0;
+        }
+    }
+
+    /// <summary>
+    /// Same as fkh, for the buffer at +32.
+    /// </summary>
+    internal static unsafe void fkl(CDigitalMap* @this)
+    {
+        if (*(int*)((nint)@this + 32) != 0)
+        {
+            gvs(*(int*)((nint)@this + 32));
+            *(int*)((nint)@this + 32) = 0;
+        }
+    }
+
+    internal static unsafe double fkn(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 40);
+        return result;
+    }
+
+    internal static unsafe double fko(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 48);
+        return result;
+    }
+
+    /// <summary>
+    /// sw 0 selects +56; any other value selects +64.
+    /// </summary>
+    internal static unsafe double fkp(CDigitalMap* @this, int sw)
+    {
+        double result;
+        if (sw == 0)
+        {
+            result = *(double*)((nint)@this + 56);
+        }
+        else
+        {
+            result = *(double*)((nint)@this + 64);
+        }
+
+        return result;
+    }
+
+    internal static unsafe double fkq(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 72);
+        return result;
+    }
+
+    internal static unsafe double fkr(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 80);
+        return result;
+    }
+
+    /// <summary>
+    /// sw 0 selects +88; any other value selects +96.
+    /// </summary>
+    internal static unsafe double fks(CDigitalMap* @this, int sw)
+    {
+        double result;
+        if (sw == 0)
+        {
+            result = *(double*)((nint)@this + 88);
+        }
+        else
+        {
+            result = *(double*)((nint)@this + 96);
+        }
+
+        return result;
+    }
+
+    internal static unsafe void fkt(CDigitalMap* @this, double xx)
+    {
+        *(double*)((nint)@this + 40) = xx;
+    }
+
+    internal static unsafe void fku(CDigitalMap* @this, double yy)
+    {
+        *(double*)((nint)@this + 48) = yy;
+    }
+
+    internal static unsafe void fkv(CDigitalMap* @this, int sw, double kdh)
+    {
+        if (sw == 0)
+        {
+            *(double*)((nint)@this + 56) = kdh;
+        }
+        else
+        {
+            *(double*)((nint)@this + 64) = kdh;
+        }
+    }
+
+    internal static unsafe void fkw(CDigitalMap* @this, double xx)
+    {
+        *(double*)((nint)@this + 72) = xx;
+    }
+
+    internal static unsafe void fkx(CDigitalMap* @this, double yy)
+    {
+        *(double*)((nint)@this + 80) = yy;
+    }
+
+    internal static unsafe void fky(CDigitalMap* @this, int sw, double kdh)
+    {
+        if (sw == 0)
+        {
+            *(double*)((nint)@this + 88) = kdh;
+        }
+        else
+        {
+            *(double*)((nint)@this + 96) = kdh;
+        }
+    }
+
+    internal static unsafe double fla(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 128);
+        return result;
+    }
+
+    internal static unsafe double flb(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 136);
+        return result;
+    }
+
+    internal static unsafe void fld(CDigitalMap* @this, double pt)
+    {
+        *(double*)((nint)@this + 128) = pt;
+    }
+
+    internal static unsafe void fle(CDigitalMap* @this, double py)
+    {
+        *(double*)((nint)@this + 136) = py;
+    }
+
+    internal static unsafe double flf(CDigitalMap* @this)
+    {
+        double result = *(double*)((nint)@this + 144);
+        return result;
+    }
+
+    internal static unsafe void flh(CDigitalMap* @this, double hh)
+    {
+        *(double*)((nint)@this + 144) = hh;
+    }
+
+    /// <summary>
+    /// Snaps a map position to a cell. Adding 0.501 before Floor rounds up from just under the half
+    /// step. With ms 10, mx 24.99 gives 2.499 + 0.501 = 3.0, column 3, while 24.98 gives column 2.
+    /// ms must be nonzero. Row is passed before column.
+    /// </summary>
+    internal static unsafe int flp(CDigitalMap* @this, double mx, double my, double ms)
+    {
+        double column = Math.Floor(mx / ms + 0.501);
+        double row = Math.Floor(my / ms + 0.501);
+        int columnIndex = (int)column;
+        int rowIndex = (int)row;
+
+        return fkb(@this, rowIndex, columnIndex);
+    }
+
+    /// <summary>
+    /// Entries whose fli value is 2 become 1, over the count from fjt; other values are left as
+    /// they are.
+    /// </summary>
+    internal static unsafe void flr(CDigitalMap* @this)
+    {
+        int count = fjt(@this);
+
+        int index;
+        for (index = 0; index < count; index++)
+        {
+            if (fli(@this, index) == 2)
+            {
+                flj(@this, index, 1);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Same scan, but 2 becomes 0.
+    /// </summary>
+    internal static unsafe void fls(CDigitalMap* @this)
+    {
+        int count = fjt(@this);
+
+        int index;
+        for (index = 0; index < count; index++)
+        {
+            if (fli(@this, index) == 2)
+            {
+                flj(@this, index, 0);
+            }
+        }
+    }
+
+    internal static unsafe int flx(CPolyLine* @this)
+    {
+        int result;
+        if (fnt((fa*)((nint)@this + 4)) != 0)
+        {
+            result = 0;
+        }
+        else
+        {
+            result = fns((fa*)((nint)@this + 4));
+        }
+
+        return result;
+    }
+
+    internal static unsafe void fly(CPolyLine* @this, CPointD* aPoint)
+    {
+        fol((fa*)((nint)@this + 4), aPoint);
+    }
+
+    internal static unsafe __POSITION* flz(CPolyLine* @this)
+    {
+        __POSITION* result = fnw((fa*)((nint)@this + 4));
+        return result;
+    }
+
+    internal static unsafe __POSITION* fma(CPolyLine* @this)
+    {
+        __POSITION* result = fnx((fa*)((nint)@this + 4));
+        return result;
+    }
+
+    internal static unsafe void fmj(ew* @this)
+    {
+        fmk((ez*)@this);
+    }
+
+    internal static unsafe void fmk(ez* @this)
+    {
+        gxy((CObList*)@this);
+    }
+
+    internal static unsafe void fmm(CAveArea* @this, CArchive* archive, uint ver)
+    {
+        ena((CObject*)@this, archive);
+
+        // Storing writes only the base part; everything below happens on load.
+        if (fot(archive) != 0)
+        {
+            return;
+        }
+
+        *(int*)((nint)@this + 36) = *(int*)((nint)@this + 32) / *(int*)((nint)@this + 40) * *(int*)((nint)@this + 40) + *(int*)((nint)@this + 40);
+        // The value just set at +36 is +32 rounded down to a multiple of the step at +40, plus one
+        // step. 25 with step 10 gives 30, and 30 gives 40, so for a positive step it lies strictly
+        // above +32. A zero step divides by zero. fms then frees and clears +44 before fmv, fmq
+        // and fmt run.
+        fms(@this);
+        fmv(@this);
+        fmq(@this);
+        fmt(@this);
+    }
+
+    internal static unsafe int fmn(CAveArea* @this)
+    {
+        int result;
+        if (foe((CObList*)((nint)@this + 4)) != 0)
+        {
+            result = 0;
+        }
+        else
+        {
+            result = fod((CObList*)((nint)@this + 4));
+        }
+
+        return result;
+    }
+
+    internal static unsafe void fmo(CAveArea* @this, CPolyLine* pline)
+    {
+        fnm((ew*)((nint)@this + 4), pline);
+    }
+
+    /// <summary>
+    /// Same release-and-clear rule, for +44.
+    /// </summary>
+    internal static unsafe void fms(CAveArea* @this)
+    {
+        if (*(int*)((nint)@this + 44) != 0)
+        {
+            gvs(*(int*)((nint)@this + 44));
+            *(int*)((nint)@this + 44) = 0;
+        }
+    }
+
+    internal static unsafe __POSITION* fmw(CAveArea* @this)
+    {
+        __POSITION* result = fof((CObList*)((nint)@this + 4));
+        return result;
+    }
+
+    /// <summary>
+    /// fnl advances aPos, so repeated calls walk the list.
+    /// </summary>
+    internal static unsafe CPolyLine* fmx(CAveArea* @this, __POSITION** aPos)
+    {
+        CPolyLine* result = (CPolyLine*)*(int*)fnl((ez*)((nint)@this + 4), aPos);
+        return result;
+    }
+
+    internal static unsafe int fmy(CAveArea* @this)
+    {
+        int result = *(int*)((nint)@this + 32);
+        return result;
+    }
+
+    internal static unsafe void fmz(CAveArea* @this, int cnt)
+    {
+        *(int*)((nint)@this + 32) = cnt;
+    }
+
+    internal static unsafe int fna(CAveArea* @this)
+    {
+        int result = *(int*)((nint)@this + 36);
+        return result;
+    }
+
+    /// <summary>
+    /// Advances +36 by one step of +40, the same step used on load.
+    /// </summary>
+    internal static unsafe void fnb(CAveArea* @this)
+    {
+        *(int*)((nint)@this + 36) = *(int*)((nint)@this + 36) + *(int*)((nint)@this + 40);
+    }
+
+    /// <summary>
+    /// Copies the points at 0 and +24, the double at +48 and the int at +56 to the outputs. Always
+    /// returns true.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fnj(CTablet* @this, CPointD* A_0, CPointD* A_1, double* A_2, int* A_3)
+    {
+        eya(A_0, (CPointD*)@this);
+        eya(A_1, (CPointD*)((nint)@this + 24));
+        *A_2 = *(double*)((nint)@this + 48);
+        *A_3 = *(int*)((nint)@this + 56);
+
+        return true;
+    }
+
+    internal static unsafe CPolyLine** fnl(ez* @this, __POSITION** rPosition)
+    {
+        CPolyLine** result = (CPolyLine**)foc((CObList*)@this, rPosition);
+        return result;
+    }
+
+    internal static unsafe __POSITION* fnm(ew* @this, CPolyLine* newElement)
+    {
+        __POSITION* result = gxu((CObList*)@this, (CObject*)newElement);
+        return result;
+    }
+
+    internal static unsafe int fns(fa* @this)
+    {
+        int result = *(int*)((nint)@this + 12);
+        return result;
+    }
+
+    internal static unsafe int fnt(fa* @this)
+    {
+        int result;
+        if (*(int*)((nint)@this + 12) == 0)
+        {
+            result = 1;
+        }
+        else
+        {
+            result = 0;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Head node; the point sits 8 bytes into the node. Throws when the list has no head.
+    /// </summary>
+    internal static unsafe CPointD* fnu(fa* @this)
+    {
+        if (*(int*)((nint)@this + 4) == 0)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        CPointD* result = (CPointD*)(*(int*)((nint)@this + 4) + 8);
+        return result;
+    }
+
+    /// <summary>
+    /// Tail node, with the same layout and the same throw on an empty list.
+    /// </summary>
+    internal static unsafe CPointD* fnv(fa* @this)
+    {
+        if (*(int*)((nint)@this + 8) == 0)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        CPointD* result = (CPointD*)(*(int*)((nint)@this + 8) + 8);
+        return result;
+    }
+
+    internal static unsafe __POSITION* fnw(fa* @this)
+    {
+        __POSITION* result = (__POSITION*)*(int*)((nint)@this + 4);
+        return result;
+    }
+
+    internal static unsafe __POSITION* fnx(fa* @this)
+    {
+        __POSITION* result = (__POSITION*)*(int*)((nint)@this + 8);
+        return result;
+    }
+
+    /// <summary>
+    /// Returns the point at the current node and moves rPosition to the next node, held in the
+    /// node's first word. rPosition must hold a node on entry.
+    /// </summary>
+    internal static unsafe CPointD* fny(fa* @this, __POSITION** rPosition)
+    {
+        fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)ptr;
+        CPointD* result = (CPointD*)((nint)ptr + 8);
+
+        return result;
+    }
+
+    /// <summary>
+    /// Like fny but moves to the previous node, held in the node's second word.
+    /// </summary>
+    internal static unsafe CPointD* fnz(fa* @this, __POSITION** rPosition)
+    {
+        fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)((nint)ptr + 4);
+        CPointD* result = (CPointD*)((nint)ptr + 8);
+
+        return result;
+    }
+
+    internal static unsafe CPointD* foa(fa* @this, __POSITION* position)
+    {
+        CPointD* result = (CPointD*)((nint)position + 8);
+        return result;
+    }
+
+    /// <summary>
+    /// Walks nIndex next links from the head, so index 2 takes two hops. Returns null for a
+    /// negative index or one at or past the count at +12.
+    /// </summary>
+    internal static unsafe __POSITION* fob(fa* @this, int nIndex)
+    {
+        __POSITION* result;
+        if (nIndex >= *(int*)((nint)@this + 12) || nIndex < 0)
+        {
+            result = null;
+        }
+        else
+        {
+            fa.CNode* ptr = (fa.CNode*)*(int*)((nint)@this + 4);
+
+            while (true)
+            {
+                int current = nIndex;
+                nIndex--;
+
+                if (current == 0)
+                {
+                    break;
+                }
+
+                ptr = (fa.CNode*)*(int*)ptr;
+            }
+
+            result = (__POSITION*)ptr;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Throws when the position is null. Otherwise returns the element slot and moves rPosition on,
+    /// which becomes null after the last node.
+    /// </summary>
+    internal static unsafe CObject** foc(CObList* @this, __POSITION** rPosition)
+    {
+        CObList.CNode* ptr = (CObList.CNode*)*(int*)rPosition;
+        if (ptr == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        *(int*)rPosition = *(int*)ptr;
+        CObject** result = (CObject**)((nint)ptr + 8);
+
+        return result;
+    }
+
+    internal static unsafe int fod(CObList* @this)
+    {
+        int result = *(int*)((nint)@this + 12);
+        return result;
+    }
+
+    internal static unsafe int foe(CObList* @this)
+    {
+        int result;
+        if (*(int*)((nint)@this + 12) == 0)
+        {
+            result = 1;
+        }
+        else
+        {
+            result = 0;
+        }
+
+        return result;
+    }
+
+    internal static unsafe __POSITION* fof(CObList* @this)
+    {
+        __POSITION* result = (__POSITION*)*(int*)((nint)@this + 4);
+        return result;
+    }
+
+    /// <summary>
+    /// A short read raises CArchiveException cause 3, MFC's endOfFile.
+    /// </summary>
+    internal static unsafe void foh(CArchive* @this, void* lpBuf, uint nCount)
+    {
+        if (gyc(@this, lpBuf, nCount) != nCount)
+        {
+            AfxThrowArchiveException(3, 0);
+        }
+    }
+
+    /// <summary>
+    /// Moves nCount 24-byte points. Each pass handles at most 89478485 points, which is 2147483640
+    /// bytes, so the byte count still fits the int used for the pointer step. A zero count with a
+    /// null pointer is allowed and does nothing.
+    /// </summary>
+    internal static unsafe void foi(CArchive* ar, CPointD* pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        if (fot(ar) != 0)
+        {
+            uint remaining = (uint)nCount;
+            CPointD* ptr = pElements;
+
+            while (remaining > 0u)
+            {
+                uint limited;
+
+                if (remaining >= 89478485u)
+                {
+                    limited = 89478485u;
+                }
+                else
+                {
+                    limited = remaining;
+                }
+
+                uint chunk = limited;
+                gyb(ar, ptr, chunk * 24u);
+                remaining -= chunk;
+                ptr = (CPointD*)((nint)ptr + (int)(chunk * 24u));
+            }
+
+            return;
+        }
+
+        uint remainingToRead = (uint)nCount;
+        CPointD* ptr2 = pElements;
+
+        while (remainingToRead > 0u)
+        {
+            uint limitedRead;
+
+            if (remainingToRead >= 89478485u)
+            {
+                limitedRead = 89478485u;
+            }
+            else
+            {
+                limitedRead = remainingToRead;
+            }
+
+            uint chunkRead = limitedRead;
+            foh(ar, ptr2, chunkRead * 24u);
+            remainingToRead -= chunkRead;
+            ptr2 = (CPointD*)((nint)ptr2 + (int)(chunkRead * 24u));
+        }
+    }
+
+    internal static unsafe void* foj(CPlex* @this)
+    {
+        void* result = (void*)((nint)@this + 8);
+        return result;
+    }
+
+    /// <summary>
+    /// Placement form: nothing is allocated and _Where is returned as is.
+    /// </summary>
+    internal static unsafe void* @new(uint _Size, void* _Where)
+    {
+        void* result = _Where;
+        return result;
+    }
+
+    internal static unsafe void delete(void* A_0, void* A_1)
+    {
+    }
+
+    internal static unsafe CArchive* hcz(CArchive* @this, int* i)
+    {
+        CArchive* result = fop(@this, i);
+        return result;
+    }
+
+    internal static unsafe CArchive* hda(CArchive* @this, int i)
+    {
+        CArchive* result = foq(@this, i);
+
+        return result;
+    }
+
+    /// <summary>
+    /// The reverse of fot: nonzero when loading.
+    /// </summary>
+    internal static unsafe int fos(CArchive* @this)
+    {
+        int result;
+        if ((*(int*)((nint)@this + 24) & 1) != 0)
+        {
+            result = 1;
+        }
+        else
+        {
+            result = 0;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Nonzero when bit 0 of the mode word at +24 is clear. MFC sets that bit for loading archives,
+    /// so this means storing.
+    /// </summary>
+    internal static unsafe int fot(CArchive* @this)
+    {
+        int result;
+        if ((*(int*)((nint)@this + 24) & 1) == 0)
+        {
+            result = 1;
+        }
+        else
+        {
+            result = 0;
+        }
+
+        return result;
+    }
+
+    internal static unsafe AFX_CLASSINIT* fou(AFX_CLASSINIT* @this, CRuntimeClass* pNewClass)
+    {
+        AfxClassInit(pNewClass);
+
+        return @this;
+    }
+
+    internal static unsafe void fpe(CKaku_Idou* @this)
+    {
+        gws((CDialog*)@this);
+    }
+
+    internal static unsafe void fqr(Suisin* @this)
+    {
+        gws((CDialog*)@this);
+    }
+
+    /// <summary>
+    /// Subtracts origin (kx,ky) and rotates by the angle whose cosine and sine are cs and sn,
+    /// clockwise for positive sn. It then scales by scl and adds (gx,gy). Example: (11,10), origin
+    /// (10,10), cs 0, sn 1, scl 2, offset (100,200) gives (100,198). Always returns 0.
+    /// </summary>
+    internal static unsafe int dcal_cvt(double xa, double ya, double kx, double ky, double cs, double sn, double scl, double gx, double gy, double* xk, double* yk)
+    {
+        double dx = xa - kx;
+        double dy = ya - ky;
+        double rx = dx * cs + dy * sn;
+        double ry = dy * cs - dx * sn;
+
+        *xk = gx + rx * scl;
+        *yk = gy + ry * scl;
+
+        return 0;
+    }
+
+    /// <summary>
+    /// Projects C onto line AB. ratio places the foot along AB, 0 at A and 1 at B. Returns -1 and
+    /// writes nothing when A and B coincide within 1E-10 squared length. Returns 0 when the foot is
+    /// on the segment, ends included, and 1 when it falls on an extension. Example: A(0,0) B(10,0)
+    /// C(3,5) gives dot 30, length squared 100, ratio 0.3, foot (3,0), result 0.
+    /// </summary>
+    internal static unsafe int dcal_asi(double xa, double ya, double xb, double yb, double xc, double yc, double* xk, double* yk)
+    {
+        double dot = dcal_vec1(xa, ya, xb, yb, xa, ya, xc, yc);
+        double lengthSquared = (xa - xb) * (xa - xb) + (ya - yb) * (ya - yb);
+        int result;
+
+        if (Math.Abs(lengthSquared) < 1E-10)
+        {
+            result = -1;
+        }
+        else
+        {
+            double ratio = dot / lengthSquared;
+
+            *xk = xa * (1.0 - ratio) + ratio * xb;
+            *yk = ya * (1.0 - ratio) + ratio * yb;
+
+            if (ratio <= 1.0 && ratio >= 0.0)
+            {
+                result = 0;
+            }
+            else
+            {
+                result = 1;
+            }
+        }
+
+        return result;
+    }
+
+    internal static double dcal_vec1(double xa, double ya, double xb, double yb, double xc, double yc, double xd, double yd)
+    {
+        double result = (xb - xa) * (xd - xc) + (yb - ya) * (yd - yc);
+        return result;
+    }
+
+    internal static double dcal_vec2(double xa, double ya, double xb, double yb, double xc, double yc, double xd, double yd)
+    {
+        double result = (xb - xa) * (yd - yc) - (yb - ya) * (xd - xc);
+        return result;
+    }
+
+    /// <summary>
+    /// Intersects the infinite lines AB and CD. Returns -1 when they are parallel or either segment
+    /// has zero length, and xk and yk are then left unwritten. Returns 0 when the point lies on
+    /// both segments, ends included, and 1 otherwise. Example: A(0,0) B(2,0) C(1,-1) D(1,1) gives
+    /// both ratios 0.5, point (1,0), result 0.
+    /// </summary>
+    internal static unsafe int dcal_ktn(double xa, double ya, double xb, double yb, double xc, double yc, double xd, double yd, double* xk, double* yk)
+    {
+        double denominatorAB = dcal_vec2(xa, ya, xb, yb, xc, yc, xd, yd);
+        // This equals -denominatorAB, so it is zero exactly when the test below already returns
+        // -1.
+        double denominatorCD = dcal_vec2(xc, yc, xd, yd, xa, ya, xb, yb);
+        // Ratio along AB is cross(AC, CD) / cross(AB, CD); the CD ratio is built the same way from
+        // the other side.
+        double numeratorAB = dcal_vec2(xa, ya, xc, yc, xc, yc, xd, yd);
+        double numeratorCD = dcal_vec2(xc, yc, xa, ya, xa, ya, xb, yb);
+        int result;
+
+        if (Math.Abs(denominatorAB) < 1E-10)
+        {
+            result = -1;
+        }
+        else
+        {
+            double ratioAB = numeratorAB / denominatorAB;
+            double ratioCD = numeratorCD / denominatorCD;
+
+            // In exact arithmetic both ratios give the same point. The point is interpolated from
+            // the ratio of smaller magnitude, so it stays nearest that segment's first end.
+            if (Math.Abs(ratioAB) <= Math.Abs(ratioCD))
+            {
+                *xk = xa * (1.0 - ratioAB) + ratioAB * xb;
+                *yk = ya * (1.0 - ratioAB) + ratioAB * yb;
+            }
+            else
+            {
+                *xk = xc * (1.0 - ratioCD) + ratioCD * xd;
+                *yk = yc * (1.0 - ratioCD) + ratioCD * yd;
+            }
+
+            if (ratioAB < 0.0)
+            {
+                result = 1;
+            }
+            else if (ratioAB > 1.0)
+            {
+                result = 1;
+            }
+            else if (ratioCD < 0.0)
+            {
+                result = 1;
+            }
+            else if (ratioCD > 1.0)
+            {
+                result = 1;
+            }
+            else
+            {
+                result = 0;
+            }
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Same intersection as dcal_ktn, but the result is a bit set. It is 1 when the point is off
+    /// segment AB, 2 when off CD, 3 when off both and 0 when on both. -1 still means parallel, with
+    /// no output written.
+    /// </summary>
+    internal static unsafe int dcal_ktn1(double xa, double ya, double xb, double yb, double xc, double yc, double xd, double yd, double* xk, double* yk)
+    {
+        double denominatorAB = dcal_vec2(xa, ya, xb, yb, xc, yc, xd, yd);
+        double denominatorCD = dcal_vec2(xc, yc, xd, yd, xa, ya, xb, yb);
+        double numeratorAB = dcal_vec2(xa, ya, xc, yc, xc, yc, xd, yd);
+        double numeratorCD = dcal_vec2(xc, yc, xa, ya, xa, ya, xb, yb);
+        int result;
+
+        if (Math.Abs(denominatorAB) < 1E-10)
+        {
+            result = -1;
+        }
+        else
+        {
+            double ratioAB = numeratorAB / denominatorAB;
+            double ratioCD = numeratorCD / denominatorCD;
+
+            if (Math.Abs(ratioAB) <= Math.Abs(ratioCD))
+            {
+                *xk = xa * (1.0 - ratioAB) + ratioAB * xb;
+                *yk = ya * (1.0 - ratioAB) + ratioAB * yb;
+            }
+            else
+            {
+                *xk = xc * (1.0 - ratioCD) + ratioCD * xd;
+                *yk = yc * (1.0 - ratioCD) + ratioCD * yd;
+            }
+
+            int flags = 0;
+
+            if (ratioAB < 0.0 || ratioAB > 1.0)
+            {
+                flags++;
+            }
+
+            if (ratioCD < 0.0 || ratioCD > 1.0)
+            {
+                flags += 2;
+            }
+
+            result = flags;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Point at distance rl from B on the perpendicular to AB through B. The offset (ya - yb, xb -
+    /// xa) is AB turned a quarter turn counterclockwise and already has AB's length, so rl / length
+    /// scales it to rl. Example: A(0,0) B(10,0) rl 3 gives (10,3); a negative rl goes to the other
+    /// side. Returns -1 when A and B coincide.
+    /// </summary>
+    internal static unsafe int jcal_vrt(double xa, double ya, double xb, double yb, double rl, double* xk, double* yk)
+    {
+        double length = Math.Sqrt((xa - xb) * (xa - xb) + (ya - yb) * (ya - yb));
+        int result;
+
+        if (Math.Abs(length) < 1E-10)
+        {
+            result = -1;
+        }
+        else
+        {
+            double ratio = rl / length;
+
+            *xk = xb * (1.0 - ratio) + ratio * (xb - yb + ya);
+            *yk = yb * (1.0 - ratio) + ratio * (yb - xa + xb);
+
+            result = 0;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Extends AB past B by rl, since ratio (length + rl) / length lands rl beyond B. Example:
+    /// A(0,0) B(10,0) rl 3 gives (13,0); a negative rl moves back toward A.
+    /// </summary>
+    internal static unsafe int jcal_hrz(double xa, double ya, double xb, double yb, double rl, double* xk, double* yk)
+    {
+        double length = Math.Sqrt((xa - xb) * (xa - xb) + (ya - yb) * (ya - yb));
+        int result;
+
+        if (Math.Abs(length) < 1E-10)
+        {
+            result = -1;
+        }
+        else
+        {
+            double ratio = (length + rl) / length;
+
+            *xk = xa * (1.0 - ratio) + ratio * xb;
+            *yk = ya * (1.0 - ratio) + ratio * yb;
+
+            result = 0;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Counterclockwise angle in radians from ray base→(xb,yb) to ray base→(xa,ya), always in [0,
+    /// 2π). Example: base (0,0), A (0,1), B (1,0) gives π/2, and swapping A and B gives 3π/2. A
+    /// point equal to the base counts as direction +x, because Atan2(0,0) is 0.
+    /// </summary>
+    internal static double jcal_rad(double bx, double by, double xa, double ya, double xb, double yb)
+    {
+        double fullTurn = 2.0 * Math.PI;
+        double angleA = Math.Atan2(ya - by, xa - bx);
+        double angleB = Math.Atan2(yb - by, xb - bx);
+
+        if (angleA < 0.0)
+        {
+            angleA += fullTurn;
+        }
+
+        if (angleB < 0.0)
+        {
+            angleB += fullTurn;
+        }
+
+        double difference = angleA - angleB;
+        if (difference < 0.0)
+        {
+            difference += fullTurn;
+        }
+
+        double result = difference;
+        return result;
+    }
+
+    /// <summary>
+    /// Orders the corners so that left ≤ right and top ≤ bottom; (10,5,2,8) becomes (2,5,10,8).
+    /// </summary>
+    internal static unsafe void fqx(CRect* @this)
+    {
+        if (*(int*)@this > *(int*)((nint)@this + 8))
+        {
+            int temp = *(int*)@this;
+            *(int*)@this = *(int*)((nint)@this + 8);
+            *(int*)((nint)@this + 8) = temp;
+        }
+
+        if (*(int*)((nint)@this + 4) > *(int*)((nint)@this + 12))
+        {
+            int temp = *(int*)((nint)@this + 4);
+            *(int*)((nint)@this + 4) = *(int*)((nint)@this + 12);
+            *(int*)((nint)@this + 12) = temp;
+        }
+    }
+
+    internal static unsafe CRect* fqy(CRect* @this)
+    {
+        *(int*)@this = 0;
+        *(int*)((nint)@this + 4) = 0;
+        *(int*)((nint)@this + 8) = 0;
+        *(int*)((nint)@this + 12) = 0;
+ 
+        return @this;
+    }
+
+    internal static unsafe AFX_MSGMAP* frn(CHRB_WINApp* @this)
+    {
+        AFX_MSGMAP* result = fro();
+        return result;
+    }
+
+    internal static unsafe void frz(CAboutDlg* @this, CDataExchange* pDX)
+    {
+        emx((CWnd*)@this, pDX);
+        DDX_Control(pDX, 1104, (CWnd*)((nint)@this + 168));
+    }
+
+    internal static unsafe AFX_MSGMAP* fsa(CAboutDlg* @this)
+    {
+        AFX_MSGMAP* result = fsb();
+        return result;
+    }
+
+    /// <summary>
+    /// end_logout runs before the base call, whose result is returned unchanged.
+    /// </summary>
+    internal static unsafe int fsp(CHRB_WINApp* @this)
+    {
+        end_logout(ProtectType);
+        int result = gyq((CWinApp*)@this);
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fsq(ATL.cm* str1, sbyte* psz2)
+    {
+        int compared = gxo(str1, psz2);
+        bool result = compared != 0;
+
+        return result;
+    }
+
+    internal static unsafe uint fsr(CWinApp* @this)
+    {
+        return 5000u;
+    }
+
+    internal static unsafe void* fss(CWinApp* @this)
+    {
+        void* result = null;
+        return result;
+    }
+
+    internal static unsafe uint fst(CWinApp* @this)
+    {
+        return 0u;
+    }
+
+    /// <summary>
+    /// These tests return the masked bit itself, here 32 or 0, not 1 or 0, so compare against zero.
+    /// </summary>
+    internal static unsafe int fsu(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 32;
+
+        return result;
+    }
+
+    internal static unsafe int fsv(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 16;
+        return result;
+    }
+
+    internal static unsafe int fsw(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 8;
+        return result;
+    }
+
+    internal static unsafe int fsx(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 4;
+        return result;
+    }
+
+    internal static unsafe int fsy(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 2;
+
+        return result;
+    }
+
+    internal static unsafe int fsz(CWinApp* @this)
+    {
+        int result = *(int*)((nint)@this + 172) & 1;
+
+        return result;
+    }
+
+    internal static unsafe int fta(CWnd* @this, uint message, uint wParam, int lParam)
+    {
+        int result = PostMessageA(*(int*)((nint)@this + 32), message, wParam, lParam);
+        return result;
+    }
+
+    internal static unsafe CWinApp* AfxGetApp()
+    {
+        CWinApp* result = (CWinApp*)*(int*)((nint)AfxGetModuleState() + 4);
+
+        return result;
+    }
+
+    /// <summary>
+    /// Resource type 14 is RT_GROUP_ICON. The module holding that icon group is found before the
+    /// icon is loaded from it.
+    /// </summary>
+    internal static unsafe HICON__* ftb(CWinApp* @this, uint nIDResource)
+    {
+        HINSTANCE__* hInstance = AfxFindResourceHandle((ushort)nIDResource, 14);
+        HICON__* result = LoadIconW(hInstance, (ushort)nIDResource);
+
+        return result;
+    }
+
+    internal static unsafe ATL.CTime* fte(ATL.CTime* @this, long time)
+    {
+        *(long*)@this = time;
+        return @this;
+    }
+
+    internal static unsafe ATL.CTime* ftf(ATL.CTime* @this)
+    {
+        long aTime = _time64(0);
+        fte(@this, aTime);
+
+        return @this;
+    }
+
+    internal static unsafe void fti(CWnd* @this)
+    {
+        UpdateWindow(*(int*)((nint)@this + 32));
+    }
+
+    internal static unsafe int MessageBox(HWND__* hWnd, sbyte* lpText, sbyte* lpCaption, uint uType)
+    {
+        int result = MessageBoxA(hWnd, lpText, lpCaption, uType);
+
+        return result;
+    }
+
+    internal static unsafe CRuntimeClass* ftk()
+    {
+        CRuntimeClass* result = gzs();
+        return result;
+    }
+
+    internal static unsafe AFX_MSGMAP* ftn(CHRB_WINDoc* @this)
+    {
+        AFX_MSGMAP* result = fto();
+        return result;
+    }
+
+    /// <summary>
+    /// The path is kept in the string at +2144 before the base call runs.
+    /// </summary>
+    internal static unsafe void ftv(CHRB_WINDoc* @this, sbyte* lpszPathName, int bAddToMRU)
+    {
+        gwq((ATL.cm*)((nint)@this + 2144), lpszPathName);
+        gzo((CDocument*)@this, lpszPathName, bAddToMRU);
+    }
+}

@@ -1,0 +1,815 @@
+using System;
+
+unsafe partial class Module1
+{
+	internal static unsafe CArchive* fty(CArchive* a, ATL.cm* str)  {
+	   AfxWriteStringLength(a, (uint)gwo((ATL.cq*)str), 0);
+	   gyb(a, (void*)gvz((ATL.cq*)str), (uint)gwo((ATL.cq*)str));
+	   return a;
+	}
+	internal static ATL.gl* fua(ATL.gl* a, uint nElements)  {
+	   a->_m_pstr = null;
+	   fvl(a, nElements);
+	   return a;
+	}
+	internal static ATL.gm* fub(ATL.gm* a, uint nElements)  {
+	   a->_m_pstr = null;
+	   fvf(a, nElements);
+	   return a;
+	}
+	internal static void fuc(CDocument *a){ }
+	internal static void fud(CDocument *a){ }
+	internal static void fue(CDocument *a){ }
+	internal static void fuf(CDocument *a){ }
+	internal static void fug(CDocument *a){ }
+	internal static void fuh(CDocument *a, int bModified)  {
+	   a->_m_bModified = bModified;
+	}
+	internal static int fui(CDocument *a)  {
+	   return (int)a->_m_bModified;
+	}
+	internal static void fuq(CDocument *a){ }
+	internal static void* fuz(CDocument.CDocumentAdapter *a)  {
+	   return a->_pObject;
+	}
+	internal static void fvd(ATL.gm *a, uint nBytes)  {
+	   sbyte *p = (sbyte*)fvg(nBytes);
+	   if (p == null)
+	      epq(-2147024882);
+	   a->_m_pstr = p;
+	}
+
+	internal static sbyte* fve(ATL.gm *a, uint nBytes)  {
+	   if (nBytes > 128u)
+	      fvd(a, nBytes);
+	   else
+	      a->_m_pstr = a->szBuffer;
+	   return a->_m_pstr;
+	}
+	internal static sbyte* fvf(ATL.gm *a, uint nElements)  {
+	   sbyte *result = fve(a, fvk(nElements, 1u));
+	   return result;
+	}
+
+	internal static void* fvg(uint nBytes)  {
+	   void *memory = malloc(nBytes);
+	   return memory;
+	}
+	internal static void fvh(ATL.gl *a, uint nBytes)  {
+	   char *p = (char*)fvg(nBytes);
+	   if (p == null)
+	      epq(-2147024882);
+	   a->_m_pstr = p;
+	}
+
+	internal static char* fvi(ATL.gl *a, uint nBytes)  {
+	   if (nBytes > 128u)
+	      fvh(a, nBytes);
+	   else
+	      a->_m_pstr = a->szBuffer;
+	   return (char*)a->_m_pstr;
+	}
+
+	internal static int fvj(uint *piResult, uint iLeft, uint iRight)  {
+	   int result;
+	   ulong ul = (ulong)iLeft * (ulong)iRight;
+	   if (ul > 0xffffffffu)
+	      result = HRESULT_FROM_WIN32(534u);
+	   else
+	   {
+	      *(int *)piResult = (int)ul;
+	      result = 0;
+	   }
+	   return result;
+	}
+
+	internal static char* fvl(ATL.gl *a, uint nElements)  {
+	   char *result = fvi(a, fvk(nElements, 2u));
+	   return result;
+	}
+
+	internal static char* fvm(ATL.gl *a)  {
+	   return (char*)a->_m_pstr;
+	}
+	internal static void fvn(ATL.gl *a)  {
+	   fvq(a->_m_pstr);
+	}
+	internal static void fvo(ATL.gl *a)  {
+	   if ((char *)a->_m_pstr != a->szBuffer)
+	      fvn(a);
+	}
+	internal static sbyte* fvp(ATL.gm *a)  {
+	   return a->_m_pstr;
+	}
+	internal static void fvq(void *p)  {
+	   free(p);
+	}
+	internal static void fvr(ATL.gm *a)  {
+	   fvq(a->_m_pstr);
+	}
+	internal static void fvs(ATL.gm *a)  {
+	   if ((sbyte *)a->_m_pstr != a->szBuffer)
+	      fvr(a);
+	}
+	internal static CArchive* fop(CArchive *a, uint *u)  {
+	   return fop(a, (int*)u);
+	}
+
+	internal static CRuntimeClass* fvu()  {
+	   CRuntimeClass *runtimeClass = han();
+	   return runtimeClass;
+	}
+
+	internal static AFX_MSGMAP* fvx(CHRB_WINView *a)  {
+	   AFX_MSGMAP *result = fvy();
+	   return result;
+	}
+
+	internal static int fwc(CHRB_WINView *a, tagCREATESTRUCTA *cs)  {
+	   return hak((CView*)a, cs);
+	}
+	internal static void fwg(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
+	internal static void fwh(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
+
+	   CHRB_WINDoc *d = epr(a);
+	   gdq(d);
+	}
+	internal static void fwn(CHRB_WINView *a)  {
+	   fwm(a);
+	}
+
+	internal static void fwo(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 1;
+	}
+
+	internal static void fwp(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 101;
+	}
+
+	internal static void fwr(CHRB_WINView *a)  {
+	   if (*(int *)(a->_m_byte364 + 0) != 10 && *(int *)(a->_m_byte364 + 0) != 20)
+	      *(int*)(a->_m_byte368 + 0) = *(int *)(a->_m_byte364 + 0);
+	   *(int*)(a->_m_byte364 + 0) = 10;
+	}
+
+	internal static void fws(CHRB_WINView *a)  {
+	   if (*(int *)(a->_m_byte364 + 0) != 10 && *(int *)(a->_m_byte364 + 0) != 20)
+	      *(int*)(a->_m_byte368 + 0) = *(int *)(a->_m_byte364 + 0);
+	   *(int*)(a->_m_byte364 + 0) = 20;
+	}
+
+	internal static void fwv(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 2;
+	}
+
+	internal static void fww(CHRB_WINView *a)  {
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 44;
+	}
+
+	internal static void fwz(CHRB_WINView *a)  {
+	   eqh((CWnd*)a, 0, 1);
+	}
+	internal static void fxc(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 80;
+	}
+	internal static void fxd(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 90;
+	}
+    internal static void fxe(CHRB_WINView* a)
+    {
+        bool fxe_00;
+        if (1 == *(byte*)((nint)a + 80472))
+            fxe_00 = false;
+        else
+            fxe_00 = true;
+        *(bool*)((nint)a + 80472) = fxe_00;
+        fwz(a);
+    }
+	internal static void fxg(CHRB_WINView *a)  {
+	   bool fxg_00;
+	   if (1 == *(byte *)((nint)a + 80473))
+	      fxg_00 = false;
+	   else
+	      fxg_00 = true;
+	   *(bool*)((nint)a + 80473) = fxg_00;
+	   fwz(a);
+	}
+	internal static void fxj(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 200;
+	}
+    internal static void strcheck(sbyte* wk, int lwk)
+    {
+        //ファイルから読み込んだ文字列(1行分)に含まれる10を0と入れ替え、
+        //最後の文字も0にして、文字エンドを明確にします。
+        int i = 0;
+        while (i < lwk)
+        {
+            if (wk[i] == 0x0A)
+                wk[i] = (sbyte)0x00;
+            i++;
+        }
+        wk[lwk - 1] = (sbyte)0x00;
+    }
+	internal static void fxk(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 205;
+	}
+	internal static void fxl(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 230;
+	}
+	internal static void fxm(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 210;
+	   fwz(a);
+	}
+	internal static void fxn(CHRB_WINView *a)  {
+	   int n = etj(a, 0);
+	   if (n != 0)
+	      return;
+	   etr(a, 0);
+	}
+	internal static void fxp(zahyou_jiku *a)  {
+	   gws((CDialog*)a);
+	}
+	internal static void fxq(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 300;
+	}
+	internal static void fxr(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 310;
+	}
+	internal static void fxs(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 320;
+	}
+	internal static void fxt(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 330;
+	}
+	internal static void fxu(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 340;
+	}
+	internal static void fxv(CHRB_WINView *a)  {
+	   *(int*)((nint)a + 40400) = 0;
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 350;
+	}
+	internal static void fxw(CHRB_WINView *a)  {
+	   int n = etj(a, 1);
+	   if (n != 0)
+	      return;
+	   etr(a, 1);
+	}
+	internal static void fxy(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 30;
+	}
+
+	internal static void fyb(CHRB_WINView *a, uint nType, int cx, int cy)  {
+	   gzu((CScrollView*)a, nType, cx, cy);
+	   *(int*)((nint)a + 80816) = cx;
+	   *(int*)((nint)a + 80820) = cy;
+	}
+	internal static void fyc(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 110;
+	}
+	internal static void fye(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 112;
+	}
+	internal static void fyf(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 111;
+	   *(int*)((nint)a + 80520) = -1;
+	}
+
+	internal static void fyh(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   if (*(int*)((nint)doc + 696) < 2)
+	      return;
+	   int n;
+	   if (*(int*)((nint)doc + 692) == 0)
+	      n = 0;
+	   else
+	      n = 1;
+	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      return;
+	   *(int*)(a->_m_byte364 + 0) = 105;
+	}
+
+	internal static void fyi(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   if (*(int*)((nint)doc + 696) < 2)
+	      return;
+	   int n;
+	   if (*(int*)((nint)doc + 692) == 0)
+	      n = 0;
+	   else
+	      n = 1;
+	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      return;
+	   *(int*)(a->_m_byte364 + 0) = 106;
+	}
+
+	internal static void fyj(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   if (*(int*)((nint)doc + 696) < 2)
+	      return;
+	   int n;
+	   if (*(int*)((nint)doc + 692) == 0)
+	      n = 0;
+	   else
+	      n = 1;
+	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      return;
+	   *(int*)(a->_m_byte364 + 0) = 107;
+	}
+
+	internal static void fyk(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   if (*(int*)((nint)doc + 696) < 2)
+	      return;
+	   int n;
+	   if (*(int*)((nint)doc + 692) == 0)
+	      n = 0;
+	   else
+	      n = 1;
+	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      return;
+	   *(int*)(a->_m_byte364 + 0) = 108;
+	   *(int*)((nint)a + 80592) = 0;
+	}
+	internal static void fym(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   if (fjt((CDigitalMap*)((nint)doc + 1704)) <= 0)
+	      return;
+	   if (*(int*)((nint)doc + 696) == 0 || *(int*)((nint)doc + 696) == 2)
+	      return;
+	   *(int*)(a->_m_byte364 + 0) = 113;
+	   *(int*)((nint)a + 80592) = 0;
+	}
+	internal static void fyq(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   *(int*)(a->_m_byte364 + 0) = 121;
+	   *(int*)((nint)a + 80588) = 0;
+	   if (*(int*)((nint)doc + 832) != 0)
+	      return;
+	   *(int*)((nint)doc + 832) = 1;
+	   eqh((CWnd*)a, 0, 1);
+	}
+
+	internal static void fyr(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   *(int*)(a->_m_byte364 + 0) = 122;
+	   if (*(int*)((nint)doc + 832) != 0)
+	      return;
+	   *(int*)((nint)doc + 832) = 1;
+	   eqh((CWnd*)a, 0, 1);
+	}
+
+	internal static int fys(CHRB_WINView *a, CWnd *pWnd, uint nHitTest, uint message)  {
+	   int result;
+	   if (*(int *)(a->_m_byte364 + 0) == 10 || *(int *)(a->_m_byte364 + 0) == 20)
+	   {
+	      SetCursor(fzz(AfxGetApp(), 159u));
+	      result = 1;
+	   }
+	   else
+	   {
+	      SetCursor(fzz(AfxGetApp(), 104u));
+	      result = 1;
+	   }
+	   return result;
+	}
+	internal static void fyv(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 360;
+	   fqm(a, 1);
+	}
+
+	internal static void fyx(CHRB_WINView *a)  {
+	   fqn(a);
+	}
+	internal static void fyy(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 370;
+	   *(double*)((nint)a + 80488) = -99999999.999;
+	   *(double*)((nint)a + 80496) = -99999999.999;
+	   *(int*)(a->_m_byte388 + 0) = -1;
+	   fqm(a, 2);
+	}
+	internal static void fzn(CHRB_WINView *a)  {
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 510;
+	}
+	internal static void fzo(CHRB_WINView *a)  {
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 515;
+	}
+    internal static void fzp(CHRB_WINView* a)
+    {
+        bool fzp_00;
+        if (1 == *(byte*)((nint)a + 80474))
+            fzp_00 = false;
+        else
+            fzp_00 = true;
+        *(bool*)((nint)a + 80474) = fzp_00;
+        fwz(a);
+    }
+	internal static void fzr(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 91;
+	}
+	internal static void fzs(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)(a->_m_byte364 + 0) = 315;
+	}
+	internal static void fzt(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 380;
+	}
+	internal static void fzu(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte364 + 0) = 381;
+	}
+	internal static void fzv(CHRB_WINView *a)  {
+	   *(int*)(a->_m_byte372 + 0) = -1;
+	   *(int*)(a->_m_byte376 + 0) = -1;
+	   *(int*)(a->_m_byte364 + 0) = 383;
+	}
+	internal static void fzw(CHRB_WINView *a)  {
+	   CHRB_WINDoc *doc = epr(a);
+	   *(int*)(a->_m_byte364 + 0) = 48;
+	   *(int*)((nint)a + 80592) = 0;
+	   *(int*)((nint)a + 80408) = 0;
+	   *(int*)((nint)a + 40404) = -1;
+	}
+	internal static int fzy(CWnd *a, CWnd *pWnd, uint nHitTest, uint message)  {
+	   return had(a);
+	}
+
+	internal static HICON__* fzz(CWinApp *a, uint nIDResource)  {
+	   HICON__ *icon;
+	   icon = LoadCursorW(AfxFindResourceHandle((ushort)nIDResource, 12), (ushort)nIDResource);
+	   return icon;
+	}
+	internal static sbyte* strchr(sbyte *_String, int _Ch)  {
+	   return hdb(_String, _Ch);
+	}
+	internal static int gaa(CRect *a)  {
+	   return a->_mfield8 - a->_mfield0;
+	}
+	internal static int gab(CRect *a)  {
+	   return a->_mfield12 - a->_mfield4;
+	}
+	internal static int gac(CDC *a, int x, int y, int nWidth, int nHeight, uint dwRop)  {
+	   return PatBlt(a->_m_byte4, x, y, nWidth, nHeight, dwRop);
+	}
+	internal static void gad(CWnd *a, uint nFlags, CPoint point)  {
+	   had(a);
+	}
+	internal static CWaitCursor* gag(CWaitCursor *a)  {
+	   hah((CCmdTarget*)AfxGetApp());
+	   return a;
+	}
+	internal static CSize* gah(CSize *a, int initCX, int initCY)  {
+	   a->_mfield0 = initCX;
+	   a->_mfield4 = initCY;
+	   return a;
+	}
+	internal static void gai(CWnd *a, tagRECT *lpRect)  {
+	   GetClientRect(a->_m_byte32, lpRect);
+	}
+	internal static HDC__* gaj(CDC *a)  {
+	   HDC__ *hdc;
+	   if (a == null)
+	      hdc = null;
+	   else
+	      hdc = a->_m_byte4;
+	   return hdc;
+	}
+	internal static int gak(CDC *a, int nIndex)  {
+	   return GetDeviceCaps(a->_m_byte8, nIndex);
+	}
+	internal static int gal(CDC *a)  {
+	   return a->_mfield12;
+	}
+	internal static void gas(CWnd *a, uint nFlags, CPoint point)  {
+	   had(a);
+	}
+	internal static void gat(CWnd *a, uint nFlags, CPoint point)  {
+	   had(a);
+	}
+	internal static void gau(CWnd *a, uint nFlags, CPoint point)  {
+	   had(a);
+	}
+	internal static int Data_Dvt(sbyte *wk, double *dat, int *idt)  {
+	   int len = (int)strlen(wk);
+	   if (len < 1)
+	      return -1;
+	   int p = 0;
+	   *(double *)((nint)dat + p * 8) = 0.0;
+	   int n2 = 0;
+	   int k = 1;
+	   double p3 = 1.0;
+	   wk[len] = (sbyte)32;
+
+      int j = 0;
+      while (j <= len) {
+         int l =  wk[j];
+	      switch (l)
+	      {
+	      case '\r':
+	         break;
+	      case '\n':
+	         break;
+	      case ' ':
+	      case ',':
+	         if (n2 == 0)
+	            break;
+	         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) * (double)k;
+	         *(int*)((nint)idt + p * 4) = (int)*(double *)((nint)dat + p * 8);
+	         p += 1;
+	         *(double *)((nint)dat + p * 8) = 0.0;
+	         n2 = 0;
+	         k = 1;
+	         p3 = 1.0;
+		      break;
+	      case '-':
+		      k = -1;
+		      break;
+	      case '.':
+		      p3 = 0.1;
+		      break;
+	      default:
+	         switch (l) {
+			      case '0':
+			      case '1':
+			      case '2':
+			      case '3':
+			      case '4':
+			      case '5':
+			      case '6':
+			      case '7':
+			      case '8':
+			      case '9':
+				      if (p3 > 0.5)
+				         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) * 10.0 + (double)(int)(wk[j] - 48);
+				      else
+				      {
+				         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) + (double)((wk[j] - 48) * p3);
+				         p3 = p3 * 0.1;
+				      }
+				      if (n2 == 0)
+				         n2 = 1;
+				      break;
+	            default:
+				         break;
+			      } 
+	         break;
+	      }
+         j++;
+	   }
+	   return p;
+	}
+
+	internal static int gbs(CHRB_WINDoc *a, double mx, double my)  {
+	   if (*(int*)((nint)a + 872) <= 0)
+	      return -1;
+	   if (*(int*)((nint)a + 872) == 1)
+	      return 0;
+	   int p = 0;
+	   var j = sqrt(pow(*(double*)((nint)a + 904 + 8) - mx, 2.0) + pow(*(double*)((nint)a + 904 + 16) - my, 2.0));
+	   int n = 1;
+	   while (n < *(int*)((nint)a + 872))
+	   {
+	      var k = sqrt(pow(*(double *)((nint)a + 904 + n * 24 + 8) - mx, 2.0) + pow(*(double *)((nint)a + 904 + n * 24 + 16) - my, 2.0));
+	      if (j > k)
+	      {
+	         p = n;
+	         j = k;
+	      }
+	      n += 1;
+	   }
+	   return p;
+	}
+	internal static int DispatchMessage(tagMSG *lpMsg)  {
+	   return DispatchMessageA(lpMsg);
+	}
+
+	internal static int gbv(CProgressCtrl *a)  {
+	   return SendMessage(a->_m_byte32, 0x405u, 0u, 0);
+	}
+	internal static int gbw(CProgressCtrl *a, int nStep)  {
+	   return SendMessage(a->_m_byte32, 0x404u, (uint)nStep, 0);
+	}
+
+	internal static int gbx(CProgressCtrl *a, int nPos)  {
+	   return SendMessage(a->_m_byte32, 0x402u, (uint)nPos, 0);
+	}
+
+	internal static void gby(CProgressCtrl *a, int nLower, int nUpper)  {
+	   SendMessage(a->_m_byte32, 0x406u, (uint)nLower, nUpper);
+	}
+
+
+	internal static double gci(CHRB_WINView *a, double dat)  {
+	   return dat * *(double *)((nint)a + 80688);
+	}
+	internal static double gcj(CHRB_WINView *a, double dat)  {
+	   return dat * *(double *)((nint)a + 80688);
+	}
+	internal static double gck(CHRB_WINView *a, double dat)  {
+	   return *(int*)((nint)a + 80668 + 12) - dat * *(double *)((nint)a + 80696);
+	}
+	internal static int gcp(CHRB_WINView *a, double xa, double ya, CDC *pDC)  {
+	   int result;
+	   int n2 = (int)gcj(a, xa);
+	   int n = (int)gck(a, ya);
+	   gek(pDC, n2, n, 0);
+	   result = 0;
+	   return result;
+	}
+
+	internal static int gcr(CHRB_WINView *a, double xs, double ys, double xc, double yc, double xe, double ye, int ic, CDC *pDC)
+	{
+	   double endAngle;
+	   double n;
+	   double n2 = 0.017453292519943295;
+	   n = 0.0;
+	   endAngle = 0.0;
+	   if (ic != 1)
+	   {
+	      double n3 = xs;
+		   var j = ys;
+		   xs = xe;
+		   ys = ye;
+		   xe = n3;
+		   ye = j;
+	   }
+	   var n5 = sqrt((xs - xc) * (xs - xc) + (ys - yc) * (ys - yc));
+	   double n4 = sqrt((xe - xc) * (xe - xc) + (ye - yc) * (ye - yc));
+	   var radius = (n5 + n4) / 2.0;
+	   if (Math.Abs(xs - xc) > 0.001 || Math.Abs(ys - yc) > 0.001)
+	      n = Math.Atan2(ys - yc, xs - xc) / n2;
+	   if (Math.Abs(xe - xc) > 0.001 || Math.Abs(ye - yc) > 0.001)
+	      endAngle = Math.Atan2(ye - yc, xe - xc) / n2;
+	   if (n < 0.0)
+	      n += 360.0;
+	   if (endAngle < 0.0)
+	      endAngle += 360.0;
+	   if (n >= endAngle)
+	      endAngle += 360.0;
+	   if (xs == xe && ys == ye)
+	      gcs(a, xc, yc, radius, n, endAngle, 1, pDC);
+	   else
+	      gcs(a, xc, yc, radius, n, endAngle, 2, pDC);
+	   gcq(a, xe, ye, 3, pDC);
+	   return 0;
+	}
+
+	internal static int gcs(CHRB_WINView *a, double xx, double yy, double rr, double ta, double tb, int sw, CDC *pDC)
+	{
+	   gct(a, xx, yy, rr, rr, 0.0, ta, tb, 3, pDC);
+	   return 0;
+	}
+
+	internal static int gct(CHRB_WINView *h, double xa, double ya, double a, double b, double c, double d, double e, int iv, CDC *pDC)
+	{
+	   double v8;
+	   double n3;
+	   double n4;
+	   double n5;
+	   double n6 = 0.017453292519943278;
+	   if (a > b)
+	      v8 = a;
+	   else
+	      v8 = b;
+	   n4 = c * n6;
+	   n3 = d * n6;
+	   n6 = e * n6;
+	   int ip = (int)(Math.Abs(n6 - n3) * v8 * 10.0);
+	   if (ip < 8)
+	      ip = 8;
+	   n5 = (n6 - n3) / ip;
+	   int r;
+	   if (iv == 2)
+	      r = 2;
+	   else
+	      r = 3;
+	   for (int i = 0; i < ip + 1; i += 1)
+	   {
+	      var n0 = a * Math.Cos(n5 * (double)i + n3) + xa;
+	      var n1 = b * Math.Sin(n5 * (double)i + n3) + ya;
+	      var dx = n0 * Math.Cos(n4) - n1 * Math.Sin(n4);
+	      var dy = n1 * Math.Cos(n4) + n0 * Math.Sin(n4);
+	      gcq(h, dx, dy, r, pDC);
+	      r = 2;
+	   }
+	   return 0;
+	}
+	internal static int gcu(CHRB_WINView *a, double xa, double ya, double xb, double yb, double al, double aw, int ic, CDC *pDC)
+	{
+	   double x;
+	   var x0 = xb - xa;
+	   x = yb - ya;
+	   var n = Math.Sqrt(x0 * x0 + x * x);
+	   x0 = x0 / n;
+	   x = x / n;
+	   var n0 = xa + x0 * al + x * (aw / 2.0);
+	   var n3 = ya + x * al - x0 * (aw / 2.0);
+	   var n2 = xa + x0 * al - x * (aw / 2.0);
+	   var n1 = ya + x * al + x0 * (aw / 2.0);
+	   var n5 = xb - x0 * al + x * (aw / 2.0);
+	   var n4 = yb - x * al - x0 * (aw / 2.0);
+	   var n10 = xb - x0 * al - x * (aw / 2.0);
+	   var n6 = yb - x * al + x0 * (aw / 2.0);
+	   if (ic > 19)
+	   {
+	      gco(a, n0, n3, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	      gco(a, n2, n1, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	   }
+	   if (ic > 9)
+	      gco(a, xa, ya, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   gco(a, n5, n4, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   gco(a, n10, n6, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   return 0;
+	}
+	internal static void gdc(CHRB_WINView *a)  {
+	   *(double *)((nint)a + 80712) = 99999.9;
+	   *(double *)((nint)a + 80704) = 99999.9;
+	   *(double *)((nint)a + 80728) = -99999.9;
+	   *(double *)((nint)a + 80720) = -99999.9;
+	   *(int*)((nint)a + 80800) = 0;
+	}
+	internal static void gdq(CHRB_WINDoc *a)  {
+	   void *junResult;
+	   void *vkanjiResult;
+	   void *apdlinResult;
+	   void *arohdResult;
+	   void *ggResult;
+	   void *gcirResult;
+	   void *delipsResult;
+	   void *aploffResult;
+	   void *plotResult;
+	   void *plLineResult;
+	   void *dLineResult;
+	   void *cslinResult;
+
+	   if (Cslin != null)
+	      cslinResult = gde(Cslin, 3);
+	   else
+	      cslinResult = null;
+	   if (Dline != null)
+	      dLineResult = gdf(Dline, 3);
+	   else
+	      dLineResult = null;
+	   if (PLline != null)
+	      plLineResult = gdg(PLline, 3);
+	   else
+	      plLineResult = null;
+	   if (Plot != null)
+	      plotResult = gdh(Plot, 3);
+	   else
+	      plotResult = null;
+	   if (Aploff != null)
+	      aploffResult = gdi(Aploff, 3);
+	   else
+	      aploffResult = null;
+	   if (Delips != null)
+	      delipsResult = gdj(Delips, 3);
+	   else
+	      delipsResult = null;
+	   if (Gcir != null)
+	      gcirResult = gdk(Gcir, 3);
+	   else
+	      gcirResult = null;
+	   if (GG != null)
+	      ggResult = gdl(GG, 3);
+	   else
+	      ggResult = null;
+	   if (Arohd != null)
+	      arohdResult = gdm(Arohd, 3);
+	   else
+	      arohdResult = null;
+	   if (Apdlin != null)
+	      apdlinResult = gdn(Apdlin, 3);
+	   else
+	      apdlinResult = null;
+	   if (Vkanji != null)
+	      vkanjiResult = gdo(Vkanji, 3);
+	   else
+	      vkanjiResult = null;
+	   if (Jun != null)
+	      junResult = gdp(Jun, 3);
+	   else
+	      junResult = null;
+	}
+}
