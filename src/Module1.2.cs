@@ -9,8 +9,8 @@ partial class Module1
     internal static unsafe CLineZokusei* hcw(CLineZokusei* a, CLineZokusei* source)
     {
         CLineZokusei* functionReturnValue = default;
-        eya((CPointD*)a, (CPointD*)source);
-        eya((CPointD*)((nint)a + 24), (CPointD*)((nint)source + 24));
+        Assign((CPointD*)a, (CPointD*)source);
+        Assign((CPointD*)((nint)a + 24), (CPointD*)((nint)source + 24));
         *(int*)((nint)a + 48) = *(int*)((nint)source + 48);
         *(int*)((nint)a + 52) = *(int*)((nint)source + 52);
         *(int*)((nint)a + 56) = *(int*)((nint)source + 56);
@@ -244,7 +244,7 @@ partial class Module1
     /// </summary>
     internal static unsafe void fav(CBlock_Sm* a)
     {
-        gvs(*(int*)((nint)a + 2 * 4));
+        Free((void*)*(int*)((nint)a + 2 * 4));
     }
 
     internal static unsafe int faw(CBlock_Sm* a)
@@ -284,7 +284,7 @@ partial class Module1
     internal static unsafe bool fbb(CBlock_Riku* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 1 * 4));
+        Free((void*)*(int*)((nint)a + 1 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -292,7 +292,7 @@ partial class Module1
     internal static unsafe bool fbc(CBlock_Riku* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 3 * 4));
+        Free((void*)*(int*)((nint)a + 3 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -373,7 +373,7 @@ partial class Module1
     internal static unsafe bool fbu(CBlock_Mizu* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 1 * 4));
+        Free((void*)*(int*)((nint)a + 1 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -450,8 +450,8 @@ partial class Module1
     internal static unsafe bool fcj(CBlock_Mesh* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 1 * 4));
-        gvs(*(int*)((nint)a + 2 * 4));
+        Free((void*)*(int*)((nint)a + 1 * 4));
+        Free((void*)*(int*)((nint)a + 2 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -511,7 +511,7 @@ partial class Module1
     internal static unsafe bool fdb(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 1 * 4));
+        Free((void*)*(int*)((nint)a + 1 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -519,7 +519,7 @@ partial class Module1
     internal static unsafe bool fdc(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 2 * 4));
+        Free((void*)*(int*)((nint)a + 2 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -527,7 +527,7 @@ partial class Module1
     internal static unsafe bool fdd(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
-        gvs(*(int*)((nint)a + 4 * 4));
+        Free((void*)*(int*)((nint)a + 4 * 4));
         functionReturnValue = true;
         return functionReturnValue;
     }
@@ -632,9 +632,9 @@ partial class Module1
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
         // The field at word 5 is copied through its own copy routine rather than word by word.
         gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
-        eya((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
-        eya((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
-        eya((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
+        Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
+        Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
+        Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
         *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
         *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
         *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
@@ -654,9 +654,9 @@ partial class Module1
         *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
         gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
-        eya((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
-        eya((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
-        eya((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
+        Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
+        Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
+        Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
         *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
         *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
         *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
@@ -830,7 +830,7 @@ partial class Module1
     internal static unsafe CCalValue* ffl(CCalValue* a, CCalValue* second)
     {
         CCalValue* functionReturnValue = default;
-        eya((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
+        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
         *(double*)((nint)a + 8 * 4) = *(double*)((nint)second + 8 * 4);
         *(double*)((nint)a + 10 * 4) = *(double*)((nint)second + 10 * 4);
         *(int*)((nint)a + 12 * 4) = *(int*)((nint)second + 12 * 4);
@@ -845,8 +845,8 @@ partial class Module1
     /// </summary>
     internal static unsafe void ffm(CCalValue* a, CArchive* archive, uint ver)
     {
-        ena((CObject*)a, archive);
-        eyb((CPointD*)((nint)a + 2 * 4), archive, ver);
+        Serialize((CObject*)a, archive);
+        Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
         // A non-zero result means the archive is saving; otherwise the value is read back into the
         // field.
         if (fot(archive) != 0)
@@ -890,9 +890,9 @@ partial class Module1
             // 536870911 is the largest count whose size in bytes (count * 8) still fits in 32
             // bits; a larger count asks for 4294967295 bytes, which is meant to fail.
             if (*(int*)((nint)a + (26 + sw) * 4) <= 536870911u)
-                *(int*)((nint)a + (28 + sw) * 4) = (int)gwy((uint)*(int*)((nint)a + (26 + sw) * 4) * 8u);
+                *(int*)((nint)a + (28 + sw) * 4) = (int)Allocate((uint)*(int*)((nint)a + (26 + sw) * 4) * 8u);
             else
-                *(int*)((nint)a + (28 + sw) * 4) = (int)gwy(4294967295u);
+                *(int*)((nint)a + (28 + sw) * 4) = (int)Allocate(4294967295u);
 
             // A failed allocation ends the process instead of leaving a null buffer that later
             // reads would follow.
@@ -930,7 +930,7 @@ partial class Module1
         // A zero slot means no buffer, so nothing is freed.
         if (*(int*)((nint)a + (28 + sw) * 4) != 0)
         {
-            gvs(*(int*)((nint)a + (28 + sw) * 4));
+            Free((void*)*(int*)((nint)a + (28 + sw) * 4));
             *(int*)((nint)a + (28 + sw) * 4) = 0;
         }
     }
@@ -1123,7 +1123,7 @@ partial class Module1
     internal static unsafe CContPoint* fgu(CContPoint* a, CContPoint* second)
     {
         CContPoint* functionReturnValue = default;
-        eya((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
+        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
         *(int*)((nint)a + 8 * 4) = *(int*)((nint)second + 8 * 4);
         *(int*)((nint)a + 9 * 4) = *(int*)((nint)second + 9 * 4);
         *(int*)((nint)a + 10 * 4) = *(int*)((nint)second + 10 * 4);
@@ -1137,8 +1137,8 @@ partial class Module1
     /// </summary>
     internal static unsafe void fgv(CContPoint* a, CArchive* archive, uint ver)
     {
-        ena((CObject*)a, archive);
-        eyb((CPointD*)((nint)a + 2 * 4), archive, ver);
+        Serialize((CObject*)a, archive);
+        Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
         if (fot(archive) != 0)
         {
             hda(archive, *(int*)((nint)a + 8 * 4));
@@ -1172,7 +1172,7 @@ partial class Module1
     {
         int i;
 
-        ena((CObject*)a, archive);
+        Serialize((CObject*)a, archive);
         // When saving, only the count and the height are written here; when loading, they are read
         // back in the same order, so the two branches must keep matching field order.
         if (fot(archive) != 0)

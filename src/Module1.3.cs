@@ -5,7 +5,7 @@ internal partial class Module1
 {
     internal static unsafe void fhm(CContGroup* @this, CArchive* archive, uint ver)
     {
-        ena((CObject*)@this, archive);
+        Serialize((CObject*)@this, archive);
 
         // fot is nonzero when storing. The three counts are written and read in the same order,
         // which the file format depends on.
@@ -28,7 +28,7 @@ internal partial class Module1
         // +56.
         for (int index = 0; index < *(int*)((nint)@this + 24); index++)
         {
-            fha(*(int*)((nint)@this + 56) + index * 24, archive, ver);
+            fha((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), archive, ver);
         }
     }
 
@@ -91,7 +91,7 @@ internal partial class Module1
         }
         else
         {
-            result = fhb(*(int*)((nint)@this + 56) + index * 24);
+            result = fhb((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
 
         return result;
@@ -103,7 +103,7 @@ internal partial class Module1
         // nothing.
         if (index < *(int*)((nint)@this + 28))
         {
-            fhc(*(int*)((nint)@this + 56) + index * 24, cnt);
+            fhc((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), cnt);
         }
     }
 
@@ -111,7 +111,7 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 28))
         {
-            fhd(*(int*)((nint)@this + 56) + index * 24);
+            fhd((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
     }
 
@@ -119,7 +119,7 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 24))
         {
-            fhe(*(int*)((nint)@this + 56) + index * 24);
+            fhe((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
     }
 
@@ -133,7 +133,7 @@ internal partial class Module1
         }
         else
         {
-            result = fhf(*(int*)((nint)@this + 56) + index * 24);
+            result = fhf((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
 
         return result;
@@ -143,13 +143,13 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 28))
         {
-            fhg(*(int*)((nint)@this + 56) + index * 24, z);
+            fhg((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), z);
         }
     }
 
     internal static unsafe void fip(CTriLineZokusei* @this)
     {
-        enk((CObject*)@this);
+        Destruct((CObject*)@this);
     }
 
     internal static unsafe CTriLineZokusei* fiq(CTriLineZokusei* @this, CTriLineZokusei* second)
@@ -165,7 +165,7 @@ internal partial class Module1
 
     internal static unsafe void fir(CTriLineZokusei* @this, CArchive* archive, uint ver)
     {
-        ena((CObject*)@this, archive);
+        Serialize((CObject*)@this, archive);
 
         // Only +4 and +8 go into the archive. +12, +16 and +24 are not stored, so after a load
         // they keep their earlier values.
@@ -255,7 +255,7 @@ internal partial class Module1
 
     internal static unsafe void fjf(CTriLine* @this, CArchive* archive, uint ver)
     {
-        ena((CObject*)@this, archive);
+        Serialize((CObject*)@this, archive);
 
         if (fot(archive) != 0)
         {
@@ -345,7 +345,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)@this + 24) != 0)
         {
-            gvs(*(int*)((nint)@this + 24));
+            Free((void*)*(int*)((nint)@this + 24));
             *(int*)((nint)@this + 24) = 0;
         }
     }
@@ -357,7 +357,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)@this + 32) != 0)
         {
-            gvs(*(int*)((nint)@this + 32));
+            Free((void*)*(int*)((nint)@this + 32));
             *(int*)((nint)@this + 32) = 0;
         }
     }
@@ -593,7 +593,7 @@ internal partial class Module1
 
     internal static unsafe void fmm(CAveArea* @this, CArchive* archive, uint ver)
     {
-        ena((CObject*)@this, archive);
+        Serialize((CObject*)@this, archive);
 
         // Storing writes only the base part; everything below happens on load.
         if (fot(archive) != 0)
@@ -639,7 +639,7 @@ internal partial class Module1
     {
         if (*(int*)((nint)@this + 44) != 0)
         {
-            gvs(*(int*)((nint)@this + 44));
+            Free((void*)*(int*)((nint)@this + 44));
             *(int*)((nint)@this + 44) = 0;
         }
     }
@@ -691,8 +691,8 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool fnj(CTablet* @this, CPointD* A_0, CPointD* A_1, double* A_2, int* A_3)
     {
-        eya(A_0, (CPointD*)@this);
-        eya(A_1, (CPointD*)((nint)@this + 24));
+        Assign(A_0, (CPointD*)@this);
+        Assign(A_1, (CPointD*)((nint)@this + 24));
         *A_2 = *(double*)((nint)@this + 48);
         *A_3 = *(int*)((nint)@this + 56);
 
@@ -1346,7 +1346,7 @@ internal partial class Module1
 
     internal static unsafe void frz(CAboutDlg* @this, CDataExchange* pDX)
     {
-        emx((CWnd*)@this, pDX);
+        DoDataExchange((CWnd*)@this, pDX);
         DDX_Control(pDX, 1104, (CWnd*)((nint)@this + 168));
     }
 

@@ -266,7 +266,7 @@ static partial class Module1
         {
             tmp_0004 = -1;
         }
-        mp = (double*)gwy((uint)tmp_0004);
+        mp = (double*)Allocate((uint)tmp_0004);
         if (mp == null)
         {
             exit(1);
@@ -309,7 +309,7 @@ static partial class Module1
 
         // Freed before the angle maths, since every value needed has already been copied into
         // locals.
-        gvs(mp); /*Deallocate Memory*/
+        Free(mp); /*Deallocate Memory*/
 
         Angle = atan2(mnq - LowerY, mno - UpperY);
 
@@ -351,7 +351,7 @@ static partial class Module1
         {
             tmp_0004 = -1;
         }
-        mp = (double*)gwy((uint)tmp_0004);
+        mp = (double*)Allocate((uint)tmp_0004);
         if (mp == null)
         {
             exit(1);
@@ -406,7 +406,7 @@ static partial class Module1
             }
             dv = dv + v;
         }
-        gvs(mp); /*Deallocate Memory*/
+        Free(mp); /*Deallocate Memory*/
         // Unlike kchk_naigai, this returns 0 for a total of about 2π, 1 for about 0, and 2 for
         // anything else. The total is not passed through Abs first, so a sum of -2π falls into 2.
         if (Math.Abs(dv - 2 * Math.PI) < 0.001)
@@ -819,11 +819,11 @@ static partial class Module1
     public static unsafe void gew(CHRB_WINView* a, CDC* pDC, int sw)
     {
         int cnt;
-        CHRB_WINDoc* doc = epr(a);
+        CHRB_WINDoc* doc = GetDocument(a);
 
         int wa;
 
-        wa = (int)(fer(&doc->MapIPrm) * exn(&a->Gamen));
+        wa = (int)(fer(&doc->MapIPrm) * GetScale(&a->Gamen));
 
         // Skips drawing when the computed scale value falls below 5.
         if (wa >= 5)
@@ -841,7 +841,7 @@ static partial class Module1
     public static unsafe void gfa(CHRB_WINView* a, CDC* pDC, int sw)
     {
         int cnt, mxnom;
-        var doc = epr(a);
+        var doc = GetDocument(a);
 
         mxnom = fmy(&doc->averkid);
         for (cnt = 0; cnt < mxnom; cnt = cnt + 1)
@@ -899,7 +899,7 @@ static partial class Module1
     // 角度指示
     public static unsafe void gfj(CKaku_Idou* a, CDataExchange* pDX)
     {
-        emx((CWnd*)a, pDX);
+        DoDataExchange((CWnd*)a, pDX);
         DDX_Text(pDX, 1003, (double*)((nint)a + 176));
         DDX_Text(pDX, 1004, (double*)((nint)a + 184));
     }
@@ -1337,7 +1337,7 @@ static partial class Module1
 
     public static unsafe void ghj(CPrgrsDlg* a, CDataExchange* pDX)
     {
-        emx((CWnd*)a, pDX);
+        DoDataExchange((CWnd*)a, pDX);
         DDX_Control(pDX, 1076, (CWnd*)((nint)a + 176));
     }
 

@@ -282,7 +282,7 @@ internal partial class Module1
 
 	internal static unsafe int ShowMessage(CWnd* wnd, sbyte* lpszText, sbyte* lpszCaption, uint nType)
 	{
-		int result = gwl(wnd, lpszText, lpszCaption, nType);
+		int result = MessageBox(GetSafeHwnd(wnd), lpszText, lpszCaption, nType);
 		return result;
 	}
 

@@ -35,7 +35,7 @@ unsafe partial class Module1
 	internal static void fvd(ATL.gm *a, uint nBytes)  {
 	   sbyte *p = (sbyte*)fvg(nBytes);
 	   if (p == null)
-	      epq(-2147024882);
+	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
@@ -58,7 +58,7 @@ unsafe partial class Module1
 	internal static void fvh(ATL.gl *a, uint nBytes)  {
 	   char *p = (char*)fvg(nBytes);
 	   if (p == null)
-	      epq(-2147024882);
+	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
@@ -131,7 +131,7 @@ unsafe partial class Module1
 	internal static void fwg(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
 	internal static void fwh(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
 
-	   CHRB_WINDoc *d = epr(a);
+	   CHRB_WINDoc *d = GetDocument(a);
 	   gdq(d);
 	}
 	internal static void fwn(CHRB_WINView *a)  {
@@ -168,7 +168,7 @@ unsafe partial class Module1
 	}
 
 	internal static void fwz(CHRB_WINView *a)  {
-	   eqh((CWnd*)a, 0, 1);
+	   Invalidate((CWnd*)a, null, 1);
 	}
 	internal static void fxc(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 80;
@@ -292,7 +292,7 @@ unsafe partial class Module1
 	}
 
 	internal static void fyh(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
 	   int n;
@@ -306,7 +306,7 @@ unsafe partial class Module1
 	}
 
 	internal static void fyi(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
 	   int n;
@@ -320,7 +320,7 @@ unsafe partial class Module1
 	}
 
 	internal static void fyj(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
 	   int n;
@@ -334,7 +334,7 @@ unsafe partial class Module1
 	}
 
 	internal static void fyk(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
 	   int n;
@@ -348,7 +348,7 @@ unsafe partial class Module1
 	   *(int*)((nint)a + 80592) = 0;
 	}
 	internal static void fym(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (fjt((CDigitalMap*)((nint)doc + 1704)) <= 0)
 	      return;
 	   if (*(int*)((nint)doc + 696) == 0 || *(int*)((nint)doc + 696) == 2)
@@ -357,22 +357,22 @@ unsafe partial class Module1
 	   *(int*)((nint)a + 80592) = 0;
 	}
 	internal static void fyq(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   *(int*)(a->_m_byte364 + 0) = 121;
 	   *(int*)((nint)a + 80588) = 0;
 	   if (*(int*)((nint)doc + 832) != 0)
 	      return;
 	   *(int*)((nint)doc + 832) = 1;
-	   eqh((CWnd*)a, 0, 1);
+	   Invalidate((CWnd*)a, null, 1);
 	}
 
 	internal static void fyr(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   *(int*)(a->_m_byte364 + 0) = 122;
 	   if (*(int*)((nint)doc + 832) != 0)
 	      return;
 	   *(int*)((nint)doc + 832) = 1;
-	   eqh((CWnd*)a, 0, 1);
+	   Invalidate((CWnd*)a, null, 1);
 	}
 
 	internal static int fys(CHRB_WINView *a, CWnd *pWnd, uint nHitTest, uint message)  {
@@ -445,7 +445,7 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte364 + 0) = 383;
 	}
 	internal static void fzw(CHRB_WINView *a)  {
-	   CHRB_WINDoc *doc = epr(a);
+	   CHRB_WINDoc *doc = GetDocument(a);
 	   *(int*)(a->_m_byte364 + 0) = 48;
 	   *(int*)((nint)a + 80592) = 0;
 	   *(int*)((nint)a + 80408) = 0;

@@ -69,7 +69,7 @@ internal partial class Module1
 
     internal static unsafe void gii(CSen_Edit* pThis, CDataExchange* pDX)
     {
-        emx((CWnd*)pThis, pDX);
+        DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1004, (CWnd*)((nint)pThis + 176));
         DDX_Text(pDX, 1004, (double*)((nint)pThis + 304));
         // The value must lie within 0..1 inclusive. The DDV call comes right after its DDX_Text so
@@ -85,7 +85,7 @@ internal partial class Module1
 
     internal static unsafe void gip(CSen_settei* pThis, CDataExchange* pDX)
     {
-        emx((CWnd*)pThis, pDX);
+        DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1122, (CWnd*)((nint)pThis + 192));
         DDX_Control(pDX, 1121, (CWnd*)((nint)pThis + 320));
         DDX_Control(pDX, 1120, (CWnd*)((nint)pThis + 448));
@@ -173,7 +173,7 @@ internal partial class Module1
     internal static unsafe CImageList* gjf(CComboBoxEx* pThis, CImageList* pImageList)
     {
         // The image list is sent as its raw handle. hbw wraps the handle that comes back.
-        CImageList* previous = hbw(SendMessage(*(int*)((nint)pThis + 32), 1026u, 0u, gje(pImageList)));
+        CImageList* previous = hbw(SendMessage((HWND__*)*(int*)((nint)pThis + 32), 1026u, 0u, (int)gje(pImageList)));
         return previous;
     }
 
@@ -195,7 +195,7 @@ internal partial class Module1
 
     internal static unsafe void gjm(CSplshDlg* pThis, CDataExchange* pDX)
     {
-        emx((CWnd*)pThis, pDX);
+        DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1102, (CWnd*)((nint)pThis + 168));
         DDX_Control(pDX, 1103, (CWnd*)((nint)pThis + 296));
     }
@@ -318,7 +318,7 @@ internal partial class Module1
         // counts as a failed allocation, which is raised through epq.
         if (!glf(src) && glf(pThis))
         {
-            epq(-2147024882);
+            ThrowHResult(-2147024882);
         }
 
         ATL.CComBSTR* result = pThis;
@@ -369,7 +369,7 @@ internal partial class Module1
         {
             *(short*)pThis = 10;
             *(int*)((nint)pThis + 8) = hr;
-            epq(hr);
+            ThrowHResult(hr);
         }
     }
 
@@ -592,7 +592,7 @@ internal partial class Module1
         {
             // The buffer is freed and its pointer nulled, and count and capacity are reset. A
             // second call, or a call on an empty array, only resets the counts.
-            free(*(int*)pThis);
+            free((void*)*(int*)pThis);
             *(int*)pThis = 0;
         }
 
@@ -812,7 +812,7 @@ internal partial class Module1
 
     internal static unsafe void gpx(Suisin* pThis, CDataExchange* pDX)
     {
-        emx((CWnd*)pThis, pDX);
+        DoDataExchange((CWnd*)pThis, pDX);
         DDX_Text(pDX, 1003, (double*)((nint)pThis + 176));
         DDX_Text(pDX, 1004, (int*)((nint)pThis + 184));
     }
@@ -825,7 +825,7 @@ internal partial class Module1
 
     internal static unsafe void gqe(CSys_Keisan* pThis, CDataExchange* pDX)
     {
-        emx((CWnd*)pThis, pDX);
+        DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1100, (CWnd*)((nint)pThis + 200));
         DDX_Control(pDX, 1101, (CWnd*)((nint)pThis + 328));
         DDX_Control(pDX, 1025, (CWnd*)((nint)pThis + 456));
@@ -904,25 +904,25 @@ internal partial class Module1
         // gqr passes 0 to six controls and 1 to the one at offset 1992, and gqs passes the
         // reverse. The two handlers therefore keep these states complementary, and any control
         // added here needs both handlers changed.
-        gxe((CWnd*)((nint)pThis + 2632), 0);
-        gxe((CWnd*)((nint)pThis + 2504), 0);
-        gxe((CWnd*)((nint)pThis + 2376), 0);
-        gxe((CWnd*)((nint)pThis + 2248), 0);
-        gxe((CWnd*)((nint)pThis + 2120), 0);
-        gxe((CWnd*)((nint)pThis + 1992), 1);
-        gxe((CWnd*)((nint)pThis + 1864), 0);
+        DisableWnd((CWnd*)((nint)pThis + 2632));
+        DisableWnd((CWnd*)((nint)pThis + 2504));
+        DisableWnd((CWnd*)((nint)pThis + 2376));
+        DisableWnd((CWnd*)((nint)pThis + 2248));
+        DisableWnd((CWnd*)((nint)pThis + 2120));
+        EnableWnd((CWnd*)((nint)pThis + 1992));
+        DisableWnd((CWnd*)((nint)pThis + 1864));
     }
 
     internal static unsafe void gqs(CSys_Keisan* pThis)
     {
         gqj(pThis);
-        gxe((CWnd*)((nint)pThis + 2632), 1);
-        gxe((CWnd*)((nint)pThis + 2504), 1);
-        gxe((CWnd*)((nint)pThis + 2376), 1);
-        gxe((CWnd*)((nint)pThis + 2248), 1);
-        gxe((CWnd*)((nint)pThis + 2120), 1);
-        gxe((CWnd*)((nint)pThis + 1992), 0);
-        gxe((CWnd*)((nint)pThis + 1864), 1);
+        EnableWnd((CWnd*)((nint)pThis + 2632));
+        EnableWnd((CWnd*)((nint)pThis + 2504));
+        EnableWnd((CWnd*)((nint)pThis + 2376));
+        EnableWnd((CWnd*)((nint)pThis + 2248));
+        EnableWnd((CWnd*)((nint)pThis + 2120));
+        DisableWnd((CWnd*)((nint)pThis + 1992));
+        EnableWnd((CWnd*)((nint)pThis + 1864));
     }
 
     internal static unsafe void gra(CSys_Keisan* pThis)
@@ -965,11 +965,11 @@ internal partial class Module1
 
     internal static unsafe void grg(CEdit* pThis, int nStartChar, int nEndChar, int bNoScroll)
     {
-        SendMessage(*(int*)((nint)pThis + 32), 177u, (uint)nStartChar, nEndChar);
+        SendMessage((HWND__*)*(int*)((nint)pThis + 32), 177u, (uint)nStartChar, nEndChar);
         // Any nonzero bNoScroll skips the second message, so the caret is not scrolled into view.
         if (bNoScroll == 0)
         {
-            SendMessage(*(int*)((nint)pThis + 32), 183u, 0u, 0);
+            SendMessage((HWND__*)*(int*)((nint)pThis + 32), 183u, 0u, 0);
         }
     }
 

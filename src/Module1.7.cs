@@ -1,0 +1,379 @@
+using System;
+
+internal partial class Module1
+{
+    /// <summary>The kind of protection key that key_login logged in to; 0 while none is.</summary>
+    internal static int ProtectType;
+
+    /// <summary>Set by goc once ATL's module set-up has run.</summary>
+    internal static bool drt;
+
+    internal static int end_logout(int type)
+    {
+        int result = HaspLogOut(type);
+        return result;
+    }
+
+    /// <summary>
+    /// The start: the application object is made, then InitInstance checks the licence. On this
+    /// machine the key is refused, so no message loop runs, and ExitInstance (fsp) ends the run
+    /// with its exit code.
+    /// </summary>
+    internal static unsafe int Main()
+    {
+        CHRB_WINApp* app = (CHRB_WINApp*)NewObject(sizeof(CHRB_WINApp));
+        ConstructWinApp((CWinApp*)app, NewAnsiString("Program"));
+        InitInstance(app);
+        int result = fsp(app);
+        return result;
+    }
+
+    /// <summary>
+    /// Checks the licence through key_login. A refusal is told to the user, its status becomes
+    /// the exit code, and 0 is returned. Behind the check the main frame, document and view open.
+    /// </summary>
+    internal static unsafe int InitInstance(CHRB_WINApp* app)
+    {
+        int status = key_login();
+        if (status != 0)
+        {
+            ShowMessage(null, NewAnsiString("The protection key was not found."), AfxGetAppName(), 0x10u);
+            ((CWinApp*)app)->m_msgCur.wParam = (uint)status;
+            return 0;
+        }
+        ProtectType = status;
+        return OpenMainFrame(app) != null ? 1 : 0;
+    }
+
+    /// <summary>
+    /// Creates and joins the main frame, a child frame, the document and its view, each through
+    /// its PreCreateWindow; the child frame is then shown. Returns the view.
+    /// </summary>
+    internal static unsafe CHRB_WINView* OpenMainFrame(CHRB_WINApp* app)
+    {
+        tagCREATESTRUCTA cs = default;
+        CMainFrame* frame = (CMainFrame*)NewObject(sizeof(CMainFrame));
+        if (gfz(frame, &cs) == 0)
+        {
+            return null;
+        }
+        CreateEx((CWnd*)frame, null, 0);
+        ((CWinApp*)app)->baseclass_0.m_pMainWnd = (int)frame;
+
+        CHRB_WINDoc* doc = (CHRB_WINDoc*)NewObject(sizeof(CHRB_WINDoc));
+        ConstructDocument((CDocument*)doc);
+        gvx((ATL.cm*)((nint)doc + 2144));
+
+        CChildFrame* child = (CChildFrame*)NewObject(sizeof(CChildFrame));
+        cs = default;
+        if (PreCreateWindow(child, &cs) == 0)
+        {
+            return null;
+        }
+        CreateEx((CWnd*)child, (CWnd*)frame, 0);
+
+        CHRB_WINView* view = (CHRB_WINView*)NewObject(sizeof(CHRB_WINView));
+        cs = default;
+        if (fwc(view, &cs) == 0)
+        {
+            return null;
+        }
+        // 0xE900 is AFX_IDW_PANE_FIRST, the id of a frame's view.
+        CreateEx((CWnd*)view, (CWnd*)child, 0xE900);
+        *(int*)((nint)view + 128) = (int)doc;
+        ActivateFrame(child, 1);
+        return view;
+    }
+
+    // The message maps: each class's own, on the map of its MFC base class.
+    internal static unsafe AFX_MSGMAP* emr()
+    {
+        return MessageMap("CCalThreads", "CWinThread");
+    }
+
+    internal static unsafe AFX_MSGMAP* enw()
+    {
+        return MessageMap("CChildFrame", "CMDIChildWnd");
+    }
+
+    internal static unsafe AFX_MSGMAP* eos()
+    {
+        return MessageMap("CCom_Tab", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* epx()
+    {
+        return MessageMap("CContrCfm", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* eqp()
+    {
+        return MessageMap("CContrDlg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* ero()
+    {
+        return MessageMap("CData_tani", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* eru()
+    {
+        return MessageMap("CDGmapDlg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* esh()
+    {
+        return MessageMap("CDialog_Test", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* esp()
+    {
+        return MessageMap("CExpiry_msg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* esx()
+    {
+        return MessageMap("CHansya", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* fro()
+    {
+        return MessageMap("CHRB_WINApp", "CWinApp");
+    }
+
+    internal static unsafe AFX_MSGMAP* fsb()
+    {
+        return MessageMap("CAboutDlg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* fto()
+    {
+        return MessageMap("CHRB_WINDoc", "CDocument");
+    }
+
+    internal static unsafe AFX_MSGMAP* fvy()
+    {
+        return MessageMap("CHRB_WINView", "CScrollView");
+    }
+
+    internal static unsafe AFX_MSGMAP* gfl()
+    {
+        return MessageMap("CKaku_Idou", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gft()
+    {
+        return MessageMap("CMainFrame", "CMDIFrameWnd");
+    }
+
+    internal static unsafe AFX_MSGMAP* ghl()
+    {
+        return MessageMap("CPrgrsDlg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gik()
+    {
+        return MessageMap("CSen_Edit", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gir()
+    {
+        return MessageMap("CSen_settei", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gjo()
+    {
+        return MessageMap("CSplshDlg", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gpz()
+    {
+        return MessageMap("Suisin", "CDialog");
+    }
+
+    internal static unsafe AFX_MSGMAP* gqg()
+    {
+        return MessageMap("CSys_Keisan", "CDialog");
+    }
+
+    // The runtime classes that ReadObject creates and loads objects by.
+    internal static unsafe CRuntimeClass* eun()
+    {
+        return RuntimeClass("CPointD", sizeof(CPointD), 1u, gyk(), (o, ar, v) => Serialize((CPointD*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* euu()
+    {
+        return RuntimeClass("CHrb_Inf", sizeof(CHrb_Inf), 1u, gyk(), null);
+    }
+
+    internal static unsafe CRuntimeClass* eva()
+    {
+        return RuntimeClass("CCalArea", sizeof(CCalArea), 1u, gyk(), null);
+    }
+
+    internal static unsafe CRuntimeClass* evg()
+    {
+        return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, gyk(), (o, ar, v) => ffm((CCalValue*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* evm()
+    {
+        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => fmm((CAveArea*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* evs()
+    {
+        return RuntimeClass("CDigitalMap", sizeof(CDigitalMap), 1u, gyk(), null);
+    }
+
+    internal static unsafe CRuntimeClass* evy()
+    {
+        return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, gyk(), (o, ar, v) => fgv((CContPoint*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* ewe()
+    {
+        return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, gyk(), (o, ar, v) => fha((CContPolyLine*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* ewk()
+    {
+        return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, gyk(), (o, ar, v) => fhm((CContGroup*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* ewq()
+    {
+        return RuntimeClass("CContPara", sizeof(CContPara), 1u, gyk(), null);
+    }
+
+    internal static unsafe CRuntimeClass* eww()
+    {
+        return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, gyk(), (o, ar, v) => fir((CTriLineZokusei*)o, ar, v));
+    }
+
+    internal static unsafe CRuntimeClass* exc()
+    {
+        return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, gyk(), (o, ar, v) => fjf((CTriLine*)o, ar, v));
+    }
+
+    // The dialogs' constructors: the base dialog with the dialog's own DoDataExchange, and its strings.
+    internal static unsafe CAboutDlg* Construct(CAboutDlg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => frz((CAboutDlg*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CCom_Tab* Construct(CCom_Tab* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CCom_Tab*)w, dx));
+        gvx((ATL.cm*)((nint)dlg + 680));
+        return dlg;
+    }
+
+    internal static unsafe CContrCfm* Construct(CContrCfm* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CContrCfm*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CContrDlg* Construct(CContrDlg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CContrDlg*)w, dx));
+        gvx((ATL.cm*)((nint)dlg + 336));
+        gvx((ATL.cm*)((nint)dlg + 340));
+        gvx((ATL.cm*)((nint)dlg + 344));
+        gvx((ATL.cm*)((nint)dlg + 368));
+        gvx((ATL.cm*)((nint)dlg + 392));
+        gvx((ATL.cm*)((nint)dlg + 396));
+        return dlg;
+    }
+
+    internal static unsafe CData_tani* Construct(CData_tani* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CData_tani*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CDGmapDlg* Construct(CDGmapDlg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CDGmapDlg*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CDialog_Test* Construct(CDialog_Test* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CDialog_Test*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CExpiry_msg* Construct(CExpiry_msg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CExpiry_msg*)w, dx), d => OnInitDialog((CExpiry_msg*)d));
+        gvx((ATL.cm*)((nint)dlg + 172));
+        gvx((ATL.cm*)((nint)dlg + 176));
+        gvx((ATL.cm*)((nint)dlg + 180));
+        return dlg;
+    }
+
+    internal static unsafe CHansya* Construct(CHansya* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CHansya*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CKaku_Idou* Construct(CKaku_Idou* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gfj((CKaku_Idou*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CPrgrsDlg* Construct(CPrgrsDlg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => ghj((CPrgrsDlg*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CSen_Edit* Construct(CSen_Edit* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gii((CSen_Edit*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CSen_settei* Construct(CSen_settei* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gip((CSen_settei*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CSplshDlg* Construct(CSplshDlg* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gjm((CSplshDlg*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe CSys_Keisan* Construct(CSys_Keisan* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gqe((CSys_Keisan*)w, dx));
+        gvx((ATL.cm*)((nint)dlg + 2844));
+        return dlg;
+    }
+
+    internal static unsafe CWait* Construct(CWait* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange(w, dx));
+        return dlg;
+    }
+
+    internal static unsafe Suisin* Construct(Suisin* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => gpx((Suisin*)w, dx));
+        return dlg;
+    }
+
+    internal static unsafe zahyou_jiku* Construct(zahyou_jiku* dlg)
+    {
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange(w, dx));
+        return dlg;
+    }
+}

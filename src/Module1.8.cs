@@ -1,0 +1,398 @@
+using System;
+
+internal partial class Module1
+{
+    // The drawing records kept for printing, each an array made by new[] (its count in the 4 bytes
+    // before it); gdq frees them.
+    internal static unsafe CCslin* Cslin;
+    internal static unsafe CDline* Dline;
+    internal static unsafe CPLline* PLline;
+    internal static unsafe CPlot* Plot;
+    internal static unsafe CAploff* Aploff;
+    internal static unsafe CDelips* Delips;
+    internal static unsafe CGcir* Gcir;
+    internal static unsafe CGG* GG;
+    internal static unsafe CArohd* Arohd;
+    internal static unsafe CApdlin* Apdlin;
+    internal static unsafe CVkanji* Vkanji;
+    internal static unsafe CJun* Jun;
+
+    /// <summary>
+    /// Multiplies n by size for a buffer's byte count, throwing through ThrowHResult when the
+    /// product does not fit in 32 bits.
+    /// </summary>
+    internal static unsafe uint fvk(uint n, uint size)
+    {
+        uint result;
+        int hr = gjp(&result, n, size);
+        if (hr < 0)
+        {
+            ThrowHResult(hr);
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// The array form of delete: each of the count elements stored before the array is destroyed,
+    /// last first, then the block is freed when bit 0 of flags is set.
+    /// </summary>
+    private static unsafe void* DeleteArray(void* array, int size, int flags, Action<IntPtr> destroy)
+    {
+        int* block = (int*)array - 1;
+        for (int i = *block - 1; i >= 0; i = i - 1)
+        {
+            destroy((IntPtr)((nint)array + i * size));
+        }
+        if ((flags & 1) != 0)
+        {
+            delete(block);
+        }
+        return block;
+    }
+
+    internal static unsafe void* gde(CCslin* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CCslin), flags, p => ggk((CCslin*)p));
+    }
+
+    internal static unsafe void* gdf(CDline* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CDline), flags, p => ggm((CDline*)p));
+    }
+
+    internal static unsafe void* gdg(CPLline* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CPLline), flags, p => ggo((CPLline*)p));
+    }
+
+    internal static unsafe void* gdh(CPlot* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CPlot), flags, p => ggq((CPlot*)p));
+    }
+
+    internal static unsafe void* gdi(CAploff* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CAploff), flags, p => ggs((CAploff*)p));
+    }
+
+    internal static unsafe void* gdj(CDelips* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CDelips), flags, p => ggu((CDelips*)p));
+    }
+
+    internal static unsafe void* gdk(CGcir* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CGcir), flags, p => ggw((CGcir*)p));
+    }
+
+    internal static unsafe void* gdl(CGG* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CGG), flags, p => ggy((CGG*)p));
+    }
+
+    internal static unsafe void* gdm(CArohd* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CArohd), flags, p => gha((CArohd*)p));
+    }
+
+    internal static unsafe void* gdn(CApdlin* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CApdlin), flags, p => ghc((CApdlin*)p));
+    }
+
+    internal static unsafe void* gdo(CVkanji* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CVkanji), flags, p => ghe((CVkanji*)p));
+    }
+
+    internal static unsafe void* gdp(CJun* a, int flags)
+    {
+        return DeleteArray(a, sizeof(CJun), flags, p => ghg((CJun*)p));
+    }
+
+    /// <summary>
+    /// The scalar deleting destructor: the attribute holds no owned members, so it is only freed,
+    /// when bit 0 of flags is set.
+    /// </summary>
+    internal static unsafe void* ezi(CLineZokusei* a, uint flags)
+    {
+        if ((flags & 1u) != 0)
+        {
+            delete(a);
+        }
+        return a;
+    }
+
+    /// <summary>
+    /// Sets up the point buffer at +16 for the count at +4, 48 bytes a point, zeroed; a buffer
+    /// held before is freed first, and a count of zero or less leaves no buffer.
+    /// </summary>
+    internal static unsafe void fhd(CContPolyLine* a)
+    {
+        fhe(a);
+        if (*(int*)((nint)a + 1 * 4) > 0)
+        {
+            uint size = (uint)*(int*)((nint)a + 1 * 4) * 48u;
+            *(int*)((nint)a + 4 * 4) = (int)Allocate(size);
+            if (*(int*)((nint)a + 4 * 4) != 0)
+                memset((void*)*(int*)((nint)a + 4 * 4), 0, size);
+        }
+    }
+
+    /// <summary>
+    /// Frees the point buffer at +16 and clears the slot.
+    /// </summary>
+    internal static unsafe void fhe(CContPolyLine* a)
+    {
+        if (*(int*)((nint)a + 4 * 4) != 0)
+        {
+            Free((void*)*(int*)((nint)a + 4 * 4));
+            *(int*)((nint)a + 4 * 4) = 0;
+        }
+    }
+
+    /// <summary>
+    /// Sets up the polylines at +56, 24 bytes each, zeroed, for the larger of the counts at +24
+    /// and +28, since fhz..fie index by both; a buffer held before is freed first.
+    /// </summary>
+    internal static unsafe void fhw(CContGroup* a)
+    {
+        if (*(int*)((nint)a + 56) != 0)
+        {
+            Free((void*)*(int*)((nint)a + 56));
+            *(int*)((nint)a + 56) = 0;
+        }
+        int count = Math.Max(*(int*)((nint)a + 24), *(int*)((nint)a + 28));
+        if (count > 0)
+        {
+            *(int*)((nint)a + 56) = (int)Allocate((uint)count * 24u);
+            memset((void*)*(int*)((nint)a + 56), 0, (uint)count * 24u);
+        }
+    }
+
+    /// <summary>
+    /// Sets up the elements at +8 for the count at +4, 32 bytes each, zeroed; a buffer held
+    /// before is freed first.
+    /// </summary>
+    internal static unsafe void fji(CTriLine* a)
+    {
+        if (*(int*)((nint)a + 8) != 0)
+        {
+            Free((void*)*(int*)((nint)a + 8));
+            *(int*)((nint)a + 8) = 0;
+        }
+        if (*(int*)((nint)a + 4) > 0)
+        {
+            *(int*)((nint)a + 8) = (int)Allocate((uint)*(int*)((nint)a + 4) * 32u);
+            memset((void*)*(int*)((nint)a + 8), 0, (uint)*(int*)((nint)a + 4) * 32u);
+        }
+    }
+
+    /// <summary>
+    /// Sets up the element buffer at +44 for the capacity at +36, one CCalValue (56 bytes) each.
+    /// </summary>
+    internal static unsafe void fmv(CAveArea* a)
+    {
+        *(int*)((nint)a + 44) = (int)Allocate((uint)*(int*)((nint)a + 36) * 56u);
+    }
+
+    /// <summary>
+    /// Clears every element of the buffer at +44, over the capacity at +36.
+    /// </summary>
+    internal static unsafe void fmq(CAveArea* a)
+    {
+        memset((void*)*(int*)((nint)a + 44), 0, (uint)*(int*)((nint)a + 36) * 56u);
+    }
+
+    /// <summary>
+    /// Marks every element of the buffer at +44 as not yet placed on the grid: both grid indices
+    /// -1.
+    /// </summary>
+    internal static unsafe void fmt(CAveArea* a)
+    {
+        for (int i = 0; i < *(int*)((nint)a + 36); i = i + 1)
+        {
+            *(int*)(*(int*)((nint)a + 44) + i * 56 + 48) = -1;
+            *(int*)(*(int*)((nint)a + 44) + i * 56 + 52) = -1;
+        }
+    }
+
+    /// <summary>
+    /// AddTail of the point list: a new node (next 0, prev 4, point 8) at the tail holds a copy of
+    /// aPoint.
+    /// </summary>
+    internal static unsafe __POSITION* fol(fa* a, CPointD* aPoint)
+    {
+        fa.CNode* node = (fa.CNode*)Allocate((uint)sizeof(fa.CNode));
+        memset(node, 0, (uint)sizeof(fa.CNode));
+        Assign((CPointD*)((nint)node + 8), aPoint);
+        *(int*)((nint)node + 4) = *(int*)((nint)a + 8);
+        if (*(int*)((nint)a + 8) != 0)
+            *(int*)*(int*)((nint)a + 8) = (int)node;
+        else
+            *(int*)((nint)a + 4) = (int)node;
+        *(int*)((nint)a + 8) = (int)node;
+        *(int*)((nint)a + 12) = *(int*)((nint)a + 12) + 1;
+        return (__POSITION*)node;
+    }
+
+    /// <summary>
+    /// The entry index of a grid cell: row times the columns at +12, plus column; -1 outside the
+    /// grid of +16 rows.
+    /// </summary>
+    internal static unsafe int fkb(CDigitalMap* a, int row, int column)
+    {
+        if (row < 0 || column < 0 || row >= fjx(a) || column >= fjv(a))
+        {
+            return -1;
+        }
+        return row * fjv(a) + column;
+    }
+
+    /// <summary>
+    /// The flag of entry i, from the int buffer at +32.
+    /// </summary>
+    internal static unsafe int fli(CDigitalMap* a, int i)
+    {
+        return *(int*)(*(int*)((nint)a + 32) + i * 4);
+    }
+
+    internal static unsafe void flj(CDigitalMap* a, int i, int v)
+    {
+        *(int*)(*(int*)((nint)a + 32) + i * 4) = v;
+    }
+
+    /// <summary>
+    /// Pen plotting in map units: ipen 3 moves to the point, 2 draws a line to it.
+    /// </summary>
+    internal static unsafe int gcq(CHRB_WINView* a, double x, double y, int ipen, CDC* pDC)
+    {
+        int sx = (int)gcj(a, x);
+        int sy = (int)gck(a, y);
+        if (ipen == 3)
+            MoveToEx(pDC->m_hDC, sx, sy, null);
+        else
+            LineTo(pDC->m_hDC, sx, sy);
+        return 0;
+    }
+
+    /// <summary>
+    /// Draws the line from A to B. RL, DL, N1 and N2 come as CDline holds them; every caller
+    /// passes the plain solid line (DL 0).
+    /// </summary>
+    internal static unsafe int gco(CHRB_WINView* a, double xa, double ya, double xb, double yb, double rl, double dl, int n1, int n2, CDC* pDC)
+    {
+        gcq(a, xa, ya, 3, pDC);
+        gcq(a, xb, yb, 2, pDC);
+        return 0;
+    }
+
+    /// <summary>
+    /// Draws a size-pixel dot at map point (x, y) in the geq colour of value, on five grades
+    /// spread evenly over the digital map's heights of set sw, and writes the value beside it.
+    /// </summary>
+    private static unsafe void gexDot(CHRB_WINView* a, CDC* pDC, double x, double y, double value, int sw, int size)
+    {
+        CHRB_WINDoc* doc = GetDocument(a);
+        double* hgrd = stackalloc double[5];
+        for (int i = 0; i < 5; i = i + 1)
+        {
+            hgrd[i] = fkp(&doc->digimap, sw) + (fks(&doc->digimap, sw) - fkp(&doc->digimap, sw)) * i / 4.0;
+        }
+        uint clr = geq(a, value, hgrd, sw);
+        int sx = (int)gcj(a, x);
+        int sy = (int)gck(a, y);
+        for (int i = 0; i < size * size; i = i + 1)
+        {
+            gek(pDC, sx + i % size, sy + i / size, clr);
+        }
+        sbyte* text = NewAnsiString(value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
+        TextOutA(pDC->m_hDC, sx + size + 1, sy, text, (int)strlen(text));
+        delete(text);
+    }
+
+    /// <summary>
+    /// Draws digital-map entry cnt: its cell (row and column over the +12 columns, from origin
+    /// +40/+48 by pitch +128/+136) in the colour of its value from the buffer at +24.
+    /// </summary>
+    internal static unsafe void gex(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
+    {
+        CDigitalMap* map = &GetDocument(a)->digimap;
+        double x = fkn(map) + cnt % fjv(map) * fla(map);
+        double y = fko(map) + cnt / fjv(map) * flb(map);
+        gexDot(a, pDC, x, y, *(double*)(*(int*)((nint)map + 24) + cnt * 8), sw, size);
+    }
+
+    /// <summary>
+    /// Draws CAveArea element cnt (a CCalValue in the buffer at +44) at its position in the colour
+    /// of its value of set sw.
+    /// </summary>
+    internal static unsafe void gez(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
+    {
+        CAveArea* area = &GetDocument(a)->averkid;
+        CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
+        gexDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), ffd(e, sw), sw, size);
+    }
+
+    /// <summary>
+    /// Nonzero when set sw is already the one the document shows (its int at 692).
+    /// </summary>
+    internal static unsafe int etj(CHRB_WINView* a, int sw)
+    {
+        return *(int*)((nint)GetDocument(a) + 692) == sw ? 1 : 0;
+    }
+
+    /// <summary>
+    /// Makes set sw the one the document shows, and redraws.
+    /// </summary>
+    internal static unsafe void etr(CHRB_WINView* a, int sw)
+    {
+        *(int*)((nint)GetDocument(a) + 692) = sw;
+        fwz(a);
+    }
+
+    /// <summary>
+    /// Fits the drawing afresh: the extents are cleared for the next drawing to gather, and the
+    /// view is redrawn.
+    /// </summary>
+    internal static unsafe void fwm(CHRB_WINView* a)
+    {
+        gdc(a);
+        fwz(a);
+    }
+
+    /// <summary>
+    /// Starts step kind of the measuring command: the step goes into 80408, and the view is
+    /// redrawn.
+    /// </summary>
+    internal static unsafe void fqm(CHRB_WINView* a, int kind)
+    {
+        *(int*)((nint)a + 80408) = kind;
+        fwz(a);
+    }
+
+    /// <summary>
+    /// Ends the measuring command: the mode kept at 368 comes back, and the view is redrawn.
+    /// </summary>
+    internal static unsafe void fqn(CHRB_WINView* a)
+    {
+        *(int*)(a->_m_byte364 + 0) = *(int*)(a->_m_byte368 + 0);
+        fwz(a);
+    }
+
+    /// <summary>
+    /// Takes the values of the controls into the fields, before a button's handler works on them.
+    /// </summary>
+    internal static unsafe void gqj(CSys_Keisan* pThis)
+    {
+        gwh((CWnd*)pThis, 1);
+    }
+
+    /// <summary>
+    /// Confirms: the dialog closes with OK.
+    /// </summary>
+    internal static unsafe void eqb(CContrCfm* pThis)
+    {
+        gwj((CDialog*)pThis);
+    }
+}
