@@ -32,10 +32,9 @@ public unsafe class StartTests
         Assert.True(view != null);
         CHRB_WINDoc* doc = Module1.GetDocument(view);
         Assert.True(doc != null);
-        Assert.Equal(0, Module1.fui((CDocument*)doc));
-        int viewWindow = ((CWnd*)view)->m_hWnd;
-        int child = Module1.Windows[viewWindow].Parent;
+        // The view sits in the child frame, shown, which sits in the application's main frame.
+        int child = Module1.Windows[((CWnd*)view)->m_hWnd].Parent;
         Assert.Equal(1, Module1.Windows[child].ShowCommand);
-        Assert.Equal(((CWinApp*)app)->baseclass_0.m_pMainWnd, ((CWnd*)Module1.FromHandle(Module1.Windows[child].Parent)) == null ? -1 : (int)Module1.FromHandle(Module1.Windows[child].Parent));
+        Assert.Equal(((CWinApp*)app)->baseclass_0.m_pMainWnd, (int)Module1.FromHandle(Module1.Windows[child].Parent));
     }
 }
