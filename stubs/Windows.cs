@@ -328,24 +328,29 @@ internal static unsafe partial class Module1
         throw new StructuredException(code, flags);
     }
 
-    /// <summary>Every heap is the low heap here.</summary>
+    /// <summary>Every heap is the low heap here: a block keeps the size asked for in the 8 bytes before it.</summary>
     internal static void* HeapAlloc(int hHeap, uint flags, uint nBytes)
     {
-        void* p = malloc(nBytes);
-        if (p != null && (flags & 8u) != 0) // HEAP_ZERO_MEMORY
+        byte* block = nBytes > uint.MaxValue - 8u ? null : (byte*)malloc(nBytes + 8u);
+        if (block == null)
         {
-            memset(p, 0, nBytes);
+            return null;
         }
-        return p;
+        *(uint*)block = nBytes;
+        if ((flags & 8u) != 0) // HEAP_ZERO_MEMORY
+        {
+            memset(block + 8, 0, nBytes);
+        }
+        return block + 8;
     }
 
     internal static int HeapFree(int hHeap, uint flags, void* p)
     {
-        free(p);
+        free((byte*)p - 8);
         return 1;
     }
 
-    internal static uint HeapSize(int hHeap, uint flags, void* p) => _msize(p);
+    internal static uint HeapSize(int hHeap, uint flags, void* p) => *(uint*)((byte*)p - 8);
 
     /// <summary>A BSTR: its byte length in the 4 bytes before it, two zero bytes after it.</summary>
     internal static char* SysAllocStringByteLen(int psz, uint len)

@@ -1,0 +1,214 @@
+using Xunit;
+
+public unsafe class AtlTests
+{
+    private const int Overflow = unchecked((int)0x80070216);
+    private const int InvalidArg = unchecked((int)0x80070057);
+
+    private static int Bstr(string text) => (int)Module1.SysAllocStringByteLen((int)Module1.NewAnsiString(text), (uint)text.Length);
+
+    [Fact]
+    public void CheckedArithmeticAlignmentAndHResults()
+    {
+        uint u = 0;
+        int i = 0;
+        Assert.Equal(0, Module1.fvj(&u, 65535, 65537));
+        Assert.Equal(uint.MaxValue, u);
+        Assert.Equal(0, Module1.gjp(&u, 3, 5));
+        Assert.Equal(15u, u);
+        Assert.Equal(0, Module1.gor(&u, uint.MaxValue - 1, 1));
+        Assert.Equal(uint.MaxValue, u);
+        Assert.Equal(0, Module1.gpq(&u, 2, 3));
+        Assert.Equal(5u, u);
+        Assert.Equal(0, Module1.gpr(&i, int.MaxValue - 1, 1));
+        Assert.Equal(int.MaxValue, i);
+        Assert.Equal(16, Module1.gpt(13, 8));
+        Assert.Equal(unchecked((int)0x80070005), Module1.HRESULT_FROM_WIN32(5));
+    }
+
+    [Fact]
+    public void OverflowReturnsTheErrorAndLeavesTheResult()
+    {
+        uint u = 7;
+        int i = 7;
+        Assert.Equal(Overflow, Module1.fvj(&u, 65536, 65536));
+        Assert.Equal(Overflow, Module1.gjp(&u, 65536, 65536));
+        Assert.Equal(Overflow, Module1.gor(&u, uint.MaxValue, 1));
+        Assert.Equal(Overflow, Module1.gpq(&u, 4000000000, 300000000));
+        Assert.Equal(Overflow, Module1.gpr(&i, int.MaxValue, 1));
+        Assert.Equal(7u, u);
+        Assert.Equal(7, i);
+    }
+
+    [Fact]
+    public void TempBuffersKeep128BytesInlineAndMoreOnTheHeap()
+    {
+        ATL.gl w;
+        ATL.gm b;
+        Assert.True(Module1.fvm(Module1.fua(&w, 64)) == w.szBuffer);
+        Module1.fvo(&w);
+        Assert.True(Module1.fvp(Module1.fub(&b, 128)) == b.szBuffer);
+        Module1.fvs(&b);
+        char* wide = Module1.fvm(Module1.fua(&w, 65));
+        Assert.True(wide != w.szBuffer && Module1._msize(wide) >= 130);
+        Module1.fvo(&w);
+        sbyte* bytes = Module1.fvp(Module1.fub(&b, 129));
+        Assert.True(bytes != b.szBuffer && Module1._msize(bytes) >= 129);
+        Module1.fvs(&b);
+    }
+
+    [Fact]
+    public void BuffersThrowOnOverflowAndWhenTheHeapRefuses()
+    {
+        ATL.gl* w = (ATL.gl*)Module1.NewObject(sizeof(ATL.gl));
+        ATL.gm* b = (ATL.gm*)Module1.NewObject(sizeof(ATL.gm));
+        Assert.Equal(Overflow, Assert.Throws<COleException>(() => { Module1.fua(w, 0x80000000u); }).m_sc);
+        Assert.Throws<CMemoryException>(() => { Module1.fub(b, 0x7FFFFFFFu); });
+    }
+
+    [Fact]
+    public void BstrAndVariantCopiesAreNewStrings()
+    {
+        ATL.CComBSTR src = new ATL.CComBSTR { m_str = Bstr("abc") }, copy;
+        Module1.gld(&copy, &src);
+        Assert.NotEqual(src.m_str, copy.m_str);
+        Assert.Equal(3u, Module1.SysStringByteLen(copy.m_str));
+        Assert.Equal("abc", Module1.AnsiString((sbyte*)copy.m_str));
+        ATL.CComVariant v = default, c;
+        v.v.vt = 8;
+        v.v.llVal = src.m_str;
+        Module1.gmm(&c, &v);
+        Assert.Equal(8, c.v.vt);
+        Assert.NotEqual(src.m_str, (int)c.v.llVal);
+        Assert.Equal("abc", Module1.AnsiString((sbyte*)(int)c.v.llVal));
+    }
+
+    [Fact]
+    public void NullBstrCopiesAsNull()
+    {
+        ATL.CComBSTR src = default, copy = new ATL.CComBSTR { m_str = 1 };
+        Module1.gld(&copy, &src);
+        Assert.Equal(0, copy.m_str);
+    }
+
+    [Fact]
+    public void FailedVariantCopyStoresTheErrorAndRaisesIt()
+    {
+        ATL.CComVariant* src = (ATL.CComVariant*)Module1.NewObject(16);
+        ATL.CComVariant* dest = (ATL.CComVariant*)Module1.NewObject(16);
+        src->v.vt = 15;
+        int hr = Assert.Throws<COleException>(() => { Module1.gmm(dest, src); }).m_sc;
+        Assert.Equal(unchecked((int)0x80020008), hr);
+        Assert.Equal(10, dest->v.vt);
+        Assert.Equal(hr, *(int*)((byte*)dest + 8));
+    }
+
+    [Fact]
+    public void RegKeyAndHandleMoveToTheCopy()
+    {
+        ATL.CRegKey key = new ATL.CRegKey { m_hKey = 5, m_samWOW64 = 0x100, m_pTM = 9 }, moved;
+        Module1.gnl(&moved, &key);
+        Assert.Equal((5, 0x100, 9), (moved.m_hKey, moved.m_samWOW64, moved.m_pTM));
+        Assert.Equal((0, 0, 0), (key.m_hKey, key.m_samWOW64, key.m_pTM));
+        ATL.CHandle h = new ATL.CHandle { m_h = 7 }, hm;
+        Module1.gmv(&hm, &h);
+        Assert.Equal((7, 0), (hm.m_h, h.m_h));
+    }
+
+    [Fact]
+    public void Win32HeapGivesTheSizeAskedFor()
+    {
+        ATL.CWin32Heap heap = new ATL.CWin32Heap { m_hHeap = 1 };
+        byte* p = (byte*)Module1.gkv(&heap, 10);
+        Assert.Equal(10u, Module1.gky(&heap, p));
+        Module1.gkw(&heap, p);
+    }
+
+    private static ATL._ATL_WIN_MODULE70* WinModuleWithAtoms(params ushort[] atoms)
+    {
+        ATL._ATL_WIN_MODULE70* m = (ATL._ATL_WIN_MODULE70*)Module1.NewObject(44);
+        m->cbSize = 44;
+        *(int*)((byte*)m + 28) = 99;
+        ATL.lo* array = Module1.goj((ATL.lo*)((byte*)m + 32));
+        array->m_aT = (int)Module1.malloc((uint)(2 * atoms.Length));
+        for (int i = 0; i < atoms.Length; i++)
+        {
+            ((ushort*)array->m_aT)[i] = atoms[i];
+        }
+        array->m_nSize = array->m_nAllocSize = atoms.Length;
+        return m;
+    }
+
+    [Fact]
+    public void WindowModuleSetsUpAndTearsDownItsLockAndAtoms()
+    {
+        ATL._ATL_WIN_MODULE70* m = WinModuleWithAtoms(0xC001, 0xC002);
+        ATL.lo* atoms = (ATL.lo*)((byte*)m + 32);
+        _RTL_CRITICAL_SECTION* lck = (_RTL_CRITICAL_SECTION*)((byte*)m + 4);
+        Assert.Equal(0, Module1.gnp(m));
+        Assert.Equal(0, *(int*)((byte*)m + 28));
+        Assert.NotEqual(0, lck->DebugInfo);
+        Assert.Equal(2, Module1.goi(atoms));
+        Assert.Equal(0xC002, *Module1.gog(atoms, 1));
+        Assert.Equal(0, Module1.gno(m, null));
+        Assert.Equal((0, 0, 0, 0), (m->cbSize, atoms->m_aT, Module1.goi(atoms), lck->DebugInfo));
+    }
+
+    [Fact]
+    public void WindowModuleRefusesAWrongSize()
+    {
+        ATL._ATL_WIN_MODULE70* m = WinModuleWithAtoms(0xC001);
+        m->cbSize = 40;
+        Assert.Equal((InvalidArg, InvalidArg), (Module1.gnp(m), Module1.gno(m, null)));
+        Assert.Equal((InvalidArg, InvalidArg), (Module1.gnp(null), Module1.gno(null, null)));
+        Assert.Equal(1, Module1.goi((ATL.lo*)((byte*)m + 32)));
+        m->cbSize = 0;
+        Assert.Equal(0, Module1.gno(m, null));
+        Assert.Equal(1, Module1.goi((ATL.lo*)((byte*)m + 32)));
+    }
+
+    [Fact]
+    public void AtomIndexOutOfRangeRaises()
+    {
+        ATL.lo* atoms = (ATL.lo*)((byte*)WinModuleWithAtoms(0xC001, 0xC002) + 32);
+        foreach (int n in new[] { -1, 2 })
+        {
+            StructuredException e = Assert.Throws<StructuredException>(() => { Module1.gog(atoms, n); });
+            Assert.Equal((0xC000008Cu, 1u), (e.Code, e.Flags));
+        }
+        Module1.gps(atoms);
+        Assert.Equal((0, 0), (atoms->m_aT, atoms->m_nSize));
+    }
+
+    [Fact]
+    public void ModuleSetUpAndStringManager()
+    {
+        Module1.goc();
+        Assert.True(Module1.drt);
+        Assert.True(Module1.gks(Module1.AtlBaseModule) == Module1.AfxFindResourceHandle(0, 0));
+        ATL.IAtlStringMgr* manager = Module1.ghq();
+        ATL.CStringData* nil = Module1.gnw((ATL.CAtlStringMgr*)manager);
+        int refs = nil->nRefs;
+        Assert.True(Module1.gnw((ATL.CAtlStringMgr*)manager) == nil);
+        Assert.Equal(refs + 1, nil->nRefs);
+        Assert.Equal(((int)manager, 0, 0, 0), (nil->pStringMgr, nil->nDataLength, nil->nAllocLength, (int)*(short*)(nil + 1)));
+    }
+
+    [Fact]
+    public void CountedPointersCountTheirReferences()
+    {
+        IUnknown* u = Module1.NewUnknown(), v = Module1.NewUnknown();
+        ATL.im a = default, pu = new ATL.im { p = (int)u }, pv = new ATL.im { p = (int)v };
+        Module1.gla(&a, &pu);
+        ATL.io c = default, cu = new ATL.io { p = (int)u };
+        Module1.glb(&c, &cu);
+        jz e, eu = new jz { p = (int)u };
+        Module1.goe(&e, &eu);
+        Assert.Equal(((int)u, (int)u, (int)u, 4), (a.p, c.p, e.p, u->m_cRef));
+        Module1.gpu((ki*)&e);
+        Module1.glc((ATL.ip*)&c);
+        Assert.Equal((0, 2), (c.p, u->m_cRef));
+        Module1.gla(&a, &pv);
+        Assert.Equal((1, 2), (u->m_cRef, v->m_cRef));
+    }
+}
