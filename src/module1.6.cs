@@ -315,7 +315,7 @@ internal partial class Module1
     {
         *(int*)pThis = (int)gle(src);
         // Copying a null source legitimately yields null. Only a null copy of a non-null source
-        // counts as a failed allocation, which is raised through epq.
+        // counts as a failed allocation, which is raised through ThrowHResult.
         if (!glf(src) && glf(pThis))
         {
             ThrowHResult(-2147024882);
