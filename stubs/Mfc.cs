@@ -561,6 +561,7 @@ internal static unsafe partial class Module1
         }
     }
 
+    /// <summary>DDX_Text of a number, written as MFC writes it (%d, %.15g); text that is no number is refused and the field kept.</summary>
     internal static void DDX_Text(CDataExchange* pDX, int id, int* value)
     {
         Win32Window control = ExchangeControl(pDX, id);
@@ -568,7 +569,11 @@ internal static unsafe partial class Module1
         {
             control.Text = value->ToString(CultureInfo.InvariantCulture);
         }
-        else if (!int.TryParse(control.Text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out *value))
+        else if (int.TryParse(control.Text.Trim(), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out int parsed))
+        {
+            *value = parsed;
+        }
+        else
         {
             FailExchange("Enter an integer.");
         }
@@ -579,9 +584,13 @@ internal static unsafe partial class Module1
         Win32Window control = ExchangeControl(pDX, id);
         if (pDX->m_bSaveAndValidate == 0)
         {
-            control.Text = value->ToString("G15", CultureInfo.InvariantCulture);
+            control.Text = value->ToString("G15", CultureInfo.InvariantCulture).Replace('E', 'e');
         }
-        else if (!double.TryParse(control.Text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out *value))
+        else if (double.TryParse(control.Text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double parsed))
+        {
+            *value = parsed;
+        }
+        else
         {
             FailExchange("Enter a number.");
         }

@@ -119,10 +119,11 @@ internal static unsafe partial class Module1
             case 323u: // CB_ADDSTRING
                 w.Items.Add(AnsiString((sbyte*)lParam));
                 return w.Items.Count - 1;
-            case 385u: // LB_INSERTSTRING
+            case 385u: // LB_INSERTSTRING: a selection at or after the new line moves down with it
                 int at = (int)wParam == -1 ? w.Items.Count : (int)wParam;
                 if (at > w.Items.Count) return -1;
                 w.Items.Insert(at, AnsiString((sbyte*)lParam));
+                if (w.Selection >= at) w.Selection++;
                 return at;
             case 386u: // LB_DELETESTRING
                 if (wParam >= (uint)w.Items.Count) return -1;
@@ -163,10 +164,11 @@ internal static unsafe partial class Module1
                 w.Position += w.Step;
                 if (w.Position > w.RangeUpper) w.Position = w.RangeLower + (w.Position - w.RangeUpper);
                 return previous;
-            case 0x406u: // PBM_SETRANGE32
+            case 0x406u: // PBM_SETRANGE32: the position is kept within the new range
                 previous = (w.RangeLower & 0xFFFF) | (w.RangeUpper << 16);
                 w.RangeLower = (int)wParam;
                 w.RangeUpper = lParam;
+                w.Position = Math.Min(Math.Max(w.Position, w.RangeLower), w.RangeUpper);
                 return previous;
             case 177u: // EM_SETSEL: an end of -1 runs to the end of the text
                 w.SelectionStart = (int)wParam;
