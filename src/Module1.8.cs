@@ -291,7 +291,7 @@ internal partial class Module1
     /// Draws a size-pixel dot at map point (x, y) in the geq colour of value, on five grades
     /// spread evenly over the digital map's heights of set sw, and writes the value beside it.
     /// </summary>
-    private static unsafe void gexDot(CHRB_WINView* a, CDC* pDC, double x, double y, double value, int sw, int size)
+    private static unsafe void DrawValueDot(CHRB_WINView* a, CDC* pDC, double x, double y, double value, int sw, int size)
     {
         CHRB_WINDoc* doc = GetDocument(a);
         double* hgrd = stackalloc double[5];
@@ -320,7 +320,7 @@ internal partial class Module1
         CDigitalMap* map = &GetDocument(a)->digimap;
         double x = fkn(map) + cnt % fjv(map) * fla(map);
         double y = fko(map) + cnt / fjv(map) * flb(map);
-        gexDot(a, pDC, x, y, *(double*)(*(int*)((nint)map + 24) + cnt * 8), sw, size);
+        DrawValueDot(a, pDC, x, y, *(double*)(*(int*)((nint)map + 24) + cnt * 8), sw, size);
     }
 
     /// <summary>
@@ -331,49 +331,37 @@ internal partial class Module1
     {
         CAveArea* area = &GetDocument(a)->averkid;
         CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
-        gexDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), ffd(e, sw), sw, size);
+        DrawValueDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), ffd(e, sw), sw, size);
     }
 
-    /// <summary>
-    /// Nonzero when set sw is already the one the document shows (its int at 692).
-    /// </summary>
+    /// <summary>Nonzero when set sw is already the one the document shows (its int at 692).</summary>
     internal static unsafe int etj(CHRB_WINView* a, int sw)
     {
         return *(int*)((nint)GetDocument(a) + 692) == sw ? 1 : 0;
     }
 
-    /// <summary>
-    /// Makes set sw the one the document shows, and redraws.
-    /// </summary>
+    /// <summary>Makes set sw the one the document shows, and redraws.</summary>
     internal static unsafe void etr(CHRB_WINView* a, int sw)
     {
         *(int*)((nint)GetDocument(a) + 692) = sw;
         fwz(a);
     }
 
-    /// <summary>
-    /// Fits the drawing afresh: the extents are cleared for the next drawing to gather, and the
-    /// view is redrawn.
-    /// </summary>
+    /// <summary>Fits the drawing afresh: the extents are cleared for the redraw to gather again.</summary>
     internal static unsafe void fwm(CHRB_WINView* a)
     {
         gdc(a);
         fwz(a);
     }
 
-    /// <summary>
-    /// Starts step kind of the measuring command: the step goes into 80408, and the view is
-    /// redrawn.
-    /// </summary>
+    /// <summary>Starts the measuring command at step kind (its int at 80408), and redraws.</summary>
     internal static unsafe void fqm(CHRB_WINView* a, int kind)
     {
         *(int*)((nint)a + 80408) = kind;
         fwz(a);
     }
 
-    /// <summary>
-    /// Ends the measuring command: the mode kept at 368 comes back, and the view is redrawn.
-    /// </summary>
+    /// <summary>Ends the measuring command: the mode kept at 368 comes back, and the view is redrawn.</summary>
     internal static unsafe void fqn(CHRB_WINView* a)
     {
         *(int*)(a->_m_byte364 + 0) = *(int*)(a->_m_byte368 + 0);

@@ -706,10 +706,10 @@ unsafe partial class Module1
 	      r = 3;
 	   for (int i = 0; i < ip + 1; i += 1)
 	   {
-	      var n0 = a * Math.Cos(n5 * (double)i + n3) + xa;
-	      var n1 = b * Math.Sin(n5 * (double)i + n3) + ya;
-	      var dx = n0 * Math.Cos(n4) - n1 * Math.Sin(n4);
-	      var dy = n1 * Math.Cos(n4) + n0 * Math.Sin(n4);
+	      var n0 = a * Math.Cos(n5 * (double)i + n3);
+	      var n1 = b * Math.Sin(n5 * (double)i + n3);
+	      var dx = n0 * Math.Cos(n4) - n1 * Math.Sin(n4) + xa;
+	      var dy = n1 * Math.Cos(n4) + n0 * Math.Sin(n4) + ya;
 	      gcq(h, dx, dy, r, pDC);
 	      r = 2;
 	   }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 
 internal sealed class GdiDeviceContext
 {
@@ -51,7 +52,8 @@ internal static unsafe partial class Module1
         return AddGdiObject(new GdiFont { Height = height, Face = AnsiString(face) });
     }
 
-    internal static int CreateCompatibleBitmap(int hdc, int width, int height) => AddGdiObject(new Bitmap(Math.Max(width, 1), Math.Max(height, 1)));
+    /// <summary>An opaque bitmap, black until drawn on, as GDI's are.</summary>
+    internal static int CreateCompatibleBitmap(int hdc, int width, int height) => AddGdiObject(new Bitmap(Math.Max(width, 1), Math.Max(height, 1), PixelFormat.Format32bppRgb));
 
     /// <summary>There are no bitmap resources here: a bitmap asked for by id is a blank 16 by 16 one.</summary>
     internal static int LoadBitmapW(HINSTANCE__* hInstance, ushort id) => CreateCompatibleBitmap(0, 16, 16);
@@ -94,7 +96,7 @@ internal static unsafe partial class Module1
         GdiBrush brush = GdiObject<GdiBrush>(dc.Brush);
         using (Graphics g = Graphics.FromImage(bitmap))
         using (Pen p = pen == null || pen.Style == 5 ? null : new Pen(ToColor(pen.Color), Math.Max(pen.Width, 1)))
-        using (Brush b = brush == null ? null : brush.Hatch < 0 ? new SolidBrush(ToColor(brush.Color)) : (Brush)new HatchBrush((HatchStyle)Math.Min(brush.Hatch, 5), ToColor(brush.Color), Color.Transparent))
+        using (Brush b = brush == null ? null : brush.Hatch < 0 ? new SolidBrush(ToColor(brush.Color)) : (Brush)new HatchBrush((HatchStyle)Math.Min(brush.Hatch, 5), ToColor(brush.Color), Color.White))
         {
             if (p != null && pen.Style >= 1 && pen.Style <= 4) p.DashStyle = (DashStyle)pen.Style;
             draw(g, p, b);
@@ -129,6 +131,7 @@ internal static unsafe partial class Module1
         return 1;
     }
 
+    /// <summary>Draws from the current position to (x, y), which becomes the current one; a thin pen leaves (x, y) out, as GDI's does.</summary>
     internal static int LineTo(int hdc, int x, int y)
     {
         GdiDeviceContext dc = GdiObject<GdiDeviceContext>(hdc);
@@ -136,7 +139,10 @@ internal static unsafe partial class Module1
         int x0 = dc.X, y0 = dc.Y;
         dc.X = x;
         dc.Y = y;
-        return Draw(hdc, (g, p, b) => { if (p != null) g.DrawLine(p, x0, y0, x, y); }) ? 1 : 0;
+        uint end = GetPixel(hdc, x, y);
+        int drawn = Draw(hdc, (g, p, b) => { if (p != null) g.DrawLine(p, x0, y0, x, y); }) ? 1 : 0;
+        if (end != uint.MaxValue && (GdiObject<GdiPen>(dc.Pen)?.Width ?? 0) <= 1) SetPixel(hdc, x, y, end);
+        return drawn;
     }
 
     internal static int TextOutA(int hdc, int x, int y, sbyte* text, int count)
@@ -153,11 +159,12 @@ internal static unsafe partial class Module1
         }) ? 1 : 0;
     }
 
+    /// <summary>Rectangle and Ellipse leave out the right and bottom edges, and a pixel more with a null pen, as GDI's do.</summary>
     internal static int Rectangle(int hdc, int left, int top, int right, int bottom)
     {
         return Draw(hdc, (g, p, b) =>
         {
-            if (b != null) g.FillRectangle(b, left, top, right - left, bottom - top);
+            if (b != null) g.FillRectangle(b, left, top, right - left - (p == null ? 1 : 0), bottom - top - (p == null ? 1 : 0));
             if (p != null) g.DrawRectangle(p, left, top, right - left - 1, bottom - top - 1);
         }) ? 1 : 0;
     }
@@ -166,7 +173,7 @@ internal static unsafe partial class Module1
     {
         return Draw(hdc, (g, p, b) =>
         {
-            if (b != null) g.FillEllipse(b, left, top, right - left, bottom - top);
+            if (b != null) g.FillEllipse(b, left, top, right - left - (p == null ? 1 : 0), bottom - top - (p == null ? 1 : 0));
             if (p != null) g.DrawEllipse(p, left, top, right - left - 1, bottom - top - 1);
         }) ? 1 : 0;
     }
@@ -207,17 +214,14 @@ internal static unsafe partial class Module1
         double start = Math.Atan2(ys - cy, xs - cx) * 180.0 / Math.PI;
         double end = Math.Atan2(ye - cy, xe - cx) * 180.0 / Math.PI;
         double sweep = ((start - end) % 360.0 + 360.0) % 360.0;
-        return Draw(hdc, (g, p, b) => { if (p != null) g.DrawArc(p, left, top, right - left, bottom - top, (float)start, -(float)(sweep == 0 ? 360 : sweep)); }) ? 1 : 0;
+        return Draw(hdc, (g, p, b) => { if (p != null) g.DrawArc(p, left, top, right - left - 1, bottom - top - 1, (float)start, -(float)(sweep == 0 ? 360 : sweep)); }) ? 1 : 0;
     }
 
-    /// <summary>PATCOPY fills with the brush's colour, BLACKNESS and WHITENESS with black and white.</summary>
+    /// <summary>PATCOPY fills with the brush, BLACKNESS and WHITENESS with black and white.</summary>
     internal static int PatBlt(HDC__* hdc, int x, int y, int width, int height, uint rop)
     {
-        GdiDeviceContext dc = GdiObject<GdiDeviceContext>((int)hdc);
-        GdiBrush brush = dc == null ? null : GdiObject<GdiBrush>(dc.Brush);
-        Color color = rop == 0x42u ? Color.Black : rop == 0xFF0062u ? Color.White : ToColor(brush?.Color ?? 0xFFFFFF);
         if (rop != 0x42u && rop != 0xFF0062u && rop != 0xF00021u) return 0;
-        return Draw((int)hdc, (g, p, b) => { using (SolidBrush fill = new SolidBrush(color)) g.FillRectangle(fill, x, y, width, height); }) ? 1 : 0;
+        return Draw((int)hdc, (g, p, b) => { using (SolidBrush fill = new SolidBrush(rop == 0x42u ? Color.Black : Color.White)) g.FillRectangle(rop == 0xF00021u && b != null ? b : fill, x, y, width, height); }) ? 1 : 0;
     }
 
     /// <summary>Copies pixels (SRCCOPY) from the source DC's bitmap.</summary>
