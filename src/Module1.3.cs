@@ -501,7 +501,7 @@ internal partial class Module1
 
     /// <summary>
     /// Snaps a map position to a cell. Adding 0.501 before Floor rounds up from just under the half
-    /// step. With ms 10, mx 24.99 gives 2.499 + 0.501 = 3.0, column 3, while 24.98 gives column 2.
+    /// step. With ms 10, mx 24.991 gives 2.4991 + 0.501, column 3, while 24.98 gives column 2.
     /// ms must be nonzero. Row is passed before column.
     /// </summary>
     internal static unsafe int flp(CDigitalMap* @this, double mx, double my, double ms)

@@ -111,16 +111,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The scalar deleting destructor: the attribute holds no owned members, so it is only freed,
-    /// when bit 0 of flags is set.
+    /// The deleting destructor that ezs calls with flags 3 (bit 1: the array form): the attributes
+    /// were made by new[], their count in the 4 bytes before them; they own nothing.
     /// </summary>
     internal static unsafe void* ezi(CLineZokusei* a, uint flags)
     {
-        if ((flags & 1u) != 0)
-        {
-            delete(a);
-        }
-        return a;
+        return DeleteArray(a, sizeof(CLineZokusei), (int)flags, p => { });
     }
 
     /// <summary>
@@ -153,7 +149,8 @@ internal partial class Module1
 
     /// <summary>
     /// Sets up the polylines at +56, 24 bytes each, zeroed, for the larger of the counts at +24
-    /// and +28, since fhz..fie index by both; a buffer held before is freed first.
+    /// (fhm, fhz, fic, fid) and +28 (fia, fib, fie), so every guard stays inside the buffer; a
+    /// buffer held before is freed first.
     /// </summary>
     internal static unsafe void fhw(CContGroup* a)
     {

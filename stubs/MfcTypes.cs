@@ -123,7 +123,7 @@ internal struct CDataExchange
 [StructLayout(LayoutKind.Explicit, Size = 32)] internal struct CCriticalSection { [FieldOffset(8)] internal _RTL_CRITICAL_SECTION m_sect; }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CWaitCursor { }
 
-/// <summary>Name, object size, schema and base class, then how to create and load an object.</summary>
+/// <summary>Name, object size, schema and base class; Mfc.cs keeps how each class's objects are loaded.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 48)]
 internal unsafe struct CRuntimeClass
 {
@@ -131,8 +131,6 @@ internal unsafe struct CRuntimeClass
     [FieldOffset(4)] internal int m_nObjectSize;
     [FieldOffset(8)] internal uint m_wSchema;
     [FieldOffset(16)] internal int m_pBaseClass;
-    [FieldOffset(24)] internal delegate*<CObject*> m_pfnCreateObject;
-    [FieldOffset(32)] internal delegate*<CObject*, CArchive*, uint, void> m_pfnSerialize;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 8)]

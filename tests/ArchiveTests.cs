@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using Xunit;
+using static ModelTests;
+
+public unsafe class ArchiveTests
+{
+    static CArchive* Open(Stream stream, int mode) => Module1.ArchiveOpen(New<CArchive>(), stream, mode);
+
+    static CContPoint* Point(CContGroup* g, int i, int j) => (CContPoint*)(*Slot((void*)(*Slot(g, 56) + i * 24), 16) + j * 48);
+
+    // The document's first contour group: two polylines at heights 10 and 11 of three points each.
+    static CContGroup* Group(CHRB_WINDoc* doc)
+    {
+        CContGroup* g = (CContGroup*)((nint)doc + 2000);
+        Module1.fho(g, 2);
+        Module1.fhq(g, 2);
+        Module1.fhr(g, 7);
+        Module1.fhw(g);
+        for (int i = 0; i < 2; i++)
+        {
+            Module1.fia(g, i, 3);
+            Module1.fib(g, i);
+            Module1.fie(g, i, 10 + i);
+            for (int j = 0; j < 3; j++)
+            {
+                *Field(Point(g, i, j), 16) = i + 0.5;
+                *Field(Point(g, i, j), 24) = j - 0.25;
+                *Slot(Point(g, i, j), 32) = 10 * i + j;
+                *Slot(Point(g, i, j), 40) = j + 1;
+            }
+        }
+        return g;
+    }
+
+    static double[] Fields(CContGroup* g)
+    {
+        double[] f = new double[3 + 2 * 2 + 2 * 3 * 4];
+        int n = 0;
+        f[n++] = *Slot(g, 24); f[n++] = *Slot(g, 28); f[n++] = *Slot(g, 32);
+        for (int i = 0; i < 2; i++)
+        {
+            f[n++] = Module1.fhz(g, i);
+            f[n++] = Module1.fid(g, i);
+            for (int j = 0; j < 3; j++)
+            {
+                f[n++] = *Field(Point(g, i, j), 16);
+                f[n++] = *Field(Point(g, i, j), 24);
+                f[n++] = *Slot(Point(g, i, j), 32);
+                f[n++] = *Slot(Point(g, i, j), 40);
+            }
+        }
+        return f;
+    }
+
+    [Fact]
+    public void EachSerializeStoresThenLoadsTheSameFields()
+    {
+        CHRB_WINDoc* doc = Document();
+        MemoryStream stored = new MemoryStream();
+        CArchive* ar = Open(stored, 0);
+        CPointD* pd = New<CPointD>();
+        pd->x = 1.25;
+        pd->y = -2.5;
+        Module1.Serialize(pd, ar, 1);
+        CCalValue* v = New<CCalValue>();
+        Module1.ffg(v, 3, 4);
+        Module1.ffh(v, 5);
+        Module1.ffm(v, ar, 1);
+        CContGroup* g = Group(doc);
+        Module1.fhm(g, ar, 1);
+        CAveArea* area = &doc->averkid;
+        Module1.fmz(area, 25);
+        *Slot(area, 40) = 10;
+        long length = stored.Length;
+        Module1.fmm(area, ar, 1);
+        Assert.Equal(length, stored.Length);
+        CPointD* pair = (CPointD*)Module1.NewObject(2 * 24);
+        pair[0].x = 7;
+        pair[1].y = 8;
+        Module1.foi(ar, pair, 2);
+        ATL.cm text;
+        Module1.gvx(&text);
+        Module1.gwq(&text, Module1.NewAnsiString("abc"));
+        Module1.fty(ar, &text);
+        Module1.ArchiveClose(ar);
+
+        ar = Open(new MemoryStream(stored.ToArray()), 1);
+        CPointD* pd2 = New<CPointD>();
+        Module1.Serialize(pd2, ar, 1);
+        CCalValue* v2 = New<CCalValue>();
+        Module1.ffm(v2, ar, 1);
+        CContGroup* g2 = (CContGroup*)((nint)doc + 2064);
+        Module1.fhm(g2, ar, 1);
+        Module1.fmm(area, ar, 1);
+        CPointD* pair2 = (CPointD*)Module1.NewObject(2 * 24);
+        Module1.foi(ar, pair2, 2);
+        byte* chars = stackalloc byte[5];
+        Assert.Equal(4u, Module1.gyc(ar, chars, 5));
+        Assert.Equal(new double[] { 1.25, -2.5, 3, 4, 5, 7, 8 },
+            new[] { pd2->x, pd2->y, *Field(v2, 16), *Field(v2, 24), Module1.ffd(v2, 0), pair2[0].x, pair2[1].y });
+        Assert.Equal(Fields(g), Fields(g2));
+        Assert.Equal(new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }, new[] { chars[0], chars[1], chars[2], chars[3] });
+        // The CAveArea keeps its count and step, and makes room for 30 values not yet on the grid.
+        CCalValue* last = (CCalValue*)(*Slot(area, 44) + 29 * 56);
+        Assert.Equal(new double[] { 25, 30, -1, -1, 0 },
+            new[] { Module1.fmy(area), Module1.fna(area), Module1.ffe(last), Module1.fff(last), Module1.ffd(last, 0) });
+    }
+
+    [Fact]
+    public void ReadObjectRebuildsAStoredTriangleLine()
+    {
+        MemoryStream stored = new MemoryStream();
+        CArchive* ar = Open(stored, 0);
+        CTriLine* line = New<CTriLine>();
+        Module1.fjh(line, 2);
+        Module1.fji(line);
+        CTriLineZokusei* e = Module1.fjm(line);
+        Module1.fix(e, 1); Module1.fiy(e, 2); Module1.fix(e + 1, 3); Module1.fiy(e + 1, 4); Module1.fiz(e + 1, 5);
+        ushort* tag = stackalloc ushort[] { 0xFFFF, 1, 8 };
+        Module1.gyb(ar, tag, 6);
+        Module1.gyb(ar, Module1.NewAnsiString("CTriLine"), 8);
+        Module1.fjf(line, ar, 1);
+        Module1.ArchiveClose(ar);
+
+        ar = Open(new MemoryStream(stored.ToArray()), 1);
+        CTriLine* back;
+        Module1.ReadObject(ar, &back);
+        e = Module1.fjm(back);
+        Assert.True(back != line && e != Module1.fjm(line));
+        Assert.Equal(new[] { 2, 1, 2, 3, 4, 0 },
+            new[] { Module1.fjg(back), Module1.fis(e), Module1.fit(e), Module1.fis(e + 1), Module1.fit(e + 1), Module1.fiu(e + 1) });
+    }
+
+    [Fact]
+    public void AShortReadRaisesEndOfFileAndMissingPointsAreRefused()
+    {
+        CHRB_WINDoc* doc = Document();
+        MemoryStream stored = new MemoryStream();
+        CArchive* ar = Open(stored, 0);
+        Module1.fhm(Group(doc), ar, 1);
+        Module1.ArchiveClose(ar);
+        byte[] bytes = stored.ToArray();
+        ar = Open(new MemoryStream(bytes, 0, bytes.Length - 4), 1);
+        CArchive* load = ar;
+        CArchiveException error = Assert.Throws<CArchiveException>(() => Module1.fhm((CContGroup*)((nint)doc + 2064), load, 1));
+        Assert.Equal(3, error.m_cause);
+        Assert.Throws<CInvalidArgException>(() => Module1.foi(load, null, 1));
+    }
+}

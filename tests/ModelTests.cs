@@ -1,0 +1,193 @@
+using System;
+using Xunit;
+
+public unsafe class ModelTests
+{
+    internal static CHRB_WINDoc* Document() => Module1.GetDocument(Module1.OpenMainFrame((CHRB_WINApp*)Module1.NewObject(sizeof(CHRB_WINApp))));
+
+    internal static T* New<T>() where T : unmanaged => (T*)Module1.NewObject(sizeof(T));
+
+    internal static int* Slot(void* o, int offset) => (int*)((nint)o + offset);
+
+    internal static double* Field(void* o, int offset) => (double*)((nint)o + offset);
+
+    [Fact]
+    public void ModelBuiltThroughItsMembersAnswersAsTheJobSays()
+    {
+        CHRB_WINDoc* doc = Document();
+
+        // A survey point and its line links; a copy takes the links and shares the name.
+        CSokutenZokusei* pt = New<CSokutenZokusei>(), copy = New<CSokutenZokusei>();
+        Module1.gvx((ATL.cm*)Slot(pt, 24));
+        Module1.gvx((ATL.cm*)Slot(copy, 24));
+        Module1.gwq((ATL.cm*)Slot(pt, 24), Module1.NewAnsiString("P7"));
+        Module1.ClearLines(pt);
+        Module1.SetPosition(pt, 1.5, 2.5);
+        Module1.AddLine(pt, 11);
+        Module1.AddLine(pt, 12);
+        Module1.Copy(copy, pt);
+        Module1.ClearLines(pt);
+        Assert.Equal(new[] { 2, 11, 12, -1 },
+            new[] { Module1.GetLineCount(copy), Module1.GetLine(copy, 0), Module1.GetLine(copy, 1), Module1.GetLine(copy, 2) });
+        Assert.Equal(new[] { 0, -1 }, new[] { Module1.GetLineCount(pt), Module1.GetLine(pt, 1) });
+        Assert.Equal(2.5, *Field(copy, 16));
+        Assert.Equal(*Slot(pt, 24), *Slot(copy, 24));
+
+        // A line's attributes (made by new[] CLineZokusei[2]) answer what was set, and ezs frees them.
+        int* block = (int*)Module1.malloc(4 + 2 * 112u);
+        *block = 2;
+        CLineZokusei* a = (CLineZokusei*)Module1.memset(block + 1, 0, 2 * 112u);
+        Module1.ezx(a, 5); Module1.ezy(a, 6); Module1.ezz(a, 7); Module1.faa(a, 8);
+        Module1.fab(a, 9); Module1.fac(a, 1.5); Module1.fad(a, 2.5); Module1.fae(a, 10);
+        Assert.Equal(new[] { 5, 6, 7, 8, 9, 1.5, 2.5, 10 },
+            new[] { Module1.fah(a), Module1.fai(a), Module1.faj(a), Module1.fal(a), Module1.fam(a), Module1.fan(a), Module1.fao(a), Module1.fak(a) });
+        CLine* line = New<CLine>();
+        *Slot(line, 4) = 2;
+        *Slot(line, 8) = (int)a;
+        Module1.ezs(line);
+        Assert.Equal((nint)block, (nint)Module1.malloc(4 + 2 * 112u));
+
+        // A block's attribute copy (hcy) takes its fields and shares the name.
+        CBlockZokusei* bz = New<CBlockZokusei>(), bc = New<CBlockZokusei>();
+        Module1.gvx((ATL.cm*)Slot(bz, 20));
+        Module1.gvx((ATL.cm*)Slot(bc, 20));
+        Module1.gwq((ATL.cm*)Slot(bz, 20), Module1.NewAnsiString("B1"));
+        Module1.fdh(bz, 5, 6); Module1.fdi(bz, 1); Module1.fdj(bz, 2); Module1.fdk(bz, 3.5);
+        Module1.hcy(bc, bz);
+        Assert.Equal(new[] { 6, 1, 2, 3.5 }, new[] { *Field(bc, 88), Module1.fdu(bc), Module1.fdv(bc), Module1.fdw(bc) });
+        Assert.Equal(*Slot(bz, 20), *Slot(bc, 20));
+
+        // Calculation values: x 125, left 100, pitch 5 is grid index 50; ffk scales the value.
+        Module1.few(&doc->MapIPrm, 5);
+        CCalValue* v = New<CCalValue>();
+        Module1.ffg(v, 125, 230);
+        Module1.ffh(v, 4);
+        Module1.ffi(v, 100, Module1.fer(&doc->MapIPrm));
+        Module1.ffj(v, 200, Module1.fer(&doc->MapIPrm));
+        Module1.ffk(v, 0.5);
+        Assert.Equal(new[] { 50, 60 }, new[] { Module1.ffe(v), Module1.fff(v) });
+        Assert.Equal(2, Module1.ffd(v, 1));
+
+        // Contour parameters: fgc 7.35, fgd 2; a set past 1 is set 1's buffer.
+        CContPara* cp = New<CContPara>();
+        Module1.fgc(cp, 3, 4);
+        Module1.fgd(cp, 36, 90);
+        Assert.Equal(7.35, Module1.fft(cp), 2);
+        Assert.Equal(2, Module1.ffu(cp));
+        Module1.fgj(cp, 1, 3);
+        Module1.ffr(cp, 5);
+        Assert.True(Module1.fgb(cp, 1) != null && Module1.fgb(cp, 0) == null);
+        Module1.ffs(cp, 5);
+        Assert.True(Module1.fgb(cp, 1) == null);
+
+        // A contour group of two polylines.
+        CContGroup* g = (CContGroup*)((nint)doc + 2000);
+        Module1.fho(g, 2);
+        Module1.fhq(g, 2);
+        Module1.fhw(g);
+        Module1.fia(g, 1, 3);
+        Module1.fib(g, 1);
+        Module1.fie(g, 1, 11.5);
+        Assert.Equal(3, Module1.fhz(g, 1));
+        Assert.Equal(11.5, Module1.fid(g, 1));
+        Assert.NotEqual(0, *Slot((void*)(*Slot(g, 56) + 24), 16));
+        Module1.fic(g, 1);
+        Assert.Equal(0, *Slot((void*)(*Slot(g, 56) + 24), 16));
+
+        // A triangle line's grid indices: 25 and 47 from 0 by 10 give cells 20 and 40, middle 30.
+        CTriLineZokusei* t = New<CTriLineZokusei>();
+        Module1.fiz(t, 25, 47, 0, 10);
+        Module1.fja(t, 25, 47, 0, 10);
+        Assert.Equal(new[] { 30, 30 }, new[] { Module1.fiu(t), Module1.fiv(t) });
+
+        // The digital map: 4 columns, 3 rows, pitch 10; flr makes the 2 flags 1, fls makes them 0.
+        CDigitalMap* map = &doc->digimap;
+        Module1.fjw(map, 4);
+        Module1.fjy(map, 3);
+        Module1.fju(map, 12);
+        *Slot(map, 32) = (int)Module1.NewObject(12 * 4);
+        Assert.Equal(new[] { 2, 2 * 4 + 3, -1 },
+            new[] { Module1.flp(map, 24.98, 0, 10), Module1.flp(map, 24.991, 15, 10), Module1.flp(map, 45, 0, 10) });
+        Module1.flj(map, 0, 2); Module1.flj(map, 5, 2); Module1.flj(map, 6, 3);
+        Module1.flr(map);
+        Module1.flj(map, 11, 2);
+        Module1.fls(map);
+        Assert.Equal(new[] { 1, 1, 3, 0 },
+            new[] { Module1.fli(map, 0), Module1.fli(map, 5), Module1.fli(map, 6), Module1.fli(map, 11) });
+
+        // A CPolyLine of three points, walked both ways; the CAveArea's list of polylines walked.
+        CPolyLine* pl = New<CPolyLine>();
+        CPointD p = default;
+        for (int i = 0; i < 3; i++)
+        {
+            p.x = i;
+            Module1.fly(pl, &p);
+        }
+        fa* points = (fa*)((nint)pl + 4);
+        __POSITION* pos = Module1.flz(pl), back = Module1.fma(pl);
+        double[] walked = new double[6];
+        for (int i = 0; i < 3; i++)
+        {
+            walked[i] = Module1.fny(points, &pos)->x;
+            walked[3 + i] = Module1.fnz(points, &back)->x;
+        }
+        Assert.Equal(new double[] { 0, 1, 2, 2, 1, 0 }, walked);
+        Assert.True(pos == null && back == null);
+        Assert.Equal(new double[] { 3, 0, 2, 1 },
+            new[] { Module1.flx(pl), Module1.fnu(points)->x, Module1.fnv(points)->x, Module1.foa(points, Module1.fob(points, 1))->x });
+        Assert.True(Module1.fob(points, 3) == null && Module1.fob(points, -1) == null);
+        CPolyLine* pl2 = New<CPolyLine>();
+        Module1.fmo(&doc->averkid, pl);
+        Module1.fmo(&doc->averkid, pl2);
+        pos = Module1.fmw(&doc->averkid);
+        Assert.True(Module1.fmx(&doc->averkid, &pos) == pl && Module1.fmx(&doc->averkid, &pos) == pl2 && pos == null);
+        Assert.Equal(2, Module1.fmn(&doc->averkid));
+
+        // The tablet gives back its two points, its double and its int.
+        CTablet* tablet = New<CTablet>();
+        *Field(tablet, 16) = 4; *Field(tablet, 32) = 5; *Field(tablet, 48) = 0.25; *Slot(tablet, 56) = 3;
+        CPointD c1, c2;
+        double d;
+        int n;
+        Assert.True(Module1.fnj(tablet, &c1, &c2, &d, &n));
+        Assert.Equal(new[] { 4, 5, 0.25, 3 }, new[] { c1.y, c2.x, d, n });
+    }
+
+    [Fact]
+    public void EmptyListsRefuseHeadTailAndWalk()
+    {
+        CPolyLine* pl = New<CPolyLine>();
+        fa* points = (fa*)((nint)pl + 4);
+        Assert.Throws<CInvalidArgException>(() => Module1.fnu(points));
+        Assert.Throws<CInvalidArgException>(() => Module1.fnv(points));
+        CAveArea* area = &Document()->averkid;
+        Assert.Equal(0, Module1.fmn(area));
+        Assert.Throws<CInvalidArgException>(() =>
+        {
+            __POSITION* pos = Module1.fmw(area);
+            Module1.fmx(area, &pos);
+        });
+    }
+
+    [Fact]
+    public void ContourGroupSettersKeepToTheCountAt28AndReadersToTheCountAt24()
+    {
+        CContGroup* g = (CContGroup*)((nint)Document() + 2064);
+        int buffer = (int)Module1.NewObject(3 * 24);
+        *Slot(g, 56) = buffer;
+        Module1.fho(g, 1);
+        Module1.fhq(g, 2);
+        for (int i = 1; i < 3; i++)
+        {
+            Module1.fia(g, i, 5);
+            Module1.fie(g, i, 9);
+            Module1.fib(g, i);
+        }
+        CContPolyLine* second = (CContPolyLine*)(buffer + 24), third = (CContPolyLine*)(buffer + 48);
+        Assert.Equal(new double[] { 5, 9, 0, 0 },
+            new[] { Module1.fhb(second), Module1.fhf(second), Module1.fhz(g, 1), Module1.fid(g, 1) });
+        Module1.fic(g, 1);
+        Assert.NotEqual(0, *Slot(second, 16));
+        Assert.Equal(new double[] { 0, 0, 0 }, new[] { Module1.fhb(third), Module1.fhf(third), *Slot(third, 16) });
+    }
+}
