@@ -225,8 +225,8 @@ static partial class Module1
         }
         dv = Math.Abs(dv); // 角度
         // Note the mapping: a total of about 2π gives false, and a total of about 0 gives true.
-        // Any other total, such as a point on an edge, also gives false. The tolerance is 0.001
-        // rad.
+        // Any other total also gives false. A point on an edge still sums to 0 or 2π, as its edge
+        // counts a half turn one way or the other. The tolerance is 0.001 rad.
         if(Math.Abs(dv - 2 * Math.PI) < 0.001)
         {
             return false;
