@@ -63,6 +63,7 @@ internal partial class Module1
         CHRB_WINDoc* doc = (CHRB_WINDoc*)NewObject(sizeof(CHRB_WINDoc));
         ConstructDocument((CDocument*)doc);
         gvx((ATL.cm*)((nint)doc + 2144));
+        Construct(&doc->averkid);
 
         CChildFrame* child = (CChildFrame*)NewObject(sizeof(CChildFrame));
         cs = default;
@@ -219,7 +220,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* evm()
     {
-        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => fmm((CAveArea*)o, ar, v));
+        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => fmm((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
     }
 
     internal static unsafe CRuntimeClass* evs()

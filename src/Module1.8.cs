@@ -186,6 +186,15 @@ internal partial class Module1
     }
 
     /// <summary>
+    /// CAveArea's constructor: no elements yet, and the buffer grows by a step of ten (+40).
+    /// </summary>
+    internal static unsafe CAveArea* Construct(CAveArea* a)
+    {
+        *(int*)((nint)a + 40) = 10;
+        return a;
+    }
+
+    /// <summary>
     /// Sets up the element buffer at +44 for the capacity at +36, one CCalValue (56 bytes) each.
     /// </summary>
     internal static unsafe void fmv(CAveArea* a)

@@ -34,6 +34,7 @@ internal sealed class CArchiveException : CException
 internal unsafe delegate void DataExchangeProc(CWnd* wnd, CDataExchange* pDX);
 internal unsafe delegate int InitDialogProc(CDialog* dialog);
 internal unsafe delegate void SerializeProc(CObject* obj, CArchive* ar, uint schema);
+internal unsafe delegate void ConstructProc(CObject* obj);
 
 internal static unsafe partial class Module1
 {
@@ -43,6 +44,7 @@ internal static unsafe partial class Module1
     private static readonly Dictionary<int, int> permanentWindows = new Dictionary<int, int>();
     private static readonly Dictionary<string, int> runtimeClasses = new Dictionary<string, int>();
     private static readonly Dictionary<int, SerializeProc> classSerialize = new Dictionary<int, SerializeProc>();
+    private static readonly Dictionary<int, ConstructProc> classConstruct = new Dictionary<int, ConstructProc>();
     private static readonly Dictionary<string, int> messageMaps = new Dictionary<string, int>();
     private static AFX_MODULE_STATE* moduleState;
     private static ATL.CAtlStringMgr* stringManager;
@@ -328,6 +330,10 @@ internal static unsafe partial class Module1
             AfxThrowArchiveException(7, 0);
         }
         CObject* obj = (CObject*)NewObject(cls->m_nObjectSize);
+        if (classConstruct.TryGetValue((int)cls, out ConstructProc construct))
+        {
+            construct(obj);
+        }
         ar->m_nObjectSchema = schema;
         classSerialize[(int)cls](obj, ar, schema);
         return obj;
@@ -336,7 +342,7 @@ internal static unsafe partial class Module1
     // ---- runtime classes and message maps
 
     /// <summary>The runtime class of that name, made and registered (AfxClassInit) once.</summary>
-    internal static CRuntimeClass* RuntimeClass(string name, int size, uint schema, CRuntimeClass* baseClass, SerializeProc serialize)
+    internal static CRuntimeClass* RuntimeClass(string name, int size, uint schema, CRuntimeClass* baseClass, SerializeProc serialize, ConstructProc construct = null)
     {
         if (!runtimeClasses.TryGetValue(name, out int found))
         {
@@ -346,6 +352,10 @@ internal static unsafe partial class Module1
             cls->m_wSchema = schema;
             cls->m_pBaseClass = (int)baseClass;
             classSerialize[(int)cls] = serialize ?? ((o, a, s) => Serialize(o, a));
+            if (construct != null)
+            {
+                classConstruct[(int)cls] = construct;
+            }
             AfxClassInit(cls);
             found = (int)cls;
         }

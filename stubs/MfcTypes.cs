@@ -123,7 +123,7 @@ internal struct CDataExchange
 [StructLayout(LayoutKind.Explicit, Size = 32)] internal struct CCriticalSection { [FieldOffset(8)] internal _RTL_CRITICAL_SECTION m_sect; }
 [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CWaitCursor { }
 
-/// <summary>Name, object size, schema and base class; Mfc.cs keeps how each class's objects are loaded.</summary>
+/// <summary>Name, object size, schema and base class; Mfc.cs keeps how each class's objects are constructed and loaded.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 48)]
 internal unsafe struct CRuntimeClass
 {

@@ -107,6 +107,48 @@ public unsafe class ArchiveTests
             new[] { Module1.fmy(area), Module1.fna(area), Module1.ffe(last), Module1.fff(last), Module1.ffd(last, 0) });
     }
 
+    // Each class: its runtime class, its own Serialize (the base one where it has none), and its ReadObject.
+    static readonly (Func<IntPtr> cls, Action<IntPtr, IntPtr> store, Func<IntPtr, IntPtr> read)[] Classes =
+    {
+        (() => (IntPtr)Module1.eun(), (o, a) => Module1.Serialize((CPointD*)o, (CArchive*)a, 1), a => { CPointD* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.euu(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CHrb_Inf* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.eva(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CCalArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evg(), (o, a) => Module1.ffm((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evm(), (o, a) => Module1.fmm((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evs(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CDigitalMap* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evy(), (o, a) => Module1.fgv((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.ewe(), (o, a) => Module1.fha((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.ewk(), (o, a) => Module1.fhm((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.ewq(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CContPara* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.eww(), (o, a) => Module1.fir((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.exc(), (o, a) => Module1.fjf((CTriLine*)o, (CArchive*)a, 1), a => { CTriLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+    };
+
+    [Fact]
+    public void ReadObjectRebuildsAnObjectOfEachStoredClass()
+    {
+        foreach (var c in Classes)
+        {
+            CRuntimeClass* cls = (CRuntimeClass*)c.cls();
+            string name = Module1.AnsiString((sbyte*)cls->m_lpszClassName);
+            MemoryStream stored = new MemoryStream();
+            CArchive* ar = Open(stored, 0);
+            ushort* tag = stackalloc ushort[] { 0xFFFF, 1, (ushort)name.Length };
+            Module1.gyb(ar, tag, 6);
+            Module1.gyb(ar, Module1.NewAnsiString(name), (uint)name.Length);
+            IntPtr obj = (IntPtr)Module1.NewObject(cls->m_nObjectSize);
+            if (name == "CAveArea") Module1.Construct((CAveArea*)obj);
+            c.store(obj, (IntPtr)ar);
+            Module1.ArchiveClose(ar);
+
+            MemoryStream load = new MemoryStream(stored.ToArray());
+            IntPtr back = c.read((IntPtr)Open(load, 1));
+            // An object of its own, loaded through all that was stored.
+            Assert.True(back != IntPtr.Zero && back != obj, name);
+            Assert.Equal(load.Length, load.Position);
+        }
+    }
+
     [Fact]
     public void ReadObjectRebuildsAStoredTriangleLine()
     {
