@@ -80,18 +80,7 @@ internal static unsafe partial class Module1
 
     internal static string AnsiString(sbyte* s) => s == null ? null : Marshal.PtrToStringAnsi((IntPtr)s);
 
-    internal static int SetWindowTextA(int hWnd, sbyte* text)
-    {
-        Win32Window window = FindWindow(hWnd);
-        if (window == null)
-        {
-            return 0;
-        }
-        window.Text = AnsiString(text) ?? "";
-        return 1;
-    }
 
-    internal static string GetWindowText(int hWnd) => FindWindow(hWnd)?.Text ?? "";
 
     internal static int EnableWindow(int hWnd, int bEnable)
     {
