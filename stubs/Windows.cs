@@ -80,8 +80,6 @@ internal static unsafe partial class Module1
 
     internal static string AnsiString(sbyte* s) => s == null ? null : Marshal.PtrToStringAnsi((IntPtr)s);
 
-
-
     internal static int EnableWindow(int hWnd, int bEnable)
     {
         Win32Window window = FindWindow(hWnd);
