@@ -125,14 +125,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void fhd(CContPolyLine* a)
     {
-        fhe(a);
-        if (*(int*)((nint)a + 1 * 4) > 0)
-        {
-            uint size = (uint)*(int*)((nint)a + 1 * 4) * 48u;
-            *(int*)((nint)a + 4 * 4) = (int)Allocate(size);
-            if (*(int*)((nint)a + 4 * 4) != 0)
-                memset((void*)*(int*)((nint)a + 4 * 4), 0, size);
-        }
+        ReplaceBuffer((int*)((nint)a + 4 * 4), *(int*)((nint)a + 1 * 4), 48u);
     }
 
     /// <summary>
@@ -154,17 +147,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void fhw(CContGroup* a)
     {
-        if (*(int*)((nint)a + 56) != 0)
-        {
-            Free((void*)*(int*)((nint)a + 56));
-            *(int*)((nint)a + 56) = 0;
-        }
-        int count = Math.Max(*(int*)((nint)a + 24), *(int*)((nint)a + 28));
-        if (count > 0)
-        {
-            *(int*)((nint)a + 56) = (int)Allocate((uint)count * 24u);
-            memset((void*)*(int*)((nint)a + 56), 0, (uint)count * 24u);
-        }
+        ReplaceBuffer((int*)((nint)a + 56), Math.Max(*(int*)((nint)a + 24), *(int*)((nint)a + 28)), 24u);
     }
 
     /// <summary>
@@ -173,15 +156,25 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void fji(CTriLine* a)
     {
-        if (*(int*)((nint)a + 8) != 0)
+        ReplaceBuffer((int*)((nint)a + 8), *(int*)((nint)a + 4), 32u);
+    }
+
+    /// <summary>
+    /// Frees the buffer held in the int slot, then sets up a zeroed one of count elements of size
+    /// bytes; a count of zero or less leaves the slot empty.
+    /// </summary>
+    private static unsafe void ReplaceBuffer(int* slot, int count, uint size)
+    {
+        if (*slot != 0)
         {
-            Free((void*)*(int*)((nint)a + 8));
-            *(int*)((nint)a + 8) = 0;
+            Free((void*)*slot);
+            *slot = 0;
         }
-        if (*(int*)((nint)a + 4) > 0)
+        if (count > 0)
         {
-            *(int*)((nint)a + 8) = (int)Allocate((uint)*(int*)((nint)a + 4) * 32u);
-            memset((void*)*(int*)((nint)a + 8), 0, (uint)*(int*)((nint)a + 4) * 32u);
+            *slot = (int)Allocate((uint)count * size);
+            if (*slot != 0)
+                memset((void*)*slot, 0, (uint)count * size);
         }
     }
 
