@@ -624,8 +624,8 @@ static partial class Module1
         }
 
         // Removes adjacent duplicate (x, y) pairs in place and writes the unique count back to
-        // *cntp. With *cntp == 0 this still reports 1.
-        int cntd = 1;
+        // *cntp. An empty list stays empty.
+        int cntd = Math.Min(*cntp, 1);
 
         for (int i = 1; i < *cntp; i++)
         {

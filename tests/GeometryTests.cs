@@ -209,6 +209,9 @@ public unsafe class GeometryTests
         Assert.Equal(1, Module1.search_point2(2, 7, xx, yy, count));
         int miss = Module1.search_point2(3, 3, xx, yy, count);
         Assert.False(xx[miss] == 3 && yy[miss] == 3);
+        int none = 0;
+        Module1.sort_xy(xx, yy, &none);
+        Assert.Equal(0, none);
 
         sbyte* line = Module1.NewAnsiString("12.5, -3 7\r\n");
         Module1.strcheck(line, 13);
