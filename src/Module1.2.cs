@@ -6,7 +6,7 @@ partial class Module1
     /// Copies every stored field from source into a, the two points through the point copy and the
     /// rest word by word, and returns a so calls can be chained.
     /// </summary>
-    internal static unsafe CLineZokusei* hcw(CLineZokusei* a, CLineZokusei* source)
+    internal static unsafe CLineZokusei* Copy(CLineZokusei* a, CLineZokusei* source)
     {
         CLineZokusei* functionReturnValue = default;
         Assign((CPointD*)a, (CPointD*)source);
@@ -27,7 +27,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int ezm(CLine* a)
+    internal static unsafe int GetPointNo(CLine* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
@@ -41,7 +41,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool ezr(CLine* a, int pn)
+    internal static unsafe bool SetPointNo(CLine* a, int pn)
     {
         bool functionReturnValue = default;
         *(int*)a = pn;
@@ -53,13 +53,13 @@ partial class Module1
     /// Frees the attribute object held in the line, if any; the slot is not cleared, so it must not
     /// be freed a second time.
     /// </summary>
-    internal static unsafe void ezs(CLine* a)
+    internal static unsafe void Destruct(CLine* a)
     {
         CLineZokusei* ptr = (CLineZokusei*)*(int*)((nint)a + 2 * 4);
         void* released = ptr != null ? ezi(ptr, 3u) : null;
     }
 
-    internal static unsafe bool ezv(CLineZokusei* a, double x, double y)
+    internal static unsafe bool SetPosition1(CLineZokusei* a, double x, double y)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 8) = x;
@@ -68,7 +68,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool ezw(CLineZokusei* a, double x, double y)
+    internal static unsafe bool SetPosition2(CLineZokusei* a, double x, double y)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 32) = x;
@@ -77,7 +77,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool ezx(CLineZokusei* a, int pn)
+    internal static unsafe bool SetPointNo1(CLineZokusei* a, int pn)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 48) = pn;
@@ -85,7 +85,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool ezy(CLineZokusei* a, int pn)
+    internal static unsafe bool SetPointNo2(CLineZokusei* a, int pn)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 52) = pn;
@@ -93,7 +93,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool ezz(CLineZokusei* a, int pn)
+    internal static unsafe bool SetPointNo3(CLineZokusei* a, int pn)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 72) = pn;
@@ -101,7 +101,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool faa(CLineZokusei* a, int ls)
+    internal static unsafe bool SetLs(CLineZokusei* a, int ls)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 76) = ls;
@@ -109,7 +109,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fab(CLineZokusei* a, int tbl)
+    internal static unsafe bool SetTbl(CLineZokusei* a, int tbl)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 80) = tbl;
@@ -117,7 +117,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fac(CLineZokusei* a, double rf)
+    internal static unsafe bool SetRf(CLineZokusei* a, double rf)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 88) = rf;
@@ -125,7 +125,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fad(CLineZokusei* a, double kt)
+    internal static unsafe bool SetKt(CLineZokusei* a, double kt)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 96) = kt;
@@ -133,7 +133,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fae(CLineZokusei* a, int fl)
+    internal static unsafe bool SetFlag(CLineZokusei* a, int fl)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 104) = fl;
@@ -141,56 +141,56 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fah(CLineZokusei* a)
+    internal static unsafe int GetPointNo1(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 48);
         return functionReturnValue;
     }
 
-    internal static unsafe int fai(CLineZokusei* a)
+    internal static unsafe int GetPointNo2(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 52);
         return functionReturnValue;
     }
 
-    internal static unsafe int faj(CLineZokusei* a)
+    internal static unsafe int GetPointNo3(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 72);
         return functionReturnValue;
     }
 
-    internal static unsafe int fak(CLineZokusei* a)
+    internal static unsafe int GetFlag(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 104);
         return functionReturnValue;
     }
 
-    internal static unsafe int fal(CLineZokusei* a)
+    internal static unsafe int GetLs(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 76);
         return functionReturnValue;
     }
 
-    internal static unsafe int fam(CLineZokusei* a)
+    internal static unsafe int GetTbl(CLineZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 80);
         return functionReturnValue;
     }
 
-    internal static unsafe double fan(CLineZokusei* a)
+    internal static unsafe double GetRf(CLineZokusei* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 88);
         return functionReturnValue;
     }
 
-    internal static unsafe double fao(CLineZokusei* a)
+    internal static unsafe double GetKt(CLineZokusei* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 96);
@@ -200,7 +200,7 @@ partial class Module1
     /// <summary>
     /// Sets the block number to 0 and the node number to -1.
     /// </summary>
-    internal static unsafe CBlock_Sima* fap(CBlock_Sima* a)
+    internal static unsafe CBlock_Sima* Construct(CBlock_Sima* a)
     {
         CBlock_Sima* functionReturnValue = default;
         *(int*)a = 0;
@@ -209,21 +209,21 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int faq(CBlock_Sima* a)
+    internal static unsafe int GetBlockNo(CBlock_Sima* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe int far(CBlock_Sima* a)
+    internal static unsafe int GetNodeNo(CBlock_Sima* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 1 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe bool fas(CBlock_Sima* a, int bno)
+    internal static unsafe bool SetBlockNo(CBlock_Sima* a, int bno)
     {
         bool functionReturnValue = default;
         *(int*)a = bno;
@@ -231,7 +231,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fat(CBlock_Sima* a, int nno)
+    internal static unsafe bool SetNodeNo(CBlock_Sima* a, int nno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 4) = nno;
@@ -242,19 +242,19 @@ partial class Module1
     /// <summary>
     /// Frees the buffer held at word 2; the slot is not cleared afterwards.
     /// </summary>
-    internal static unsafe void fav(CBlock_Sm* a)
+    internal static unsafe void Destruct(CBlock_Sm* a)
     {
         Free((void*)*(int*)((nint)a + 2 * 4));
     }
 
-    internal static unsafe int faw(CBlock_Sm* a)
+    internal static unsafe int GetCount(CBlock_Sm* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fax(CBlock_Sm* a, int cnt)
+    internal static unsafe bool SetCount(CBlock_Sm* a, int cnt)
     {
         bool functionReturnValue = default;
         *(int*)a = cnt;
@@ -266,7 +266,7 @@ partial class Module1
     /// Sets the counts and the block number to 0 and the node number to -1; the buffer slots at
     /// words 1 and 3 are not set here.
     /// </summary>
-    internal static unsafe CBlock_Riku* fba(CBlock_Riku* a)
+    internal static unsafe CBlock_Riku* Construct(CBlock_Riku* a)
     {
         CBlock_Riku* functionReturnValue = default;
         *(int*)a = 0;
@@ -281,7 +281,7 @@ partial class Module1
     /// Frees the buffer at word 1 without clearing the slot, so the call must not be made twice on
     /// one set-up.
     /// </summary>
-    internal static unsafe bool fbb(CBlock_Riku* a)
+    internal static unsafe bool FreeBuffer1(CBlock_Riku* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
@@ -289,7 +289,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbc(CBlock_Riku* a)
+    internal static unsafe bool FreeBuffer2(CBlock_Riku* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 3 * 4));
@@ -297,35 +297,35 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fbd(CBlock_Riku* a)
+    internal static unsafe int GetBlockNo(CBlock_Riku* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 4 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fbe(CBlock_Riku* a)
+    internal static unsafe int GetNodeNo(CBlock_Riku* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 5 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fbf(CBlock_Riku* a)
+    internal static unsafe int GetCount1(CBlock_Riku* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe int fbg(CBlock_Riku* a)
+    internal static unsafe int GetCount2(CBlock_Riku* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 2 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbj(CBlock_Riku* a, int bno)
+    internal static unsafe bool SetBlockNo(CBlock_Riku* a, int bno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 4 * 4) = bno;
@@ -333,7 +333,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbk(CBlock_Riku* a, int nno)
+    internal static unsafe bool SetNodeNo(CBlock_Riku* a, int nno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 5 * 4) = nno;
@@ -341,14 +341,14 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fbp(CBlock_Rk* a)
+    internal static unsafe int GetCount(CBlock_Rk* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbq(CBlock_Rk* a, int cnt)
+    internal static unsafe bool SetCount(CBlock_Rk* a, int cnt)
     {
         bool functionReturnValue = default;
         *(int*)a = cnt;
@@ -360,7 +360,7 @@ partial class Module1
     /// Sets the count and the block number to 0 and the node number to -1; the buffer slot at word
     /// 1 is not set here.
     /// </summary>
-    internal static unsafe CBlock_Mizu* fbt(CBlock_Mizu* a)
+    internal static unsafe CBlock_Mizu* Construct(CBlock_Mizu* a)
     {
         CBlock_Mizu* functionReturnValue = default;
         *(int*)a = 0;
@@ -370,7 +370,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbu(CBlock_Mizu* a)
+    internal static unsafe bool FreeBuffer(CBlock_Mizu* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
@@ -378,28 +378,28 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fbv(CBlock_Mizu* a)
+    internal static unsafe int GetBlockNo(CBlock_Mizu* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 2 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fbw(CBlock_Mizu* a)
+    internal static unsafe int GetNodeNo(CBlock_Mizu* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 3 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fbx(CBlock_Mizu* a)
+    internal static unsafe int GetCount(CBlock_Mizu* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fbz(CBlock_Mizu* a, int bno)
+    internal static unsafe bool SetBlockNo(CBlock_Mizu* a, int bno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 2 * 4) = bno;
@@ -407,7 +407,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fca(CBlock_Mizu* a, int nno)
+    internal static unsafe bool SetNodeNo(CBlock_Mizu* a, int nno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 3 * 4) = nno;
@@ -415,14 +415,14 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fce(CBlock_Mz* a)
+    internal static unsafe int GetCount(CBlock_Mz* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fcf(CBlock_Mz* a, int cnt)
+    internal static unsafe bool SetCount(CBlock_Mz* a, int cnt)
     {
         bool functionReturnValue = default;
         *(int*)a = cnt;
@@ -434,7 +434,7 @@ partial class Module1
     /// Sets the count and the block number to 0 and the node number to -1; the buffer slots at
     /// words 1 and 2 are not set here.
     /// </summary>
-    internal static unsafe CBlock_Mesh* fci(CBlock_Mesh* a)
+    internal static unsafe CBlock_Mesh* Construct(CBlock_Mesh* a)
     {
         CBlock_Mesh* functionReturnValue = default;
         *(int*)a = 0;
@@ -447,7 +447,7 @@ partial class Module1
     /// <summary>
     /// Frees both buffers without clearing their slots.
     /// </summary>
-    internal static unsafe bool fcj(CBlock_Mesh* a)
+    internal static unsafe bool FreeBuffers(CBlock_Mesh* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
@@ -456,28 +456,28 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fck(CBlock_Mesh* a)
+    internal static unsafe int GetBlockNo(CBlock_Mesh* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 3 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fcl(CBlock_Mesh* a)
+    internal static unsafe int GetNodeNo(CBlock_Mesh* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 4 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fcm(CBlock_Mesh* a)
+    internal static unsafe int GetCount(CBlock_Mesh* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fco(CBlock_Mesh* a, int bno)
+    internal static unsafe bool SetBlockNo(CBlock_Mesh* a, int bno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 3 * 4) = bno;
@@ -485,7 +485,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fcp(CBlock_Mesh* a, int nno)
+    internal static unsafe bool SetNodeNo(CBlock_Mesh* a, int nno)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 4 * 4) = nno;
@@ -493,14 +493,14 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fct(CBlock_Ms* a)
+    internal static unsafe int GetCount(CBlock_Ms* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)a;
         return functionReturnValue;
     }
 
-    internal static unsafe bool fcu(CBlock_Ms* a, int cnt)
+    internal static unsafe bool SetCount(CBlock_Ms* a, int cnt)
     {
         bool functionReturnValue = default;
         *(int*)a = cnt;
@@ -508,7 +508,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdb(CBlockZokusei* a)
+    internal static unsafe bool FreeBuffer1(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
@@ -516,7 +516,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdc(CBlockZokusei* a)
+    internal static unsafe bool FreeBuffer2(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 2 * 4));
@@ -524,7 +524,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdd(CBlockZokusei* a)
+    internal static unsafe bool FreeBuffer3(CBlockZokusei* a)
     {
         bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 4 * 4));
@@ -532,7 +532,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdf(CBlockZokusei* a, double x, double y)
+    internal static unsafe bool SetPosition1(CBlockZokusei* a, double x, double y)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 8 * 4) = x;
@@ -541,7 +541,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdg(CBlockZokusei* a, double x, double y)
+    internal static unsafe bool SetPosition2(CBlockZokusei* a, double x, double y)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 14 * 4) = x;
@@ -550,7 +550,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdh(CBlockZokusei* a, double x, double y)
+    internal static unsafe bool SetPosition3(CBlockZokusei* a, double x, double y)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 20 * 4) = x;
@@ -559,7 +559,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdi(CBlockZokusei* a, int flag)
+    internal static unsafe bool SetFlag(CBlockZokusei* a, int flag)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 24 * 4) = flag;
@@ -567,7 +567,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdj(CBlockZokusei* a, int NS_no)
+    internal static unsafe bool SetNS_no(CBlockZokusei* a, int NS_no)
     {
         bool functionReturnValue = default;
         *(int*)((nint)a + 25 * 4) = NS_no;
@@ -575,7 +575,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool fdk(CBlockZokusei* a, double dep)
+    internal static unsafe bool SetDepth(CBlockZokusei* a, double dep)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 26 * 4) = dep;
@@ -597,21 +597,21 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fdu(CBlockZokusei* a)
+    internal static unsafe int GetFlag(CBlockZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 24 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fdv(CBlockZokusei* a)
+    internal static unsafe int GetNS_no(CBlockZokusei* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 25 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe double fdw(CBlockZokusei* a)
+    internal static unsafe double GetDepth(CBlockZokusei* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 26 * 4);
@@ -622,7 +622,7 @@ partial class Module1
     /// Copies all fields from source; the five leading words are copied as raw values, so any
     /// buffer slots among them end up shared with source.
     /// </summary>
-    internal static unsafe CBlockZokusei* fdz(CBlockZokusei* a, CBlockZokusei* source)
+    internal static unsafe CBlockZokusei* Assign(CBlockZokusei* a, CBlockZokusei* source)
     {
         CBlockZokusei* functionReturnValue = default;
         *(int*)a = *(int*)source;
@@ -643,9 +643,9 @@ partial class Module1
     }
 
     /// <summary>
-    /// Does the same as fdz, field for field.
+    /// Does the same as Assign, field for field.
     /// </summary>
-    internal static unsafe CBlockZokusei* hcy(CBlockZokusei* a, CBlockZokusei* source)
+    internal static unsafe CBlockZokusei* Copy(CBlockZokusei* a, CBlockZokusei* source)
     {
         CBlockZokusei* functionReturnValue = default;
         *(int*)a = *(int*)source;
@@ -691,7 +691,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double fer(CCalArea* a)
+    internal static unsafe double GetPitch(CCalArea* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 14 * 4);
@@ -730,7 +730,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe bool few(CCalArea* a, double pit)
+    internal static unsafe bool SetPitch(CCalArea* a, double pit)
     {
         bool functionReturnValue = default;
         *(double*)((nint)a + 14 * 4) = pit;
@@ -757,7 +757,7 @@ partial class Module1
     /// <summary>
     /// sw 0 reads the first value, any other sw reads the scaled value.
     /// </summary>
-    internal static unsafe double ffd(CCalValue* a, int sw)
+    internal static unsafe double GetValue(CCalValue* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -771,27 +771,27 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int ffe(CCalValue* a)
+    internal static unsafe int GetGridColumn(CCalValue* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 12 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe int fff(CCalValue* a)
+    internal static unsafe int GetGridRow(CCalValue* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 13 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe void ffg(CCalValue* a, double x, double y)
+    internal static unsafe void SetPosition(CCalValue* a, double x, double y)
     {
         *(double*)((nint)a + 4 * 4) = x;
         *(double*)((nint)a + 6 * 4) = y;
     }
 
-    internal static unsafe void ffh(CCalValue* a, double kd)
+    internal static unsafe void SetValue(CCalValue* a, double kd)
     {
         *(double*)((nint)a + 8 * 4) = kd;
     }
@@ -800,7 +800,7 @@ partial class Module1
     /// Grid column index: distance from the left edge times 10, divided by ml, cut toward zero; x =
     /// 125, mix = 100, ml = 5 gives (25 * 10) / 5 = 50.
     /// </summary>
-    internal static unsafe void ffi(CCalValue* a, double mix, double ml)
+    internal static unsafe void CalcGridColumn(CCalValue* a, double mix, double ml)
     {
         *(int*)((nint)a + 12 * 4) = (int)((*(double*)((nint)a + 4 * 4) - mix) * 10d / ml);
     }
@@ -809,7 +809,7 @@ partial class Module1
     /// Grid row index, worked out the same way from y and miy; the position must be set before this
     /// is called.
     /// </summary>
-    internal static unsafe void ffj(CCalValue* a, double miy, double ml)
+    internal static unsafe void CalcGridRow(CCalValue* a, double miy, double ml)
     {
         *(int*)((nint)a + 13 * 4) = (int)((*(double*)((nint)a + 6 * 4) - miy) * 10d / ml);
     }
@@ -818,7 +818,7 @@ partial class Module1
     /// Stores the second value as the first value times inh; the first value must be set before
     /// this is called.
     /// </summary>
-    internal static unsafe void ffk(CCalValue* a, double inh)
+    internal static unsafe void CalcScaledValue(CCalValue* a, double inh)
     {
         *(double*)((nint)a + 10 * 4) = *(double*)((nint)a + 8 * 4) * inh;
     }
@@ -827,7 +827,7 @@ partial class Module1
     /// Copies the position, both values and both grid indices; the base object part is left as it
     /// was.
     /// </summary>
-    internal static unsafe CCalValue* ffl(CCalValue* a, CCalValue* second)
+    internal static unsafe CCalValue* Assign(CCalValue* a, CCalValue* second)
     {
         CCalValue* functionReturnValue = default;
         Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
@@ -843,7 +843,7 @@ partial class Module1
     /// Saves or loads the base object, the position and the first value; the scaled value and the
     /// grid indices are not stored and must be worked out again after loading.
     /// </summary>
-    internal static unsafe void ffm(CCalValue* a, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CCalValue* a, CArchive* archive, uint ver)
     {
         Serialize((CObject*)a, archive);
         Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
@@ -859,7 +859,7 @@ partial class Module1
     /// Sets up the buffer of doubles for set sw, sized from that set's count; any sw other than 0
     /// or 1 is treated as 1.
     /// </summary>
-    internal static unsafe void ffr(CContPara* a, int sw)
+    internal static unsafe void AllocBuffer(CContPara* a, int sw)
     {
         // Any sw other than 0 or 1 is folded to 1, so offsets 26 + sw and 28 + sw only ever pick
         // one of the two sets.
@@ -905,7 +905,7 @@ partial class Module1
     /// Frees the buffer of set sw and clears its slot to zero, so a second call does nothing and a
     /// later set-up starts from an empty slot.
     /// </summary>
-    internal static unsafe void ffs(CContPara* a, int sw)
+    internal static unsafe void FreeBuffer(CContPara* a, int sw)
     {
         switch (sw)
         {
@@ -949,7 +949,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double ffv(CContPara* a, int sw)
+    internal static unsafe double GetClrr1(CContPara* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -959,7 +959,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double ffw(CContPara* a, int sw)
+    internal static unsafe double GetClrr2(CContPara* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -969,7 +969,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double ffx(CContPara* a, int sw)
+    internal static unsafe double GetZ1(CContPara* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -979,7 +979,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double ffy(CContPara* a, int sw)
+    internal static unsafe double GetZ2(CContPara* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -989,7 +989,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe double ffz(CContPara* a, int sw)
+    internal static unsafe double GetPitch(CContPara* a, int sw)
     {
         double functionReturnValue = default;
         if (sw == 0)
@@ -999,7 +999,7 @@ partial class Module1
         return functionReturnValue;
     }
 
-    internal static unsafe int fga(CContPara* a, int sw)
+    internal static unsafe int GetElsecnt(CContPara* a, int sw)
     {
         int functionReturnValue = default;
         if (sw == 0)
@@ -1013,7 +1013,7 @@ partial class Module1
     /// Returns the buffer slot of set sw as a pointer; it is null until the buffer has been set up
     /// and after it has been freed.
     /// </summary>
-    internal static unsafe double* fgb(CContPara* a, int sw)
+    internal static unsafe double* GetBuffer(CContPara* a, int sw)
     {
         double* functionReturnValue = default;
         if (sw == 0)
@@ -1056,7 +1056,7 @@ partial class Module1
         *(double*)((nint)a + 4 * 4) = value / 18d;
     }
 
-    internal static unsafe void fge(CContPara* a, int sw, double clrr1)
+    internal static unsafe void SetClrr1(CContPara* a, int sw, double clrr1)
     {
         if (sw == 0)
             *(double*)((nint)a + (6 + 2 * 0) * 4) = clrr1;
@@ -1064,7 +1064,7 @@ partial class Module1
             *(double*)((nint)a + 8 * 4) = clrr1;
     }
 
-    internal static unsafe void fgf(CContPara* a, int sw, double clrr2)
+    internal static unsafe void SetClrr2(CContPara* a, int sw, double clrr2)
     {
         if (sw == 0)
             *(double*)((nint)a + (10 + 2 * 0) * 4) = clrr2;
@@ -1072,7 +1072,7 @@ partial class Module1
             *(double*)((nint)a + 12 * 4) = clrr2;
     }
 
-    internal static unsafe void fgg(CContPara* a, int sw, double z1)
+    internal static unsafe void SetZ1(CContPara* a, int sw, double z1)
     {
         if (sw == 0)
             *(double*)((nint)a + (14 + 2 * 0) * 4) = z1;
@@ -1080,7 +1080,7 @@ partial class Module1
             *(double*)((nint)a + 16 * 4) = z1;
     }
 
-    internal static unsafe void fgh(CContPara* a, int sw, double z2)
+    internal static unsafe void SetZ2(CContPara* a, int sw, double z2)
     {
         if (sw == 0)
             *(double*)((nint)a + (18 + 2 * 0) * 4) = z2;
@@ -1088,7 +1088,7 @@ partial class Module1
             *(double*)((nint)a + 20 * 4) = z2;
     }
 
-    internal static unsafe void fgi(CContPara* a, int sw, double pitch)
+    internal static unsafe void SetPitch(CContPara* a, int sw, double pitch)
     {
         if (sw == 0)
             *(double*)((nint)a + (22 + 2 * 0) * 4) = pitch;
@@ -1096,7 +1096,7 @@ partial class Module1
             *(double*)((nint)a + 24 * 4) = pitch;
     }
 
-    internal static unsafe void fgj(CContPara* a, int sw, int elsecnt)
+    internal static unsafe void SetElsecnt(CContPara* a, int sw, int elsecnt)
     {
         if (sw == 0)
             *(int*)((nint)a + 26 * 4) = elsecnt;
@@ -1104,14 +1104,14 @@ partial class Module1
             *(int*)((nint)a + 27 * 4) = elsecnt;
     }
 
-    internal static unsafe double fgo(CContHgtPos* a)
+    internal static unsafe double GetZ(CContHgtPos* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 12 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe void fgr(CContHgtPos* a, double z)
+    internal static unsafe void SetZ(CContHgtPos* a, double z)
     {
         *(double*)((nint)a + 12 * 4) = z;
     }
@@ -1120,7 +1120,7 @@ partial class Module1
     /// Copies the position and three int fields from second; the base object part is left as it
     /// was.
     /// </summary>
-    internal static unsafe CContPoint* fgu(CContPoint* a, CContPoint* second)
+    internal static unsafe CContPoint* Assign(CContPoint* a, CContPoint* second)
     {
         CContPoint* functionReturnValue = default;
         Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
@@ -1135,7 +1135,7 @@ partial class Module1
     /// Saves or loads a contour point; only the fields at words 8 and 10 are stored, so the field
     /// at word 9 keeps whatever it held before loading.
     /// </summary>
-    internal static unsafe void fgv(CContPoint* a, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CContPoint* a, CArchive* archive, uint ver)
     {
         Serialize((CObject*)a, archive);
         Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
@@ -1155,7 +1155,7 @@ partial class Module1
     /// Copies the count, the height and the point buffer slot, so both objects then point at the
     /// same buffer, and freeing it through one leaves the other pointing at freed memory.
     /// </summary>
-    internal static unsafe CContPolyLine* fgy(CContPolyLine* a, CContPolyLine* second)
+    internal static unsafe CContPolyLine* Assign(CContPolyLine* a, CContPolyLine* second)
     {
         CContPolyLine* functionReturnValue = default;
         *(int*)((nint)a + 1 * 4) = *(int*)((nint)second + 1 * 4);
@@ -1168,7 +1168,7 @@ partial class Module1
     /// <summary>
     /// Saves or loads the polyline and then each of its points in turn.
     /// </summary>
-    internal static unsafe void fha(CContPolyLine* a, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CContPolyLine* a, CArchive* archive, uint ver)
     {
         int i;
 
@@ -1204,12 +1204,12 @@ partial class Module1
         {
             // Each point takes 12 * 4 = 48 bytes, so point i starts at buffer + i * 48; point 2
             // starts 96 bytes in.
-            fgv((CContPoint*)(*(int*)((nint)a + 4 * 4) + i * 12 * 4), archive, ver);
+            Serialize((CContPoint*)(*(int*)((nint)a + 4 * 4) + i * 12 * 4), archive, ver);
             i = i + 1;
         }
     }
 
-    internal static unsafe int fhb(CContPolyLine* a)
+    internal static unsafe int GetCount(CContPolyLine* a)
     {
         int functionReturnValue = default;
         functionReturnValue = *(int*)((nint)a + 1 * 4);
@@ -1220,19 +1220,19 @@ partial class Module1
     /// Changes only the count; the point buffer is not resized, so the count must not go beyond the
     /// points it holds.
     /// </summary>
-    internal static unsafe void fhc(CContPolyLine* a, int cnt)
+    internal static unsafe void SetCount(CContPolyLine* a, int cnt)
     {
         *(int*)((nint)a + 1 * 4) = cnt;
     }
 
-    internal static unsafe double fhf(CContPolyLine* a)
+    internal static unsafe double GetZ(CContPolyLine* a)
     {
         double functionReturnValue = default;
         functionReturnValue = *(double*)((nint)a + 2 * 4);
         return functionReturnValue;
     }
 
-    internal static unsafe void fhg(CContPolyLine* a, double z)
+    internal static unsafe void SetZ(CContPolyLine* a, double z)
     {
         *(double*)((nint)a + 2 * 4) = z;
     }

@@ -28,7 +28,7 @@ internal partial class Module1
         // +56.
         for (int index = 0; index < *(int*)((nint)@this + 24); index++)
         {
-            fha((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), archive, ver);
+            Serialize((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), archive, ver);
         }
     }
 
@@ -91,7 +91,7 @@ internal partial class Module1
         }
         else
         {
-            result = fhb((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
+            result = GetCount((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
 
         return result;
@@ -103,7 +103,7 @@ internal partial class Module1
         // nothing.
         if (index < *(int*)((nint)@this + 28))
         {
-            fhc((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), cnt);
+            SetCount((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), cnt);
         }
     }
 
@@ -133,7 +133,7 @@ internal partial class Module1
         }
         else
         {
-            result = fhf((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
+            result = GetZ((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
 
         return result;
@@ -143,7 +143,7 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 28))
         {
-            fhg((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), z);
+            SetZ((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24), z);
         }
     }
 

@@ -823,7 +823,7 @@ static partial class Module1
 
         int wa;
 
-        wa = (int)(fer(&doc->MapIPrm) * GetScale(&a->Gamen));
+        wa = (int)(GetPitch(&doc->MapIPrm) * GetScale(&a->Gamen));
 
         // Skips drawing when the computed scale value falls below 5.
         if (wa >= 5)

@@ -215,7 +215,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* evg()
     {
-        return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, gyk(), (o, ar, v) => ffm((CCalValue*)o, ar, v));
+        return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, gyk(), (o, ar, v) => Serialize((CCalValue*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* evm()
@@ -230,12 +230,12 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* evy()
     {
-        return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, gyk(), (o, ar, v) => fgv((CContPoint*)o, ar, v));
+        return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, gyk(), (o, ar, v) => Serialize((CContPoint*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* ewe()
     {
-        return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, gyk(), (o, ar, v) => fha((CContPolyLine*)o, ar, v));
+        return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, gyk(), (o, ar, v) => Serialize((CContPolyLine*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* ewk()

@@ -111,7 +111,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The deleting destructor that ezs calls with flags 3 (bit 1: the array form): the attributes
+    /// The deleting destructor that Destruct calls with flags 3 (bit 1: the array form): the attributes
     /// were made by new[], their count in the 4 bytes before them; they own nothing.
     /// </summary>
     internal static unsafe void* ezi(CLineZokusei* a, uint flags)
@@ -330,7 +330,7 @@ internal partial class Module1
     {
         CAveArea* area = &GetDocument(a)->averkid;
         CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
-        DrawValueDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), ffd(e, sw), sw, size);
+        DrawValueDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), GetValue(e, sw), sw, size);
     }
 
     /// <summary>Nonzero when set sw is already the one the document shows (its int at 692).</summary>

@@ -64,9 +64,9 @@ public unsafe class ArchiveTests
         pd->y = -2.5;
         Module1.Serialize(pd, ar, 1);
         CCalValue* v = New<CCalValue>();
-        Module1.ffg(v, 3, 4);
-        Module1.ffh(v, 5);
-        Module1.ffm(v, ar, 1);
+        Module1.SetPosition(v, 3, 4);
+        Module1.SetValue(v, 5);
+        Module1.Serialize(v, ar, 1);
         CContGroup* g = Group(doc);
         Module1.fhm(g, ar, 1);
         CAveArea* area = &doc->averkid;
@@ -89,7 +89,7 @@ public unsafe class ArchiveTests
         CPointD* pd2 = New<CPointD>();
         Module1.Serialize(pd2, ar, 1);
         CCalValue* v2 = New<CCalValue>();
-        Module1.ffm(v2, ar, 1);
+        Module1.Serialize(v2, ar, 1);
         CContGroup* g2 = (CContGroup*)((nint)doc + 2064);
         Module1.fhm(g2, ar, 1);
         Module1.fmm(area, ar, 1);
@@ -98,13 +98,13 @@ public unsafe class ArchiveTests
         byte* chars = stackalloc byte[5];
         Assert.Equal(4u, Module1.gyc(ar, chars, 5));
         Assert.Equal(new double[] { 1.25, -2.5, 3, 4, 5, 7, 8 },
-            new[] { pd2->x, pd2->y, *Field(v2, 16), *Field(v2, 24), Module1.ffd(v2, 0), pair2[0].x, pair2[1].y });
+            new[] { pd2->x, pd2->y, *Field(v2, 16), *Field(v2, 24), Module1.GetValue(v2, 0), pair2[0].x, pair2[1].y });
         Assert.Equal(Fields(g), Fields(g2));
         Assert.Equal(new byte[] { 3, (byte)'a', (byte)'b', (byte)'c' }, new[] { chars[0], chars[1], chars[2], chars[3] });
         // The CAveArea keeps its count and step, and makes room for 30 values not yet on the grid.
         CCalValue* last = (CCalValue*)(*Slot(area, 44) + 29 * 56);
         Assert.Equal(new double[] { 25, 30, -1, -1, 0 },
-            new[] { Module1.fmy(area), Module1.fna(area), Module1.ffe(last), Module1.fff(last), Module1.ffd(last, 0) });
+            new[] { Module1.fmy(area), Module1.fna(area), Module1.GetGridColumn(last), Module1.GetGridRow(last), Module1.GetValue(last, 0) });
     }
 
     // Each class: its runtime class, its own Serialize (the base one where it has none), and its ReadObject.
@@ -113,11 +113,11 @@ public unsafe class ArchiveTests
         (() => (IntPtr)Module1.eun(), (o, a) => Module1.Serialize((CPointD*)o, (CArchive*)a, 1), a => { CPointD* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.euu(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CHrb_Inf* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.eva(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CCalArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evg(), (o, a) => Module1.ffm((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evg(), (o, a) => Module1.Serialize((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.evm(), (o, a) => Module1.fmm((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.evs(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CDigitalMap* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evy(), (o, a) => Module1.fgv((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.ewe(), (o, a) => Module1.fha((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evy(), (o, a) => Module1.Serialize((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.ewe(), (o, a) => Module1.Serialize((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.ewk(), (o, a) => Module1.fhm((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.ewq(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CContPara* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.eww(), (o, a) => Module1.fir((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),

@@ -34,8 +34,8 @@ public unsafe class DrawingTests
         int n = Module1.fmy(area);
         if (n == 0) *(int*)((nint)area + 44) = (int)Module1.NewObject(4 * 56);
         CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + n * 56);
-        Module1.ffg(e, x, y);
-        Module1.ffh(e, value);
+        Module1.SetPosition(e, x, y);
+        Module1.SetValue(e, value);
         Module1.fmz(area, n + 1);
     }
 
@@ -109,7 +109,7 @@ public unsafe class DrawingTests
         Module1.fku(map, 50.5);
         *(int*)((nint)map + 24) = (int)Module1.NewObject(8);
         *(double*)*(int*)((nint)map + 24) = 3.5;
-        Module1.few(&doc->MapIPrm, 1.0);
+        Module1.SetPitch(&doc->MapIPrm, 1.0);
         CDC* dc = Canvas();
         Module1.SetScale(&view->Gamen, 4.99);
         Module1.gew(view, dc, 0);

@@ -33,40 +33,40 @@ public unsafe class ModelTests
         Assert.Equal(2.5, *Field(copy, 16));
         Assert.Equal(*Slot(pt, 24), *Slot(copy, 24));
 
-        // A line's attributes (made by new[] CLineZokusei[2]) answer what was set, and ezs frees them.
+        // A line's attributes (made by new[] CLineZokusei[2]) answer what was set, and Destruct frees them.
         int* block = (int*)Module1.malloc(4 + 2 * 112u);
         *block = 2;
         CLineZokusei* a = (CLineZokusei*)Module1.memset(block + 1, 0, 2 * 112u);
-        Module1.ezx(a, 5); Module1.ezy(a, 6); Module1.ezz(a, 7); Module1.faa(a, 8);
-        Module1.fab(a, 9); Module1.fac(a, 1.5); Module1.fad(a, 2.5); Module1.fae(a, 10);
+        Module1.SetPointNo1(a, 5); Module1.SetPointNo2(a, 6); Module1.SetPointNo3(a, 7); Module1.SetLs(a, 8);
+        Module1.SetTbl(a, 9); Module1.SetRf(a, 1.5); Module1.SetKt(a, 2.5); Module1.SetFlag(a, 10);
         Assert.Equal(new[] { 5, 6, 7, 8, 9, 1.5, 2.5, 10 },
-            new[] { Module1.fah(a), Module1.fai(a), Module1.faj(a), Module1.fal(a), Module1.fam(a), Module1.fan(a), Module1.fao(a), Module1.fak(a) });
+            new[] { Module1.GetPointNo1(a), Module1.GetPointNo2(a), Module1.GetPointNo3(a), Module1.GetLs(a), Module1.GetTbl(a), Module1.GetRf(a), Module1.GetKt(a), Module1.GetFlag(a) });
         CLine* line = New<CLine>();
         *Slot(line, 4) = 2;
         *Slot(line, 8) = (int)a;
-        Module1.ezs(line);
+        Module1.Destruct(line);
         Assert.Equal((nint)block, (nint)Module1.malloc(4 + 2 * 112u));
 
-        // A block's attribute copy (hcy) takes its fields and shares the name.
+        // A block's attribute copy (Copy) takes its fields and shares the name.
         CBlockZokusei* bz = New<CBlockZokusei>(), bc = New<CBlockZokusei>();
         Module1.gvx((ATL.cm*)Slot(bz, 20));
         Module1.gvx((ATL.cm*)Slot(bc, 20));
         Module1.gwq((ATL.cm*)Slot(bz, 20), Module1.NewAnsiString("B1"));
-        Module1.fdh(bz, 5, 6); Module1.fdi(bz, 1); Module1.fdj(bz, 2); Module1.fdk(bz, 3.5);
-        Module1.hcy(bc, bz);
-        Assert.Equal(new[] { 6, 1, 2, 3.5 }, new[] { *Field(bc, 88), Module1.fdu(bc), Module1.fdv(bc), Module1.fdw(bc) });
+        Module1.SetPosition3(bz, 5, 6); Module1.SetFlag(bz, 1); Module1.SetNS_no(bz, 2); Module1.SetDepth(bz, 3.5);
+        Module1.Copy(bc, bz);
+        Assert.Equal(new[] { 6, 1, 2, 3.5 }, new[] { *Field(bc, 88), Module1.GetFlag(bc), Module1.GetNS_no(bc), Module1.GetDepth(bc) });
         Assert.Equal(*Slot(bz, 20), *Slot(bc, 20));
 
-        // Calculation values: x 125, left 100, pitch 5 is grid index 50; ffk scales the value.
-        Module1.few(&doc->MapIPrm, 5);
+        // Calculation values: x 125, left 100, pitch 5 is grid index 50; CalcScaledValue scales the value.
+        Module1.SetPitch(&doc->MapIPrm, 5);
         CCalValue* v = New<CCalValue>();
-        Module1.ffg(v, 125, 230);
-        Module1.ffh(v, 4);
-        Module1.ffi(v, 100, Module1.fer(&doc->MapIPrm));
-        Module1.ffj(v, 200, Module1.fer(&doc->MapIPrm));
-        Module1.ffk(v, 0.5);
-        Assert.Equal(new[] { 50, 60 }, new[] { Module1.ffe(v), Module1.fff(v) });
-        Assert.Equal(2, Module1.ffd(v, 1));
+        Module1.SetPosition(v, 125, 230);
+        Module1.SetValue(v, 4);
+        Module1.CalcGridColumn(v, 100, Module1.GetPitch(&doc->MapIPrm));
+        Module1.CalcGridRow(v, 200, Module1.GetPitch(&doc->MapIPrm));
+        Module1.CalcScaledValue(v, 0.5);
+        Assert.Equal(new[] { 50, 60 }, new[] { Module1.GetGridColumn(v), Module1.GetGridRow(v) });
+        Assert.Equal(2, Module1.GetValue(v, 1));
 
         // Contour parameters: fgc 7.35, fgd 2; a set past 1 is set 1's buffer.
         CContPara* cp = New<CContPara>();
@@ -74,11 +74,11 @@ public unsafe class ModelTests
         Module1.fgd(cp, 36, 90);
         Assert.Equal(7.35, Module1.fft(cp), 2);
         Assert.Equal(2, Module1.ffu(cp));
-        Module1.fgj(cp, 1, 3);
-        Module1.ffr(cp, 5);
-        Assert.True(Module1.fgb(cp, 1) != null && Module1.fgb(cp, 0) == null);
-        Module1.ffs(cp, 5);
-        Assert.True(Module1.fgb(cp, 1) == null);
+        Module1.SetElsecnt(cp, 1, 3);
+        Module1.AllocBuffer(cp, 5);
+        Assert.True(Module1.GetBuffer(cp, 1) != null && Module1.GetBuffer(cp, 0) == null);
+        Module1.FreeBuffer(cp, 5);
+        Assert.True(Module1.GetBuffer(cp, 1) == null);
 
         // A contour group of two polylines.
         CContGroup* g = (CContGroup*)((nint)doc + 2000);
@@ -185,9 +185,9 @@ public unsafe class ModelTests
         }
         CContPolyLine* second = (CContPolyLine*)(buffer + 24), third = (CContPolyLine*)(buffer + 48);
         Assert.Equal(new double[] { 5, 9, 0, 0 },
-            new[] { Module1.fhb(second), Module1.fhf(second), Module1.fhz(g, 1), Module1.fid(g, 1) });
+            new[] { Module1.GetCount(second), Module1.GetZ(second), Module1.fhz(g, 1), Module1.fid(g, 1) });
         Module1.fic(g, 1);
         Assert.NotEqual(0, *Slot(second, 16));
-        Assert.Equal(new double[] { 0, 0, 0 }, new[] { Module1.fhb(third), Module1.fhf(third), *Slot(third, 16) });
+        Assert.Equal(new double[] { 0, 0, 0 }, new[] { Module1.GetCount(third), Module1.GetZ(third), *Slot(third, 16) });
     }
 }
