@@ -849,7 +849,7 @@ partial class Module1
         Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
         // A non-zero result means the archive is saving; otherwise the value is read back into the
         // field.
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
             foq(archive, *(double*)((nint)a + 8 * 4));
         else
             fop(archive, (double*)((nint)a + 8 * 4));
@@ -1139,15 +1139,15 @@ partial class Module1
     {
         Serialize((CObject*)a, archive);
         Serialize((CPointD*)((nint)a + 2 * 4), archive, ver);
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
-            hda(archive, *(int*)((nint)a + 8 * 4));
-            hda(archive, *(int*)((nint)a + 10 * 4));
+            WriteInt(archive, *(int*)((nint)a + 8 * 4));
+            WriteInt(archive, *(int*)((nint)a + 10 * 4));
         }
         else
         {
-            hcz(archive, (int*)((nint)a + 8 * 4));
-            hcz(archive, (int*)((nint)a + 10 * 4));
+            ReadInt(archive, (int*)((nint)a + 8 * 4));
+            ReadInt(archive, (int*)((nint)a + 10 * 4));
         }
     }
 
@@ -1175,14 +1175,14 @@ partial class Module1
         Serialize((CObject*)a, archive);
         // When saving, only the count and the height are written here; when loading, they are read
         // back in the same order, so the two branches must keep matching field order.
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
-            hda(archive, *(int*)((nint)a + 1 * 4));
+            WriteInt(archive, *(int*)((nint)a + 1 * 4));
             foq(archive, *(double*)((nint)a + 2 * 4));
         }
         else
         {
-            hcz(archive, (int*)((nint)a + 1 * 4));
+            ReadInt(archive, (int*)((nint)a + 1 * 4));
             fop(archive, (double*)((nint)a + 2 * 4));
             // Rejects a negative count, and one so large that count * 48 bytes would not fit in 32
             // bits; 4294967295 / 48 = 89478485 points at most.

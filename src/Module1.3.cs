@@ -3,23 +3,23 @@ using System.Runtime.InteropServices;
 
 internal partial class Module1
 {
-    internal static unsafe void fhm(CContGroup* @this, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CContGroup* @this, CArchive* archive, uint ver)
     {
         Serialize((CObject*)@this, archive);
 
-        // fot is nonzero when storing. The three counts are written and read in the same order,
+        // IsStoring is nonzero when storing. The three counts are written and read in the same order,
         // which the file format depends on.
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
-            hda(archive, *(int*)((nint)@this + 24));
-            hda(archive, *(int*)((nint)@this + 28));
-            hda(archive, *(int*)((nint)@this + 32));
+            WriteInt(archive, *(int*)((nint)@this + 24));
+            WriteInt(archive, *(int*)((nint)@this + 28));
+            WriteInt(archive, *(int*)((nint)@this + 32));
         }
         else
         {
-            hcz(archive, (int*)((nint)@this + 24));
-            hcz(archive, (int*)((nint)@this + 28));
-            hcz(archive, (int*)((nint)@this + 32));
+            ReadInt(archive, (int*)((nint)@this + 24));
+            ReadInt(archive, (int*)((nint)@this + 28));
+            ReadInt(archive, (int*)((nint)@this + 32));
             fhw(@this);
         }
 
@@ -32,13 +32,13 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int fhn(CContGroup* @this)
+    internal static unsafe int GetCount(CContGroup* @this)
     {
         int result = *(int*)((nint)@this + 24);
         return result;
     }
 
-    internal static unsafe void fho(CContGroup* @this, int cnt)
+    internal static unsafe void SetCount(CContGroup* @this, int cnt)
     {
         *(int*)((nint)@this + 24) = cnt;
     }
@@ -81,7 +81,7 @@ internal partial class Module1
         *(double*)((nint)@this + 48) = kdh;
     }
 
-    internal static unsafe int fhz(CContGroup* @this, int index)
+    internal static unsafe int GetPointCount(CContGroup* @this, int index)
     {
         int result;
         // Only the count at +24 is tested, so index must not be negative. Out of range returns 0.
@@ -97,9 +97,9 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void fia(CContGroup* @this, int index, int cnt)
+    internal static unsafe void SetPointCount(CContGroup* @this, int index, int cnt)
     {
-        // Guarded by the count at +28, not the +24 used by fhz and fid. Out-of-range calls do
+        // Guarded by the count at +28, not the +24 used by GetPointCount and GetHeight. Out-of-range calls do
         // nothing.
         if (index < *(int*)((nint)@this + 28))
         {
@@ -107,7 +107,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void fib(CContGroup* @this, int index)
+    internal static unsafe void AllocatePoints(CContGroup* @this, int index)
     {
         if (index < *(int*)((nint)@this + 28))
         {
@@ -115,7 +115,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void fic(CContGroup* @this, int index)
+    internal static unsafe void FreePoints(CContGroup* @this, int index)
     {
         if (index < *(int*)((nint)@this + 24))
         {
@@ -123,7 +123,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe double fid(CContGroup* @this, int index)
+    internal static unsafe double GetHeight(CContGroup* @this, int index)
     {
         double result;
         // Out of range returns 0.0, which cannot be told apart from a stored zero.
@@ -139,7 +139,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void fie(CContGroup* @this, int index, double z)
+    internal static unsafe void SetHeight(CContGroup* @this, int index, double z)
     {
         if (index < *(int*)((nint)@this + 28))
         {
@@ -147,12 +147,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void fip(CTriLineZokusei* @this)
+    internal static unsafe void Destruct(CTriLineZokusei* @this)
     {
         Destruct((CObject*)@this);
     }
 
-    internal static unsafe CTriLineZokusei* fiq(CTriLineZokusei* @this, CTriLineZokusei* second)
+    internal static unsafe CTriLineZokusei* Assign(CTriLineZokusei* @this, CTriLineZokusei* second)
     {
         *(int*)((nint)@this + 4) = *(int*)((nint)second + 4);
         *(int*)((nint)@this + 8) = *(int*)((nint)second + 8);
@@ -163,67 +163,67 @@ internal partial class Module1
         return @this;
     }
 
-    internal static unsafe void fir(CTriLineZokusei* @this, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CTriLineZokusei* @this, CArchive* archive, uint ver)
     {
         Serialize((CObject*)@this, archive);
 
         // Only +4 and +8 go into the archive. +12, +16 and +24 are not stored, so after a load
         // they keep their earlier values.
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
-            hda(hda(archive, *(int*)((nint)@this + 4)), *(int*)((nint)@this + 8));
+            WriteInt(WriteInt(archive, *(int*)((nint)@this + 4)), *(int*)((nint)@this + 8));
             return;
         }
 
-        hcz(hcz(archive, (int*)((nint)@this + 4)), (int*)((nint)@this + 8));
+        ReadInt(ReadInt(archive, (int*)((nint)@this + 4)), (int*)((nint)@this + 8));
     }
 
-    internal static unsafe int fis(CTriLineZokusei* @this)
+    internal static unsafe int GetStart(CTriLineZokusei* @this)
     {
         int result = *(int*)((nint)@this + 4);
         return result;
     }
 
-    internal static unsafe int fit(CTriLineZokusei* @this)
+    internal static unsafe int GetEnd(CTriLineZokusei* @this)
     {
         int result = *(int*)((nint)@this + 8);
         return result;
     }
 
-    internal static unsafe int fiu(CTriLineZokusei* @this)
+    internal static unsafe int GetIndexX(CTriLineZokusei* @this)
     {
         int result = *(int*)((nint)@this + 12);
         return result;
     }
 
-    internal static unsafe int fiv(CTriLineZokusei* @this)
+    internal static unsafe int GetIndexY(CTriLineZokusei* @this)
     {
         int result = *(int*)((nint)@this + 16);
         return result;
     }
 
-    internal static unsafe double fiw(CTriLineZokusei* @this)
+    internal static unsafe double GetLength(CTriLineZokusei* @this)
     {
         double result = *(double*)((nint)@this + 24);
         return result;
     }
 
-    internal static unsafe void fix(CTriLineZokusei* @this, int st)
+    internal static unsafe void SetStart(CTriLineZokusei* @this, int st)
     {
         *(int*)((nint)@this + 4) = st;
     }
 
-    internal static unsafe void fiy(CTriLineZokusei* @this, int ed)
+    internal static unsafe void SetEnd(CTriLineZokusei* @this, int ed)
     {
         *(int*)((nint)@this + 8) = ed;
     }
 
-    internal static unsafe void fiz(CTriLineZokusei* @this, int idx)
+    internal static unsafe void SetIndexX(CTriLineZokusei* @this, int idx)
     {
         *(int*)((nint)@this + 12) = idx;
     }
 
-    internal static unsafe void fiz(CTriLineZokusei* @this, double sx, double ex, double mix, double ml)
+    internal static unsafe void SetIndexX(CTriLineZokusei* @this, double sx, double ex, double mix, double ml)
     {
         // Truncates toward zero before scaling by 10. Example: sx 25, ex 47, mix 0, ml 10 gives 20
         // and 40, and 30 is stored. A position half a cell below mix also truncates to 0. ml must
@@ -234,12 +234,12 @@ internal partial class Module1
         *(int*)((nint)@this + 12) = (int)((startIndex + endIndex) * 0.5);
     }
 
-    internal static unsafe void fja(CTriLineZokusei* @this, int idy)
+    internal static unsafe void SetIndexY(CTriLineZokusei* @this, int idy)
     {
         *(int*)((nint)@this + 16) = idy;
     }
 
-    internal static unsafe void fja(CTriLineZokusei* @this, double sy, double ey, double miy, double ml)
+    internal static unsafe void SetIndexY(CTriLineZokusei* @this, double sy, double ey, double miy, double ml)
     {
         // Same rule as the x overload, along y.
         int startIndex = (int)((sy - miy) / ml) * 10;
@@ -248,22 +248,22 @@ internal partial class Module1
         *(int*)((nint)@this + 16) = (int)((startIndex + endIndex) * 0.5);
     }
 
-    internal static unsafe void fjb(CTriLineZokusei* @this, double ln)
+    internal static unsafe void SetLength(CTriLineZokusei* @this, double ln)
     {
         *(double*)((nint)@this + 24) = ln;
     }
 
-    internal static unsafe void fjf(CTriLine* @this, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CTriLine* @this, CArchive* archive, uint ver)
     {
         Serialize((CObject*)@this, archive);
 
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
-            hda(archive, *(int*)((nint)@this + 4));
+            WriteInt(archive, *(int*)((nint)@this + 4));
         }
         else
         {
-            hcz(archive, (int*)((nint)@this + 4));
+            ReadInt(archive, (int*)((nint)@this + 4));
             fji(@this);
         }
 
@@ -271,22 +271,22 @@ internal partial class Module1
         // before this loop.
         for (int index = 0; index < *(int*)((nint)@this + 4); index++)
         {
-            fir((CTriLineZokusei*)(*(int*)((nint)@this + 8) + index * 32), archive, ver);
+            Serialize((CTriLineZokusei*)(*(int*)((nint)@this + 8) + index * 32), archive, ver);
         }
     }
 
-    internal static unsafe int fjg(CTriLine* @this)
+    internal static unsafe int GetCount(CTriLine* @this)
     {
         int result = *(int*)((nint)@this + 4);
         return result;
     }
 
-    internal static unsafe void fjh(CTriLine* @this, int cnt)
+    internal static unsafe void SetCount(CTriLine* @this, int cnt)
     {
         *(int*)((nint)@this + 4) = cnt;
     }
 
-    internal static unsafe CTriLineZokusei* fjm(CTriLine* @this)
+    internal static unsafe CTriLineZokusei* GetData(CTriLine* @this)
     {
         // The array pointer is held in a 4-byte field, so this layout holds only in a 32-bit
         // process.
@@ -305,35 +305,35 @@ internal partial class Module1
         *(int*)((nint)@this + 4) = cnt;
     }
 
-    internal static unsafe int fjt(CDigitalMap* @this)
+    internal static unsafe int GetCount(CDigitalMap* @this)
     {
         int result = *(int*)((nint)@this + 8);
         return result;
     }
 
-    internal static unsafe void fju(CDigitalMap* @this, int cnt)
+    internal static unsafe void SetCount(CDigitalMap* @this, int cnt)
     {
         *(int*)((nint)@this + 8) = cnt;
     }
 
-    internal static unsafe int fjv(CDigitalMap* @this)
+    internal static unsafe int GetColumnCount(CDigitalMap* @this)
     {
         int result = *(int*)((nint)@this + 12);
         return result;
     }
 
-    internal static unsafe void fjw(CDigitalMap* @this, int cnt)
+    internal static unsafe void SetColumnCount(CDigitalMap* @this, int cnt)
     {
         *(int*)((nint)@this + 12) = cnt;
     }
 
-    internal static unsafe int fjx(CDigitalMap* @this)
+    internal static unsafe int GetRowCount(CDigitalMap* @this)
     {
         int result = *(int*)((nint)@this + 16);
         return result;
     }
 
-    internal static unsafe void fjy(CDigitalMap* @this, int cnt)
+    internal static unsafe void SetRowCount(CDigitalMap* @this, int cnt)
     {
         *(int*)((nint)@this + 16) = cnt;
     }
@@ -341,7 +341,7 @@ internal partial class Module1
     /// <summary>
     /// Frees the buffer at +24 and clears the field, so a second call does nothing.
     /// </summary>
-    internal static unsafe void fkh(CDigitalMap* @this)
+    internal static unsafe void FreeValues(CDigitalMap* @this)
     {
         if (*(int*)((nint)@this + 24) != 0)
         {
@@ -351,9 +351,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same as fkh, for the buffer at +32.
+    /// Same as FreeValues, for the buffer at +32.
     /// </summary>
-    internal static unsafe void fkl(CDigitalMap* @this)
+    internal static unsafe void FreeFlags(CDigitalMap* @this)
     {
         if (*(int*)((nint)@this + 32) != 0)
         {
@@ -362,13 +362,13 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe double fkn(CDigitalMap* @this)
+    internal static unsafe double GetMinX(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 40);
         return result;
     }
 
-    internal static unsafe double fko(CDigitalMap* @this)
+    internal static unsafe double GetMinY(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 48);
         return result;
@@ -377,7 +377,7 @@ internal partial class Module1
     /// <summary>
     /// sw 0 selects +56; any other value selects +64.
     /// </summary>
-    internal static unsafe double fkp(CDigitalMap* @this, int sw)
+    internal static unsafe double GetMinHeight(CDigitalMap* @this, int sw)
     {
         double result;
         if (sw == 0)
@@ -392,13 +392,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe double fkq(CDigitalMap* @this)
+    internal static unsafe double GetMaxX(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 72);
         return result;
     }
 
-    internal static unsafe double fkr(CDigitalMap* @this)
+    internal static unsafe double GetMaxY(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 80);
         return result;
@@ -407,7 +407,7 @@ internal partial class Module1
     /// <summary>
     /// sw 0 selects +88; any other value selects +96.
     /// </summary>
-    internal static unsafe double fks(CDigitalMap* @this, int sw)
+    internal static unsafe double GetMaxHeight(CDigitalMap* @this, int sw)
     {
         double result;
         if (sw == 0)
@@ -422,17 +422,17 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void fkt(CDigitalMap* @this, double xx)
+    internal static unsafe void SetMinX(CDigitalMap* @this, double xx)
     {
         *(double*)((nint)@this + 40) = xx;
     }
 
-    internal static unsafe void fku(CDigitalMap* @this, double yy)
+    internal static unsafe void SetMinY(CDigitalMap* @this, double yy)
     {
         *(double*)((nint)@this + 48) = yy;
     }
 
-    internal static unsafe void fkv(CDigitalMap* @this, int sw, double kdh)
+    internal static unsafe void SetMinHeight(CDigitalMap* @this, int sw, double kdh)
     {
         if (sw == 0)
         {
@@ -444,17 +444,17 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void fkw(CDigitalMap* @this, double xx)
+    internal static unsafe void SetMaxX(CDigitalMap* @this, double xx)
     {
         *(double*)((nint)@this + 72) = xx;
     }
 
-    internal static unsafe void fkx(CDigitalMap* @this, double yy)
+    internal static unsafe void SetMaxY(CDigitalMap* @this, double yy)
     {
         *(double*)((nint)@this + 80) = yy;
     }
 
-    internal static unsafe void fky(CDigitalMap* @this, int sw, double kdh)
+    internal static unsafe void SetMaxHeight(CDigitalMap* @this, int sw, double kdh)
     {
         if (sw == 0)
         {
@@ -466,24 +466,24 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe double fla(CDigitalMap* @this)
+    internal static unsafe double GetPitchX(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 128);
         return result;
     }
 
-    internal static unsafe double flb(CDigitalMap* @this)
+    internal static unsafe double GetPitchY(CDigitalMap* @this)
     {
         double result = *(double*)((nint)@this + 136);
         return result;
     }
 
-    internal static unsafe void fld(CDigitalMap* @this, double pt)
+    internal static unsafe void SetPitchX(CDigitalMap* @this, double pt)
     {
         *(double*)((nint)@this + 128) = pt;
     }
 
-    internal static unsafe void fle(CDigitalMap* @this, double py)
+    internal static unsafe void SetPitchY(CDigitalMap* @this, double py)
     {
         *(double*)((nint)@this + 136) = py;
     }
@@ -504,7 +504,7 @@ internal partial class Module1
     /// step. With ms 10, mx 24.991 gives 2.4991 + 0.501, column 3, while 24.98 gives column 2.
     /// ms must be nonzero. Row is passed before column.
     /// </summary>
-    internal static unsafe int flp(CDigitalMap* @this, double mx, double my, double ms)
+    internal static unsafe int GetEntryIndex(CDigitalMap* @this, double mx, double my, double ms)
     {
         double column = Math.Floor(mx / ms + 0.501);
         double row = Math.Floor(my / ms + 0.501);
@@ -515,12 +515,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Entries whose fli value is 2 become 1, over the count from fjt; other values are left as
+    /// Entries whose fli value is 2 become 1, over the count from GetCount; other values are left as
     /// they are.
     /// </summary>
-    internal static unsafe void flr(CDigitalMap* @this)
+    internal static unsafe void ConfirmPendingFlags(CDigitalMap* @this)
     {
-        int count = fjt(@this);
+        int count = GetCount(@this);
 
         int index;
         for (index = 0; index < count; index++)
@@ -535,9 +535,9 @@ internal partial class Module1
     /// <summary>
     /// Same scan, but 2 becomes 0.
     /// </summary>
-    internal static unsafe void fls(CDigitalMap* @this)
+    internal static unsafe void ClearPendingFlags(CDigitalMap* @this)
     {
-        int count = fjt(@this);
+        int count = GetCount(@this);
 
         int index;
         for (index = 0; index < count; index++)
@@ -549,54 +549,54 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int flx(CPolyLine* @this)
+    internal static unsafe int GetCount(CPolyLine* @this)
     {
         int result;
-        if (fnt((fa*)((nint)@this + 4)) != 0)
+        if (IsEmpty((fa*)((nint)@this + 4)) != 0)
         {
             result = 0;
         }
         else
         {
-            result = fns((fa*)((nint)@this + 4));
+            result = GetCount((fa*)((nint)@this + 4));
         }
 
         return result;
     }
 
-    internal static unsafe void fly(CPolyLine* @this, CPointD* aPoint)
+    internal static unsafe void AddPoint(CPolyLine* @this, CPointD* aPoint)
     {
         fol((fa*)((nint)@this + 4), aPoint);
     }
 
-    internal static unsafe __POSITION* flz(CPolyLine* @this)
+    internal static unsafe __POSITION* GetHeadPosition(CPolyLine* @this)
     {
-        __POSITION* result = fnw((fa*)((nint)@this + 4));
+        __POSITION* result = GetHeadPosition((fa*)((nint)@this + 4));
         return result;
     }
 
-    internal static unsafe __POSITION* fma(CPolyLine* @this)
+    internal static unsafe __POSITION* GetTailPosition(CPolyLine* @this)
     {
-        __POSITION* result = fnx((fa*)((nint)@this + 4));
+        __POSITION* result = GetTailPosition((fa*)((nint)@this + 4));
         return result;
     }
 
-    internal static unsafe void fmj(ew* @this)
+    internal static unsafe void Destruct(ew* @this)
     {
-        fmk((ez*)@this);
+        Destruct((ez*)@this);
     }
 
-    internal static unsafe void fmk(ez* @this)
+    internal static unsafe void Destruct(ez* @this)
     {
         gxy((CObList*)@this);
     }
 
-    internal static unsafe void fmm(CAveArea* @this, CArchive* archive, uint ver)
+    internal static unsafe void Serialize(CAveArea* @this, CArchive* archive, uint ver)
     {
         Serialize((CObject*)@this, archive);
 
         // Storing writes only the base part; everything below happens on load.
-        if (fot(archive) != 0)
+        if (IsStoring(archive) != 0)
         {
             return;
         }
@@ -604,38 +604,38 @@ internal partial class Module1
         *(int*)((nint)@this + 36) = *(int*)((nint)@this + 32) / *(int*)((nint)@this + 40) * *(int*)((nint)@this + 40) + *(int*)((nint)@this + 40);
         // The value just set at +36 is +32 rounded down to a multiple of the step at +40, plus one
         // step. 25 with step 10 gives 30, and 30 gives 40, so for a positive step it lies strictly
-        // above +32. A zero step divides by zero. fms then frees and clears +44 before fmv, fmq
+        // above +32. A zero step divides by zero. FreeValues then frees and clears +44 before fmv, fmq
         // and fmt run.
-        fms(@this);
+        FreeValues(@this);
         fmv(@this);
         fmq(@this);
         fmt(@this);
     }
 
-    internal static unsafe int fmn(CAveArea* @this)
+    internal static unsafe int GetPolyLineCount(CAveArea* @this)
     {
         int result;
-        if (foe((CObList*)((nint)@this + 4)) != 0)
+        if (IsEmpty((CObList*)((nint)@this + 4)) != 0)
         {
             result = 0;
         }
         else
         {
-            result = fod((CObList*)((nint)@this + 4));
+            result = GetCount((CObList*)((nint)@this + 4));
         }
 
         return result;
     }
 
-    internal static unsafe void fmo(CAveArea* @this, CPolyLine* pline)
+    internal static unsafe void AddPolyLine(CAveArea* @this, CPolyLine* pline)
     {
-        fnm((ew*)((nint)@this + 4), pline);
+        AddTail((ew*)((nint)@this + 4), pline);
     }
 
     /// <summary>
     /// Same release-and-clear rule, for +44.
     /// </summary>
-    internal static unsafe void fms(CAveArea* @this)
+    internal static unsafe void FreeValues(CAveArea* @this)
     {
         if (*(int*)((nint)@this + 44) != 0)
         {
@@ -644,33 +644,33 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe __POSITION* fmw(CAveArea* @this)
+    internal static unsafe __POSITION* GetHeadPosition(CAveArea* @this)
     {
-        __POSITION* result = fof((CObList*)((nint)@this + 4));
+        __POSITION* result = GetHeadPosition((CObList*)((nint)@this + 4));
         return result;
     }
 
     /// <summary>
-    /// fnl advances aPos, so repeated calls walk the list.
+    /// GetNext advances aPos, so repeated calls walk the list.
     /// </summary>
-    internal static unsafe CPolyLine* fmx(CAveArea* @this, __POSITION** aPos)
+    internal static unsafe CPolyLine* GetNext(CAveArea* @this, __POSITION** aPos)
     {
-        CPolyLine* result = (CPolyLine*)*(int*)fnl((ez*)((nint)@this + 4), aPos);
+        CPolyLine* result = (CPolyLine*)*(int*)GetNext((ez*)((nint)@this + 4), aPos);
         return result;
     }
 
-    internal static unsafe int fmy(CAveArea* @this)
+    internal static unsafe int GetValueCount(CAveArea* @this)
     {
         int result = *(int*)((nint)@this + 32);
         return result;
     }
 
-    internal static unsafe void fmz(CAveArea* @this, int cnt)
+    internal static unsafe void SetValueCount(CAveArea* @this, int cnt)
     {
         *(int*)((nint)@this + 32) = cnt;
     }
 
-    internal static unsafe int fna(CAveArea* @this)
+    internal static unsafe int GetCapacity(CAveArea* @this)
     {
         int result = *(int*)((nint)@this + 36);
         return result;
@@ -679,7 +679,7 @@ internal partial class Module1
     /// <summary>
     /// Advances +36 by one step of +40, the same step used on load.
     /// </summary>
-    internal static unsafe void fnb(CAveArea* @this)
+    internal static unsafe void GrowCapacity(CAveArea* @this)
     {
         *(int*)((nint)@this + 36) = *(int*)((nint)@this + 36) + *(int*)((nint)@this + 40);
     }
@@ -689,7 +689,7 @@ internal partial class Module1
     /// returns true.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fnj(CTablet* @this, CPointD* A_0, CPointD* A_1, double* A_2, int* A_3)
+    internal static unsafe bool GetData(CTablet* @this, CPointD* A_0, CPointD* A_1, double* A_2, int* A_3)
     {
         Assign(A_0, (CPointD*)@this);
         Assign(A_1, (CPointD*)((nint)@this + 24));
@@ -699,25 +699,25 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe CPolyLine** fnl(ez* @this, __POSITION** rPosition)
+    internal static unsafe CPolyLine** GetNext(ez* @this, __POSITION** rPosition)
     {
-        CPolyLine** result = (CPolyLine**)foc((CObList*)@this, rPosition);
+        CPolyLine** result = (CPolyLine**)GetNext((CObList*)@this, rPosition);
         return result;
     }
 
-    internal static unsafe __POSITION* fnm(ew* @this, CPolyLine* newElement)
+    internal static unsafe __POSITION* AddTail(ew* @this, CPolyLine* newElement)
     {
         __POSITION* result = gxu((CObList*)@this, (CObject*)newElement);
         return result;
     }
 
-    internal static unsafe int fns(fa* @this)
+    internal static unsafe int GetCount(fa* @this)
     {
         int result = *(int*)((nint)@this + 12);
         return result;
     }
 
-    internal static unsafe int fnt(fa* @this)
+    internal static unsafe int IsEmpty(fa* @this)
     {
         int result;
         if (*(int*)((nint)@this + 12) == 0)
@@ -735,7 +735,7 @@ internal partial class Module1
     /// <summary>
     /// Head node; the point sits 8 bytes into the node. Throws when the list has no head.
     /// </summary>
-    internal static unsafe CPointD* fnu(fa* @this)
+    internal static unsafe CPointD* GetHead(fa* @this)
     {
         if (*(int*)((nint)@this + 4) == 0)
         {
@@ -749,7 +749,7 @@ internal partial class Module1
     /// <summary>
     /// Tail node, with the same layout and the same throw on an empty list.
     /// </summary>
-    internal static unsafe CPointD* fnv(fa* @this)
+    internal static unsafe CPointD* GetTail(fa* @this)
     {
         if (*(int*)((nint)@this + 8) == 0)
         {
@@ -760,13 +760,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe __POSITION* fnw(fa* @this)
+    internal static unsafe __POSITION* GetHeadPosition(fa* @this)
     {
         __POSITION* result = (__POSITION*)*(int*)((nint)@this + 4);
         return result;
     }
 
-    internal static unsafe __POSITION* fnx(fa* @this)
+    internal static unsafe __POSITION* GetTailPosition(fa* @this)
     {
         __POSITION* result = (__POSITION*)*(int*)((nint)@this + 8);
         return result;
@@ -776,7 +776,7 @@ internal partial class Module1
     /// Returns the point at the current node and moves rPosition to the next node, held in the
     /// node's first word. rPosition must hold a node on entry.
     /// </summary>
-    internal static unsafe CPointD* fny(fa* @this, __POSITION** rPosition)
+    internal static unsafe CPointD* GetNext(fa* @this, __POSITION** rPosition)
     {
         fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)ptr;
@@ -786,9 +786,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Like fny but moves to the previous node, held in the node's second word.
+    /// Like GetNext but moves to the previous node, held in the node's second word.
     /// </summary>
-    internal static unsafe CPointD* fnz(fa* @this, __POSITION** rPosition)
+    internal static unsafe CPointD* GetPrev(fa* @this, __POSITION** rPosition)
     {
         fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)((nint)ptr + 4);
@@ -797,7 +797,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CPointD* foa(fa* @this, __POSITION* position)
+    internal static unsafe CPointD* GetAt(fa* @this, __POSITION* position)
     {
         CPointD* result = (CPointD*)((nint)position + 8);
         return result;
@@ -807,7 +807,7 @@ internal partial class Module1
     /// Walks nIndex next links from the head, so index 2 takes two hops. Returns null for a
     /// negative index or one at or past the count at +12.
     /// </summary>
-    internal static unsafe __POSITION* fob(fa* @this, int nIndex)
+    internal static unsafe __POSITION* FindIndex(fa* @this, int nIndex)
     {
         __POSITION* result;
         if (nIndex >= *(int*)((nint)@this + 12) || nIndex < 0)
@@ -841,7 +841,7 @@ internal partial class Module1
     /// Throws when the position is null. Otherwise returns the element slot and moves rPosition on,
     /// which becomes null after the last node.
     /// </summary>
-    internal static unsafe CObject** foc(CObList* @this, __POSITION** rPosition)
+    internal static unsafe CObject** GetNext(CObList* @this, __POSITION** rPosition)
     {
         CObList.CNode* ptr = (CObList.CNode*)*(int*)rPosition;
         if (ptr == null)
@@ -855,13 +855,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int fod(CObList* @this)
+    internal static unsafe int GetCount(CObList* @this)
     {
         int result = *(int*)((nint)@this + 12);
         return result;
     }
 
-    internal static unsafe int foe(CObList* @this)
+    internal static unsafe int IsEmpty(CObList* @this)
     {
         int result;
         if (*(int*)((nint)@this + 12) == 0)
@@ -876,7 +876,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe __POSITION* fof(CObList* @this)
+    internal static unsafe __POSITION* GetHeadPosition(CObList* @this)
     {
         __POSITION* result = (__POSITION*)*(int*)((nint)@this + 4);
         return result;
@@ -885,7 +885,7 @@ internal partial class Module1
     /// <summary>
     /// A short read raises CArchiveException cause 3, MFC's endOfFile.
     /// </summary>
-    internal static unsafe void foh(CArchive* @this, void* lpBuf, uint nCount)
+    internal static unsafe void EnsureRead(CArchive* @this, void* lpBuf, uint nCount)
     {
         if (gyc(@this, lpBuf, nCount) != nCount)
         {
@@ -898,14 +898,14 @@ internal partial class Module1
     /// bytes, so the byte count still fits the int used for the pointer step. A zero count with a
     /// null pointer is allowed and does nothing.
     /// </summary>
-    internal static unsafe void foi(CArchive* ar, CPointD* pElements, int nCount)
+    internal static unsafe void SerializeElements(CArchive* ar, CPointD* pElements, int nCount)
     {
         if (nCount != 0 && pElements == null)
         {
             AfxThrowInvalidArgException();
         }
 
-        if (fot(ar) != 0)
+        if (IsStoring(ar) != 0)
         {
             uint remaining = (uint)nCount;
             CPointD* ptr = pElements;
@@ -949,13 +949,13 @@ internal partial class Module1
             }
 
             uint chunkRead = limitedRead;
-            foh(ar, ptr2, chunkRead * 24u);
+            EnsureRead(ar, ptr2, chunkRead * 24u);
             remainingToRead -= chunkRead;
             ptr2 = (CPointD*)((nint)ptr2 + (int)(chunkRead * 24u));
         }
     }
 
-    internal static unsafe void* foj(CPlex* @this)
+    internal static unsafe void* data(CPlex* @this)
     {
         void* result = (void*)((nint)@this + 8);
         return result;
@@ -974,13 +974,13 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe CArchive* hcz(CArchive* @this, int* i)
+    internal static unsafe CArchive* ReadInt(CArchive* @this, int* i)
     {
         CArchive* result = fop(@this, i);
         return result;
     }
 
-    internal static unsafe CArchive* hda(CArchive* @this, int i)
+    internal static unsafe CArchive* WriteInt(CArchive* @this, int i)
     {
         CArchive* result = foq(@this, i);
 
@@ -988,9 +988,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The reverse of fot: nonzero when loading.
+    /// The reverse of IsStoring: nonzero when loading.
     /// </summary>
-    internal static unsafe int fos(CArchive* @this)
+    internal static unsafe int IsLoading(CArchive* @this)
     {
         int result;
         if ((*(int*)((nint)@this + 24) & 1) != 0)
@@ -1009,7 +1009,7 @@ internal partial class Module1
     /// Nonzero when bit 0 of the mode word at +24 is clear. MFC sets that bit for loading archives,
     /// so this means storing.
     /// </summary>
-    internal static unsafe int fot(CArchive* @this)
+    internal static unsafe int IsStoring(CArchive* @this)
     {
         int result;
         if ((*(int*)((nint)@this + 24) & 1) == 0)
@@ -1024,19 +1024,19 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe AFX_CLASSINIT* fou(AFX_CLASSINIT* @this, CRuntimeClass* pNewClass)
+    internal static unsafe AFX_CLASSINIT* Construct(AFX_CLASSINIT* @this, CRuntimeClass* pNewClass)
     {
         AfxClassInit(pNewClass);
 
         return @this;
     }
 
-    internal static unsafe void fpe(CKaku_Idou* @this)
+    internal static unsafe void Destruct(CKaku_Idou* @this)
     {
         gws((CDialog*)@this);
     }
 
-    internal static unsafe void fqr(Suisin* @this)
+    internal static unsafe void Destruct(Suisin* @this)
     {
         gws((CDialog*)@this);
     }
@@ -1311,7 +1311,7 @@ internal partial class Module1
     /// <summary>
     /// Orders the corners so that left ≤ right and top ≤ bottom; (10,5,2,8) becomes (2,5,10,8).
     /// </summary>
-    internal static unsafe void fqx(CRect* @this)
+    internal static unsafe void NormalizeRect(CRect* @this)
     {
         if (*(int*)@this > *(int*)((nint)@this + 8))
         {
@@ -1328,7 +1328,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CRect* fqy(CRect* @this)
+    internal static unsafe CRect* Construct(CRect* @this)
     {
         *(int*)@this = 0;
         *(int*)((nint)@this + 4) = 0;
@@ -1338,19 +1338,19 @@ internal partial class Module1
         return @this;
     }
 
-    internal static unsafe AFX_MSGMAP* frn(CHRB_WINApp* @this)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CHRB_WINApp* @this)
     {
         AFX_MSGMAP* result = fro();
         return result;
     }
 
-    internal static unsafe void frz(CAboutDlg* @this, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CAboutDlg* @this, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)@this, pDX);
         DDX_Control(pDX, 1104, (CWnd*)((nint)@this + 168));
     }
 
-    internal static unsafe AFX_MSGMAP* fsa(CAboutDlg* @this)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CAboutDlg* @this)
     {
         AFX_MSGMAP* result = fsb();
         return result;
@@ -1359,7 +1359,7 @@ internal partial class Module1
     /// <summary>
     /// end_logout runs before the base call, whose result is returned unchanged.
     /// </summary>
-    internal static unsafe int fsp(CHRB_WINApp* @this)
+    internal static unsafe int ExitInstance(CHRB_WINApp* @this)
     {
         end_logout(ProtectType);
         int result = gyq((CWinApp*)@this);
@@ -1367,7 +1367,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool fsq(ATL.cm* str1, sbyte* psz2)
+    internal static unsafe bool IsNotEqual(ATL.cm* str1, sbyte* psz2)
     {
         int compared = gxo(str1, psz2);
         bool result = compared != 0;
@@ -1375,18 +1375,18 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe uint fsr(CWinApp* @this)
+    internal static unsafe uint GetApplicationRecoveryPingInterval(CWinApp* @this)
     {
         return 5000u;
     }
 
-    internal static unsafe void* fss(CWinApp* @this)
+    internal static unsafe void* GetApplicationRecoveryParameter(CWinApp* @this)
     {
         void* result = null;
         return result;
     }
 
-    internal static unsafe uint fst(CWinApp* @this)
+    internal static unsafe uint GetApplicationRestartFlags(CWinApp* @this)
     {
         return 0u;
     }
@@ -1394,46 +1394,46 @@ internal partial class Module1
     /// <summary>
     /// These tests return the masked bit itself, here 32 or 0, not 1 or 0, so compare against zero.
     /// </summary>
-    internal static unsafe int fsu(CWinApp* @this)
+    internal static unsafe int RestoreAutosavedFilesAtRestart(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 32;
 
         return result;
     }
 
-    internal static unsafe int fsv(CWinApp* @this)
+    internal static unsafe int ReopenPreviousFilesAtRestart(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 16;
         return result;
     }
 
-    internal static unsafe int fsw(CWinApp* @this)
+    internal static unsafe int SupportsAutosaveAtInterval(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 8;
         return result;
     }
 
-    internal static unsafe int fsx(CWinApp* @this)
+    internal static unsafe int SupportsAutosaveAtRestart(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 4;
         return result;
     }
 
-    internal static unsafe int fsy(CWinApp* @this)
+    internal static unsafe int SupportsApplicationRecovery(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 2;
 
         return result;
     }
 
-    internal static unsafe int fsz(CWinApp* @this)
+    internal static unsafe int SupportsRestartManager(CWinApp* @this)
     {
         int result = *(int*)((nint)@this + 172) & 1;
 
         return result;
     }
 
-    internal static unsafe int fta(CWnd* @this, uint message, uint wParam, int lParam)
+    internal static unsafe int PostMessage(CWnd* @this, uint message, uint wParam, int lParam)
     {
         int result = PostMessageA(*(int*)((nint)@this + 32), message, wParam, lParam);
         return result;
@@ -1450,7 +1450,7 @@ internal partial class Module1
     /// Resource type 14 is RT_GROUP_ICON. The module holding that icon group is found before the
     /// icon is loaded from it.
     /// </summary>
-    internal static unsafe HICON__* ftb(CWinApp* @this, uint nIDResource)
+    internal static unsafe HICON__* LoadIcon(CWinApp* @this, uint nIDResource)
     {
         HINSTANCE__* hInstance = AfxFindResourceHandle((ushort)nIDResource, 14);
         HICON__* result = LoadIconW(hInstance, (ushort)nIDResource);
@@ -1458,21 +1458,21 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe ATL.CTime* fte(ATL.CTime* @this, long time)
+    internal static unsafe ATL.CTime* Construct(ATL.CTime* @this, long time)
     {
         *(long*)@this = time;
         return @this;
     }
 
-    internal static unsafe ATL.CTime* ftf(ATL.CTime* @this)
+    internal static unsafe ATL.CTime* GetCurrentTime(ATL.CTime* @this)
     {
         long aTime = _time64(0);
-        fte(@this, aTime);
+        Construct(@this, aTime);
 
         return @this;
     }
 
-    internal static unsafe void fti(CWnd* @this)
+    internal static unsafe void UpdateWindow(CWnd* @this)
     {
         UpdateWindow(*(int*)((nint)@this + 32));
     }
@@ -1484,13 +1484,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* ftk()
+    internal static unsafe CRuntimeClass* GetBaseClass_CHRB_WINDoc()
     {
         CRuntimeClass* result = gzs();
         return result;
     }
 
-    internal static unsafe AFX_MSGMAP* ftn(CHRB_WINDoc* @this)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CHRB_WINDoc* @this)
     {
         AFX_MSGMAP* result = fto();
         return result;
@@ -1499,7 +1499,7 @@ internal partial class Module1
     /// <summary>
     /// The path is kept in the string at +2144 before the base call runs.
     /// </summary>
-    internal static unsafe void ftv(CHRB_WINDoc* @this, sbyte* lpszPathName, int bAddToMRU)
+    internal static unsafe void SetPathName(CHRB_WINDoc* @this, sbyte* lpszPathName, int bAddToMRU)
     {
         gwq((ATL.cm*)((nint)@this + 2144), lpszPathName);
         gzo((CDocument*)@this, lpszPathName, bAddToMRU);

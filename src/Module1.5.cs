@@ -55,7 +55,7 @@ static partial class Module1
             return b;
         }
     }
-    public static unsafe CRect* fqy(CRect* a, int l, int t, int r, int b) {
+    public static unsafe CRect* Construct(CRect* a, int l, int t, int r, int b) {
         a->left = l;
         a->top = t;
         a->right = r;
@@ -828,7 +828,7 @@ static partial class Module1
         // Skips drawing when the computed scale value falls below 5.
         if (wa >= 5)
         {
-            var m_mapg = fjt(&doc->digimap);
+            var m_mapg = GetCount(&doc->digimap);
             for (cnt = 0; cnt < m_mapg; cnt = cnt + 1)
             {
                 gex(a, pDC, cnt, sw, 1);
@@ -843,7 +843,7 @@ static partial class Module1
         int cnt, mxnom;
         var doc = GetDocument(a);
 
-        mxnom = fmy(&doc->averkid);
+        mxnom = GetValueCount(&doc->averkid);
         for (cnt = 0; cnt < mxnom; cnt = cnt + 1)
         {
             gez(a, pDC, cnt, sw, 4);

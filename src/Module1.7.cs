@@ -16,7 +16,7 @@ internal partial class Module1
 
     /// <summary>
     /// The start: the application object is made, then InitInstance checks the licence. On this
-    /// machine the key is refused, so no message loop runs, and ExitInstance (fsp) ends the run
+    /// machine the key is refused, so no message loop runs, and ExitInstance ends the run
     /// with its exit code.
     /// </summary>
     internal static unsafe int Main()
@@ -24,7 +24,7 @@ internal partial class Module1
         CHRB_WINApp* app = (CHRB_WINApp*)NewObject(sizeof(CHRB_WINApp));
         ConstructWinApp((CWinApp*)app, NewAnsiString("Program"));
         InitInstance(app);
-        int result = fsp(app);
+        int result = ExitInstance(app);
         return result;
     }
 
@@ -220,7 +220,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* evm()
     {
-        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => fmm((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
+        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => Serialize((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
     }
 
     internal static unsafe CRuntimeClass* evs()
@@ -240,7 +240,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ewk()
     {
-        return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, gyk(), (o, ar, v) => fhm((CContGroup*)o, ar, v));
+        return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, gyk(), (o, ar, v) => Serialize((CContGroup*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* ewq()
@@ -250,18 +250,18 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* eww()
     {
-        return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, gyk(), (o, ar, v) => fir((CTriLineZokusei*)o, ar, v));
+        return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, gyk(), (o, ar, v) => Serialize((CTriLineZokusei*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* exc()
     {
-        return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, gyk(), (o, ar, v) => fjf((CTriLine*)o, ar, v));
+        return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, gyk(), (o, ar, v) => Serialize((CTriLine*)o, ar, v));
     }
 
     // The dialogs' constructors: the base dialog with the dialog's own DoDataExchange, and its strings.
     internal static unsafe CAboutDlg* Construct(CAboutDlg* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => frz((CAboutDlg*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CAboutDlg*)w, dx));
         return dlg;
     }
 

@@ -142,7 +142,7 @@ internal partial class Module1
 
     /// <summary>
     /// Sets up the polylines at +56, 24 bytes each, zeroed, for the larger of the counts at +24
-    /// (fhm, fhz, fic, fid) and +28 (fia, fib, fie), so every guard stays inside the buffer; a
+    /// (Serialize, GetPointCount, FreePoints, GetHeight) and +28 (SetPointCount, AllocatePoints, SetHeight), so every guard stays inside the buffer; a
     /// buffer held before is freed first.
     /// </summary>
     internal static unsafe void fhw(CContGroup* a)
@@ -241,11 +241,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int fkb(CDigitalMap* a, int row, int column)
     {
-        if (row < 0 || column < 0 || row >= fjx(a) || column >= fjv(a))
+        if (row < 0 || column < 0 || row >= GetRowCount(a) || column >= GetColumnCount(a))
         {
             return -1;
         }
-        return row * fjv(a) + column;
+        return row * GetColumnCount(a) + column;
     }
 
     /// <summary>
@@ -296,7 +296,7 @@ internal partial class Module1
         double* hgrd = stackalloc double[5];
         for (int i = 0; i < 5; i = i + 1)
         {
-            hgrd[i] = fkp(&doc->digimap, sw) + (fks(&doc->digimap, sw) - fkp(&doc->digimap, sw)) * i / 4.0;
+            hgrd[i] = GetMinHeight(&doc->digimap, sw) + (GetMaxHeight(&doc->digimap, sw) - GetMinHeight(&doc->digimap, sw)) * i / 4.0;
         }
         uint clr = geq(a, value, hgrd, sw);
         int sx = (int)gcj(a, x);
@@ -317,8 +317,8 @@ internal partial class Module1
     internal static unsafe void gex(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
     {
         CDigitalMap* map = &GetDocument(a)->digimap;
-        double x = fkn(map) + cnt % fjv(map) * fla(map);
-        double y = fko(map) + cnt / fjv(map) * flb(map);
+        double x = GetMinX(map) + cnt % GetColumnCount(map) * GetPitchX(map);
+        double y = GetMinY(map) + cnt / GetColumnCount(map) * GetPitchY(map);
         DrawValueDot(a, pDC, x, y, *(double*)(*(int*)((nint)map + 24) + cnt * 8), sw, size);
     }
 

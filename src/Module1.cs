@@ -950,9 +950,9 @@ internal partial class Module1
 	internal static unsafe void Serialize(CPointD* point, CArchive* archive, uint ver)
 	{
 		Serialize((CObject*)point, archive);
-		// Values are passed when fot is nonzero and addresses otherwise, so one branch writes and
+		// Values are passed when IsStoring is nonzero and addresses otherwise, so one branch writes and
 		// the other fills the fields in place.
-		if (fot(archive) != 0)
+		if (IsStoring(archive) != 0)
 		{
 			foq(foq(archive, *(double*)((byte*)point + 8)), *(double*)((byte*)point + 16));
 		}

@@ -300,7 +300,7 @@ unsafe partial class Module1
 	      n = 0;
 	   else
 	      n = 1;
-	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 105;
 	}
@@ -314,7 +314,7 @@ unsafe partial class Module1
 	      n = 0;
 	   else
 	      n = 1;
-	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 106;
 	}
@@ -328,7 +328,7 @@ unsafe partial class Module1
 	      n = 0;
 	   else
 	      n = 1;
-	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 107;
 	}
@@ -342,14 +342,14 @@ unsafe partial class Module1
 	      n = 0;
 	   else
 	      n = 1;
-	   if (fhn((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 108;
 	   *(int*)((nint)a + 80592) = 0;
 	}
 	internal static void fym(CHRB_WINView *a)  {
 	   CHRB_WINDoc *doc = GetDocument(a);
-	   if (fjt((CDigitalMap*)((nint)doc + 1704)) <= 0)
+	   if (GetCount((CDigitalMap*)((nint)doc + 1704)) <= 0)
 	      return;
 	   if (*(int*)((nint)doc + 696) == 0 || *(int*)((nint)doc + 696) == 2)
 	      return;

@@ -41,7 +41,7 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe ATL.CTime* fte(ATL.CTime* pThis)
+    internal static unsafe ATL.CTime* Construct(ATL.CTime* pThis)
     {
         *(long*)pThis = 0L;
         return pThis;

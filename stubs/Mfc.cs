@@ -212,7 +212,7 @@ internal static unsafe partial class Module1
     /// <summary>Write: only a storing archive writes.</summary>
     internal static void gyb(CArchive* ar, void* buffer, uint count)
     {
-        if (fos(ar) != 0)
+        if (IsLoading(ar) != 0)
         {
             AfxThrowArchiveException(2, 0);
         }
@@ -224,7 +224,7 @@ internal static unsafe partial class Module1
     /// <summary>Read: as many bytes as the stream still holds, up to count.</summary>
     internal static uint gyc(CArchive* ar, void* buffer, uint count)
     {
-        if (fot(ar) != 0)
+        if (IsStoring(ar) != 0)
         {
             AfxThrowArchiveException(4, 0);
         }
@@ -240,13 +240,13 @@ internal static unsafe partial class Module1
 
     internal static CArchive* fop(CArchive* ar, int* i)
     {
-        foh(ar, i, 4u);
+        EnsureRead(ar, i, 4u);
         return ar;
     }
 
     internal static CArchive* fop(CArchive* ar, double* d)
     {
-        foh(ar, d, 8u);
+        EnsureRead(ar, d, 8u);
         return ar;
     }
 
@@ -298,7 +298,7 @@ internal static unsafe partial class Module1
     internal static CObject* gyj(CArchive* ar, CRuntimeClass* requested)
     {
         ushort tag, schema, length;
-        foh(ar, &tag, 2u);
+        EnsureRead(ar, &tag, 2u);
         if (tag == 0)
         {
             return null;
@@ -307,12 +307,12 @@ internal static unsafe partial class Module1
         {
             AfxThrowArchiveException(5, 0);
         }
-        foh(ar, &schema, 2u);
-        foh(ar, &length, 2u);
+        EnsureRead(ar, &schema, 2u);
+        EnsureRead(ar, &length, 2u);
         byte[] name = new byte[length];
         fixed (byte* p = name)
         {
-            foh(ar, p, length);
+            EnsureRead(ar, p, length);
         }
         runtimeClasses.TryGetValue(System.Text.Encoding.ASCII.GetString(name), out int found);
         CRuntimeClass* cls = (CRuntimeClass*)found;

@@ -20,8 +20,8 @@ public unsafe class ApplicationTests
         // Each flag answers its own bit of the word at 172 and no other.
         Func<IntPtr, int>[] flags =
         {
-            a => Module1.fsz((CWinApp*)a), a => Module1.fsy((CWinApp*)a), a => Module1.fsx((CWinApp*)a),
-            a => Module1.fsw((CWinApp*)a), a => Module1.fsv((CWinApp*)a), a => Module1.fsu((CWinApp*)a),
+            a => Module1.SupportsRestartManager((CWinApp*)a), a => Module1.SupportsApplicationRecovery((CWinApp*)a), a => Module1.SupportsAutosaveAtRestart((CWinApp*)a),
+            a => Module1.SupportsAutosaveAtInterval((CWinApp*)a), a => Module1.ReopenPreviousFilesAtRestart((CWinApp*)a), a => Module1.RestoreAutosavedFilesAtRestart((CWinApp*)a),
         };
         for (int bit = 0; bit < flags.Length; bit++)
         {
@@ -32,9 +32,9 @@ public unsafe class ApplicationTests
             }
         }
 
-        Assert.Equal((int)Module1.LoadIconW(null, 128), (int)Module1.ftb(winApp, 128));
+        Assert.Equal((int)Module1.LoadIconW(null, 128), (int)Module1.LoadIcon(winApp, 128));
         Assert.Equal((int)Module1.LoadCursorW(null, 128), (int)Module1.fzz(winApp, 128));
-        Assert.NotEqual((int)Module1.ftb(winApp, 128), (int)Module1.fzz(winApp, 128));
+        Assert.NotEqual((int)Module1.LoadIcon(winApp, 128), (int)Module1.fzz(winApp, 128));
         Module1.SetCursor(null);
         Module1.gag(New<CWaitCursor>());
         Assert.Equal((int)Module1.LoadCursorW(null, 32514), Module1.CurrentCursor);
@@ -46,7 +46,7 @@ public unsafe class ApplicationTests
         CDocument* doc = (CDocument*)Module1.GetDocument(view);
         Module1.fuh(doc, 1);
         Assert.Equal(1, Module1.fui(doc));
-        Module1.ftv((CHRB_WINDoc*)doc, Module1.NewAnsiString(@"C:\survey\bay.hrb"), 1);
+        Module1.SetPathName((CHRB_WINDoc*)doc, Module1.NewAnsiString(@"C:\survey\bay.hrb"), 1);
         Assert.Equal(@"C:\survey\bay.hrb", Text((byte*)doc + 2144));
         Assert.Equal(@"C:\survey\bay.hrb", Text(&doc->m_strPathName));
         Assert.Equal("bay.hrb", Text(&doc->m_strTitle));
@@ -87,7 +87,7 @@ public unsafe class ApplicationTests
     {
         long before = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         ATL.CTime now;
-        Module1.ftf(&now);
+        Module1.GetCurrentTime(&now);
         Assert.InRange(now.m_time, before, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 
         ATL.CTimeSpan span;

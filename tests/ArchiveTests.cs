@@ -13,15 +13,15 @@ public unsafe class ArchiveTests
     static CContGroup* Group(CHRB_WINDoc* doc)
     {
         CContGroup* g = (CContGroup*)((nint)doc + 2000);
-        Module1.fho(g, 2);
+        Module1.SetCount(g, 2);
         Module1.fhq(g, 2);
         Module1.fhr(g, 7);
         Module1.fhw(g);
         for (int i = 0; i < 2; i++)
         {
-            Module1.fia(g, i, 3);
-            Module1.fib(g, i);
-            Module1.fie(g, i, 10 + i);
+            Module1.SetPointCount(g, i, 3);
+            Module1.AllocatePoints(g, i);
+            Module1.SetHeight(g, i, 10 + i);
             for (int j = 0; j < 3; j++)
             {
                 *Field(Point(g, i, j), 16) = i + 0.5;
@@ -40,8 +40,8 @@ public unsafe class ArchiveTests
         f[n++] = *Slot(g, 24); f[n++] = *Slot(g, 28); f[n++] = *Slot(g, 32);
         for (int i = 0; i < 2; i++)
         {
-            f[n++] = Module1.fhz(g, i);
-            f[n++] = Module1.fid(g, i);
+            f[n++] = Module1.GetPointCount(g, i);
+            f[n++] = Module1.GetHeight(g, i);
             for (int j = 0; j < 3; j++)
             {
                 f[n++] = *Field(Point(g, i, j), 16);
@@ -68,17 +68,17 @@ public unsafe class ArchiveTests
         Module1.SetValue(v, 5);
         Module1.Serialize(v, ar, 1);
         CContGroup* g = Group(doc);
-        Module1.fhm(g, ar, 1);
+        Module1.Serialize(g, ar, 1);
         CAveArea* area = &doc->averkid;
-        Module1.fmz(area, 25);
+        Module1.SetValueCount(area, 25);
         *Slot(area, 40) = 10;
         long length = stored.Length;
-        Module1.fmm(area, ar, 1);
+        Module1.Serialize(area, ar, 1);
         Assert.Equal(length, stored.Length);
         CPointD* pair = (CPointD*)Module1.NewObject(2 * 24);
         pair[0].x = 7;
         pair[1].y = 8;
-        Module1.foi(ar, pair, 2);
+        Module1.SerializeElements(ar, pair, 2);
         ATL.cm text;
         Module1.gvx(&text);
         Module1.gwq(&text, Module1.NewAnsiString("abc"));
@@ -91,10 +91,10 @@ public unsafe class ArchiveTests
         CCalValue* v2 = New<CCalValue>();
         Module1.Serialize(v2, ar, 1);
         CContGroup* g2 = (CContGroup*)((nint)doc + 2064);
-        Module1.fhm(g2, ar, 1);
-        Module1.fmm(area, ar, 1);
+        Module1.Serialize(g2, ar, 1);
+        Module1.Serialize(area, ar, 1);
         CPointD* pair2 = (CPointD*)Module1.NewObject(2 * 24);
-        Module1.foi(ar, pair2, 2);
+        Module1.SerializeElements(ar, pair2, 2);
         byte* chars = stackalloc byte[5];
         Assert.Equal(4u, Module1.gyc(ar, chars, 5));
         Assert.Equal(new double[] { 1.25, -2.5, 3, 4, 5, 7, 8 },
@@ -104,7 +104,7 @@ public unsafe class ArchiveTests
         // The CAveArea keeps its count and step, and makes room for 30 values not yet on the grid.
         CCalValue* last = (CCalValue*)(*Slot(area, 44) + 29 * 56);
         Assert.Equal(new double[] { 25, 30, -1, -1, 0 },
-            new[] { Module1.fmy(area), Module1.fna(area), Module1.GetGridColumn(last), Module1.GetGridRow(last), Module1.GetValue(last, 0) });
+            new[] { Module1.GetValueCount(area), Module1.GetCapacity(area), Module1.GetGridColumn(last), Module1.GetGridRow(last), Module1.GetValue(last, 0) });
     }
 
     // Each class: its runtime class, its own Serialize (the base one where it has none), and its ReadObject.
@@ -114,14 +114,14 @@ public unsafe class ArchiveTests
         (() => (IntPtr)Module1.euu(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CHrb_Inf* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.eva(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CCalArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.evg(), (o, a) => Module1.Serialize((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evm(), (o, a) => Module1.fmm((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.evm(), (o, a) => Module1.Serialize((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.evs(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CDigitalMap* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.evy(), (o, a) => Module1.Serialize((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.ewe(), (o, a) => Module1.Serialize((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.ewk(), (o, a) => Module1.fhm((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.ewk(), (o, a) => Module1.Serialize((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
         (() => (IntPtr)Module1.ewq(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CContPara* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.eww(), (o, a) => Module1.fir((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.exc(), (o, a) => Module1.fjf((CTriLine*)o, (CArchive*)a, 1), a => { CTriLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.eww(), (o, a) => Module1.Serialize((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.exc(), (o, a) => Module1.Serialize((CTriLine*)o, (CArchive*)a, 1), a => { CTriLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
     };
 
     [Fact]
@@ -155,23 +155,23 @@ public unsafe class ArchiveTests
         MemoryStream stored = new MemoryStream();
         CArchive* ar = Open(stored, 0);
         CTriLine* line = New<CTriLine>();
-        Module1.fjh(line, 2);
+        Module1.SetCount(line, 2);
         Module1.fji(line);
-        CTriLineZokusei* e = Module1.fjm(line);
-        Module1.fix(e, 1); Module1.fiy(e, 2); Module1.fix(e + 1, 3); Module1.fiy(e + 1, 4); Module1.fiz(e + 1, 5);
+        CTriLineZokusei* e = Module1.GetData(line);
+        Module1.SetStart(e, 1); Module1.SetEnd(e, 2); Module1.SetStart(e + 1, 3); Module1.SetEnd(e + 1, 4); Module1.SetIndexX(e + 1, 5);
         ushort* tag = stackalloc ushort[] { 0xFFFF, 1, 8 };
         Module1.gyb(ar, tag, 6);
         Module1.gyb(ar, Module1.NewAnsiString("CTriLine"), 8);
-        Module1.fjf(line, ar, 1);
+        Module1.Serialize(line, ar, 1);
         Module1.ArchiveClose(ar);
 
         ar = Open(new MemoryStream(stored.ToArray()), 1);
         CTriLine* back;
         Module1.ReadObject(ar, &back);
-        e = Module1.fjm(back);
-        Assert.True(back != line && e != Module1.fjm(line));
+        e = Module1.GetData(back);
+        Assert.True(back != line && e != Module1.GetData(line));
         Assert.Equal(new[] { 2, 1, 2, 3, 4, 0 },
-            new[] { Module1.fjg(back), Module1.fis(e), Module1.fit(e), Module1.fis(e + 1), Module1.fit(e + 1), Module1.fiu(e + 1) });
+            new[] { Module1.GetCount(back), Module1.GetStart(e), Module1.GetEnd(e), Module1.GetStart(e + 1), Module1.GetEnd(e + 1), Module1.GetIndexX(e + 1) });
     }
 
     [Fact]
@@ -180,13 +180,13 @@ public unsafe class ArchiveTests
         CHRB_WINDoc* doc = Document();
         MemoryStream stored = new MemoryStream();
         CArchive* ar = Open(stored, 0);
-        Module1.fhm(Group(doc), ar, 1);
+        Module1.Serialize(Group(doc), ar, 1);
         Module1.ArchiveClose(ar);
         byte[] bytes = stored.ToArray();
         ar = Open(new MemoryStream(bytes, 0, bytes.Length - 4), 1);
         CArchive* load = ar;
-        CArchiveException error = Assert.Throws<CArchiveException>(() => Module1.fhm((CContGroup*)((nint)doc + 2064), load, 1));
+        CArchiveException error = Assert.Throws<CArchiveException>(() => Module1.Serialize((CContGroup*)((nint)doc + 2064), load, 1));
         Assert.Equal(3, error.m_cause);
-        Assert.Throws<CInvalidArgException>(() => Module1.foi(load, null, 1));
+        Assert.Throws<CInvalidArgException>(() => Module1.SerializeElements(load, null, 1));
     }
 }

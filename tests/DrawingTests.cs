@@ -12,7 +12,7 @@ public unsafe class DrawingTests
         *(double*)((nint)view + 80696) = 1.0;
         *(int*)((nint)view + 80680) = 100;
         // Heights 0..4 for set 0 give the grades 0, 1, 2, 3, 4.
-        Module1.fky(&Module1.GetDocument(view)->digimap, 0, 4.0);
+        Module1.SetMaxHeight(&Module1.GetDocument(view)->digimap, 0, 4.0);
         return view;
     }
 
@@ -31,12 +31,12 @@ public unsafe class DrawingTests
     static void Mesh(CHRB_WINDoc* doc, double x, double y, double value)
     {
         CAveArea* area = &doc->averkid;
-        int n = Module1.fmy(area);
+        int n = Module1.GetValueCount(area);
         if (n == 0) *(int*)((nint)area + 44) = (int)Module1.NewObject(4 * 56);
         CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + n * 56);
         Module1.SetPosition(e, x, y);
         Module1.SetValue(e, value);
-        Module1.fmz(area, n + 1);
+        Module1.SetValueCount(area, n + 1);
     }
 
     internal static void Draw(CHRB_WINView* view, CDC* screen)
@@ -102,11 +102,11 @@ public unsafe class DrawingTests
         CHRB_WINView* view = View();
         CHRB_WINDoc* doc = Module1.GetDocument(view);
         CDigitalMap* map = &doc->digimap;
-        Module1.fju(map, 1);
-        Module1.fjw(map, 1);
-        Module1.fjy(map, 1);
-        Module1.fkt(map, 50.5);
-        Module1.fku(map, 50.5);
+        Module1.SetCount(map, 1);
+        Module1.SetColumnCount(map, 1);
+        Module1.SetRowCount(map, 1);
+        Module1.SetMinX(map, 50.5);
+        Module1.SetMinY(map, 50.5);
         *(int*)((nint)map + 24) = (int)Module1.NewObject(8);
         *(double*)*(int*)((nint)map + 24) = 3.5;
         Module1.SetPitch(&doc->MapIPrm, 1.0);

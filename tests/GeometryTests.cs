@@ -109,7 +109,7 @@ public unsafe class GeometryTests
         Assert.Equal((2.0, 0.0, 0.0), (x, y, r));
 
         CRect rect = new CRect { left = 10, top = 5, right = 2, bottom = 8 };
-        Module1.fqx(&rect);
+        Module1.NormalizeRect(&rect);
         Assert.Equal((2, 5, 10, 8), (rect.left, rect.top, rect.right, rect.bottom));
     }
 

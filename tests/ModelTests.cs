@@ -82,36 +82,36 @@ public unsafe class ModelTests
 
         // A contour group of two polylines.
         CContGroup* g = (CContGroup*)((nint)doc + 2000);
-        Module1.fho(g, 2);
+        Module1.SetCount(g, 2);
         Module1.fhq(g, 2);
         Module1.fhw(g);
-        Module1.fia(g, 1, 3);
-        Module1.fib(g, 1);
-        Module1.fie(g, 1, 11.5);
-        Assert.Equal(3, Module1.fhz(g, 1));
-        Assert.Equal(11.5, Module1.fid(g, 1));
+        Module1.SetPointCount(g, 1, 3);
+        Module1.AllocatePoints(g, 1);
+        Module1.SetHeight(g, 1, 11.5);
+        Assert.Equal(3, Module1.GetPointCount(g, 1));
+        Assert.Equal(11.5, Module1.GetHeight(g, 1));
         Assert.NotEqual(0, *Slot((void*)(*Slot(g, 56) + 24), 16));
-        Module1.fic(g, 1);
+        Module1.FreePoints(g, 1);
         Assert.Equal(0, *Slot((void*)(*Slot(g, 56) + 24), 16));
 
         // A triangle line's grid indices: 25 and 47 from 0 by 10 give cells 20 and 40, middle 30.
         CTriLineZokusei* t = New<CTriLineZokusei>();
-        Module1.fiz(t, 25, 47, 0, 10);
-        Module1.fja(t, 25, 47, 0, 10);
-        Assert.Equal(new[] { 30, 30 }, new[] { Module1.fiu(t), Module1.fiv(t) });
+        Module1.SetIndexX(t, 25, 47, 0, 10);
+        Module1.SetIndexY(t, 25, 47, 0, 10);
+        Assert.Equal(new[] { 30, 30 }, new[] { Module1.GetIndexX(t), Module1.GetIndexY(t) });
 
-        // The digital map: 4 columns, 3 rows, pitch 10; flr makes the 2 flags 1, fls makes them 0.
+        // The digital map: 4 columns, 3 rows, pitch 10; ConfirmPendingFlags makes the 2 flags 1, ClearPendingFlags makes them 0.
         CDigitalMap* map = &doc->digimap;
-        Module1.fjw(map, 4);
-        Module1.fjy(map, 3);
-        Module1.fju(map, 12);
+        Module1.SetColumnCount(map, 4);
+        Module1.SetRowCount(map, 3);
+        Module1.SetCount(map, 12);
         *Slot(map, 32) = (int)Module1.NewObject(12 * 4);
         Assert.Equal(new[] { 2, 2 * 4 + 3, -1 },
-            new[] { Module1.flp(map, 24.98, 0, 10), Module1.flp(map, 24.991, 15, 10), Module1.flp(map, 45, 0, 10) });
+            new[] { Module1.GetEntryIndex(map, 24.98, 0, 10), Module1.GetEntryIndex(map, 24.991, 15, 10), Module1.GetEntryIndex(map, 45, 0, 10) });
         Module1.flj(map, 0, 2); Module1.flj(map, 5, 2); Module1.flj(map, 6, 3);
-        Module1.flr(map);
+        Module1.ConfirmPendingFlags(map);
         Module1.flj(map, 11, 2);
-        Module1.fls(map);
+        Module1.ClearPendingFlags(map);
         Assert.Equal(new[] { 1, 1, 3, 0 },
             new[] { Module1.fli(map, 0), Module1.fli(map, 5), Module1.fli(map, 6), Module1.fli(map, 11) });
 
@@ -121,27 +121,27 @@ public unsafe class ModelTests
         for (int i = 0; i < 3; i++)
         {
             p.x = i;
-            Module1.fly(pl, &p);
+            Module1.AddPoint(pl, &p);
         }
         fa* points = (fa*)((nint)pl + 4);
-        __POSITION* pos = Module1.flz(pl), back = Module1.fma(pl);
+        __POSITION* pos = Module1.GetHeadPosition(pl), back = Module1.GetTailPosition(pl);
         double[] walked = new double[6];
         for (int i = 0; i < 3; i++)
         {
-            walked[i] = Module1.fny(points, &pos)->x;
-            walked[3 + i] = Module1.fnz(points, &back)->x;
+            walked[i] = Module1.GetNext(points, &pos)->x;
+            walked[3 + i] = Module1.GetPrev(points, &back)->x;
         }
         Assert.Equal(new double[] { 0, 1, 2, 2, 1, 0 }, walked);
         Assert.True(pos == null && back == null);
         Assert.Equal(new double[] { 3, 0, 2, 1 },
-            new[] { Module1.flx(pl), Module1.fnu(points)->x, Module1.fnv(points)->x, Module1.foa(points, Module1.fob(points, 1))->x });
-        Assert.True(Module1.fob(points, 3) == null && Module1.fob(points, -1) == null);
+            new[] { Module1.GetCount(pl), Module1.GetHead(points)->x, Module1.GetTail(points)->x, Module1.GetAt(points, Module1.FindIndex(points, 1))->x });
+        Assert.True(Module1.FindIndex(points, 3) == null && Module1.FindIndex(points, -1) == null);
         CPolyLine* pl2 = New<CPolyLine>();
-        Module1.fmo(&doc->averkid, pl);
-        Module1.fmo(&doc->averkid, pl2);
-        pos = Module1.fmw(&doc->averkid);
-        Assert.True(Module1.fmx(&doc->averkid, &pos) == pl && Module1.fmx(&doc->averkid, &pos) == pl2 && pos == null);
-        Assert.Equal(2, Module1.fmn(&doc->averkid));
+        Module1.AddPolyLine(&doc->averkid, pl);
+        Module1.AddPolyLine(&doc->averkid, pl2);
+        pos = Module1.GetHeadPosition(&doc->averkid);
+        Assert.True(Module1.GetNext(&doc->averkid, &pos) == pl && Module1.GetNext(&doc->averkid, &pos) == pl2 && pos == null);
+        Assert.Equal(2, Module1.GetPolyLineCount(&doc->averkid));
 
         // The tablet gives back its two points, its double and its int.
         CTablet* tablet = New<CTablet>();
@@ -149,7 +149,7 @@ public unsafe class ModelTests
         CPointD c1, c2;
         double d;
         int n;
-        Assert.True(Module1.fnj(tablet, &c1, &c2, &d, &n));
+        Assert.True(Module1.GetData(tablet, &c1, &c2, &d, &n));
         Assert.Equal(new[] { 4, 5, 0.25, 3 }, new[] { c1.y, c2.x, d, n });
     }
 
@@ -158,14 +158,14 @@ public unsafe class ModelTests
     {
         CPolyLine* pl = New<CPolyLine>();
         fa* points = (fa*)((nint)pl + 4);
-        Assert.Throws<CInvalidArgException>(() => Module1.fnu(points));
-        Assert.Throws<CInvalidArgException>(() => Module1.fnv(points));
+        Assert.Throws<CInvalidArgException>(() => Module1.GetHead(points));
+        Assert.Throws<CInvalidArgException>(() => Module1.GetTail(points));
         CAveArea* area = &Document()->averkid;
-        Assert.Equal(0, Module1.fmn(area));
+        Assert.Equal(0, Module1.GetPolyLineCount(area));
         Assert.Throws<CInvalidArgException>(() =>
         {
-            __POSITION* pos = Module1.fmw(area);
-            Module1.fmx(area, &pos);
+            __POSITION* pos = Module1.GetHeadPosition(area);
+            Module1.GetNext(area, &pos);
         });
     }
 
@@ -175,18 +175,18 @@ public unsafe class ModelTests
         CContGroup* g = (CContGroup*)((nint)Document() + 2064);
         int buffer = (int)Module1.NewObject(3 * 24);
         *Slot(g, 56) = buffer;
-        Module1.fho(g, 1);
+        Module1.SetCount(g, 1);
         Module1.fhq(g, 2);
         for (int i = 1; i < 3; i++)
         {
-            Module1.fia(g, i, 5);
-            Module1.fie(g, i, 9);
-            Module1.fib(g, i);
+            Module1.SetPointCount(g, i, 5);
+            Module1.SetHeight(g, i, 9);
+            Module1.AllocatePoints(g, i);
         }
         CContPolyLine* second = (CContPolyLine*)(buffer + 24), third = (CContPolyLine*)(buffer + 48);
         Assert.Equal(new double[] { 5, 9, 0, 0 },
-            new[] { Module1.GetCount(second), Module1.GetZ(second), Module1.fhz(g, 1), Module1.fid(g, 1) });
-        Module1.fic(g, 1);
+            new[] { Module1.GetCount(second), Module1.GetZ(second), Module1.GetPointCount(g, 1), Module1.GetHeight(g, 1) });
+        Module1.FreePoints(g, 1);
         Assert.NotEqual(0, *Slot(second, 16));
         Assert.Equal(new double[] { 0, 0, 0 }, new[] { Module1.GetCount(third), Module1.GetZ(third), *Slot(third, 16) });
     }

@@ -123,7 +123,7 @@ public unsafe class ViewTests
             c.run(view);
             Assert.Equal(c.mode, Mode(view));
         }
-        Module1.fju(&doc->digimap, 4);
+        Module1.SetCount(&doc->digimap, 4);
         Module1.fym(view);
         Assert.Equal(108, Mode(view));
         *At(doc, 696) = 3;
