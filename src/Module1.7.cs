@@ -75,7 +75,7 @@ internal partial class Module1
 
         CHRB_WINView* view = (CHRB_WINView*)NewObject(sizeof(CHRB_WINView));
         cs = default;
-        if (fwc(view, &cs) == 0)
+        if (PreCreateWindow(view, &cs) == 0)
         {
             return null;
         }

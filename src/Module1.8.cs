@@ -3,7 +3,7 @@ using System;
 internal partial class Module1
 {
     // The drawing records kept for printing, each an array made by new[] (its count in the 4 bytes
-    // before it); gdq frees them.
+    // before it); FreeDrawingRecords frees them.
     internal static unsafe CCslin* Cslin;
     internal static unsafe CDline* Dline;
     internal static unsafe CPLline* PLline;
@@ -266,8 +266,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int gcq(CHRB_WINView* a, double x, double y, int ipen, CDC* pDC)
     {
-        int sx = (int)gcj(a, x);
-        int sy = (int)gck(a, y);
+        int sx = (int)ToScreenX(a, x);
+        int sy = (int)ToScreenY(a, y);
         if (ipen == 3)
             MoveToEx(pDC->m_hDC, sx, sy, null);
         else
@@ -299,8 +299,8 @@ internal partial class Module1
             hgrd[i] = GetMinHeight(&doc->digimap, sw) + (GetMaxHeight(&doc->digimap, sw) - GetMinHeight(&doc->digimap, sw)) * i / 4.0;
         }
         uint clr = geq(a, value, hgrd, sw);
-        int sx = (int)gcj(a, x);
-        int sy = (int)gck(a, y);
+        int sx = (int)ToScreenX(a, x);
+        int sy = (int)ToScreenY(a, y);
         for (int i = 0; i < size * size; i = i + 1)
         {
             gek(pDC, sx + i % size, sy + i / size, clr);
@@ -343,28 +343,28 @@ internal partial class Module1
     internal static unsafe void etr(CHRB_WINView* a, int sw)
     {
         *(int*)((nint)GetDocument(a) + 692) = sw;
-        fwz(a);
+        Redraw(a);
     }
 
     /// <summary>Fits the drawing afresh: the extents are cleared for the redraw to gather again.</summary>
     internal static unsafe void fwm(CHRB_WINView* a)
     {
-        gdc(a);
-        fwz(a);
+        ResetExtents(a);
+        Redraw(a);
     }
 
     /// <summary>Starts the measuring command at step kind (its int at 80408), and redraws.</summary>
     internal static unsafe void fqm(CHRB_WINView* a, int kind)
     {
         *(int*)((nint)a + 80408) = kind;
-        fwz(a);
+        Redraw(a);
     }
 
     /// <summary>Ends the measuring command: the mode kept at 368 comes back, and the view is redrawn.</summary>
     internal static unsafe void fqn(CHRB_WINView* a)
     {
         *(int*)(a->_m_byte364 + 0) = *(int*)(a->_m_byte368 + 0);
-        fwz(a);
+        Redraw(a);
     }
 
     /// <summary>

@@ -2,19 +2,19 @@ using System;
 
 unsafe partial class Module1
 {
-	internal static unsafe CArchive* fty(CArchive* a, ATL.cm* str)  {
+	internal static unsafe CArchive* WriteCString(CArchive* a, ATL.cm* str)  {
 	   AfxWriteStringLength(a, (uint)gwo((ATL.cq*)str), 0);
 	   gyb(a, (void*)gvz((ATL.cq*)str), (uint)gwo((ATL.cq*)str));
 	   return a;
 	}
-	internal static ATL.gl* fua(ATL.gl* a, uint nElements)  {
+	internal static ATL.gl* Construct(ATL.gl* a, uint nElements)  {
 	   a->_m_pstr = null;
-	   fvl(a, nElements);
+	   Allocate(a, nElements);
 	   return a;
 	}
-	internal static ATL.gm* fub(ATL.gm* a, uint nElements)  {
+	internal static ATL.gm* Construct(ATL.gm* a, uint nElements)  {
 	   a->_m_pstr = null;
-	   fvf(a, nElements);
+	   Allocate(a, nElements);
 	   return a;
 	}
 	internal static void fuc(CDocument *a){ }
@@ -22,55 +22,55 @@ unsafe partial class Module1
 	internal static void fue(CDocument *a){ }
 	internal static void fuf(CDocument *a){ }
 	internal static void fug(CDocument *a){ }
-	internal static void fuh(CDocument *a, int bModified)  {
+	internal static void SetModifiedFlag(CDocument *a, int bModified)  {
 	   a->_m_bModified = bModified;
 	}
-	internal static int fui(CDocument *a)  {
+	internal static int IsModified(CDocument *a)  {
 	   return (int)a->_m_bModified;
 	}
 	internal static void fuq(CDocument *a){ }
-	internal static void* fuz(CDocument.CDocumentAdapter *a)  {
+	internal static void* GetAdaptedObject(CDocument.CDocumentAdapter *a)  {
 	   return a->_pObject;
 	}
-	internal static void fvd(ATL.gm *a, uint nBytes)  {
-	   sbyte *p = (sbyte*)fvg(nBytes);
+	internal static void AllocateHeap(ATL.gm *a, uint nBytes)  {
+	   sbyte *p = (sbyte*)CrtAllocate(nBytes);
 	   if (p == null)
 	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
-	internal static sbyte* fve(ATL.gm *a, uint nBytes)  {
+	internal static sbyte* AllocateBytes(ATL.gm *a, uint nBytes)  {
 	   if (nBytes > 128u)
-	      fvd(a, nBytes);
+	      AllocateHeap(a, nBytes);
 	   else
 	      a->_m_pstr = a->szBuffer;
 	   return a->_m_pstr;
 	}
-	internal static sbyte* fvf(ATL.gm *a, uint nElements)  {
-	   sbyte *result = fve(a, fvk(nElements, 1u));
+	internal static sbyte* Allocate(ATL.gm *a, uint nElements)  {
+	   sbyte *result = AllocateBytes(a, fvk(nElements, 1u));
 	   return result;
 	}
 
-	internal static void* fvg(uint nBytes)  {
+	internal static void* CrtAllocate(uint nBytes)  {
 	   void *memory = malloc(nBytes);
 	   return memory;
 	}
-	internal static void fvh(ATL.gl *a, uint nBytes)  {
-	   char *p = (char*)fvg(nBytes);
+	internal static void AllocateHeap(ATL.gl *a, uint nBytes)  {
+	   char *p = (char*)CrtAllocate(nBytes);
 	   if (p == null)
 	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
-	internal static char* fvi(ATL.gl *a, uint nBytes)  {
+	internal static char* AllocateBytes(ATL.gl *a, uint nBytes)  {
 	   if (nBytes > 128u)
-	      fvh(a, nBytes);
+	      AllocateHeap(a, nBytes);
 	   else
 	      a->_m_pstr = a->szBuffer;
 	   return (char*)a->_m_pstr;
 	}
 
-	internal static int fvj(uint *piResult, uint iLeft, uint iRight)  {
+	internal static int AtlMultiplyUInt(uint *piResult, uint iLeft, uint iRight)  {
 	   int result;
 	   ulong ul = (ulong)iLeft * (ulong)iRight;
 	   if (ul > 0xffffffffu)
@@ -83,58 +83,58 @@ unsafe partial class Module1
 	   return result;
 	}
 
-	internal static char* fvl(ATL.gl *a, uint nElements)  {
-	   char *result = fvi(a, fvk(nElements, 2u));
+	internal static char* Allocate(ATL.gl *a, uint nElements)  {
+	   char *result = AllocateBytes(a, fvk(nElements, 2u));
 	   return result;
 	}
 
-	internal static char* fvm(ATL.gl *a)  {
+	internal static char* GetBuffer(ATL.gl *a)  {
 	   return (char*)a->_m_pstr;
 	}
-	internal static void fvn(ATL.gl *a)  {
-	   fvq(a->_m_pstr);
+	internal static void FreeHeap(ATL.gl *a)  {
+	   CrtFree(a->_m_pstr);
 	}
-	internal static void fvo(ATL.gl *a)  {
+	internal static void Destruct(ATL.gl *a)  {
 	   if ((char *)a->_m_pstr != a->szBuffer)
-	      fvn(a);
+	      FreeHeap(a);
 	}
-	internal static sbyte* fvp(ATL.gm *a)  {
+	internal static sbyte* GetBuffer(ATL.gm *a)  {
 	   return a->_m_pstr;
 	}
-	internal static void fvq(void *p)  {
+	internal static void CrtFree(void *p)  {
 	   free(p);
 	}
-	internal static void fvr(ATL.gm *a)  {
-	   fvq(a->_m_pstr);
+	internal static void FreeHeap(ATL.gm *a)  {
+	   CrtFree(a->_m_pstr);
 	}
-	internal static void fvs(ATL.gm *a)  {
+	internal static void Destruct(ATL.gm *a)  {
 	   if ((sbyte *)a->_m_pstr != a->szBuffer)
-	      fvr(a);
+	      FreeHeap(a);
 	}
 	internal static CArchive* fop(CArchive *a, uint *u)  {
 	   return fop(a, (int*)u);
 	}
 
-	internal static CRuntimeClass* fvu()  {
+	internal static CRuntimeClass* GetViewBaseClass()  {
 	   CRuntimeClass *runtimeClass = han();
 	   return runtimeClass;
 	}
 
-	internal static AFX_MSGMAP* fvx(CHRB_WINView *a)  {
+	internal static AFX_MSGMAP* GetMessageMap(CHRB_WINView *a)  {
 	   AFX_MSGMAP *result = fvy();
 	   return result;
 	}
 
-	internal static int fwc(CHRB_WINView *a, tagCREATESTRUCTA *cs)  {
+	internal static int PreCreateWindow(CHRB_WINView *a, tagCREATESTRUCTA *cs)  {
 	   return hak((CView*)a, cs);
 	}
-	internal static void fwg(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
-	internal static void fwh(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
+	internal static void OnBeginPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
+	internal static void OnEndPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
 
 	   CHRB_WINDoc *d = GetDocument(a);
-	   gdq(d);
+	   FreeDrawingRecords(d);
 	}
-	internal static void fwn(CHRB_WINView *a)  {
+	internal static void OnResetExtents(CHRB_WINView *a)  {
 	   fwm(a);
 	}
 
@@ -167,7 +167,7 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte364 + 0) = 44;
 	}
 
-	internal static void fwz(CHRB_WINView *a)  {
+	internal static void Redraw(CHRB_WINView *a)  {
 	   Invalidate((CWnd*)a, null, 1);
 	}
 	internal static void fxc(CHRB_WINView *a)  {
@@ -184,7 +184,7 @@ unsafe partial class Module1
         else
             fxe_00 = true;
         *(bool*)((nint)a + 80472) = fxe_00;
-        fwz(a);
+        Redraw(a);
     }
 	internal static void fxg(CHRB_WINView *a)  {
 	   bool fxg_00;
@@ -193,7 +193,7 @@ unsafe partial class Module1
 	   else
 	      fxg_00 = true;
 	   *(bool*)((nint)a + 80473) = fxg_00;
-	   fwz(a);
+	   Redraw(a);
 	}
 	internal static void fxj(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte372 + 0) = -1;
@@ -221,15 +221,15 @@ unsafe partial class Module1
 	}
 	internal static void fxm(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 210;
-	   fwz(a);
+	   Redraw(a);
 	}
-	internal static void fxn(CHRB_WINView *a)  {
+	internal static void OnShowDataSet0(CHRB_WINView *a)  {
 	   int n = etj(a, 0);
 	   if (n != 0)
 	      return;
 	   etr(a, 0);
 	}
-	internal static void fxp(zahyou_jiku *a)  {
+	internal static void Destruct(zahyou_jiku *a)  {
 	   gws((CDialog*)a);
 	}
 	internal static void fxq(CHRB_WINView *a)  {
@@ -265,7 +265,7 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte376 + 0) = -1;
 	   *(int*)(a->_m_byte364 + 0) = 350;
 	}
-	internal static void fxw(CHRB_WINView *a)  {
+	internal static void OnShowDataSet1(CHRB_WINView *a)  {
 	   int n = etj(a, 1);
 	   if (n != 0)
 	      return;
@@ -275,7 +275,7 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte364 + 0) = 30;
 	}
 
-	internal static void fyb(CHRB_WINView *a, uint nType, int cx, int cy)  {
+	internal static void OnSize(CHRB_WINView *a, uint nType, int cx, int cy)  {
 	   gzu((CScrollView*)a, nType, cx, cy);
 	   *(int*)((nint)a + 80816) = cx;
 	   *(int*)((nint)a + 80820) = cy;
@@ -375,16 +375,16 @@ unsafe partial class Module1
 	   Invalidate((CWnd*)a, null, 1);
 	}
 
-	internal static int fys(CHRB_WINView *a, CWnd *pWnd, uint nHitTest, uint message)  {
+	internal static int OnSetCursor(CHRB_WINView *a, CWnd *pWnd, uint nHitTest, uint message)  {
 	   int result;
 	   if (*(int *)(a->_m_byte364 + 0) == 10 || *(int *)(a->_m_byte364 + 0) == 20)
 	   {
-	      SetCursor(fzz(AfxGetApp(), 159u));
+	      SetCursor(LoadCursor(AfxGetApp(), 159u));
 	      result = 1;
 	   }
 	   else
 	   {
-	      SetCursor(fzz(AfxGetApp(), 104u));
+	      SetCursor(LoadCursor(AfxGetApp(), 104u));
 	      result = 1;
 	   }
 	   return result;
@@ -394,7 +394,7 @@ unsafe partial class Module1
 	   fqm(a, 1);
 	}
 
-	internal static void fyx(CHRB_WINView *a)  {
+	internal static void OnRestorePreviousMode(CHRB_WINView *a)  {
 	   fqn(a);
 	}
 	internal static void fyy(CHRB_WINView *a)  {
@@ -420,7 +420,7 @@ unsafe partial class Module1
         else
             fzp_00 = true;
         *(bool*)((nint)a + 80474) = fzp_00;
-        fwz(a);
+        Redraw(a);
     }
 	internal static void fzr(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 91;
@@ -451,11 +451,11 @@ unsafe partial class Module1
 	   *(int*)((nint)a + 80408) = 0;
 	   *(int*)((nint)a + 40404) = -1;
 	}
-	internal static int fzy(CWnd *a, CWnd *pWnd, uint nHitTest, uint message)  {
+	internal static int OnSetCursor(CWnd *a, CWnd *pWnd, uint nHitTest, uint message)  {
 	   return had(a);
 	}
 
-	internal static HICON__* fzz(CWinApp *a, uint nIDResource)  {
+	internal static HICON__* LoadCursor(CWinApp *a, uint nIDResource)  {
 	   HICON__ *icon;
 	   icon = LoadCursorW(AfxFindResourceHandle((ushort)nIDResource, 12), (ushort)nIDResource);
 	   return icon;
@@ -463,31 +463,31 @@ unsafe partial class Module1
 	internal static sbyte* strchr(sbyte *_String, int _Ch)  {
 	   return hdb(_String, _Ch);
 	}
-	internal static int gaa(CRect *a)  {
+	internal static int Width(CRect *a)  {
 	   return a->_mfield8 - a->_mfield0;
 	}
-	internal static int gab(CRect *a)  {
+	internal static int Height(CRect *a)  {
 	   return a->_mfield12 - a->_mfield4;
 	}
-	internal static int gac(CDC *a, int x, int y, int nWidth, int nHeight, uint dwRop)  {
+	internal static int PatBlt(CDC *a, int x, int y, int nWidth, int nHeight, uint dwRop)  {
 	   return PatBlt(a->_m_byte4, x, y, nWidth, nHeight, dwRop);
 	}
 	internal static void gad(CWnd *a, uint nFlags, CPoint point)  {
 	   had(a);
 	}
-	internal static CWaitCursor* gag(CWaitCursor *a)  {
+	internal static CWaitCursor* Construct(CWaitCursor *a)  {
 	   hah((CCmdTarget*)AfxGetApp());
 	   return a;
 	}
-	internal static CSize* gah(CSize *a, int initCX, int initCY)  {
+	internal static CSize* Construct(CSize *a, int initCX, int initCY)  {
 	   a->_mfield0 = initCX;
 	   a->_mfield4 = initCY;
 	   return a;
 	}
-	internal static void gai(CWnd *a, tagRECT *lpRect)  {
+	internal static void GetClientRect(CWnd *a, tagRECT *lpRect)  {
 	   GetClientRect(a->_m_byte32, lpRect);
 	}
-	internal static HDC__* gaj(CDC *a)  {
+	internal static HDC__* GetSafeHdc(CDC *a)  {
 	   HDC__ *hdc;
 	   if (a == null)
 	      hdc = null;
@@ -495,10 +495,10 @@ unsafe partial class Module1
 	      hdc = a->_m_byte4;
 	   return hdc;
 	}
-	internal static int gak(CDC *a, int nIndex)  {
+	internal static int GetDeviceCaps(CDC *a, int nIndex)  {
 	   return GetDeviceCaps(a->_m_byte8, nIndex);
 	}
-	internal static int gal(CDC *a)  {
+	internal static int IsPrinting(CDC *a)  {
 	   return a->_mfield12;
 	}
 	internal static void gas(CWnd *a, uint nFlags, CPoint point)  {
@@ -580,7 +580,7 @@ unsafe partial class Module1
 	   return p;
 	}
 
-	internal static int gbs(CHRB_WINDoc *a, double mx, double my)  {
+	internal static int FindNearestPoint(CHRB_WINDoc *a, double mx, double my)  {
 	   if (*(int*)((nint)a + 872) <= 0)
 	      return -1;
 	   if (*(int*)((nint)a + 872) == 1)
@@ -604,41 +604,41 @@ unsafe partial class Module1
 	   return DispatchMessageA(lpMsg);
 	}
 
-	internal static int gbv(CProgressCtrl *a)  {
+	internal static int StepIt(CProgressCtrl *a)  {
 	   return SendMessage(a->_m_byte32, 0x405u, 0u, 0);
 	}
-	internal static int gbw(CProgressCtrl *a, int nStep)  {
+	internal static int SetStep(CProgressCtrl *a, int nStep)  {
 	   return SendMessage(a->_m_byte32, 0x404u, (uint)nStep, 0);
 	}
 
-	internal static int gbx(CProgressCtrl *a, int nPos)  {
+	internal static int SetPos(CProgressCtrl *a, int nPos)  {
 	   return SendMessage(a->_m_byte32, 0x402u, (uint)nPos, 0);
 	}
 
-	internal static void gby(CProgressCtrl *a, int nLower, int nUpper)  {
+	internal static void SetRange32(CProgressCtrl *a, int nLower, int nUpper)  {
 	   SendMessage(a->_m_byte32, 0x406u, (uint)nLower, nUpper);
 	}
 
 
-	internal static double gci(CHRB_WINView *a, double dat)  {
+	internal static double ToScreenLength(CHRB_WINView *a, double dat)  {
 	   return dat * *(double *)((nint)a + 80688);
 	}
-	internal static double gcj(CHRB_WINView *a, double dat)  {
+	internal static double ToScreenX(CHRB_WINView *a, double dat)  {
 	   return dat * *(double *)((nint)a + 80688);
 	}
-	internal static double gck(CHRB_WINView *a, double dat)  {
+	internal static double ToScreenY(CHRB_WINView *a, double dat)  {
 	   return *(int*)((nint)a + 80668 + 12) - dat * *(double *)((nint)a + 80696);
 	}
-	internal static int gcp(CHRB_WINView *a, double xa, double ya, CDC *pDC)  {
+	internal static int PlotPixel(CHRB_WINView *a, double xa, double ya, CDC *pDC)  {
 	   int result;
-	   int n2 = (int)gcj(a, xa);
-	   int n = (int)gck(a, ya);
+	   int n2 = (int)ToScreenX(a, xa);
+	   int n = (int)ToScreenY(a, ya);
 	   gek(pDC, n2, n, 0);
 	   result = 0;
 	   return result;
 	}
 
-	internal static int gcr(CHRB_WINView *a, double xs, double ys, double xc, double yc, double xe, double ye, int ic, CDC *pDC)
+	internal static int PlotArc(CHRB_WINView *a, double xs, double ys, double xc, double yc, double xe, double ye, int ic, CDC *pDC)
 	{
 	   double endAngle;
 	   double n;
@@ -668,20 +668,20 @@ unsafe partial class Module1
 	   if (n >= endAngle)
 	      endAngle += 360.0;
 	   if (xs == xe && ys == ye)
-	      gcs(a, xc, yc, radius, n, endAngle, 1, pDC);
+	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 1, pDC);
 	   else
-	      gcs(a, xc, yc, radius, n, endAngle, 2, pDC);
+	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 2, pDC);
 	   gcq(a, xe, ye, 3, pDC);
 	   return 0;
 	}
 
-	internal static int gcs(CHRB_WINView *a, double xx, double yy, double rr, double ta, double tb, int sw, CDC *pDC)
+	internal static int PlotCircleArc(CHRB_WINView *a, double xx, double yy, double rr, double ta, double tb, int sw, CDC *pDC)
 	{
-	   gct(a, xx, yy, rr, rr, 0.0, ta, tb, 3, pDC);
+	   PlotEllipseArc(a, xx, yy, rr, rr, 0.0, ta, tb, 3, pDC);
 	   return 0;
 	}
 
-	internal static int gct(CHRB_WINView *h, double xa, double ya, double a, double b, double c, double d, double e, int iv, CDC *pDC)
+	internal static int PlotEllipseArc(CHRB_WINView *h, double xa, double ya, double a, double b, double c, double d, double e, int iv, CDC *pDC)
 	{
 	   double v8;
 	   double n3;
@@ -715,7 +715,7 @@ unsafe partial class Module1
 	   }
 	   return 0;
 	}
-	internal static int gcu(CHRB_WINView *a, double xa, double ya, double xb, double yb, double al, double aw, int ic, CDC *pDC)
+	internal static int PlotArrow(CHRB_WINView *a, double xa, double ya, double xb, double yb, double al, double aw, int ic, CDC *pDC)
 	{
 	   double x;
 	   var x0 = xb - xa;
@@ -742,14 +742,14 @@ unsafe partial class Module1
 	   gco(a, n10, n6, xb, yb, 1.0, 0.0, 1, 1, pDC);
 	   return 0;
 	}
-	internal static void gdc(CHRB_WINView *a)  {
+	internal static void ResetExtents(CHRB_WINView *a)  {
 	   *(double *)((nint)a + 80712) = 99999.9;
 	   *(double *)((nint)a + 80704) = 99999.9;
 	   *(double *)((nint)a + 80728) = -99999.9;
 	   *(double *)((nint)a + 80720) = -99999.9;
 	   *(int*)((nint)a + 80800) = 0;
 	}
-	internal static void gdq(CHRB_WINDoc *a)  {
+	internal static void FreeDrawingRecords(CHRB_WINDoc *a)  {
 	   void *junResult;
 	   void *vkanjiResult;
 	   void *apdlinResult;

@@ -33,10 +33,10 @@ public unsafe class ApplicationTests
         }
 
         Assert.Equal((int)Module1.LoadIconW(null, 128), (int)Module1.LoadIcon(winApp, 128));
-        Assert.Equal((int)Module1.LoadCursorW(null, 128), (int)Module1.fzz(winApp, 128));
-        Assert.NotEqual((int)Module1.LoadIcon(winApp, 128), (int)Module1.fzz(winApp, 128));
+        Assert.Equal((int)Module1.LoadCursorW(null, 128), (int)Module1.LoadCursor(winApp, 128));
+        Assert.NotEqual((int)Module1.LoadIcon(winApp, 128), (int)Module1.LoadCursor(winApp, 128));
         Module1.SetCursor(null);
-        Module1.gag(New<CWaitCursor>());
+        Module1.Construct(New<CWaitCursor>());
         Assert.Equal((int)Module1.LoadCursorW(null, 32514), Module1.CurrentCursor);
 
         CWinThread* thread = New<CWinThread>();
@@ -44,8 +44,8 @@ public unsafe class ApplicationTests
         Assert.Equal(6u, Module1.GetLastError());
 
         CDocument* doc = (CDocument*)Module1.GetDocument(view);
-        Module1.fuh(doc, 1);
-        Assert.Equal(1, Module1.fui(doc));
+        Module1.SetModifiedFlag(doc, 1);
+        Assert.Equal(1, Module1.IsModified(doc));
         Module1.SetPathName((CHRB_WINDoc*)doc, Module1.NewAnsiString(@"C:\survey\bay.hrb"), 1);
         Assert.Equal(@"C:\survey\bay.hrb", Text((byte*)doc + 2144));
         Assert.Equal(@"C:\survey\bay.hrb", Text(&doc->m_strPathName));

@@ -82,7 +82,7 @@ public unsafe class ArchiveTests
         ATL.cm text;
         Module1.gvx(&text);
         Module1.gwq(&text, Module1.NewAnsiString("abc"));
-        Module1.fty(ar, &text);
+        Module1.WriteCString(ar, &text);
         Module1.ArchiveClose(ar);
 
         ar = Open(new MemoryStream(stored.ToArray()), 1);

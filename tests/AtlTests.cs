@@ -12,7 +12,7 @@ public unsafe class AtlTests
     {
         uint u = 0;
         int i = 0;
-        Assert.Equal(0, Module1.fvj(&u, 65535, 65537));
+        Assert.Equal(0, Module1.AtlMultiplyUInt(&u, 65535, 65537));
         Assert.Equal(uint.MaxValue, u);
         Assert.Equal(0, Module1.gjp(&u, 3, 5));
         Assert.Equal(15u, u);
@@ -31,7 +31,7 @@ public unsafe class AtlTests
     {
         uint u = 7;
         int i = 7;
-        Assert.Equal(Overflow, Module1.fvj(&u, 65536, 65536));
+        Assert.Equal(Overflow, Module1.AtlMultiplyUInt(&u, 65536, 65536));
         Assert.Equal(Overflow, Module1.gjp(&u, 65536, 65536));
         Assert.Equal(Overflow, Module1.gor(&u, uint.MaxValue, 1));
         Assert.Equal(Overflow, Module1.gpq(&u, 4000000000, 300000000));
@@ -45,16 +45,16 @@ public unsafe class AtlTests
     {
         ATL.gl w;
         ATL.gm b;
-        Assert.True(Module1.fvm(Module1.fua(&w, 64)) == w.szBuffer);
-        Module1.fvo(&w);
-        Assert.True(Module1.fvp(Module1.fub(&b, 128)) == b.szBuffer);
-        Module1.fvs(&b);
-        char* wide = Module1.fvm(Module1.fua(&w, 65));
+        Assert.True(Module1.GetBuffer(Module1.Construct(&w, 64)) == w.szBuffer);
+        Module1.Destruct(&w);
+        Assert.True(Module1.GetBuffer(Module1.Construct(&b, 128)) == b.szBuffer);
+        Module1.Destruct(&b);
+        char* wide = Module1.GetBuffer(Module1.Construct(&w, 65));
         Assert.True(wide != w.szBuffer && Module1._msize(wide) >= 130);
-        Module1.fvo(&w);
-        sbyte* bytes = Module1.fvp(Module1.fub(&b, 129));
+        Module1.Destruct(&w);
+        sbyte* bytes = Module1.GetBuffer(Module1.Construct(&b, 129));
         Assert.True(bytes != b.szBuffer && Module1._msize(bytes) >= 129);
-        Module1.fvs(&b);
+        Module1.Destruct(&b);
     }
 
     [Fact]
@@ -62,8 +62,8 @@ public unsafe class AtlTests
     {
         ATL.gl* w = (ATL.gl*)Module1.NewObject(sizeof(ATL.gl));
         ATL.gm* b = (ATL.gm*)Module1.NewObject(sizeof(ATL.gm));
-        Assert.Equal(Overflow, Assert.Throws<COleException>(() => { Module1.fua(w, 0x80000000u); }).m_sc);
-        Assert.Throws<CMemoryException>(() => { Module1.fub(b, 0x7FFFFFFFu); });
+        Assert.Equal(Overflow, Assert.Throws<COleException>(() => { Module1.Construct(w, 0x80000000u); }).m_sc);
+        Assert.Throws<CMemoryException>(() => { Module1.Construct(b, 0x7FFFFFFFu); });
     }
 
     [Fact]

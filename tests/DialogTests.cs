@@ -260,10 +260,10 @@ public unsafe class DialogTests
     {
         CPrgrsDlg* progress = (CPrgrsDlg*)Open(Module1.Construct(New<CPrgrsDlg>()));
         CProgressCtrl* bar = (CProgressCtrl*)((byte*)progress + 176);
-        Module1.gby(bar, 0, 50);
-        Assert.Equal(10, Module1.gbw(bar, 20));
-        Assert.Equal(0, Module1.gbx(bar, 40));
-        Assert.Equal(40, Module1.gbv(bar));
+        Module1.SetRange32(bar, 0, 50);
+        Assert.Equal(10, Module1.SetStep(bar, 20));
+        Assert.Equal(0, Module1.SetPos(bar, 40));
+        Assert.Equal(40, Module1.StepIt(bar));
         Assert.Equal(10, Control(progress, 1076).Position);
 
         CSen_settei* dlg = (CSen_settei*)Open(Module1.Construct(New<CSen_settei>()));

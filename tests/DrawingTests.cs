@@ -24,7 +24,7 @@ public unsafe class DrawingTests
         Module1.gff(dc, null);
         Module1.gfd(bitmap, dc, 100, 100);
         Module1.gei(dc, bitmap);
-        Module1.gac(dc, 0, 0, 100, 100, 0xFF0062u);
+        Module1.PatBlt(dc, 0, 0, 100, 100, 0xFF0062u);
         return dc;
     }
 
@@ -48,10 +48,10 @@ public unsafe class DrawingTests
         Module1.CreateFontObject(&font, 12, 0, 0, 0, 400, 0, 0, 0, 0, 0, 0, 0, 0, Module1.NewAnsiString("Sans"));
         Module1.gei(dc, (CGdiObject*)&pen);
         Module1.gei(dc, (CGdiObject*)&font);
-        Module1.gcr(view, 30.5, 20.5, 20.5, 20.5, 20.5, 30.5, 1, dc);
-        Module1.gct(view, 60.5, 20.5, 8.0, 2.0, 90.0, 0.0, 360.0, 3, dc);
-        Module1.gcu(view, 10.5, 50.5, 40.5, 50.5, 6.0, 6.0, 10, dc);
-        Module1.gcp(view, 5.5, 5.5, dc);
+        Module1.PlotArc(view, 30.5, 20.5, 20.5, 20.5, 20.5, 30.5, 1, dc);
+        Module1.PlotEllipseArc(view, 60.5, 20.5, 8.0, 2.0, 90.0, 0.0, 360.0, 3, dc);
+        Module1.PlotArrow(view, 10.5, 50.5, 40.5, 50.5, 6.0, 6.0, 10, dc);
+        Module1.PlotPixel(view, 5.5, 5.5, dc);
         Mesh(Module1.GetDocument(view), 70.5, 40.5, 3.5);
         Mesh(Module1.GetDocument(view), 70.5, 30.5, 0.5);
         Module1.gfa(view, dc, 0);
@@ -127,7 +127,7 @@ public unsafe class DrawingTests
         int* block = (int*)Module1.@new(size);
         *block = 1000;
         Module1.Dline = (CDline*)(block + 1);
-        Module1.fwh(view, Canvas(), null);
+        Module1.OnEndPrinting(view, Canvas(), null);
         Module1.Dline = null;
         void* again = Module1.malloc(size);
         Module1.free(again);

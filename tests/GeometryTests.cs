@@ -61,9 +61,9 @@ public unsafe class GeometryTests
         *(double*)((nint)view + 80688) = 2;
         *(double*)((nint)view + 80696) = 3;
         ((CRect*)((nint)view + 80668))->bottom = 480;
-        Assert.Equal(20, Module1.gci(view, 10));
-        Assert.Equal(20, Module1.gcj(view, 10));
-        Assert.Equal(450, Module1.gck(view, 10));
+        Assert.Equal(20, Module1.ToScreenLength(view, 10));
+        Assert.Equal(20, Module1.ToScreenX(view, 10));
+        Assert.Equal(450, Module1.ToScreenY(view, 10));
 
         Assert.Equal(2.35, Module1.ymarume(2.345, 2));
         Assert.Equal(1230, Module1.ymarume(1234, -1));
@@ -227,7 +227,7 @@ public unsafe class GeometryTests
         points[0].x = 0; points[0].y = 0;
         points[1].x = 10; points[1].y = 10;
         points[2].x = 4; points[2].y = 5;
-        Assert.Equal(2, Module1.gbs(doc, 5, 5));
+        Assert.Equal(2, Module1.FindNearestPoint(doc, 5, 5));
     }
 
     [Fact]
@@ -260,13 +260,13 @@ public unsafe class GeometryTests
         Assert.Equal((-0.25, 8.0, 0), (dat[0], dat[1], idt[0]));
 
         CHRB_WINDoc* doc = Module1.GetDocument(View());
-        Assert.Equal(-1, Module1.gbs(doc, 5, 5));
+        Assert.Equal(-1, Module1.FindNearestPoint(doc, 5, 5));
         *(int*)((nint)doc + 872) = 1;
-        Assert.Equal(0, Module1.gbs(doc, 500, 500));
+        Assert.Equal(0, Module1.FindNearestPoint(doc, 500, 500));
         // Of two equally near points the first is kept.
         *(int*)((nint)doc + 872) = 2;
         CPointD* points = (CPointD*)((nint)doc + 904);
         points[0].x = 4; points[1].x = 6;
-        Assert.Equal(0, Module1.gbs(doc, 5, 0));
+        Assert.Equal(0, Module1.FindNearestPoint(doc, 5, 0));
     }
 }

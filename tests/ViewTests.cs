@@ -63,24 +63,24 @@ public unsafe class ViewTests
         Assert.True(Redrawn(view));
         Module1.fxe(view);
         Assert.Equal(0x010100, *At(view, 80472) & 0xFFFFFF);
-        Module1.fxw(view);
+        Module1.OnShowDataSet1(view);
         Assert.Equal(1, *At(doc, 692));
         Assert.True(Redrawn(view));
-        Module1.fxn(view);
+        Module1.OnShowDataSet0(view);
         Assert.Equal(0, *At(doc, 692));
         Assert.True(Redrawn(view));
-        Module1.fxn(view);
+        Module1.OnShowDataSet0(view);
         Assert.False(Redrawn(view));
         Module1.fyr(view);
         Assert.Equal(1, *At(doc, 832));
         Assert.True(Redrawn(view));
         Module1.fyq(view);
         Assert.False(Redrawn(view));
-        Module1.fwn(view);
+        Module1.OnResetExtents(view);
         Assert.Equal(99999.9, *(double*)At(view, 80704));
         Assert.Equal(-99999.9, *(double*)At(view, 80728));
         Assert.True(Redrawn(view));
-        Module1.fyb(view, 0, 300, 200);
+        Module1.OnSize(view, 0, 300, 200);
         Assert.Equal(300, *At(view, 80816));
         Assert.Equal(200, *At(view, 80820));
         Assert.Equal(200, Module1.Windows[((CWnd*)view)->m_hWnd].Height);
@@ -91,18 +91,18 @@ public unsafe class ViewTests
     {
         CHRB_WINView* view = View();
         Module1.fwo(view);
-        Module1.fys(view, null, 1, 0x200);
+        Module1.OnSetCursor(view, null, 1, 0x200);
         Assert.Equal((int)Module1.LoadCursorW(null, 104), Module1.CurrentCursor);
         Module1.fwr(view);
         Module1.fws(view);
         Module1.fwr(view);
         Assert.Equal(10, Mode(view));
         Assert.Equal(1, *At(view, 368));
-        Module1.fys(view, null, 1, 0x200);
+        Module1.OnSetCursor(view, null, 1, 0x200);
         Assert.Equal((int)Module1.LoadCursorW(null, 159), Module1.CurrentCursor);
         // Measuring ends back in the kept mode.
         Module1.fyv(view);
-        Module1.fyx(view);
+        Module1.OnRestorePreviousMode(view);
         Assert.Equal(1, Mode(view));
     }
 
