@@ -5,7 +5,7 @@ internal partial class Module1
     /// <summary>The kind of protection key that key_login logged in to; 0 while none is.</summary>
     internal static int ProtectType;
 
-    /// <summary>Set by goc once ATL's module set-up has run.</summary>
+    /// <summary>Set by InitAtlModule once ATL's module set-up has run.</summary>
     internal static bool drt;
 
     internal static int end_logout(int type)
@@ -337,25 +337,25 @@ internal partial class Module1
 
     internal static unsafe CSen_Edit* Construct(CSen_Edit* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gii((CSen_Edit*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSen_Edit*)w, dx));
         return dlg;
     }
 
     internal static unsafe CSen_settei* Construct(CSen_settei* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gip((CSen_settei*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSen_settei*)w, dx));
         return dlg;
     }
 
     internal static unsafe CSplshDlg* Construct(CSplshDlg* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gjm((CSplshDlg*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSplshDlg*)w, dx));
         return dlg;
     }
 
     internal static unsafe CSys_Keisan* Construct(CSys_Keisan* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gqe((CSys_Keisan*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSys_Keisan*)w, dx));
         gvx((ATL.cm*)((nint)dlg + 2844));
         return dlg;
     }
@@ -368,7 +368,7 @@ internal partial class Module1
 
     internal static unsafe Suisin* Construct(Suisin* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gpx((Suisin*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((Suisin*)w, dx));
         return dlg;
     }
 

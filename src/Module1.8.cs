@@ -24,7 +24,7 @@ internal partial class Module1
     internal static unsafe uint fvk(uint n, uint size)
     {
         uint result;
-        int hr = gjp(&result, n, size);
+        int hr = AtlMultiply(&result, n, size);
         if (hr < 0)
         {
             ThrowHResult(hr);

@@ -27,7 +27,7 @@ internal partial class Module1
         return appName;
     }
 
-    internal static unsafe long ghx(ATL.CTimeSpan* pThis)
+    internal static unsafe long GetDays(ATL.CTimeSpan* pThis)
     {
         // Integer division truncates toward zero. For example, 90000 seconds give 1 day, and
         // -90000 give -1.
@@ -35,7 +35,7 @@ internal partial class Module1
         return days;
     }
 
-    internal static unsafe ATL.CTimeSpan* ghy(ATL.CTimeSpan* pThis, long time)
+    internal static unsafe ATL.CTimeSpan* Construct(ATL.CTimeSpan* pThis, long time)
     {
         *(long*)pThis = time;
         return pThis;
@@ -48,26 +48,26 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ett(ATL.cm* str1, ATL.cm* str2)
+    internal static unsafe bool IsEqual(ATL.cm* str1, ATL.cm* str2)
     {
         // The strings are equal only when the comparison returns exactly zero.
         bool equal = gxo(str1, gvz((ATL.cq*)str2)) == 0;
         return equal;
     }
 
-    internal static unsafe ATL.CTimeSpan* ghy(ATL.CTimeSpan* pThis, int lDays, int nHours, int nMins, int nSecs)
+    internal static unsafe ATL.CTimeSpan* Construct(ATL.CTimeSpan* pThis, int lDays, int nHours, int nMins, int nSecs)
     {
         *(long*)pThis = nSecs + (nMins + (nHours + lDays * 24L) * 60L) * 60L;
         return pThis;
     }
 
-    internal static unsafe long gie(ATL.CTimeSpan* pThis)
+    internal static unsafe long GetTotalSeconds(ATL.CTimeSpan* pThis)
     {
         long seconds = *(long*)pThis;
         return seconds;
     }
 
-    internal static unsafe void gii(CSen_Edit* pThis, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CSen_Edit* pThis, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1004, (CWnd*)((nint)pThis + 176));
@@ -77,13 +77,13 @@ internal partial class Module1
         DDV_MinMaxDouble(pDX, (double*)((nint)pThis + 304), 0d, 1d);
     }
 
-    internal static unsafe AFX_MSGMAP* gij(CSen_Edit* pThis)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CSen_Edit* pThis)
     {
         AFX_MSGMAP* messageMap = gik();
         return messageMap;
     }
 
-    internal static unsafe void gip(CSen_settei* pThis, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CSen_settei* pThis, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1122, (CWnd*)((nint)pThis + 192));
@@ -141,21 +141,21 @@ internal partial class Module1
         DDX_CBIndex(pDX, 1122, (int*)((nint)pThis + 2868));
     }
 
-    internal static unsafe AFX_MSGMAP* giq(CSen_settei* pThis)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CSen_settei* pThis)
     {
         AFX_MSGMAP* messageMap = gir();
         return messageMap;
     }
 
-    internal static unsafe void git(CSen_settei* pThis)
+    internal static unsafe void OnDestroy(CSen_settei* pThis)
     {
         gwg((CWnd*)pThis);
         hbu((CImageList*)((nint)pThis + 172));
     }
 
-    internal static unsafe _IMAGELIST* gje(CImageList* pThis)
+    internal static unsafe _IMAGELIST* GetSafeHandle(CImageList* pThis)
     {
-        // A null image list yields a null handle, so gjf can pass null through.
+        // A null image list yields a null handle, so SetImageList can pass null through.
         int handle;
         if (pThis == null)
         {
@@ -170,14 +170,14 @@ internal partial class Module1
         return imageList;
     }
 
-    internal static unsafe CImageList* gjf(CComboBoxEx* pThis, CImageList* pImageList)
+    internal static unsafe CImageList* SetImageList(CComboBoxEx* pThis, CImageList* pImageList)
     {
         // The image list is sent as its raw handle. hbw wraps the handle that comes back.
-        CImageList* previous = hbw(SendMessage((HWND__*)*(int*)((nint)pThis + 32), 1026u, 0u, (int)gje(pImageList)));
+        CImageList* previous = hbw(SendMessage((HWND__*)*(int*)((nint)pThis + 32), 1026u, 0u, (int)GetSafeHandle(pImageList)));
         return previous;
     }
 
-    internal static unsafe int gjg(CImageList* pThis, CBitmap* pbmImage, uint crMask)
+    internal static unsafe int Add(CImageList* pThis, CBitmap* pbmImage, uint crMask)
     {
         // Pixels of colour crMask are treated as transparent. The return value is the index of the
         // new image.
@@ -185,7 +185,7 @@ internal partial class Module1
         return index;
     }
 
-    internal static unsafe int gjh(CBitmap* pThis, uint nIDResource)
+    internal static unsafe int LoadBitmap(CBitmap* pThis, uint nIDResource)
     {
         // The module that holds the bitmap resource is looked up first, then the bitmap is loaded
         // from it.
@@ -193,20 +193,20 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void gjm(CSplshDlg* pThis, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CSplshDlg* pThis, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1102, (CWnd*)((nint)pThis + 168));
         DDX_Control(pDX, 1103, (CWnd*)((nint)pThis + 296));
     }
 
-    internal static unsafe AFX_MSGMAP* gjn(CSplshDlg* pThis)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CSplshDlg* pThis)
     {
         AFX_MSGMAP* messageMap = gjo();
         return messageMap;
     }
 
-    internal static unsafe int gjp(uint* piResult, uint iLeft, uint iRight)
+    internal static unsafe int AtlMultiply(uint* piResult, uint iLeft, uint iRight)
     {
         int hr;
         // Multiplying in 64 bits means the product itself cannot overflow before the range test.
@@ -226,24 +226,24 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe void gkn(uint dwExceptionCode, uint dwExceptionFlags)
+    internal static unsafe void _AtlRaiseException(uint dwExceptionCode, uint dwExceptionFlags)
     {
         RaiseException(dwExceptionCode, dwExceptionFlags, 0u, null);
     }
 
-    internal static unsafe ATL.CComCriticalSection* gko(ATL.CComCriticalSection* pThis)
+    internal static unsafe ATL.CComCriticalSection* Construct(ATL.CComCriticalSection* pThis)
     {
-        // This only zeroes the 24 bytes. gkq must run before use, and gkr must run to delete the
-        // section, because gkp does nothing.
+        // This only zeroes the 24 bytes. Init must run before use, and Term must run to delete the
+        // section, because Destruct does nothing.
         memset((void*)pThis, 0, 24u);
         return pThis;
     }
 
-    internal static unsafe void gkp(ATL.CComCriticalSection* pThis)
+    internal static unsafe void Destruct(ATL.CComCriticalSection* pThis)
     {
     }
 
-    internal static unsafe int gkq(ATL.CComCriticalSection* pThis)
+    internal static unsafe int Init(ATL.CComCriticalSection* pThis)
     {
         int hr = 0;
         // hbz returns zero on failure. GetLastError is read right away, before any other call can
@@ -257,26 +257,26 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int gkr(ATL.CComCriticalSection* pThis)
+    internal static unsafe int Term(ATL.CComCriticalSection* pThis)
     {
         DeleteCriticalSection((_RTL_CRITICAL_SECTION*)pThis);
         int result = 0;
         return result;
     }
 
-    internal static unsafe HINSTANCE__* gks(ATL.CAtlBaseModule* pThis)
+    internal static unsafe HINSTANCE__* GetModuleInstance(ATL.CAtlBaseModule* pThis)
     {
         HINSTANCE__* instance = (HINSTANCE__*)*(int*)((nint)pThis + 4);
         return instance;
     }
 
-    internal static unsafe void* gkv(ATL.CWin32Heap* pThis, uint nBytes)
+    internal static unsafe void* Allocate(ATL.CWin32Heap* pThis, uint nBytes)
     {
         void* block = HeapAlloc(*(int*)((nint)pThis + 4), 0u, nBytes);
         return block;
     }
 
-    internal static unsafe void gkw(ATL.CWin32Heap* pThis, void* p)
+    internal static unsafe void Free(ATL.CWin32Heap* pThis, void* p)
     {
         // A null pointer is skipped. The HeapFree result is not checked.
         if (p != null)
@@ -285,38 +285,38 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe uint gky(ATL.CWin32Heap* pThis, void* p)
+    internal static unsafe uint GetSize(ATL.CWin32Heap* pThis, void* p)
     {
         uint size = HeapSize(*(int*)((nint)pThis + 4), 0u, p);
         return size;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.im* gla(ATL.im* pThis, ATL.im* lp)
+    internal static unsafe ATL.im* Assign(ATL.im* pThis, ATL.im* lp)
     {
         gon((ATL.lx*)pThis, *(int*)lp);
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.io* glb(ATL.io* pThis, ATL.io* lp)
+    internal static unsafe ATL.io* Assign(ATL.io* pThis, ATL.io* lp)
     {
-        gol((ATL.ip*)pThis, (IUnknown*)*(int*)lp);
+        Assign((ATL.ip*)pThis, (IUnknown*)*(int*)lp);
         return pThis;
     }
 
-    internal static unsafe void glc(ATL.ip* pThis)
+    internal static unsafe void Release(ATL.ip* pThis)
     {
         gok((ATL.lv*)pThis);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.CComBSTR* gld(ATL.CComBSTR* pThis, ATL.CComBSTR* src)
+    internal static unsafe ATL.CComBSTR* CopyConstruct(ATL.CComBSTR* pThis, ATL.CComBSTR* src)
     {
-        *(int*)pThis = (int)gle(src);
+        *(int*)pThis = (int)Copy(src);
         // Copying a null source legitimately yields null. Only a null copy of a non-null source
         // counts as a failed allocation, which is raised through ThrowHResult.
-        if (!glf(src) && glf(pThis))
+        if (!IsNull(src) && IsNull(pThis))
         {
             ThrowHResult(-2147024882);
         }
@@ -325,10 +325,10 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe char* gle(ATL.CComBSTR* pThis)
+    internal static unsafe char* Copy(ATL.CComBSTR* pThis)
     {
         char* copy;
-        if (glf(pThis))
+        if (IsNull(pThis))
         {
             copy = null;
         }
@@ -342,29 +342,29 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool glf(ATL.CComBSTR* pThis)
+    internal static unsafe bool IsNull(ATL.CComBSTR* pThis)
     {
         bool isEmpty = *(int*)pThis == 0;
         return isEmpty;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.CComVariant* gmm(ATL.CComVariant* pThis, ATL.CComVariant* varSrc)
+    internal static unsafe ATL.CComVariant* CopyConstruct(ATL.CComVariant* pThis, ATL.CComVariant* varSrc)
     {
         *(short*)pThis = 0;
-        gmo(pThis, (tagVARIANT*)varSrc);
+        InternalCopy(pThis, (tagVARIANT*)varSrc);
         return pThis;
     }
 
-    internal static unsafe int gmn(ATL.CComVariant* pThis, tagVARIANT* pSrc)
+    internal static unsafe int Copy(ATL.CComVariant* pThis, tagVARIANT* pSrc)
     {
         int hr = VariantCopy((tagVARIANT*)pThis, pSrc);
         return hr;
     }
 
-    internal static unsafe void gmo(ATL.CComVariant* pThis, tagVARIANT* pSrc)
+    internal static unsafe void InternalCopy(ATL.CComVariant* pThis, tagVARIANT* pSrc)
     {
-        int hr = gmn(pThis, pSrc);
+        int hr = Copy(pThis, pSrc);
         if (hr < 0)
         {
             *(short*)pThis = 10;
@@ -373,7 +373,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe ATL.CNilStringData* gmq(ATL.CNilStringData* pThis)
+    internal static unsafe ATL.CNilStringData* Construct(ATL.CNilStringData* pThis)
     {
         *(int*)pThis = 0;
         *(int*)((nint)pThis + 12) = 2;
@@ -384,13 +384,13 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe void gmr(ATL.CNilStringData* pThis, ATL.IAtlStringMgr* pMgr)
+    internal static unsafe void SetManager(ATL.CNilStringData* pThis, ATL.IAtlStringMgr* pMgr)
     {
         *(int*)pThis = (int)pMgr;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.CFileTimeSpan* gms(ATL.CFileTimeSpan* pThis, ATL.CFileTimeSpan* span)
+    internal static unsafe ATL.CFileTimeSpan* CopyConstruct(ATL.CFileTimeSpan* pThis, ATL.CFileTimeSpan* span)
     {
         *(long*)pThis = *(long*)span;
         return pThis;
@@ -403,61 +403,61 @@ internal partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe CArchive* gmt(CArchive* pThis, CArchive* arSrc)
+    internal static unsafe CArchive* CopyConstruct(CArchive* pThis, CArchive* arSrc)
     {
         gvx((ATL.cm*)((nint)pThis + 20));
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe CDumpContext* gmu(CDumpContext* pThis, CDumpContext* dcSrc)
+    internal static unsafe CDumpContext* CopyConstruct(CDumpContext* pThis, CDumpContext* dcSrc)
     {
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.CHandle* gmv(ATL.CHandle* pThis, ATL.CHandle* h)
+    internal static unsafe ATL.CHandle* CopyConstruct(ATL.CHandle* pThis, ATL.CHandle* h)
     {
         *(int*)pThis = 0;
-        // gmx hands over the handle and zeroes h, so exactly one CHandle owns it afterwards.
-        gmw(pThis, gmx(h));
+        // Detach hands over the handle and zeroes h, so exactly one CHandle owns it afterwards.
+        Attach(pThis, Detach(h));
         return pThis;
     }
 
-    internal static unsafe void gmw(ATL.CHandle* pThis, void* h)
+    internal static unsafe void Attach(ATL.CHandle* pThis, void* h)
     {
         *(int*)pThis = (int)h;
     }
 
-    internal static unsafe void* gmx(ATL.CHandle* pThis)
+    internal static unsafe void* Detach(ATL.CHandle* pThis)
     {
         void* handle = (void*)*(int*)pThis;
         *(int*)pThis = 0;
         return handle;
     }
 
-    internal static unsafe ATL.CAtlReleaseManagedClassFactories* gnh(ATL.CAtlReleaseManagedClassFactories* pThis)
+    internal static unsafe ATL.CAtlReleaseManagedClassFactories* Construct(ATL.CAtlReleaseManagedClassFactories* pThis)
     {
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.CRegKey* gnl(ATL.CRegKey* pThis, ATL.CRegKey* key)
+    internal static unsafe ATL.CRegKey* CopyConstruct(ATL.CRegKey* pThis, ATL.CRegKey* key)
     {
         *(int*)pThis = 0;
         ATL.CAtlTransactionManager* transactionManager;
-        // Both fields are copied out before gnm, because gnm zeroes the handle, samWOW64 and the
-        // transaction manager in key. gnn then clears them in pThis, so they are restored
+        // Both fields are copied out before Detach, because Detach zeroes the handle, samWOW64 and the
+        // transaction manager in key. Attach then clears them in pThis, so they are restored
         // afterwards.
         uint samWOW64 = (uint)(*(int*)((nint)key + 4));
         transactionManager = (ATL.CAtlTransactionManager*)*(int*)((nint)key + 8);
-        gnn(pThis, gnm(key));
+        Attach(pThis, Detach(key));
         *(int*)((nint)pThis + 4) = (int)samWOW64;
         *(int*)((nint)pThis + 8) = (int)transactionManager;
         return pThis;
     }
 
-    internal static unsafe HKEY__* gnm(ATL.CRegKey* pThis)
+    internal static unsafe HKEY__* Detach(ATL.CRegKey* pThis)
     {
         // This detaches the key. All three fields are zeroed, so the caller becomes the owner of
         // the returned handle.
@@ -468,14 +468,14 @@ internal partial class Module1
         return key;
     }
 
-    internal static unsafe void gnn(ATL.CRegKey* pThis, HKEY__* hKey)
+    internal static unsafe void Attach(ATL.CRegKey* pThis, HKEY__* hKey)
     {
         *(int*)pThis = (int)hKey;
         *(int*)((nint)pThis + 4) = 0;
         *(int*)((nint)pThis + 8) = 0;
     }
 
-    internal static unsafe int gno(ATL._ATL_WIN_MODULE70* pWinModule, HINSTANCE__* hInst)
+    internal static unsafe int AtlWinModuleTerm(ATL._ATL_WIN_MODULE70* pWinModule, HINSTANCE__* hInst)
     {
         int hr;
         if (pWinModule == null)
@@ -495,13 +495,13 @@ internal partial class Module1
             ATL.lo* atoms = (ATL.lo*)((nint)pWinModule + 32);
             // Every class atom is unregistered before the atom array is freed. The lock is deleted
             // next, and the size field is zeroed last to mark the module terminated.
-            for (int i = 0; i < goi(atoms); i++)
+            for (int i = 0; i < GetSize(atoms); i++)
             {
-                UnregisterClassA(*gog(atoms, i), hInst);
+                UnregisterClassA(*GetAt(atoms, i), hInst);
             }
 
-            goh(atoms);
-            gkr((ATL.CComCriticalSection*)((nint)pWinModule + 4));
+            RemoveAll(atoms);
+            Term((ATL.CComCriticalSection*)((nint)pWinModule + 4));
             *(int*)pWinModule = 0;
             hr = 0;
         }
@@ -509,7 +509,7 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe int gnp(ATL._ATL_WIN_MODULE70* pWinModule)
+    internal static unsafe int AtlWinModuleInit(ATL._ATL_WIN_MODULE70* pWinModule)
     {
         int hr;
         if (pWinModule == null)
@@ -523,62 +523,62 @@ internal partial class Module1
         else
         {
             *(int*)((nint)pWinModule + 28) = 0;
-            int result = gkq((ATL.CComCriticalSection*)((nint)pWinModule + 4));
+            int result = Init((ATL.CComCriticalSection*)((nint)pWinModule + 4));
             hr = result;
         }
 
         return hr;
     }
 
-    internal static unsafe ATL.CStringData* gnw(ATL.CAtlStringMgr* pThis)
+    internal static unsafe ATL.CStringData* GetNilString(ATL.CAtlStringMgr* pThis)
     {
         gmp((ATL.CStringData*)((nint)pThis + 8));
         ATL.CStringData* data = (ATL.CStringData*)((nint)pThis + 8);
         return data;
     }
 
-    internal static unsafe ATL.IAtlStringMgr* gnx(ATL.CAtlStringMgr* pThis)
+    internal static unsafe ATL.IAtlStringMgr* Clone(ATL.CAtlStringMgr* pThis)
     {
         ATL.IAtlStringMgr* manager = (ATL.IAtlStringMgr*)pThis;
         return manager;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool gny()
+    internal static unsafe bool InitBaseModule()
     {
         gns();
         bool result = true;
         return result;
     }
 
-    internal static void goc()
+    internal static void InitAtlModule()
     {
-        // drt is always true here, because gny returns true once gns has run.
-        drt = gny();
+        // drt is always true here, because InitBaseModule returns true once gns has run.
+        drt = InitBaseModule();
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe jz* goe(jz* pThis, jz* cp)
+    internal static unsafe jz* CopyConstruct(jz* pThis, jz* cp)
     {
-        gof((ki*)pThis, (ki*)cp);
+        CopyConstruct((ki*)pThis, (ki*)cp);
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ki* gof(ki* pThis, ki* cp)
+    internal static unsafe ki* CopyConstruct(ki* pThis, ki* cp)
     {
         *(int*)pThis = *(int*)cp;
         goo(pThis);
         return pThis;
     }
 
-    internal static unsafe ushort* gog(ATL.lo* pThis, int nIndex)
+    internal static unsafe ushort* GetAt(ATL.lo* pThis, int nIndex)
     {
         // An index outside 0..count-1 raises a structured exception with flag 1, which is
         // noncontinuable, so the indexing below is never reached.
         if (nIndex < 0 || nIndex >= *(int*)((nint)pThis + 4))
         {
-            gkn(3221225612u, 1u);
+            _AtlRaiseException(3221225612u, 1u);
         }
 
         // The elements are 2-byte atoms, hence nIndex * 2.
@@ -586,7 +586,7 @@ internal partial class Module1
         return item;
     }
 
-    internal static unsafe void goh(ATL.lo* pThis)
+    internal static unsafe void RemoveAll(ATL.lo* pThis)
     {
         if (*(int*)pThis != 0)
         {
@@ -600,13 +600,13 @@ internal partial class Module1
         *(int*)((nint)pThis + 8) = 0;
     }
 
-    internal static unsafe int goi(ATL.lo* pThis)
+    internal static unsafe int GetSize(ATL.lo* pThis)
     {
         int count = *(int*)((nint)pThis + 4);
         return count;
     }
 
-    internal static unsafe ATL.lo* goj(ATL.lo* pThis)
+    internal static unsafe ATL.lo* Construct(ATL.lo* pThis)
     {
         *(int*)pThis = 0;
         *(int*)((nint)pThis + 4) = 0;
@@ -614,13 +614,13 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe ATL.ip* gol(ATL.ip* pThis, IUnknown* lp)
+    internal static unsafe ATL.ip* Assign(ATL.ip* pThis, IUnknown* lp)
     {
         gop((ATL.lv*)pThis, lp);
         return pThis;
     }
 
-    internal static unsafe int gor(uint* ptResult, uint tLeft, uint tRight)
+    internal static unsafe int AtlAdd(uint* ptResult, uint tLeft, uint tRight)
     {
         int hr;
         // The room left is tested before adding so the sum never wraps. For example, tLeft =
@@ -639,125 +639,125 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe ATL.mb* got(ATL.mb* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mb* Construct(ATL.mb* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.md* gou(ATL.md* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.md* Construct(ATL.md* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mf* gov(ATL.mf* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mf* Construct(ATL.mf* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mh* gow(ATL.mh* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mh* Construct(ATL.mh* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mj* gox(ATL.mj* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mj* Construct(ATL.mj* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mm* goy(ATL.mm* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mm* Construct(ATL.mm* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mo* goz(ATL.mo* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mo* Construct(ATL.mo* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mt* gpa(ATL.mt* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mt* Construct(ATL.mt* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mv* gpb(ATL.mv* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mv* Construct(ATL.mv* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mz* gpc(ATL.mz* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.mz* Construct(ATL.mz* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nb* gpd(ATL.nb* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nb* Construct(ATL.nb* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nd* gpe(ATL.nd* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nd* Construct(ATL.nd* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nf* gpf(ATL.nf* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nf* Construct(ATL.nf* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nh* gpg(ATL.nh* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nh* Construct(ATL.nh* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nj* gph(ATL.nj* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nj* Construct(ATL.nj* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nl* gpi(ATL.nl* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nl* Construct(ATL.nl* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nn* gpj(ATL.nn* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nn* Construct(ATL.nn* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nq* gpk(ATL.nq* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nq* Construct(ATL.nq* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.ns* gpl(ATL.ns* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.ns* Construct(ATL.ns* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nu* gpm(ATL.nu* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nu* Construct(ATL.nu* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nw* gpn(ATL.nw* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.nw* Construct(ATL.nw* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.oa* gpo(ATL.oa* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.oa* Construct(ATL.oa* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.oc* gpp(ATL.oc* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.oc* Construct(ATL.oc* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe int gpq(uint* ptResult, uint tLeft, uint tRight)
+    internal static unsafe int AtlAddULong(uint* ptResult, uint tLeft, uint tRight)
     {
         int hr;
-        // Same check as gor. For example, 4000000000 + 300000000 fails because 294967295 <
+        // Same check as AtlAdd. For example, 4000000000 + 300000000 fails because 294967295 <
         // 300000000.
         if (uint.MaxValue - tLeft < tRight)
         {
@@ -772,7 +772,7 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe int gpr(int* ptResult, int tLeft, int tRight)
+    internal static unsafe int AtlAdd(int* ptResult, int tLeft, int tRight)
     {
         int hr;
         // For example, tLeft = 2147483000 and tRight = 1000 leave 647 < 1000, which returns the
@@ -790,12 +790,12 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe void gps(ATL.lo* pThis)
+    internal static unsafe void Destruct(ATL.lo* pThis)
     {
-        goh(pThis);
+        RemoveAll(pThis);
     }
 
-    internal static int gpt(int n, uint nAlign)
+    internal static int AtlAlignUp(int n, uint nAlign)
     {
         // Rounds n up to a multiple of nAlign, which must be a power of two for the mask to work.
         // Addition binds tighter than &, so this is (n + nAlign - 1) & ~(nAlign - 1). For example,
@@ -805,25 +805,25 @@ internal partial class Module1
         return aligned;
     }
 
-    internal static unsafe void gpu(ki* pThis)
+    internal static unsafe void Destruct(ki* pThis)
     {
         goq(pThis);
     }
 
-    internal static unsafe void gpx(Suisin* pThis, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(Suisin* pThis, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)pThis, pDX);
         DDX_Text(pDX, 1003, (double*)((nint)pThis + 176));
         DDX_Text(pDX, 1004, (int*)((nint)pThis + 184));
     }
 
-    internal static unsafe AFX_MSGMAP* gpy(Suisin* pThis)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(Suisin* pThis)
     {
         AFX_MSGMAP* messageMap = gpz();
         return messageMap;
     }
 
-    internal static unsafe void gqe(CSys_Keisan* pThis, CDataExchange* pDX)
+    internal static unsafe void DoDataExchange(CSys_Keisan* pThis, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)pThis, pDX);
         DDX_Control(pDX, 1100, (CWnd*)((nint)pThis + 200));
@@ -877,7 +877,7 @@ internal partial class Module1
         DDX_Text(pDX, 1017, (int*)((nint)pThis + 2892));
     }
 
-    internal static unsafe AFX_MSGMAP* gqf(CSys_Keisan* pThis)
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CSys_Keisan* pThis)
     {
         AFX_MSGMAP* messageMap = gqg();
         return messageMap;
@@ -898,10 +898,10 @@ internal partial class Module1
         gqj(pThis);
     }
 
-    internal static unsafe void gqr(CSys_Keisan* pThis)
+    internal static unsafe void OnDisableInputs(CSys_Keisan* pThis)
     {
         gqj(pThis);
-        // gqr passes 0 to six controls and 1 to the one at offset 1992, and gqs passes the
+        // OnDisableInputs passes 0 to six controls and 1 to the one at offset 1992, and OnEnableInputs passes the
         // reverse. The two handlers therefore keep these states complementary, and any control
         // added here needs both handlers changed.
         DisableWnd((CWnd*)((nint)pThis + 2632));
@@ -913,7 +913,7 @@ internal partial class Module1
         DisableWnd((CWnd*)((nint)pThis + 1864));
     }
 
-    internal static unsafe void gqs(CSys_Keisan* pThis)
+    internal static unsafe void OnEnableInputs(CSys_Keisan* pThis)
     {
         gqj(pThis);
         EnableWnd((CWnd*)((nint)pThis + 2632));
@@ -935,10 +935,10 @@ internal partial class Module1
         gwh((CWnd*)pThis, 1);
     }
 
-    internal static unsafe void grc(CSys_Keisan* pThis)
+    internal static unsafe void OnClose(CSys_Keisan* pThis)
     {
-        // These are the same upper limits, 30, that the DDV checks in gqe apply. If either value
-        // is above its limit, the method returns without calling grh. Only the upper bound is
+        // These are the same upper limits, 30, that the DDV checks in DoDataExchange apply. If either value
+        // is above its limit, the method returns without calling OnClose. Only the upper bound is
         // checked here.
         if (*(int*)((nint)pThis + 2872) > 30)
         {
@@ -950,20 +950,20 @@ internal partial class Module1
             return;
         }
 
-        grh((CWnd*)pThis);
+        OnClose((CWnd*)pThis);
     }
 
-    internal static unsafe void grd(CSys_Keisan* pThis)
+    internal static unsafe void SelectWholeText(CSys_Keisan* pThis)
     {
         if (gwh((CWnd*)pThis, 1) != 0)
         {
             // The range 0 to -1 selects the whole text of the control bound at offset 1736. It
             // runs only when gwh returns nonzero.
-            grg((CEdit*)((nint)pThis + 1736), 0, -1, 0);
+            SetSel((CEdit*)((nint)pThis + 1736), 0, -1, 0);
         }
     }
 
-    internal static unsafe void grg(CEdit* pThis, int nStartChar, int nEndChar, int bNoScroll)
+    internal static unsafe void SetSel(CEdit* pThis, int nStartChar, int nEndChar, int bNoScroll)
     {
         SendMessage((HWND__*)*(int*)((nint)pThis + 32), 177u, (uint)nStartChar, nEndChar);
         // Any nonzero bNoScroll skips the second message, so the caret is not scrolled into view.
@@ -973,7 +973,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void grh(CWnd* pThis)
+    internal static unsafe void OnClose(CWnd* pThis)
     {
         had(pThis);
     }

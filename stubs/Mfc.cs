@@ -109,17 +109,17 @@ internal static unsafe partial class Module1
         if (stringManager == null)
         {
             stringManager = (ATL.CAtlStringMgr*)NewObject(sizeof(ATL.CAtlStringMgr));
-            gmq(&stringManager->m_nil);
-            gmr(&stringManager->m_nil, gnx(stringManager));
+            Construct(&stringManager->m_nil);
+            SetManager(&stringManager->m_nil, Clone(stringManager));
         }
-        return gnx(stringManager);
+        return Clone(stringManager);
     }
 
     /// <summary>CString(): the empty string, sharing the manager's nil data.</summary>
     internal static ATL.cm* gvx(ATL.cm* str)
     {
         AfxGetStringManager();
-        str->m_pszData = (int)gnw(stringManager) + 16;
+        str->m_pszData = (int)GetNilString(stringManager) + 16;
         return str;
     }
 

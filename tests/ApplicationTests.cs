@@ -72,13 +72,13 @@ public unsafe class ApplicationTests
 
         ATL.CComCriticalSection* com = New<ATL.CComCriticalSection>();
         Module1.memset(com, 0xFF, 24u);
-        Module1.gko(com);
+        Module1.Construct(com);
         Assert.Equal((0, 0, 0), (com->m_sec.DebugInfo, com->m_sec.RecursionCount, com->m_sec.OwningThread));
-        Assert.Equal(0, Module1.gkq(com));
+        Assert.Equal(0, Module1.Init(com));
         Module1.EnterCriticalSection(&com->m_sec);
         Assert.Equal(1, com->m_sec.RecursionCount);
         Module1.LeaveCriticalSection(&com->m_sec);
-        Assert.Equal(0, Module1.gkr(com));
+        Assert.Equal(0, Module1.Term(com));
         Assert.Equal(0, com->m_sec.DebugInfo);
     }
 
@@ -91,11 +91,11 @@ public unsafe class ApplicationTests
         Assert.InRange(now.m_time, before, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
 
         ATL.CTimeSpan span;
-        Module1.ghy(&span, 1, 2, 3, 4);
-        Assert.Equal(93784L, Module1.gie(&span));
-        Module1.ghy(&span, 90000L);
-        Assert.Equal(1L, Module1.ghx(&span));
-        Module1.ghy(&span, -90000L);
-        Assert.Equal(-1L, Module1.ghx(&span));
+        Module1.Construct(&span, 1, 2, 3, 4);
+        Assert.Equal(93784L, Module1.GetTotalSeconds(&span));
+        Module1.Construct(&span, 90000L);
+        Assert.Equal(1L, Module1.GetDays(&span));
+        Module1.Construct(&span, -90000L);
+        Assert.Equal(-1L, Module1.GetDays(&span));
     }
 }

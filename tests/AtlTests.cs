@@ -14,15 +14,15 @@ public unsafe class AtlTests
         int i = 0;
         Assert.Equal(0, Module1.AtlMultiplyUInt(&u, 65535, 65537));
         Assert.Equal(uint.MaxValue, u);
-        Assert.Equal(0, Module1.gjp(&u, 3, 5));
+        Assert.Equal(0, Module1.AtlMultiply(&u, 3, 5));
         Assert.Equal(15u, u);
-        Assert.Equal(0, Module1.gor(&u, uint.MaxValue - 1, 1));
+        Assert.Equal(0, Module1.AtlAdd(&u, uint.MaxValue - 1, 1));
         Assert.Equal(uint.MaxValue, u);
-        Assert.Equal(0, Module1.gpq(&u, 2, 3));
+        Assert.Equal(0, Module1.AtlAddULong(&u, 2, 3));
         Assert.Equal(5u, u);
-        Assert.Equal(0, Module1.gpr(&i, int.MaxValue - 1, 1));
+        Assert.Equal(0, Module1.AtlAdd(&i, int.MaxValue - 1, 1));
         Assert.Equal(int.MaxValue, i);
-        Assert.Equal(16, Module1.gpt(13, 8));
+        Assert.Equal(16, Module1.AtlAlignUp(13, 8));
         Assert.Equal(unchecked((int)0x80070005), Module1.HRESULT_FROM_WIN32(5));
     }
 
@@ -32,10 +32,10 @@ public unsafe class AtlTests
         uint u = 7;
         int i = 7;
         Assert.Equal(Overflow, Module1.AtlMultiplyUInt(&u, 65536, 65536));
-        Assert.Equal(Overflow, Module1.gjp(&u, 65536, 65536));
-        Assert.Equal(Overflow, Module1.gor(&u, uint.MaxValue, 1));
-        Assert.Equal(Overflow, Module1.gpq(&u, 4000000000, 300000000));
-        Assert.Equal(Overflow, Module1.gpr(&i, int.MaxValue, 1));
+        Assert.Equal(Overflow, Module1.AtlMultiply(&u, 65536, 65536));
+        Assert.Equal(Overflow, Module1.AtlAdd(&u, uint.MaxValue, 1));
+        Assert.Equal(Overflow, Module1.AtlAddULong(&u, 4000000000, 300000000));
+        Assert.Equal(Overflow, Module1.AtlAdd(&i, int.MaxValue, 1));
         Assert.Equal(7u, u);
         Assert.Equal(7, i);
     }
@@ -70,14 +70,14 @@ public unsafe class AtlTests
     public void BstrAndVariantCopiesAreNewStrings()
     {
         ATL.CComBSTR src = new ATL.CComBSTR { m_str = Bstr("abc") }, copy;
-        Module1.gld(&copy, &src);
+        Module1.CopyConstruct(&copy, &src);
         Assert.NotEqual(src.m_str, copy.m_str);
         Assert.Equal(3u, Module1.SysStringByteLen(copy.m_str));
         Assert.Equal("abc", Module1.AnsiString((sbyte*)copy.m_str));
         ATL.CComVariant v = default, c;
         v.v.vt = 8;
         v.v.llVal = src.m_str;
-        Module1.gmm(&c, &v);
+        Module1.CopyConstruct(&c, &v);
         Assert.Equal(8, c.v.vt);
         Assert.NotEqual(src.m_str, (int)c.v.llVal);
         Assert.Equal("abc", Module1.AnsiString((sbyte*)(int)c.v.llVal));
@@ -87,7 +87,7 @@ public unsafe class AtlTests
     public void NullBstrCopiesAsNull()
     {
         ATL.CComBSTR src = default, copy = new ATL.CComBSTR { m_str = 1 };
-        Module1.gld(&copy, &src);
+        Module1.CopyConstruct(&copy, &src);
         Assert.Equal(0, copy.m_str);
     }
 
@@ -97,7 +97,7 @@ public unsafe class AtlTests
         ATL.CComVariant* src = (ATL.CComVariant*)Module1.NewObject(16);
         ATL.CComVariant* dest = (ATL.CComVariant*)Module1.NewObject(16);
         src->v.vt = 15;
-        int hr = Assert.Throws<COleException>(() => { Module1.gmm(dest, src); }).m_sc;
+        int hr = Assert.Throws<COleException>(() => { Module1.CopyConstruct(dest, src); }).m_sc;
         Assert.Equal(unchecked((int)0x80020008), hr);
         Assert.Equal(10, dest->v.vt);
         Assert.Equal(hr, *(int*)((byte*)dest + 8));
@@ -107,11 +107,11 @@ public unsafe class AtlTests
     public void RegKeyAndHandleMoveToTheCopy()
     {
         ATL.CRegKey key = new ATL.CRegKey { m_hKey = 5, m_samWOW64 = 0x100, m_pTM = 9 }, moved;
-        Module1.gnl(&moved, &key);
+        Module1.CopyConstruct(&moved, &key);
         Assert.Equal((5, 0x100, 9), (moved.m_hKey, moved.m_samWOW64, moved.m_pTM));
         Assert.Equal((0, 0, 0), (key.m_hKey, key.m_samWOW64, key.m_pTM));
         ATL.CHandle h = new ATL.CHandle { m_h = 7 }, hm;
-        Module1.gmv(&hm, &h);
+        Module1.CopyConstruct(&hm, &h);
         Assert.Equal((7, 0), (hm.m_h, h.m_h));
     }
 
@@ -119,9 +119,9 @@ public unsafe class AtlTests
     public void Win32HeapGivesTheSizeAskedFor()
     {
         ATL.CWin32Heap heap = new ATL.CWin32Heap { m_hHeap = 1 };
-        byte* p = (byte*)Module1.gkv(&heap, 10);
-        Assert.Equal(10u, Module1.gky(&heap, p));
-        Module1.gkw(&heap, p);
+        byte* p = (byte*)Module1.Allocate(&heap, 10);
+        Assert.Equal(10u, Module1.GetSize(&heap, p));
+        Module1.Free(&heap, p);
     }
 
     private static ATL._ATL_WIN_MODULE70* WinModuleWithAtoms(params ushort[] atoms)
@@ -129,7 +129,7 @@ public unsafe class AtlTests
         ATL._ATL_WIN_MODULE70* m = (ATL._ATL_WIN_MODULE70*)Module1.NewObject(44);
         m->cbSize = 44;
         *(int*)((byte*)m + 28) = 99;
-        ATL.lo* array = Module1.goj((ATL.lo*)((byte*)m + 32));
+        ATL.lo* array = Module1.Construct((ATL.lo*)((byte*)m + 32));
         array->m_aT = (int)Module1.malloc((uint)(2 * atoms.Length));
         for (int i = 0; i < atoms.Length; i++)
         {
@@ -145,13 +145,13 @@ public unsafe class AtlTests
         ATL._ATL_WIN_MODULE70* m = WinModuleWithAtoms(0xC001, 0xC002);
         ATL.lo* atoms = (ATL.lo*)((byte*)m + 32);
         _RTL_CRITICAL_SECTION* lck = (_RTL_CRITICAL_SECTION*)((byte*)m + 4);
-        Assert.Equal(0, Module1.gnp(m));
+        Assert.Equal(0, Module1.AtlWinModuleInit(m));
         Assert.Equal(0, *(int*)((byte*)m + 28));
         Assert.NotEqual(0, lck->DebugInfo);
-        Assert.Equal(2, Module1.goi(atoms));
-        Assert.Equal(0xC002, *Module1.gog(atoms, 1));
-        Assert.Equal(0, Module1.gno(m, null));
-        Assert.Equal((0, 0, 0, 0), (m->cbSize, atoms->m_aT, Module1.goi(atoms), lck->DebugInfo));
+        Assert.Equal(2, Module1.GetSize(atoms));
+        Assert.Equal(0xC002, *Module1.GetAt(atoms, 1));
+        Assert.Equal(0, Module1.AtlWinModuleTerm(m, null));
+        Assert.Equal((0, 0, 0, 0), (m->cbSize, atoms->m_aT, Module1.GetSize(atoms), lck->DebugInfo));
     }
 
     [Fact]
@@ -159,12 +159,12 @@ public unsafe class AtlTests
     {
         ATL._ATL_WIN_MODULE70* m = WinModuleWithAtoms(0xC001);
         m->cbSize = 40;
-        Assert.Equal((InvalidArg, InvalidArg), (Module1.gnp(m), Module1.gno(m, null)));
-        Assert.Equal((InvalidArg, InvalidArg), (Module1.gnp(null), Module1.gno(null, null)));
-        Assert.Equal(1, Module1.goi((ATL.lo*)((byte*)m + 32)));
+        Assert.Equal((InvalidArg, InvalidArg), (Module1.AtlWinModuleInit(m), Module1.AtlWinModuleTerm(m, null)));
+        Assert.Equal((InvalidArg, InvalidArg), (Module1.AtlWinModuleInit(null), Module1.AtlWinModuleTerm(null, null)));
+        Assert.Equal(1, Module1.GetSize((ATL.lo*)((byte*)m + 32)));
         m->cbSize = 0;
-        Assert.Equal(0, Module1.gno(m, null));
-        Assert.Equal(1, Module1.goi((ATL.lo*)((byte*)m + 32)));
+        Assert.Equal(0, Module1.AtlWinModuleTerm(m, null));
+        Assert.Equal(1, Module1.GetSize((ATL.lo*)((byte*)m + 32)));
     }
 
     [Fact]
@@ -173,23 +173,23 @@ public unsafe class AtlTests
         ATL.lo* atoms = (ATL.lo*)((byte*)WinModuleWithAtoms(0xC001, 0xC002) + 32);
         foreach (int n in new[] { -1, 2 })
         {
-            StructuredException e = Assert.Throws<StructuredException>(() => { Module1.gog(atoms, n); });
+            StructuredException e = Assert.Throws<StructuredException>(() => { Module1.GetAt(atoms, n); });
             Assert.Equal((0xC000008Cu, 1u), (e.Code, e.Flags));
         }
-        Module1.gps(atoms);
+        Module1.Destruct(atoms);
         Assert.Equal((0, 0), (atoms->m_aT, atoms->m_nSize));
     }
 
     [Fact]
     public void ModuleSetUpAndStringManager()
     {
-        Module1.goc();
+        Module1.InitAtlModule();
         Assert.True(Module1.drt);
-        Assert.True(Module1.gks(Module1.AtlBaseModule) == Module1.AfxFindResourceHandle(0, 0));
+        Assert.True(Module1.GetModuleInstance(Module1.AtlBaseModule) == Module1.AfxFindResourceHandle(0, 0));
         ATL.IAtlStringMgr* manager = Module1.ghq();
-        ATL.CStringData* nil = Module1.gnw((ATL.CAtlStringMgr*)manager);
+        ATL.CStringData* nil = Module1.GetNilString((ATL.CAtlStringMgr*)manager);
         int refs = nil->nRefs;
-        Assert.True(Module1.gnw((ATL.CAtlStringMgr*)manager) == nil);
+        Assert.True(Module1.GetNilString((ATL.CAtlStringMgr*)manager) == nil);
         Assert.Equal(refs + 1, nil->nRefs);
         Assert.Equal(((int)manager, 0, 0, 0), (nil->pStringMgr, nil->nDataLength, nil->nAllocLength, (int)*(short*)(nil + 1)));
     }
@@ -199,16 +199,16 @@ public unsafe class AtlTests
     {
         IUnknown* u = Module1.NewUnknown(), v = Module1.NewUnknown();
         ATL.im a = default, pu = new ATL.im { p = (int)u }, pv = new ATL.im { p = (int)v };
-        Module1.gla(&a, &pu);
+        Module1.Assign(&a, &pu);
         ATL.io c = default, cu = new ATL.io { p = (int)u };
-        Module1.glb(&c, &cu);
+        Module1.Assign(&c, &cu);
         jz e, eu = new jz { p = (int)u };
-        Module1.goe(&e, &eu);
+        Module1.CopyConstruct(&e, &eu);
         Assert.Equal(((int)u, (int)u, (int)u, 4), (a.p, c.p, e.p, u->m_cRef));
-        Module1.gpu((ki*)&e);
-        Module1.glc((ATL.ip*)&c);
+        Module1.Destruct((ki*)&e);
+        Module1.Release((ATL.ip*)&c);
         Assert.Equal((0, 2), (c.p, u->m_cRef));
-        Module1.gla(&a, &pv);
+        Module1.Assign(&a, &pv);
         Assert.Equal((1, 2), (u->m_cRef, v->m_cRef));
     }
 }

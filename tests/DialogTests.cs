@@ -218,7 +218,7 @@ public unsafe class DialogTests
         Action<IntPtr>[] handlers =
         {
             d => Module1.gqm((CSys_Keisan*)d), d => Module1.gqn((CSys_Keisan*)d), d => Module1.gqo((CSys_Keisan*)d),
-            d => Module1.gqr((CSys_Keisan*)d), d => Module1.gqs((CSys_Keisan*)d),
+            d => Module1.OnDisableInputs((CSys_Keisan*)d), d => Module1.OnEnableInputs((CSys_Keisan*)d),
         };
         for (int n = 0; n < handlers.Length; n++)
         {
@@ -228,20 +228,20 @@ public unsafe class DialogTests
         }
         foreach (int id in group) Assert.True(Control(dlg, id).Enabled);
         Assert.False(Control(dlg, 1017).Enabled);
-        Module1.gqr(dlg);
+        Module1.OnDisableInputs(dlg);
         foreach (int id in group) Assert.False(Control(dlg, id).Enabled);
         Assert.True(Control(dlg, 1017).Enabled);
 
         Control(dlg, 1020).Text = "12";
         Control(dlg, 1010).Text = "31";
-        Told(() => Module1.grd(dlg));
+        Told(() => Module1.SelectWholeText(dlg));
         Assert.Equal(0, Control(dlg, 1020).SelectionEnd);
         Assert.False(Control(dlg, 1020).CaretShown);
         Control(dlg, 1010).Text = "30";
-        Module1.grd(dlg);
+        Module1.SelectWholeText(dlg);
         Assert.Equal((0, 2), (Control(dlg, 1020).SelectionStart, Control(dlg, 1020).SelectionEnd));
         Assert.True(Control(dlg, 1020).CaretShown);
-        Module1.grg((CEdit*)((byte*)dlg + 1608), 1, 3, 1);
+        Module1.SetSel((CEdit*)((byte*)dlg + 1608), 1, 3, 1);
         Assert.Equal((1, 3, false), (Control(dlg, 1021).SelectionStart, Control(dlg, 1021).SelectionEnd, Control(dlg, 1021).CaretShown));
     }
 
@@ -278,14 +278,14 @@ public unsafe class DialogTests
         CImageList* images = (CImageList*)((byte*)dlg + 172);
         int list = images->m_hImageList = Module1.ImageList_Create(16, 16, 0, 1, 1);
         CBitmap* bitmap = New<CBitmap>();
-        Assert.Equal(1, Module1.gjh(bitmap, 300));
-        Assert.Equal(0, Module1.gjg(images, bitmap, 0xFFFFFF));
+        Assert.Equal(1, Module1.LoadBitmap(bitmap, 300));
+        Assert.Equal(0, Module1.Add(images, bitmap, 0xFFFFFF));
         CComboBoxEx* pens = (CComboBoxEx*)((byte*)dlg + 192);
         Control(dlg, 1122).ClassName = "ComboBoxEx32";
-        Assert.True(Module1.gjf(pens, images) == null);
-        Assert.Equal(list, Module1.gjf(pens, null)->m_hImageList);
+        Assert.True(Module1.SetImageList(pens, images) == null);
+        Assert.Equal(list, Module1.SetImageList(pens, null)->m_hImageList);
         Assert.Equal(0, Control(dlg, 1122).ImageList);
-        Module1.git(dlg);
+        Module1.OnDestroy(dlg);
         Assert.Equal(0, images->m_hImageList);
         Assert.Null(Module1.GdiObject<System.Collections.Generic.List<int>>(list));
     }
