@@ -56,7 +56,7 @@ partial class Module1
     internal static unsafe void Destruct(CLine* a)
     {
         CLineZokusei* ptr = (CLineZokusei*)*(int*)((nint)a + 2 * 4);
-        void* released = ptr != null ? ezi(ptr, 3u) : null;
+        void* released = ptr != null ? DeleteArray(ptr, 3u) : null;
     }
 
     internal static unsafe bool SetPosition1(CLineZokusei* a, double x, double y)
@@ -1190,7 +1190,7 @@ partial class Module1
                 exit(1);
             // The buffer for the points is set up here, after the count has been read and checked,
             // so its size follows the loaded count.
-            fhd(a);
+            AllocPoints(a);
             // A positive count with a null point buffer means the buffer could not be set up, and
             // the process ends rather than writing points through a null pointer.
             if (*(int*)((nint)a + 1 * 4) > 0 && *(int*)((nint)a + 4 * 4) == 0)

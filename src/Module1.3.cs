@@ -20,10 +20,10 @@ internal partial class Module1
             ReadInt(archive, (int*)((nint)@this + 24));
             ReadInt(archive, (int*)((nint)@this + 28));
             ReadInt(archive, (int*)((nint)@this + 32));
-            fhw(@this);
+            AllocPolyLines(@this);
         }
 
-        // On load the counts are read first, because the loop bound is the count at +24. fhw runs
+        // On load the counts are read first, because the loop bound is the count at +24. AllocPolyLines runs
         // between the counts and the elements. Elements sit 24 bytes apart from the pointer at
         // +56.
         for (int index = 0; index < *(int*)((nint)@this + 24); index++)
@@ -111,7 +111,7 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 28))
         {
-            fhd((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
+            AllocPoints((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
     }
 
@@ -119,7 +119,7 @@ internal partial class Module1
     {
         if (index < *(int*)((nint)@this + 24))
         {
-            fhe((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
+            FreePoints((CContPolyLine*)(*(int*)((nint)@this + 56) + index * 24));
         }
     }
 
@@ -264,10 +264,10 @@ internal partial class Module1
         else
         {
             ReadInt(archive, (int*)((nint)@this + 4));
-            fji(@this);
+            AllocElements(@this);
         }
 
-        // Elements sit 32 bytes apart from the pointer at +8. fji runs after the count is read and
+        // Elements sit 32 bytes apart from the pointer at +8. AllocElements runs after the count is read and
         // before this loop.
         for (int index = 0; index < *(int*)((nint)@this + 4); index++)
         {
@@ -511,11 +511,11 @@ internal partial class Module1
         int columnIndex = (int)column;
         int rowIndex = (int)row;
 
-        return fkb(@this, rowIndex, columnIndex);
+        return GetCellIndex(@this, rowIndex, columnIndex);
     }
 
     /// <summary>
-    /// Entries whose fli value is 2 become 1, over the count from GetCount; other values are left as
+    /// Entries whose GetFlag value is 2 become 1, over the count from GetCount; other values are left as
     /// they are.
     /// </summary>
     internal static unsafe void ConfirmPendingFlags(CDigitalMap* @this)
@@ -525,9 +525,9 @@ internal partial class Module1
         int index;
         for (index = 0; index < count; index++)
         {
-            if (fli(@this, index) == 2)
+            if (GetFlag(@this, index) == 2)
             {
-                flj(@this, index, 1);
+                SetFlag(@this, index, 1);
             }
         }
     }
@@ -542,9 +542,9 @@ internal partial class Module1
         int index;
         for (index = 0; index < count; index++)
         {
-            if (fli(@this, index) == 2)
+            if (GetFlag(@this, index) == 2)
             {
-                flj(@this, index, 0);
+                SetFlag(@this, index, 0);
             }
         }
     }
@@ -566,7 +566,7 @@ internal partial class Module1
 
     internal static unsafe void AddPoint(CPolyLine* @this, CPointD* aPoint)
     {
-        fol((fa*)((nint)@this + 4), aPoint);
+        AddTail((fa*)((nint)@this + 4), aPoint);
     }
 
     internal static unsafe __POSITION* GetHeadPosition(CPolyLine* @this)
@@ -604,12 +604,12 @@ internal partial class Module1
         *(int*)((nint)@this + 36) = *(int*)((nint)@this + 32) / *(int*)((nint)@this + 40) * *(int*)((nint)@this + 40) + *(int*)((nint)@this + 40);
         // The value just set at +36 is +32 rounded down to a multiple of the step at +40, plus one
         // step. 25 with step 10 gives 30, and 30 gives 40, so for a positive step it lies strictly
-        // above +32. A zero step divides by zero. FreeValues then frees and clears +44 before fmv, fmq
-        // and fmt run.
+        // above +32. A zero step divides by zero. FreeValues then frees and clears +44 before AllocElements, ClearElements
+        // and ResetGridIndices run.
         FreeValues(@this);
-        fmv(@this);
-        fmq(@this);
-        fmt(@this);
+        AllocElements(@this);
+        ClearElements(@this);
+        ResetGridIndices(@this);
     }
 
     internal static unsafe int GetPolyLineCount(CAveArea* @this)

@@ -2,14 +2,14 @@ using System;
 
 static partial class Module1
 {
-    public static unsafe CVkanji* gdv(CVkanji* a, CVkanji* A_0)
+    public static unsafe CVkanji* Assign(CVkanji* a, CVkanji* A_0)
     {
         a->ANG = A_0->ANG;
         a->DL = A_0->DL;
         a->RL = A_0->RL;
         a->AL = A_0->AL;
-        // The member at offset 32 is copied through gwq rather than by plain assignment. ghe
-        // releases the same member through gwa.
+        // The CString at offset 32 is copied through its own Assign rather than by plain assignment;
+        // the CVkanji Destruct releases it through the CString Destruct.
         gwq((ATL.cm*)((nint)a + 32), (ATL.cm*)((nint)A_0 + 32));
         a->ZAL = A_0->ZAL;
         a->ILIN = A_0->ILIN;
@@ -19,7 +19,7 @@ static partial class Module1
         return b;
     }
 
-    public static unsafe void* geh(CGdiObject* a) {
+    public static unsafe void* GetSafeHandle(CGdiObject* a) {
         int c;
         if (a == null)
         {
@@ -36,19 +36,19 @@ static partial class Module1
             return b;
         }
     }
-    public static unsafe CGdiObject* gei(CDC* a, CGdiObject* pObject) {
-        CGdiObject* b = hax(a->m_hDC, geh(pObject));
+    public static unsafe CGdiObject* SelectObject(CDC* a, CGdiObject* pObject) {
+        CGdiObject* b = hax(a->m_hDC, GetSafeHandle(pObject));
         return b;
     }
-    public static unsafe int gej(CDC* a, int x1, int y1, int x2, int y2) {
+    public static unsafe int Ellipse(CDC* a, int x1, int y1, int x2, int y2) {
         int b = Ellipse(a->m_hDC, x1, y1, x2, y2);
         return b;
     }
-    public static unsafe uint gek(CDC* a, int x, int y, uint crColor) {
+    public static unsafe uint SetPixel(CDC* a, int x, int y, uint crColor) {
         uint b = SetPixel(a->m_hDC, x, y, crColor);
         return b;
     }
-    public static unsafe tagRECT* gel(CRect* a) {
+    public static unsafe tagRECT* ToLPRECT(CRect* a) {
         checked
         {
             tagRECT* b = (tagRECT*)(unchecked((nint)a));
@@ -62,7 +62,7 @@ static partial class Module1
         a->bottom = b;
         return a;
     }
-    public static unsafe CPoint* gem(CPoint* a)
+    public static unsafe CPoint* Construct(CPoint* a)
     {
         a->x = 0;
         a->y = 0;
@@ -725,7 +725,7 @@ static partial class Module1
     // hgrd[1]～hgrd[2] スカイブルー　→　緑
     // hgrd[0]～hgrd[1] 青　→　スカイブルー
     // 範囲外は sw により黒または白
-    public static unsafe uint geq(CHRB_WINView* a, double h, double* hgrd, int sw)
+    public static unsafe uint GetHeightColor(CHRB_WINView* a, double h, double* hgrd, int sw)
     {
         int wk;
         uint clr;
@@ -816,7 +816,7 @@ static partial class Module1
 
     //--------------------------------
     // 単線文字付ドット書込コンターマップ１段描画
-    public static unsafe void gew(CHRB_WINView* a, CDC* pDC, int sw)
+    public static unsafe void DrawDigitalMap(CHRB_WINView* a, CDC* pDC, int sw)
     {
         int cnt;
         CHRB_WINDoc* doc = GetDocument(a);
@@ -831,14 +831,14 @@ static partial class Module1
             var m_mapg = GetCount(&doc->digimap);
             for (cnt = 0; cnt < m_mapg; cnt = cnt + 1)
             {
-                gex(a, pDC, cnt, sw, 1);
+                DrawDigitalMapEntry(a, pDC, cnt, sw, 1);
             }
         }
     }
 
     //--------------------------------
     // ２次メッシュ文字付ドット書込コンターマップ１段描画
-    public static unsafe void gfa(CHRB_WINView* a, CDC* pDC, int sw)
+    public static unsafe void DrawAveArea(CHRB_WINView* a, CDC* pDC, int sw)
     {
         int cnt, mxnom;
         var doc = GetDocument(a);
@@ -846,29 +846,29 @@ static partial class Module1
         mxnom = GetValueCount(&doc->averkid);
         for (cnt = 0; cnt < mxnom; cnt = cnt + 1)
         {
-            gez(a, pDC, cnt, sw, 4);
+            DrawAveAreaElement(a, pDC, cnt, sw, 4);
         }
     }
 
-    public static unsafe int gfc(CDC* a, int x, int y, int nWidth, int nHeight, CDC* pSrcDC, int xSrc, int ySrc, uint dwRop)
+    public static unsafe int BitBlt(CDC* a, int x, int y, int nWidth, int nHeight, CDC* pSrcDC, int xSrc, int ySrc, uint dwRop)
     {
-        int returnValue = BitBlt(a->m_hDC, x, y, nWidth, nHeight, gfe(pSrcDC), xSrc, ySrc, dwRop);
+        int returnValue = BitBlt(a->m_hDC, x, y, nWidth, nHeight, GetSafeHdc(pSrcDC), xSrc, ySrc, dwRop);
         return returnValue;
     }
 
-    public static unsafe CBitmap* gei(CDC* a, CBitmap* pBitmap)
+    public static unsafe CBitmap* SelectObject(CDC* a, CBitmap* pBitmap)
     {
-        CBitmap* returnValue = (CBitmap*)hax(a->m_hDC, geh(&pBitmap->CGdiObject));
+        CBitmap* returnValue = (CBitmap*)hax(a->m_hDC, GetSafeHandle(&pBitmap->CGdiObject));
         return returnValue;
     }
 
-    public static unsafe int gfd(CBitmap* a, CDC* pDC, int nWidth, int nHeight)
+    public static unsafe int CreateCompatibleBitmap(CBitmap* a, CDC* pDC, int nWidth, int nHeight)
     {
         int returnValue = gvv((CGdiObject*)a, (void*)CreateCompatibleBitmap(pDC->m_hDC, nWidth, nHeight));
         return returnValue;
     }
 
-    public static unsafe HDC__* gfe(CDC* a)
+    public static unsafe HDC__* GetSafeHdc(CDC* a)
     {
         int c;
         if (a == null)
@@ -885,49 +885,49 @@ static partial class Module1
             return b;
         }
     }
-    public static unsafe int gff(CDC* a, CDC* pDC)
+    public static unsafe int CreateCompatibleDC(CDC* a, CDC* pDC)
     {
-        int returnValue = hba(a, CreateCompatibleDC(gfe(pDC)));
+        int returnValue = hba(a, CreateCompatibleDC(GetSafeHdc(pDC)));
         return returnValue;
     }
-    public static unsafe int gfg(CDC* a, tagRECT* lpRect)
+    public static unsafe int Rectangle(CDC* a, tagRECT* lpRect)
     {
         int returnValue = Rectangle(a->m_hDC, lpRect->left, lpRect->top, lpRect->right, lpRect->bottom);
         return returnValue;
     }
 
     // 角度指示
-    public static unsafe void gfj(CKaku_Idou* a, CDataExchange* pDX)
+    public static unsafe void DoDataExchange(CKaku_Idou* a, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)a, pDX);
         DDX_Text(pDX, 1003, (double*)((nint)a + 176));
         DDX_Text(pDX, 1004, (double*)((nint)a + 184));
     }
 
-    public static unsafe AFX_MSGMAP* gfk(CKaku_Idou* a)
+    public static unsafe AFX_MSGMAP* GetMessageMap(CKaku_Idou* a)
     {
         AFX_MSGMAP* returnValue = gfl();
         return returnValue;
     }
 
-    public static unsafe CRuntimeClass* gfp()
+    public static unsafe CRuntimeClass* GetMainFrameBaseClass()
     {
         CRuntimeClass* returnValue = hbp();
         return returnValue;
     }
 
-    public static unsafe AFX_MSGMAP* gfs(CMainFrame* a)
+    public static unsafe AFX_MSGMAP* GetMessageMap(CMainFrame* a)
     {
         AFX_MSGMAP* returnValue = gft();
         return returnValue;
     }
 
-    public static unsafe void gfw(CMDIFrameWnd* a)
+    public static unsafe void Destruct(CMDIFrameWnd* a)
     {
         gwd(&a->baseclass_0);
     }
 
-    public static unsafe int gfz(CMainFrame* a, tagCREATESTRUCTA* cs)
+    public static unsafe int PreCreateWindow(CMainFrame* a, tagCREATESTRUCTA* cs)
     {
         int returnValue;
         if (hbd(&a->baseclass_0, cs) == 0)
@@ -942,37 +942,37 @@ static partial class Module1
         return returnValue;
     }
 
-    public static unsafe uint gga(CFrameWnd* a)
+    public static unsafe uint GetHelpID(CFrameWnd* a)
     {
         var returnValue = (uint)(*(int*)((nint)a + 212));
         return returnValue;
     }
 
-    public static unsafe int ggb(CToolBar* a, uint nIDResource)
+    public static unsafe int LoadToolBar(CToolBar* a, uint nIDResource)
     {
-        var returnValue = ggb(a, (ushort)nIDResource);
+        var returnValue = LoadToolBar(a, (ushort)nIDResource);
         return returnValue;
     }
 
-    public static unsafe CPointF* ggc(CPointF* a)
+    public static unsafe CPointF* Construct(CPointF* a)
     {
         a->DatX = 0.0;
         a->DatY = 0.0;
         return a;
     }
 
-    public static unsafe CPointF* ggc(CPointF* a, double DatX, double DatY)
+    public static unsafe CPointF* Construct(CPointF* a, double DatX, double DatY)
     {
         a->DatX = DatX;
         a->DatY = DatY;
         return a;
     }
 
-    public static unsafe void ggd(CPointF* a)
+    public static unsafe void Destruct(CPointF* a)
     {
     }
 
-    public static unsafe CCslin* ggj(CCslin* a)
+    public static unsafe CCslin* Construct(CCslin* a)
     {
         a->DS_ZX = 0.0;
         a->DS_ZY = 0.0;
@@ -981,7 +981,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CCslin* ggj(CCslin* a, double DS_ZX, double DS_ZY, double DE_ZX, double DE_ZY)
+    public static unsafe CCslin* Construct(CCslin* a, double DS_ZX, double DS_ZY, double DE_ZX, double DE_ZY)
     {
         a->DS_ZX = DS_ZX;
         a->DS_ZY = DS_ZY;
@@ -990,11 +990,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggk(CCslin* a)
+    public static unsafe void Destruct(CCslin* a)
     {
     }
 
-    public static unsafe CDline* ggl(CDline* a)
+    public static unsafe CDline* Construct(CDline* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1007,7 +1007,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CDline* ggl(CDline* a, double XA, double YA, double XB, double YB, double RL, double DL, int N1, int N2)
+    public static unsafe CDline* Construct(CDline* a, double XA, double YA, double XB, double YB, double RL, double DL, int N1, int N2)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1020,11 +1020,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggm(CDline* a)
+    public static unsafe void Destruct(CDline* a)
     {
     }
 
-    public static unsafe CPLline* ggn(CPLline* a)
+    public static unsafe CPLline* Construct(CPLline* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1032,7 +1032,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CPLline* ggn(CPLline* a, double XA, double YA, int SW)
+    public static unsafe CPLline* Construct(CPLline* a, double XA, double YA, int SW)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1040,11 +1040,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggo(CPLline* a)
+    public static unsafe void Destruct(CPLline* a)
     {
     }
 
-    public static unsafe CPlot* ggp(CPlot* a)
+    public static unsafe CPlot* Construct(CPlot* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1052,7 +1052,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CPlot* ggp(CPlot* a, double XA, double YA, int IPEN)
+    public static unsafe CPlot* Construct(CPlot* a, double XA, double YA, int IPEN)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1060,11 +1060,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggq(CPlot* a)
+    public static unsafe void Destruct(CPlot* a)
     {
     }
 
-    public static unsafe CAploff* ggr(CAploff* a)
+    public static unsafe CAploff* Construct(CAploff* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1073,7 +1073,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CAploff* ggr(CAploff* a, double XA, double YA, double R, int PK)
+    public static unsafe CAploff* Construct(CAploff* a, double XA, double YA, double R, int PK)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1082,11 +1082,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggs(CAploff* a)
+    public static unsafe void Destruct(CAploff* a)
     {
     }
 
-    public static unsafe CDelips* ggt(CDelips* a)
+    public static unsafe CDelips* Construct(CDelips* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1099,7 +1099,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CDelips* ggt(CDelips* a, double XA, double YA, double A, double B, double C, double D, double E, int IV)
+    public static unsafe CDelips* Construct(CDelips* a, double XA, double YA, double A, double B, double C, double D, double E, int IV)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1112,11 +1112,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggu(CDelips* a)
+    public static unsafe void Destruct(CDelips* a)
     {
     }
 
-    public static unsafe CGcir* ggv(CGcir* a)
+    public static unsafe CGcir* Construct(CGcir* a)
     {
         a->XS = 0.0;
         a->YS = 0.0;
@@ -1128,7 +1128,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CGcir* ggv(CGcir* a, double XS, double YS, double XC, double YC, double XE, double YE, int IC)
+    public static unsafe CGcir* Construct(CGcir* a, double XS, double YS, double XC, double YC, double XE, double YE, int IC)
     {
         a->XS = XS;
         a->YS = YS;
@@ -1140,11 +1140,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggw(CGcir* a)
+    public static unsafe void Destruct(CGcir* a)
     {
     }
 
-    public static unsafe CGG* ggx(CGG* a)
+    public static unsafe CGG* Construct(CGG* a)
     {
         a->XC = 0.0;
         a->YC = 0.0;
@@ -1155,7 +1155,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CGG* ggx(CGG* a, double XC, double YC, double RR, double TA, double TB, int SW)
+    public static unsafe CGG* Construct(CGG* a, double XC, double YC, double RR, double TA, double TB, int SW)
     {
         a->XC = XC;
         a->YC = YC;
@@ -1166,11 +1166,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ggy(CGG* a)
+    public static unsafe void Destruct(CGG* a)
     {
     }
 
-    public static unsafe CArohd* ggz(CArohd* a)
+    public static unsafe CArohd* Construct(CArohd* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1182,7 +1182,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CArohd* ggz(CArohd* a, double XA, double YA, double XB, double YB, double AL, double AW, int IC)
+    public static unsafe CArohd* Construct(CArohd* a, double XA, double YA, double XB, double YB, double AL, double AW, int IC)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1194,11 +1194,11 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void gha(CArohd* a)
+    public static unsafe void Destruct(CArohd* a)
     {
     }
 
-    public static unsafe CApdlin* ghb(CApdlin* a)
+    public static unsafe CApdlin* Construct(CApdlin* a)
     {
         a->XA = 0.0;
         a->YA = 0.0;
@@ -1215,7 +1215,7 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe CApdlin* ghb(CApdlin* a, double XA, double YA, double MS1, int MK1, double XB, double YB, double MS2, int MK2, double RL, double DL, int N1, int N2)
+    public static unsafe CApdlin* Construct(CApdlin* a, double XA, double YA, double MS1, int MK1, double XB, double YB, double MS2, int MK2, double RL, double DL, int N1, int N2)
     {
         a->XA = XA;
         a->YA = YA;
@@ -1232,30 +1232,30 @@ static partial class Module1
         return a;
     }
 
-    public static unsafe void ghc(CApdlin* a)
+    public static unsafe void Destruct(CApdlin* a)
     {
     }
 
-    public static unsafe void ghe(CVkanji* a)
+    public static unsafe void Destruct(CVkanji* a)
     {
         gwa((ATL.cm*)((nint)a + 32));
     }
 
-    public static unsafe CJun* ghf(CJun* a)
+    public static unsafe CJun* Construct(CJun* a)
     {
         a->CMDKIND = 0;
         a->CMDNUM = 0;
         return a;
     }
 
-    public static unsafe CJun* ghf(CJun* a, int CMDKIND, int CMDNUM)
+    public static unsafe CJun* Construct(CJun* a, int CMDKIND, int CMDNUM)
     {
         a->CMDKIND = CMDKIND;
         a->CMDNUM = CMDNUM;
         return a;
     }
 
-    public static unsafe void ghg(CJun* a)
+    public static unsafe void Destruct(CJun* a)
     {
     }
 
@@ -1335,20 +1335,20 @@ static partial class Module1
         return returnValue;
     }
 
-    public static unsafe void ghj(CPrgrsDlg* a, CDataExchange* pDX)
+    public static unsafe void DoDataExchange(CPrgrsDlg* a, CDataExchange* pDX)
     {
         DoDataExchange((CWnd*)a, pDX);
         DDX_Control(pDX, 1076, (CWnd*)((nint)a + 176));
     }
 
-    public static unsafe AFX_MSGMAP* ghk(CPrgrsDlg* a)
+    public static unsafe AFX_MSGMAP* GetMessageMap(CPrgrsDlg* a)
     {
         AFX_MSGMAP* returnValue = ghl();
         return returnValue;
     }
 
     // ATL::IAtlStringMgr* GetStringManager()
-    public static unsafe ATL.IAtlStringMgr* ghq()
+    public static unsafe ATL.IAtlStringMgr* GetStringManager()
     {
         var returnValue = AfxGetStringManager();
         return returnValue;

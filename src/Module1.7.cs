@@ -53,7 +53,7 @@ internal partial class Module1
     {
         tagCREATESTRUCTA cs = default;
         CMainFrame* frame = (CMainFrame*)NewObject(sizeof(CMainFrame));
-        if (gfz(frame, &cs) == 0)
+        if (PreCreateWindow(frame, &cs) == 0)
         {
             return null;
         }
@@ -325,13 +325,13 @@ internal partial class Module1
 
     internal static unsafe CKaku_Idou* Construct(CKaku_Idou* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => gfj((CKaku_Idou*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CKaku_Idou*)w, dx));
         return dlg;
     }
 
     internal static unsafe CPrgrsDlg* Construct(CPrgrsDlg* dlg)
     {
-        ConstructDialog((CDialog*)dlg, (w, dx) => ghj((CPrgrsDlg*)w, dx));
+        ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CPrgrsDlg*)w, dx));
         return dlg;
     }
 

@@ -21,7 +21,7 @@ internal partial class Module1
     /// Multiplies n by size for a buffer's byte count, throwing through ThrowHResult when the
     /// product does not fit in 32 bits.
     /// </summary>
-    internal static unsafe uint fvk(uint n, uint size)
+    internal static unsafe uint AtlMultiplyThrow(uint n, uint size)
     {
         uint result;
         int hr = AtlMultiply(&result, n, size);
@@ -50,71 +50,71 @@ internal partial class Module1
         return block;
     }
 
-    internal static unsafe void* gde(CCslin* a, int flags)
+    internal static unsafe void* DeleteArray(CCslin* a, int flags)
     {
-        return DeleteArray(a, sizeof(CCslin), flags, p => ggk((CCslin*)p));
+        return DeleteArray(a, sizeof(CCslin), flags, p => Destruct((CCslin*)p));
     }
 
-    internal static unsafe void* gdf(CDline* a, int flags)
+    internal static unsafe void* DeleteArray(CDline* a, int flags)
     {
-        return DeleteArray(a, sizeof(CDline), flags, p => ggm((CDline*)p));
+        return DeleteArray(a, sizeof(CDline), flags, p => Destruct((CDline*)p));
     }
 
-    internal static unsafe void* gdg(CPLline* a, int flags)
+    internal static unsafe void* DeleteArray(CPLline* a, int flags)
     {
-        return DeleteArray(a, sizeof(CPLline), flags, p => ggo((CPLline*)p));
+        return DeleteArray(a, sizeof(CPLline), flags, p => Destruct((CPLline*)p));
     }
 
-    internal static unsafe void* gdh(CPlot* a, int flags)
+    internal static unsafe void* DeleteArray(CPlot* a, int flags)
     {
-        return DeleteArray(a, sizeof(CPlot), flags, p => ggq((CPlot*)p));
+        return DeleteArray(a, sizeof(CPlot), flags, p => Destruct((CPlot*)p));
     }
 
-    internal static unsafe void* gdi(CAploff* a, int flags)
+    internal static unsafe void* DeleteArray(CAploff* a, int flags)
     {
-        return DeleteArray(a, sizeof(CAploff), flags, p => ggs((CAploff*)p));
+        return DeleteArray(a, sizeof(CAploff), flags, p => Destruct((CAploff*)p));
     }
 
-    internal static unsafe void* gdj(CDelips* a, int flags)
+    internal static unsafe void* DeleteArray(CDelips* a, int flags)
     {
-        return DeleteArray(a, sizeof(CDelips), flags, p => ggu((CDelips*)p));
+        return DeleteArray(a, sizeof(CDelips), flags, p => Destruct((CDelips*)p));
     }
 
-    internal static unsafe void* gdk(CGcir* a, int flags)
+    internal static unsafe void* DeleteArray(CGcir* a, int flags)
     {
-        return DeleteArray(a, sizeof(CGcir), flags, p => ggw((CGcir*)p));
+        return DeleteArray(a, sizeof(CGcir), flags, p => Destruct((CGcir*)p));
     }
 
-    internal static unsafe void* gdl(CGG* a, int flags)
+    internal static unsafe void* DeleteArray(CGG* a, int flags)
     {
-        return DeleteArray(a, sizeof(CGG), flags, p => ggy((CGG*)p));
+        return DeleteArray(a, sizeof(CGG), flags, p => Destruct((CGG*)p));
     }
 
-    internal static unsafe void* gdm(CArohd* a, int flags)
+    internal static unsafe void* DeleteArray(CArohd* a, int flags)
     {
-        return DeleteArray(a, sizeof(CArohd), flags, p => gha((CArohd*)p));
+        return DeleteArray(a, sizeof(CArohd), flags, p => Destruct((CArohd*)p));
     }
 
-    internal static unsafe void* gdn(CApdlin* a, int flags)
+    internal static unsafe void* DeleteArray(CApdlin* a, int flags)
     {
-        return DeleteArray(a, sizeof(CApdlin), flags, p => ghc((CApdlin*)p));
+        return DeleteArray(a, sizeof(CApdlin), flags, p => Destruct((CApdlin*)p));
     }
 
-    internal static unsafe void* gdo(CVkanji* a, int flags)
+    internal static unsafe void* DeleteArray(CVkanji* a, int flags)
     {
-        return DeleteArray(a, sizeof(CVkanji), flags, p => ghe((CVkanji*)p));
+        return DeleteArray(a, sizeof(CVkanji), flags, p => Destruct((CVkanji*)p));
     }
 
-    internal static unsafe void* gdp(CJun* a, int flags)
+    internal static unsafe void* DeleteArray(CJun* a, int flags)
     {
-        return DeleteArray(a, sizeof(CJun), flags, p => ghg((CJun*)p));
+        return DeleteArray(a, sizeof(CJun), flags, p => Destruct((CJun*)p));
     }
 
     /// <summary>
     /// The deleting destructor that Destruct calls with flags 3 (bit 1: the array form): the attributes
     /// were made by new[], their count in the 4 bytes before them; they own nothing.
     /// </summary>
-    internal static unsafe void* ezi(CLineZokusei* a, uint flags)
+    internal static unsafe void* DeleteArray(CLineZokusei* a, uint flags)
     {
         return DeleteArray(a, sizeof(CLineZokusei), (int)flags, p => { });
     }
@@ -123,7 +123,7 @@ internal partial class Module1
     /// Sets up the point buffer at +16 for the count at +4, 48 bytes a point, zeroed; a buffer
     /// held before is freed first, and a count of zero or less leaves no buffer.
     /// </summary>
-    internal static unsafe void fhd(CContPolyLine* a)
+    internal static unsafe void AllocPoints(CContPolyLine* a)
     {
         ReplaceBuffer((int*)((nint)a + 4 * 4), *(int*)((nint)a + 1 * 4), 48u);
     }
@@ -131,7 +131,7 @@ internal partial class Module1
     /// <summary>
     /// Frees the point buffer at +16 and clears the slot.
     /// </summary>
-    internal static unsafe void fhe(CContPolyLine* a)
+    internal static unsafe void FreePoints(CContPolyLine* a)
     {
         if (*(int*)((nint)a + 4 * 4) != 0)
         {
@@ -145,7 +145,7 @@ internal partial class Module1
     /// (Serialize, GetPointCount, FreePoints, GetHeight) and +28 (SetPointCount, AllocatePoints, SetHeight), so every guard stays inside the buffer; a
     /// buffer held before is freed first.
     /// </summary>
-    internal static unsafe void fhw(CContGroup* a)
+    internal static unsafe void AllocPolyLines(CContGroup* a)
     {
         ReplaceBuffer((int*)((nint)a + 56), Math.Max(*(int*)((nint)a + 24), *(int*)((nint)a + 28)), 24u);
     }
@@ -154,7 +154,7 @@ internal partial class Module1
     /// Sets up the elements at +8 for the count at +4, 32 bytes each, zeroed; a buffer held
     /// before is freed first.
     /// </summary>
-    internal static unsafe void fji(CTriLine* a)
+    internal static unsafe void AllocElements(CTriLine* a)
     {
         ReplaceBuffer((int*)((nint)a + 8), *(int*)((nint)a + 4), 32u);
     }
@@ -190,7 +190,7 @@ internal partial class Module1
     /// <summary>
     /// Sets up the element buffer at +44 for the capacity at +36, one CCalValue (56 bytes) each.
     /// </summary>
-    internal static unsafe void fmv(CAveArea* a)
+    internal static unsafe void AllocElements(CAveArea* a)
     {
         *(int*)((nint)a + 44) = (int)Allocate((uint)*(int*)((nint)a + 36) * 56u);
     }
@@ -198,7 +198,7 @@ internal partial class Module1
     /// <summary>
     /// Clears every element of the buffer at +44, over the capacity at +36.
     /// </summary>
-    internal static unsafe void fmq(CAveArea* a)
+    internal static unsafe void ClearElements(CAveArea* a)
     {
         memset((void*)*(int*)((nint)a + 44), 0, (uint)*(int*)((nint)a + 36) * 56u);
     }
@@ -207,7 +207,7 @@ internal partial class Module1
     /// Marks every element of the buffer at +44 as not yet placed on the grid: both grid indices
     /// -1.
     /// </summary>
-    internal static unsafe void fmt(CAveArea* a)
+    internal static unsafe void ResetGridIndices(CAveArea* a)
     {
         for (int i = 0; i < *(int*)((nint)a + 36); i = i + 1)
         {
@@ -220,7 +220,7 @@ internal partial class Module1
     /// AddTail of the point list: a new node (next 0, prev 4, point 8) at the tail holds a copy of
     /// aPoint.
     /// </summary>
-    internal static unsafe __POSITION* fol(fa* a, CPointD* aPoint)
+    internal static unsafe __POSITION* AddTail(fa* a, CPointD* aPoint)
     {
         fa.CNode* node = (fa.CNode*)Allocate((uint)sizeof(fa.CNode));
         memset(node, 0, (uint)sizeof(fa.CNode));
@@ -239,7 +239,7 @@ internal partial class Module1
     /// The entry index of a grid cell: row times the columns at +12, plus column; -1 outside the
     /// grid of +16 rows.
     /// </summary>
-    internal static unsafe int fkb(CDigitalMap* a, int row, int column)
+    internal static unsafe int GetCellIndex(CDigitalMap* a, int row, int column)
     {
         if (row < 0 || column < 0 || row >= GetRowCount(a) || column >= GetColumnCount(a))
         {
@@ -251,12 +251,12 @@ internal partial class Module1
     /// <summary>
     /// The flag of entry i, from the int buffer at +32.
     /// </summary>
-    internal static unsafe int fli(CDigitalMap* a, int i)
+    internal static unsafe int GetFlag(CDigitalMap* a, int i)
     {
         return *(int*)(*(int*)((nint)a + 32) + i * 4);
     }
 
-    internal static unsafe void flj(CDigitalMap* a, int i, int v)
+    internal static unsafe void SetFlag(CDigitalMap* a, int i, int v)
     {
         *(int*)(*(int*)((nint)a + 32) + i * 4) = v;
     }
@@ -264,7 +264,7 @@ internal partial class Module1
     /// <summary>
     /// Pen plotting in map units: ipen 3 moves to the point, 2 draws a line to it.
     /// </summary>
-    internal static unsafe int gcq(CHRB_WINView* a, double x, double y, int ipen, CDC* pDC)
+    internal static unsafe int PenPlot(CHRB_WINView* a, double x, double y, int ipen, CDC* pDC)
     {
         int sx = (int)ToScreenX(a, x);
         int sy = (int)ToScreenY(a, y);
@@ -279,15 +279,15 @@ internal partial class Module1
     /// Draws the line from A to B. RL, DL, N1 and N2 come as CDline holds them; every caller
     /// passes the plain solid line (DL 0).
     /// </summary>
-    internal static unsafe int gco(CHRB_WINView* a, double xa, double ya, double xb, double yb, double rl, double dl, int n1, int n2, CDC* pDC)
+    internal static unsafe int DrawLine(CHRB_WINView* a, double xa, double ya, double xb, double yb, double rl, double dl, int n1, int n2, CDC* pDC)
     {
-        gcq(a, xa, ya, 3, pDC);
-        gcq(a, xb, yb, 2, pDC);
+        PenPlot(a, xa, ya, 3, pDC);
+        PenPlot(a, xb, yb, 2, pDC);
         return 0;
     }
 
     /// <summary>
-    /// Draws a size-pixel dot at map point (x, y) in the geq colour of value, on five grades
+    /// Draws a size-pixel dot at map point (x, y) in the GetHeightColor colour of value, on five grades
     /// spread evenly over the digital map's heights of set sw, and writes the value beside it.
     /// </summary>
     private static unsafe void DrawValueDot(CHRB_WINView* a, CDC* pDC, double x, double y, double value, int sw, int size)
@@ -298,12 +298,12 @@ internal partial class Module1
         {
             hgrd[i] = GetMinHeight(&doc->digimap, sw) + (GetMaxHeight(&doc->digimap, sw) - GetMinHeight(&doc->digimap, sw)) * i / 4.0;
         }
-        uint clr = geq(a, value, hgrd, sw);
+        uint clr = GetHeightColor(a, value, hgrd, sw);
         int sx = (int)ToScreenX(a, x);
         int sy = (int)ToScreenY(a, y);
         for (int i = 0; i < size * size; i = i + 1)
         {
-            gek(pDC, sx + i % size, sy + i / size, clr);
+            SetPixel(pDC, sx + i % size, sy + i / size, clr);
         }
         sbyte* text = NewAnsiString(value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
         TextOutA(pDC->m_hDC, sx + size + 1, sy, text, (int)strlen(text));
@@ -314,7 +314,7 @@ internal partial class Module1
     /// Draws digital-map entry cnt: its cell (row and column over the +12 columns, from origin
     /// +40/+48 by pitch +128/+136) in the colour of its value from the buffer at +24.
     /// </summary>
-    internal static unsafe void gex(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
+    internal static unsafe void DrawDigitalMapEntry(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
     {
         CDigitalMap* map = &GetDocument(a)->digimap;
         double x = GetMinX(map) + cnt % GetColumnCount(map) * GetPitchX(map);
@@ -326,7 +326,7 @@ internal partial class Module1
     /// Draws CAveArea element cnt (a CCalValue in the buffer at +44) at its position in the colour
     /// of its value of set sw.
     /// </summary>
-    internal static unsafe void gez(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
+    internal static unsafe void DrawAveAreaElement(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
     {
         CAveArea* area = &GetDocument(a)->averkid;
         CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
@@ -334,34 +334,34 @@ internal partial class Module1
     }
 
     /// <summary>Nonzero when set sw is already the one the document shows (its int at 692).</summary>
-    internal static unsafe int etj(CHRB_WINView* a, int sw)
+    internal static unsafe int IsCurrentSet(CHRB_WINView* a, int sw)
     {
         return *(int*)((nint)GetDocument(a) + 692) == sw ? 1 : 0;
     }
 
     /// <summary>Makes set sw the one the document shows, and redraws.</summary>
-    internal static unsafe void etr(CHRB_WINView* a, int sw)
+    internal static unsafe void SetCurrentSet(CHRB_WINView* a, int sw)
     {
         *(int*)((nint)GetDocument(a) + 692) = sw;
         Redraw(a);
     }
 
     /// <summary>Fits the drawing afresh: the extents are cleared for the redraw to gather again.</summary>
-    internal static unsafe void fwm(CHRB_WINView* a)
+    internal static unsafe void FitDrawing(CHRB_WINView* a)
     {
         ResetExtents(a);
         Redraw(a);
     }
 
     /// <summary>Starts the measuring command at step kind (its int at 80408), and redraws.</summary>
-    internal static unsafe void fqm(CHRB_WINView* a, int kind)
+    internal static unsafe void StartMeasure(CHRB_WINView* a, int kind)
     {
         *(int*)((nint)a + 80408) = kind;
         Redraw(a);
     }
 
     /// <summary>Ends the measuring command: the mode kept at 368 comes back, and the view is redrawn.</summary>
-    internal static unsafe void fqn(CHRB_WINView* a)
+    internal static unsafe void EndMeasure(CHRB_WINView* a)
     {
         *(int*)(a->_m_byte364 + 0) = *(int*)(a->_m_byte368 + 0);
         Redraw(a);
@@ -370,7 +370,7 @@ internal partial class Module1
     /// <summary>
     /// Takes the values of the controls into the fields, before a button's handler works on them.
     /// </summary>
-    internal static unsafe void gqj(CSys_Keisan* pThis)
+    internal static unsafe void UpdateFields(CSys_Keisan* pThis)
     {
         gwh((CWnd*)pThis, 1);
     }
@@ -378,7 +378,7 @@ internal partial class Module1
     /// <summary>
     /// Confirms: the dialog closes with OK.
     /// </summary>
-    internal static unsafe void eqb(CContrCfm* pThis)
+    internal static unsafe void OnOK(CContrCfm* pThis)
     {
         gwj((CDialog*)pThis);
     }

@@ -349,7 +349,7 @@ internal partial class Module1
 
 	internal static unsafe void CallContrCfmHandler(CContrCfm* pThis)
 	{
-		eqb(pThis);
+		OnOK(pThis);
 	}
 
 	/// <summary>

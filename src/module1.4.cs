@@ -47,7 +47,7 @@ unsafe partial class Module1
 	   return a->_m_pstr;
 	}
 	internal static sbyte* Allocate(ATL.gm *a, uint nElements)  {
-	   sbyte *result = AllocateBytes(a, fvk(nElements, 1u));
+	   sbyte *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 1u));
 	   return result;
 	}
 
@@ -84,7 +84,7 @@ unsafe partial class Module1
 	}
 
 	internal static char* Allocate(ATL.gl *a, uint nElements)  {
-	   char *result = AllocateBytes(a, fvk(nElements, 2u));
+	   char *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 2u));
 	   return result;
 	}
 
@@ -135,7 +135,7 @@ unsafe partial class Module1
 	   FreeDrawingRecords(d);
 	}
 	internal static void OnResetExtents(CHRB_WINView *a)  {
-	   fwm(a);
+	   FitDrawing(a);
 	}
 
 	internal static void fwo(CHRB_WINView *a)  {
@@ -224,10 +224,10 @@ unsafe partial class Module1
 	   Redraw(a);
 	}
 	internal static void OnShowDataSet0(CHRB_WINView *a)  {
-	   int n = etj(a, 0);
+	   int n = IsCurrentSet(a, 0);
 	   if (n != 0)
 	      return;
-	   etr(a, 0);
+	   SetCurrentSet(a, 0);
 	}
 	internal static void Destruct(zahyou_jiku *a)  {
 	   gws((CDialog*)a);
@@ -266,10 +266,10 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte364 + 0) = 350;
 	}
 	internal static void OnShowDataSet1(CHRB_WINView *a)  {
-	   int n = etj(a, 1);
+	   int n = IsCurrentSet(a, 1);
 	   if (n != 0)
 	      return;
-	   etr(a, 1);
+	   SetCurrentSet(a, 1);
 	}
 	internal static void fxy(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 30;
@@ -391,18 +391,18 @@ unsafe partial class Module1
 	}
 	internal static void fyv(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 360;
-	   fqm(a, 1);
+	   StartMeasure(a, 1);
 	}
 
 	internal static void OnRestorePreviousMode(CHRB_WINView *a)  {
-	   fqn(a);
+	   EndMeasure(a);
 	}
 	internal static void fyy(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte364 + 0) = 370;
 	   *(double*)((nint)a + 80488) = -99999999.999;
 	   *(double*)((nint)a + 80496) = -99999999.999;
 	   *(int*)(a->_m_byte388 + 0) = -1;
-	   fqm(a, 2);
+	   StartMeasure(a, 2);
 	}
 	internal static void fzn(CHRB_WINView *a)  {
 	   *(int*)((nint)a + 80408) = 0;
@@ -486,14 +486,6 @@ unsafe partial class Module1
 	}
 	internal static void GetClientRect(CWnd *a, tagRECT *lpRect)  {
 	   GetClientRect(a->_m_byte32, lpRect);
-	}
-	internal static HDC__* GetSafeHdc(CDC *a)  {
-	   HDC__ *hdc;
-	   if (a == null)
-	      hdc = null;
-	   else
-	      hdc = a->_m_byte4;
-	   return hdc;
 	}
 	internal static int GetDeviceCaps(CDC *a, int nIndex)  {
 	   return GetDeviceCaps(a->_m_byte8, nIndex);
@@ -633,7 +625,7 @@ unsafe partial class Module1
 	   int result;
 	   int n2 = (int)ToScreenX(a, xa);
 	   int n = (int)ToScreenY(a, ya);
-	   gek(pDC, n2, n, 0);
+	   SetPixel(pDC, n2, n, 0);
 	   result = 0;
 	   return result;
 	}
@@ -671,7 +663,7 @@ unsafe partial class Module1
 	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 1, pDC);
 	   else
 	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 2, pDC);
-	   gcq(a, xe, ye, 3, pDC);
+	   PenPlot(a, xe, ye, 3, pDC);
 	   return 0;
 	}
 
@@ -710,7 +702,7 @@ unsafe partial class Module1
 	      var n1 = b * Math.Sin(n5 * (double)i + n3);
 	      var dx = n0 * Math.Cos(n4) - n1 * Math.Sin(n4) + xa;
 	      var dy = n1 * Math.Cos(n4) + n0 * Math.Sin(n4) + ya;
-	      gcq(h, dx, dy, r, pDC);
+	      PenPlot(h, dx, dy, r, pDC);
 	      r = 2;
 	   }
 	   return 0;
@@ -733,13 +725,13 @@ unsafe partial class Module1
 	   var n6 = yb - x * al + x0 * (aw / 2.0);
 	   if (ic > 19)
 	   {
-	      gco(a, n0, n3, xa, ya, 1.0, 0.0, 1, 1, pDC);
-	      gco(a, n2, n1, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	      DrawLine(a, n0, n3, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	      DrawLine(a, n2, n1, xa, ya, 1.0, 0.0, 1, 1, pDC);
 	   }
 	   if (ic > 9)
-	      gco(a, xa, ya, xb, yb, 1.0, 0.0, 1, 1, pDC);
-	   gco(a, n5, n4, xb, yb, 1.0, 0.0, 1, 1, pDC);
-	   gco(a, n10, n6, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	      DrawLine(a, xa, ya, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   DrawLine(a, n5, n4, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   DrawLine(a, n10, n6, xb, yb, 1.0, 0.0, 1, 1, pDC);
 	   return 0;
 	}
 	internal static void ResetExtents(CHRB_WINView *a)  {
@@ -764,51 +756,51 @@ unsafe partial class Module1
 	   void *cslinResult;
 
 	   if (Cslin != null)
-	      cslinResult = gde(Cslin, 3);
+	      cslinResult = DeleteArray(Cslin, 3);
 	   else
 	      cslinResult = null;
 	   if (Dline != null)
-	      dLineResult = gdf(Dline, 3);
+	      dLineResult = DeleteArray(Dline, 3);
 	   else
 	      dLineResult = null;
 	   if (PLline != null)
-	      plLineResult = gdg(PLline, 3);
+	      plLineResult = DeleteArray(PLline, 3);
 	   else
 	      plLineResult = null;
 	   if (Plot != null)
-	      plotResult = gdh(Plot, 3);
+	      plotResult = DeleteArray(Plot, 3);
 	   else
 	      plotResult = null;
 	   if (Aploff != null)
-	      aploffResult = gdi(Aploff, 3);
+	      aploffResult = DeleteArray(Aploff, 3);
 	   else
 	      aploffResult = null;
 	   if (Delips != null)
-	      delipsResult = gdj(Delips, 3);
+	      delipsResult = DeleteArray(Delips, 3);
 	   else
 	      delipsResult = null;
 	   if (Gcir != null)
-	      gcirResult = gdk(Gcir, 3);
+	      gcirResult = DeleteArray(Gcir, 3);
 	   else
 	      gcirResult = null;
 	   if (GG != null)
-	      ggResult = gdl(GG, 3);
+	      ggResult = DeleteArray(GG, 3);
 	   else
 	      ggResult = null;
 	   if (Arohd != null)
-	      arohdResult = gdm(Arohd, 3);
+	      arohdResult = DeleteArray(Arohd, 3);
 	   else
 	      arohdResult = null;
 	   if (Apdlin != null)
-	      apdlinResult = gdn(Apdlin, 3);
+	      apdlinResult = DeleteArray(Apdlin, 3);
 	   else
 	      apdlinResult = null;
 	   if (Vkanji != null)
-	      vkanjiResult = gdo(Vkanji, 3);
+	      vkanjiResult = DeleteArray(Vkanji, 3);
 	   else
 	      vkanjiResult = null;
 	   if (Jun != null)
-	      junResult = gdp(Jun, 3);
+	      junResult = DeleteArray(Jun, 3);
 	   else
 	      junResult = null;
 	}

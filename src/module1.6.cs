@@ -181,7 +181,7 @@ internal partial class Module1
     {
         // Pixels of colour crMask are treated as transparent. The return value is the index of the
         // new image.
-        int index = ImageList_AddMasked(*(int*)((nint)pThis + 4), (HBITMAP__*)geh((CGdiObject*)pbmImage), crMask);
+        int index = ImageList_AddMasked(*(int*)((nint)pThis + 4), (HBITMAP__*)GetSafeHandle((CGdiObject*)pbmImage), crMask);
         return index;
     }
 
@@ -885,22 +885,22 @@ internal partial class Module1
 
     internal static unsafe void gqm(CSys_Keisan* pThis)
     {
-        gqj(pThis);
+        UpdateFields(pThis);
     }
 
     internal static unsafe void gqn(CSys_Keisan* pThis)
     {
-        gqj(pThis);
+        UpdateFields(pThis);
     }
 
     internal static unsafe void gqo(CSys_Keisan* pThis)
     {
-        gqj(pThis);
+        UpdateFields(pThis);
     }
 
     internal static unsafe void OnDisableInputs(CSys_Keisan* pThis)
     {
-        gqj(pThis);
+        UpdateFields(pThis);
         // OnDisableInputs passes 0 to six controls and 1 to the one at offset 1992, and OnEnableInputs passes the
         // reverse. The two handlers therefore keep these states complementary, and any control
         // added here needs both handlers changed.
@@ -915,7 +915,7 @@ internal partial class Module1
 
     internal static unsafe void OnEnableInputs(CSys_Keisan* pThis)
     {
-        gqj(pThis);
+        UpdateFields(pThis);
         EnableWnd((CWnd*)((nint)pThis + 2632));
         EnableWnd((CWnd*)((nint)pThis + 2504));
         EnableWnd((CWnd*)((nint)pThis + 2376));

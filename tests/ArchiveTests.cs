@@ -16,7 +16,7 @@ public unsafe class ArchiveTests
         Module1.SetCount(g, 2);
         Module1.fhq(g, 2);
         Module1.fhr(g, 7);
-        Module1.fhw(g);
+        Module1.AllocPolyLines(g);
         for (int i = 0; i < 2; i++)
         {
             Module1.SetPointCount(g, i, 3);
@@ -156,7 +156,7 @@ public unsafe class ArchiveTests
         CArchive* ar = Open(stored, 0);
         CTriLine* line = New<CTriLine>();
         Module1.SetCount(line, 2);
-        Module1.fji(line);
+        Module1.AllocElements(line);
         CTriLineZokusei* e = Module1.GetData(line);
         Module1.SetStart(e, 1); Module1.SetEnd(e, 2); Module1.SetStart(e + 1, 3); Module1.SetEnd(e + 1, 4); Module1.SetIndexX(e + 1, 5);
         ushort* tag = stackalloc ushort[] { 0xFFFF, 1, 8 };

@@ -186,7 +186,7 @@ public unsafe class AtlTests
         Module1.InitAtlModule();
         Assert.True(Module1.drt);
         Assert.True(Module1.GetModuleInstance(Module1.AtlBaseModule) == Module1.AfxFindResourceHandle(0, 0));
-        ATL.IAtlStringMgr* manager = Module1.ghq();
+        ATL.IAtlStringMgr* manager = Module1.GetStringManager();
         ATL.CStringData* nil = Module1.GetNilString((ATL.CAtlStringMgr*)manager);
         int refs = nil->nRefs;
         Assert.True(Module1.GetNilString((ATL.CAtlStringMgr*)manager) == nil);

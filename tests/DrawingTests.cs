@@ -21,9 +21,9 @@ public unsafe class DrawingTests
     {
         CDC* dc = (CDC*)Module1.NewObject(sizeof(CDC));
         CBitmap* bitmap = (CBitmap*)Module1.NewObject(sizeof(CBitmap));
-        Module1.gff(dc, null);
-        Module1.gfd(bitmap, dc, 100, 100);
-        Module1.gei(dc, bitmap);
+        Module1.CreateCompatibleDC(dc, null);
+        Module1.CreateCompatibleBitmap(bitmap, dc, 100, 100);
+        Module1.SelectObject(dc, bitmap);
         Module1.PatBlt(dc, 0, 0, 100, 100, 0xFF0062u);
         return dc;
     }
@@ -46,16 +46,16 @@ public unsafe class DrawingTests
         CFont font;
         Module1.CreatePenObject(&pen, 0, 1, Blue);
         Module1.CreateFontObject(&font, 12, 0, 0, 0, 400, 0, 0, 0, 0, 0, 0, 0, 0, Module1.NewAnsiString("Sans"));
-        Module1.gei(dc, (CGdiObject*)&pen);
-        Module1.gei(dc, (CGdiObject*)&font);
+        Module1.SelectObject(dc, (CGdiObject*)&pen);
+        Module1.SelectObject(dc, (CGdiObject*)&font);
         Module1.PlotArc(view, 30.5, 20.5, 20.5, 20.5, 20.5, 30.5, 1, dc);
         Module1.PlotEllipseArc(view, 60.5, 20.5, 8.0, 2.0, 90.0, 0.0, 360.0, 3, dc);
         Module1.PlotArrow(view, 10.5, 50.5, 40.5, 50.5, 6.0, 6.0, 10, dc);
         Module1.PlotPixel(view, 5.5, 5.5, dc);
         Mesh(Module1.GetDocument(view), 70.5, 40.5, 3.5);
         Mesh(Module1.GetDocument(view), 70.5, 30.5, 0.5);
-        Module1.gfa(view, dc, 0);
-        Module1.gfc(screen, 0, 0, 100, 100, dc, 0, 0, 0xCC0020u);
+        Module1.DrawAveArea(view, dc, 0);
+        Module1.BitBlt(screen, 0, 0, 100, 100, dc, 0, 0, 0xCC0020u);
     }
 
     [Fact]
@@ -90,10 +90,10 @@ public unsafe class DrawingTests
     public void OutsideTheGradesIsBlackOrWhiteBySw()
     {
         double* hgrd = stackalloc double[] { 0, 1, 2, 3, 4 };
-        Assert.Equal(0u, Module1.geq(null, -0.5, hgrd, 0));
-        Assert.Equal(0u, Module1.geq(null, 4.5, hgrd, 0));
-        Assert.Equal(0xFFFFFFu, Module1.geq(null, -0.5, hgrd, 1));
-        Assert.Equal(0xFFFFFFu, Module1.geq(null, 4.5, hgrd, 1));
+        Assert.Equal(0u, Module1.GetHeightColor(null, -0.5, hgrd, 0));
+        Assert.Equal(0u, Module1.GetHeightColor(null, 4.5, hgrd, 0));
+        Assert.Equal(0xFFFFFFu, Module1.GetHeightColor(null, -0.5, hgrd, 1));
+        Assert.Equal(0xFFFFFFu, Module1.GetHeightColor(null, 4.5, hgrd, 1));
     }
 
     [Fact]
@@ -112,10 +112,10 @@ public unsafe class DrawingTests
         Module1.SetPitch(&doc->MapIPrm, 1.0);
         CDC* dc = Canvas();
         Module1.SetScale(&view->Gamen, 4.99);
-        Module1.gew(view, dc, 0);
+        Module1.DrawDigitalMap(view, dc, 0);
         Assert.Equal(0xFFFFFFu, Module1.GetPixel(dc->m_hDC, 50, 49));
         Module1.SetScale(&view->Gamen, 5.0);
-        Module1.gew(view, dc, 0);
+        Module1.DrawDigitalMap(view, dc, 0);
         Assert.Equal(0x80FFu, Module1.GetPixel(dc->m_hDC, 50, 49));
     }
 

@@ -84,7 +84,7 @@ public unsafe class ModelTests
         CContGroup* g = (CContGroup*)((nint)doc + 2000);
         Module1.SetCount(g, 2);
         Module1.fhq(g, 2);
-        Module1.fhw(g);
+        Module1.AllocPolyLines(g);
         Module1.SetPointCount(g, 1, 3);
         Module1.AllocatePoints(g, 1);
         Module1.SetHeight(g, 1, 11.5);
@@ -108,12 +108,12 @@ public unsafe class ModelTests
         *Slot(map, 32) = (int)Module1.NewObject(12 * 4);
         Assert.Equal(new[] { 2, 2 * 4 + 3, -1 },
             new[] { Module1.GetEntryIndex(map, 24.98, 0, 10), Module1.GetEntryIndex(map, 24.991, 15, 10), Module1.GetEntryIndex(map, 45, 0, 10) });
-        Module1.flj(map, 0, 2); Module1.flj(map, 5, 2); Module1.flj(map, 6, 3);
+        Module1.SetFlag(map, 0, 2); Module1.SetFlag(map, 5, 2); Module1.SetFlag(map, 6, 3);
         Module1.ConfirmPendingFlags(map);
-        Module1.flj(map, 11, 2);
+        Module1.SetFlag(map, 11, 2);
         Module1.ClearPendingFlags(map);
         Assert.Equal(new[] { 1, 1, 3, 0 },
-            new[] { Module1.fli(map, 0), Module1.fli(map, 5), Module1.fli(map, 6), Module1.fli(map, 11) });
+            new[] { Module1.GetFlag(map, 0), Module1.GetFlag(map, 5), Module1.GetFlag(map, 6), Module1.GetFlag(map, 11) });
 
         // A CPolyLine of three points, walked both ways; the CAveArea's list of polylines walked.
         CPolyLine* pl = New<CPolyLine>();
