@@ -74,15 +74,15 @@ internal struct CPointF { [FieldOffset(0)] internal double DatX; [FieldOffset(8)
 
 /// <summary>The CList of CPointD: head at 4, tail at 8, count at 12.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 28)]
-internal struct fa
+internal struct CPointDList
 {
     [StructLayout(LayoutKind.Explicit, Size = 32)]
     internal struct CNode { [FieldOffset(0)] internal int pNext; [FieldOffset(4)] internal int pPrev; [FieldOffset(8)] internal CPointD data; }
 }
 
 /// <summary>Typed lists of CPolyLine pointers over CObList.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct ew { }
-[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct ez { }
+[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct CPolyLineList { }
+[StructLayout(LayoutKind.Explicit, Size = 28)] internal struct CPolyLineListBase { }
 
 // The dialogs: CDialog takes 168 bytes, each control member 128.
 [StructLayout(LayoutKind.Explicit, Size = 296)] internal struct CAboutDlg { }

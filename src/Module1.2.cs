@@ -631,7 +631,7 @@ partial class Module1
         *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
         // The field at word 5 is copied through its own copy routine rather than word by word.
-        gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
+        gwq((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
         Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
         Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
         Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
@@ -653,7 +653,7 @@ partial class Module1
         *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
         *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
-        gwq((ATL.cm*)((nint)a + 5 * 4), (ATL.cm*)((nint)source + 5 * 4));
+        gwq((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
         Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
         Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
         Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));

@@ -552,13 +552,13 @@ internal partial class Module1
     internal static unsafe int GetCount(CPolyLine* @this)
     {
         int result;
-        if (IsEmpty((fa*)((nint)@this + 4)) != 0)
+        if (IsEmpty((CPointDList*)((nint)@this + 4)) != 0)
         {
             result = 0;
         }
         else
         {
-            result = GetCount((fa*)((nint)@this + 4));
+            result = GetCount((CPointDList*)((nint)@this + 4));
         }
 
         return result;
@@ -566,27 +566,27 @@ internal partial class Module1
 
     internal static unsafe void AddPoint(CPolyLine* @this, CPointD* aPoint)
     {
-        AddTail((fa*)((nint)@this + 4), aPoint);
+        AddTail((CPointDList*)((nint)@this + 4), aPoint);
     }
 
     internal static unsafe __POSITION* GetHeadPosition(CPolyLine* @this)
     {
-        __POSITION* result = GetHeadPosition((fa*)((nint)@this + 4));
+        __POSITION* result = GetHeadPosition((CPointDList*)((nint)@this + 4));
         return result;
     }
 
     internal static unsafe __POSITION* GetTailPosition(CPolyLine* @this)
     {
-        __POSITION* result = GetTailPosition((fa*)((nint)@this + 4));
+        __POSITION* result = GetTailPosition((CPointDList*)((nint)@this + 4));
         return result;
     }
 
-    internal static unsafe void Destruct(ew* @this)
+    internal static unsafe void Destruct(CPolyLineList* @this)
     {
-        Destruct((ez*)@this);
+        Destruct((CPolyLineListBase*)@this);
     }
 
-    internal static unsafe void Destruct(ez* @this)
+    internal static unsafe void Destruct(CPolyLineListBase* @this)
     {
         gxy((CObList*)@this);
     }
@@ -629,7 +629,7 @@ internal partial class Module1
 
     internal static unsafe void AddPolyLine(CAveArea* @this, CPolyLine* pline)
     {
-        AddTail((ew*)((nint)@this + 4), pline);
+        AddTail((CPolyLineList*)((nint)@this + 4), pline);
     }
 
     /// <summary>
@@ -655,7 +655,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CPolyLine* GetNext(CAveArea* @this, __POSITION** aPos)
     {
-        CPolyLine* result = (CPolyLine*)*(int*)GetNext((ez*)((nint)@this + 4), aPos);
+        CPolyLine* result = (CPolyLine*)*(int*)GetNext((CPolyLineListBase*)((nint)@this + 4), aPos);
         return result;
     }
 
@@ -699,25 +699,25 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe CPolyLine** GetNext(ez* @this, __POSITION** rPosition)
+    internal static unsafe CPolyLine** GetNext(CPolyLineListBase* @this, __POSITION** rPosition)
     {
         CPolyLine** result = (CPolyLine**)GetNext((CObList*)@this, rPosition);
         return result;
     }
 
-    internal static unsafe __POSITION* AddTail(ew* @this, CPolyLine* newElement)
+    internal static unsafe __POSITION* AddTail(CPolyLineList* @this, CPolyLine* newElement)
     {
         __POSITION* result = gxu((CObList*)@this, (CObject*)newElement);
         return result;
     }
 
-    internal static unsafe int GetCount(fa* @this)
+    internal static unsafe int GetCount(CPointDList* @this)
     {
         int result = *(int*)((nint)@this + 12);
         return result;
     }
 
-    internal static unsafe int IsEmpty(fa* @this)
+    internal static unsafe int IsEmpty(CPointDList* @this)
     {
         int result;
         if (*(int*)((nint)@this + 12) == 0)
@@ -735,7 +735,7 @@ internal partial class Module1
     /// <summary>
     /// Head node; the point sits 8 bytes into the node. Throws when the list has no head.
     /// </summary>
-    internal static unsafe CPointD* GetHead(fa* @this)
+    internal static unsafe CPointD* GetHead(CPointDList* @this)
     {
         if (*(int*)((nint)@this + 4) == 0)
         {
@@ -749,7 +749,7 @@ internal partial class Module1
     /// <summary>
     /// Tail node, with the same layout and the same throw on an empty list.
     /// </summary>
-    internal static unsafe CPointD* GetTail(fa* @this)
+    internal static unsafe CPointD* GetTail(CPointDList* @this)
     {
         if (*(int*)((nint)@this + 8) == 0)
         {
@@ -760,13 +760,13 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe __POSITION* GetHeadPosition(fa* @this)
+    internal static unsafe __POSITION* GetHeadPosition(CPointDList* @this)
     {
         __POSITION* result = (__POSITION*)*(int*)((nint)@this + 4);
         return result;
     }
 
-    internal static unsafe __POSITION* GetTailPosition(fa* @this)
+    internal static unsafe __POSITION* GetTailPosition(CPointDList* @this)
     {
         __POSITION* result = (__POSITION*)*(int*)((nint)@this + 8);
         return result;
@@ -776,9 +776,9 @@ internal partial class Module1
     /// Returns the point at the current node and moves rPosition to the next node, held in the
     /// node's first word. rPosition must hold a node on entry.
     /// </summary>
-    internal static unsafe CPointD* GetNext(fa* @this, __POSITION** rPosition)
+    internal static unsafe CPointD* GetNext(CPointDList* @this, __POSITION** rPosition)
     {
-        fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
+        CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)ptr;
         CPointD* result = (CPointD*)((nint)ptr + 8);
 
@@ -788,16 +788,16 @@ internal partial class Module1
     /// <summary>
     /// Like GetNext but moves to the previous node, held in the node's second word.
     /// </summary>
-    internal static unsafe CPointD* GetPrev(fa* @this, __POSITION** rPosition)
+    internal static unsafe CPointD* GetPrev(CPointDList* @this, __POSITION** rPosition)
     {
-        fa.CNode* ptr = (fa.CNode*)*(int*)rPosition;
+        CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)rPosition;
         *(int*)rPosition = *(int*)((nint)ptr + 4);
         CPointD* result = (CPointD*)((nint)ptr + 8);
 
         return result;
     }
 
-    internal static unsafe CPointD* GetAt(fa* @this, __POSITION* position)
+    internal static unsafe CPointD* GetAt(CPointDList* @this, __POSITION* position)
     {
         CPointD* result = (CPointD*)((nint)position + 8);
         return result;
@@ -807,7 +807,7 @@ internal partial class Module1
     /// Walks nIndex next links from the head, so index 2 takes two hops. Returns null for a
     /// negative index or one at or past the count at +12.
     /// </summary>
-    internal static unsafe __POSITION* FindIndex(fa* @this, int nIndex)
+    internal static unsafe __POSITION* FindIndex(CPointDList* @this, int nIndex)
     {
         __POSITION* result;
         if (nIndex >= *(int*)((nint)@this + 12) || nIndex < 0)
@@ -816,7 +816,7 @@ internal partial class Module1
         }
         else
         {
-            fa.CNode* ptr = (fa.CNode*)*(int*)((nint)@this + 4);
+            CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)((nint)@this + 4);
 
             while (true)
             {
@@ -828,7 +828,7 @@ internal partial class Module1
                     break;
                 }
 
-                ptr = (fa.CNode*)*(int*)ptr;
+                ptr = (CPointDList.CNode*)*(int*)ptr;
             }
 
             result = (__POSITION*)ptr;
@@ -1340,7 +1340,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CHRB_WINApp* @this)
     {
-        AFX_MSGMAP* result = fro();
+        AFX_MSGMAP* result = messageMap_CHRB_WINApp();
         return result;
     }
 
@@ -1352,7 +1352,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CAboutDlg* @this)
     {
-        AFX_MSGMAP* result = fsb();
+        AFX_MSGMAP* result = messageMap_CAboutDlg();
         return result;
     }
 
@@ -1367,7 +1367,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsNotEqual(ATL.cm* str1, sbyte* psz2)
+    internal static unsafe bool IsNotEqual(ATL.CStringT* str1, sbyte* psz2)
     {
         int compared = gxo(str1, psz2);
         bool result = compared != 0;
@@ -1492,7 +1492,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CHRB_WINDoc* @this)
     {
-        AFX_MSGMAP* result = fto();
+        AFX_MSGMAP* result = messageMap_CHRB_WINDoc();
         return result;
     }
 
@@ -1501,7 +1501,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetPathName(CHRB_WINDoc* @this, sbyte* lpszPathName, int bAddToMRU)
     {
-        gwq((ATL.cm*)((nint)@this + 2144), lpszPathName);
+        gwq((ATL.CStringT*)((nint)@this + 2144), lpszPathName);
         gzo((CDocument*)@this, lpszPathName, bAddToMRU);
     }
 }

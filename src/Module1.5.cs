@@ -10,7 +10,7 @@ static partial class Module1
         a->AL = A_0->AL;
         // The CString at offset 32 is copied through its own Assign rather than by plain assignment;
         // the CVkanji Destruct releases it through the CString Destruct.
-        gwq((ATL.cm*)((nint)a + 32), (ATL.cm*)((nint)A_0 + 32));
+        gwq((ATL.CStringT*)((nint)a + 32), (ATL.CStringT*)((nint)A_0 + 32));
         a->ZAL = A_0->ZAL;
         a->ILIN = A_0->ILIN;
         a->ILNO = A_0->ILNO;
@@ -906,7 +906,7 @@ static partial class Module1
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CKaku_Idou* a)
     {
-        AFX_MSGMAP* returnValue = gfl();
+        AFX_MSGMAP* returnValue = messageMap_CKaku_Idou();
         return returnValue;
     }
 
@@ -918,7 +918,7 @@ static partial class Module1
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CMainFrame* a)
     {
-        AFX_MSGMAP* returnValue = gft();
+        AFX_MSGMAP* returnValue = messageMap_CMainFrame();
         return returnValue;
     }
 
@@ -1238,7 +1238,7 @@ static partial class Module1
 
     public static unsafe void Destruct(CVkanji* a)
     {
-        gwa((ATL.cm*)((nint)a + 32));
+        gwa((ATL.CStringT*)((nint)a + 32));
     }
 
     public static unsafe CJun* Construct(CJun* a)
@@ -1343,7 +1343,7 @@ static partial class Module1
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CPrgrsDlg* a)
     {
-        AFX_MSGMAP* returnValue = ghl();
+        AFX_MSGMAP* returnValue = messageMap_CPrgrsDlg();
         return returnValue;
     }
 

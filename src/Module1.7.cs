@@ -6,7 +6,7 @@ internal partial class Module1
     internal static int ProtectType;
 
     /// <summary>Set by InitAtlModule once ATL's module set-up has run.</summary>
-    internal static bool drt;
+    internal static bool AtlModuleInitialized;
 
     internal static int end_logout(int type)
     {
@@ -62,7 +62,7 @@ internal partial class Module1
 
         CHRB_WINDoc* doc = (CHRB_WINDoc*)NewObject(sizeof(CHRB_WINDoc));
         ConstructDocument((CDocument*)doc);
-        gvx((ATL.cm*)((nint)doc + 2144));
+        gvx((ATL.CStringT*)((nint)doc + 2144));
         Construct(&doc->averkid);
 
         CChildFrame* child = (CChildFrame*)NewObject(sizeof(CChildFrame));
@@ -87,173 +87,173 @@ internal partial class Module1
     }
 
     // The message maps: each class's own, on the map of its MFC base class.
-    internal static unsafe AFX_MSGMAP* emr()
+    internal static unsafe AFX_MSGMAP* messageMap_CCalThreads()
     {
         return MessageMap("CCalThreads", "CWinThread");
     }
 
-    internal static unsafe AFX_MSGMAP* enw()
+    internal static unsafe AFX_MSGMAP* messageMap_CChildFrame()
     {
         return MessageMap("CChildFrame", "CMDIChildWnd");
     }
 
-    internal static unsafe AFX_MSGMAP* eos()
+    internal static unsafe AFX_MSGMAP* messageMap_CCom_Tab()
     {
         return MessageMap("CCom_Tab", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* epx()
+    internal static unsafe AFX_MSGMAP* messageMap_CContrCfm()
     {
         return MessageMap("CContrCfm", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* eqp()
+    internal static unsafe AFX_MSGMAP* messageMap_CContrDlg()
     {
         return MessageMap("CContrDlg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* ero()
+    internal static unsafe AFX_MSGMAP* messageMap_CData_tani()
     {
         return MessageMap("CData_tani", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* eru()
+    internal static unsafe AFX_MSGMAP* messageMap_CDGmapDlg()
     {
         return MessageMap("CDGmapDlg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* esh()
+    internal static unsafe AFX_MSGMAP* messageMap_CDialog_Test()
     {
         return MessageMap("CDialog_Test", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* esp()
+    internal static unsafe AFX_MSGMAP* messageMap_CExpiry_msg()
     {
         return MessageMap("CExpiry_msg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* esx()
+    internal static unsafe AFX_MSGMAP* messageMap_CHansya()
     {
         return MessageMap("CHansya", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* fro()
+    internal static unsafe AFX_MSGMAP* messageMap_CHRB_WINApp()
     {
         return MessageMap("CHRB_WINApp", "CWinApp");
     }
 
-    internal static unsafe AFX_MSGMAP* fsb()
+    internal static unsafe AFX_MSGMAP* messageMap_CAboutDlg()
     {
         return MessageMap("CAboutDlg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* fto()
+    internal static unsafe AFX_MSGMAP* messageMap_CHRB_WINDoc()
     {
         return MessageMap("CHRB_WINDoc", "CDocument");
     }
 
-    internal static unsafe AFX_MSGMAP* fvy()
+    internal static unsafe AFX_MSGMAP* messageMap_CHRB_WINView()
     {
         return MessageMap("CHRB_WINView", "CScrollView");
     }
 
-    internal static unsafe AFX_MSGMAP* gfl()
+    internal static unsafe AFX_MSGMAP* messageMap_CKaku_Idou()
     {
         return MessageMap("CKaku_Idou", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gft()
+    internal static unsafe AFX_MSGMAP* messageMap_CMainFrame()
     {
         return MessageMap("CMainFrame", "CMDIFrameWnd");
     }
 
-    internal static unsafe AFX_MSGMAP* ghl()
+    internal static unsafe AFX_MSGMAP* messageMap_CPrgrsDlg()
     {
         return MessageMap("CPrgrsDlg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gik()
+    internal static unsafe AFX_MSGMAP* messageMap_CSen_Edit()
     {
         return MessageMap("CSen_Edit", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gir()
+    internal static unsafe AFX_MSGMAP* messageMap_CSen_settei()
     {
         return MessageMap("CSen_settei", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gjo()
+    internal static unsafe AFX_MSGMAP* messageMap_CSplshDlg()
     {
         return MessageMap("CSplshDlg", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gpz()
+    internal static unsafe AFX_MSGMAP* messageMap_Suisin()
     {
         return MessageMap("Suisin", "CDialog");
     }
 
-    internal static unsafe AFX_MSGMAP* gqg()
+    internal static unsafe AFX_MSGMAP* messageMap_CSys_Keisan()
     {
         return MessageMap("CSys_Keisan", "CDialog");
     }
 
     // The runtime classes that ReadObject creates and loads objects by.
-    internal static unsafe CRuntimeClass* eun()
+    internal static unsafe CRuntimeClass* classCPointD()
     {
         return RuntimeClass("CPointD", sizeof(CPointD), 1u, gyk(), (o, ar, v) => Serialize((CPointD*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* euu()
+    internal static unsafe CRuntimeClass* classCHrb_Inf()
     {
         return RuntimeClass("CHrb_Inf", sizeof(CHrb_Inf), 1u, gyk(), null);
     }
 
-    internal static unsafe CRuntimeClass* eva()
+    internal static unsafe CRuntimeClass* classCCalArea()
     {
         return RuntimeClass("CCalArea", sizeof(CCalArea), 1u, gyk(), null);
     }
 
-    internal static unsafe CRuntimeClass* evg()
+    internal static unsafe CRuntimeClass* classCCalValue()
     {
         return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, gyk(), (o, ar, v) => Serialize((CCalValue*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* evm()
+    internal static unsafe CRuntimeClass* classCAveArea()
     {
         return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => Serialize((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
     }
 
-    internal static unsafe CRuntimeClass* evs()
+    internal static unsafe CRuntimeClass* classCDigitalMap()
     {
         return RuntimeClass("CDigitalMap", sizeof(CDigitalMap), 1u, gyk(), null);
     }
 
-    internal static unsafe CRuntimeClass* evy()
+    internal static unsafe CRuntimeClass* classCContPoint()
     {
         return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, gyk(), (o, ar, v) => Serialize((CContPoint*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* ewe()
+    internal static unsafe CRuntimeClass* classCContPolyLine()
     {
         return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, gyk(), (o, ar, v) => Serialize((CContPolyLine*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* ewk()
+    internal static unsafe CRuntimeClass* classCContGroup()
     {
         return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, gyk(), (o, ar, v) => Serialize((CContGroup*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* ewq()
+    internal static unsafe CRuntimeClass* classCContPara()
     {
         return RuntimeClass("CContPara", sizeof(CContPara), 1u, gyk(), null);
     }
 
-    internal static unsafe CRuntimeClass* eww()
+    internal static unsafe CRuntimeClass* classCTriLineZokusei()
     {
         return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, gyk(), (o, ar, v) => Serialize((CTriLineZokusei*)o, ar, v));
     }
 
-    internal static unsafe CRuntimeClass* exc()
+    internal static unsafe CRuntimeClass* classCTriLine()
     {
         return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, gyk(), (o, ar, v) => Serialize((CTriLine*)o, ar, v));
     }
@@ -268,7 +268,7 @@ internal partial class Module1
     internal static unsafe CCom_Tab* Construct(CCom_Tab* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CCom_Tab*)w, dx));
-        gvx((ATL.cm*)((nint)dlg + 680));
+        gvx((ATL.CStringT*)((nint)dlg + 680));
         return dlg;
     }
 
@@ -281,12 +281,12 @@ internal partial class Module1
     internal static unsafe CContrDlg* Construct(CContrDlg* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CContrDlg*)w, dx));
-        gvx((ATL.cm*)((nint)dlg + 336));
-        gvx((ATL.cm*)((nint)dlg + 340));
-        gvx((ATL.cm*)((nint)dlg + 344));
-        gvx((ATL.cm*)((nint)dlg + 368));
-        gvx((ATL.cm*)((nint)dlg + 392));
-        gvx((ATL.cm*)((nint)dlg + 396));
+        gvx((ATL.CStringT*)((nint)dlg + 336));
+        gvx((ATL.CStringT*)((nint)dlg + 340));
+        gvx((ATL.CStringT*)((nint)dlg + 344));
+        gvx((ATL.CStringT*)((nint)dlg + 368));
+        gvx((ATL.CStringT*)((nint)dlg + 392));
+        gvx((ATL.CStringT*)((nint)dlg + 396));
         return dlg;
     }
 
@@ -311,9 +311,9 @@ internal partial class Module1
     internal static unsafe CExpiry_msg* Construct(CExpiry_msg* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CExpiry_msg*)w, dx), d => OnInitDialog((CExpiry_msg*)d));
-        gvx((ATL.cm*)((nint)dlg + 172));
-        gvx((ATL.cm*)((nint)dlg + 176));
-        gvx((ATL.cm*)((nint)dlg + 180));
+        gvx((ATL.CStringT*)((nint)dlg + 172));
+        gvx((ATL.CStringT*)((nint)dlg + 176));
+        gvx((ATL.CStringT*)((nint)dlg + 180));
         return dlg;
     }
 
@@ -356,7 +356,7 @@ internal partial class Module1
     internal static unsafe CSys_Keisan* Construct(CSys_Keisan* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSys_Keisan*)w, dx));
-        gvx((ATL.cm*)((nint)dlg + 2844));
+        gvx((ATL.CStringT*)((nint)dlg + 2844));
         return dlg;
     }
 

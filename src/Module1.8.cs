@@ -220,10 +220,10 @@ internal partial class Module1
     /// AddTail of the point list: a new node (next 0, prev 4, point 8) at the tail holds a copy of
     /// aPoint.
     /// </summary>
-    internal static unsafe __POSITION* AddTail(fa* a, CPointD* aPoint)
+    internal static unsafe __POSITION* AddTail(CPointDList* a, CPointD* aPoint)
     {
-        fa.CNode* node = (fa.CNode*)Allocate((uint)sizeof(fa.CNode));
-        memset(node, 0, (uint)sizeof(fa.CNode));
+        CPointDList.CNode* node = (CPointDList.CNode*)Allocate((uint)sizeof(CPointDList.CNode));
+        memset(node, 0, (uint)sizeof(CPointDList.CNode));
         Assign((CPointD*)((nint)node + 8), aPoint);
         *(int*)((nint)node + 4) = *(int*)((nint)a + 8);
         if (*(int*)((nint)a + 8) != 0)

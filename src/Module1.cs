@@ -10,7 +10,7 @@ internal partial class Module1
 {
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CCalThreads* thread)
 	{
-		AFX_MSGMAP* lpEntry = emr();
+		AFX_MSGMAP* lpEntry = messageMap_CCalThreads();
 		return lpEntry;
 	}
 
@@ -144,7 +144,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CChildFrame* frame)
 	{
-		AFX_MSGMAP* lpEntry = enw();
+		AFX_MSGMAP* lpEntry = messageMap_CChildFrame();
 		return lpEntry;
 	}
 
@@ -238,12 +238,12 @@ internal partial class Module1
 		DDX_Text(pDX, 1003, (int*)((byte*)dlg + 656));
 		DDX_Text(pDX, 1004, (double*)((byte*)dlg + 664));
 		DDX_Text(pDX, 1005, (double*)((byte*)dlg + 672));
-		DDX_Text(pDX, 1006, (cm*)((byte*)dlg + 680));
+		DDX_Text(pDX, 1006, (CStringT*)((byte*)dlg + 680));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CCom_Tab* dlg)
 	{
-		AFX_MSGMAP* lpEntry = eos();
+		AFX_MSGMAP* lpEntry = messageMap_CCom_Tab();
 		return lpEntry;
 	}
 
@@ -343,7 +343,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CContrCfm* dlg)
 	{
-		AFX_MSGMAP* lpEntry = epx();
+		AFX_MSGMAP* lpEntry = messageMap_CContrCfm();
 		return lpEntry;
 	}
 
@@ -400,23 +400,23 @@ internal partial class Module1
 		DDX_Text(pDX, 1004, (double*)((byte*)dlg + 312));
 		DDX_Text(pDX, 1005, (double*)((byte*)dlg + 320));
 		DDX_Text(pDX, 1006, (double*)((byte*)dlg + 328));
-		DDX_Text(pDX, 1080, (cm*)((byte*)dlg + 336));
-		DDX_Text(pDX, 1081, (cm*)((byte*)dlg + 340));
-		DDX_Text(pDX, 1082, (cm*)((byte*)dlg + 344));
+		DDX_Text(pDX, 1080, (CStringT*)((byte*)dlg + 336));
+		DDX_Text(pDX, 1081, (CStringT*)((byte*)dlg + 340));
+		DDX_Text(pDX, 1082, (CStringT*)((byte*)dlg + 344));
 		DDX_Text(pDX, 1007, (double*)((byte*)dlg + 352));
 		DDX_Text(pDX, 1008, (double*)((byte*)dlg + 360));
-		DDX_Text(pDX, 1083, (cm*)((byte*)dlg + 368));
+		DDX_Text(pDX, 1083, (CStringT*)((byte*)dlg + 368));
 		DDX_Text(pDX, 1009, (double*)((byte*)dlg + 376));
 		DDX_Text(pDX, 1012, (double*)((byte*)dlg + 384));
-		DDX_Text(pDX, 1085, (cm*)((byte*)dlg + 392));
-		DDX_Text(pDX, 1084, (cm*)((byte*)dlg + 396));
+		DDX_Text(pDX, 1085, (CStringT*)((byte*)dlg + 392));
+		DDX_Text(pDX, 1084, (CStringT*)((byte*)dlg + 396));
 		DDX_Text(pDX, 1010, (double*)((byte*)dlg + 400));
 		DDX_Text(pDX, 1021, (double*)((byte*)dlg + 408));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CContrDlg* dlg)
 	{
-		AFX_MSGMAP* lpEntry = eqp();
+		AFX_MSGMAP* lpEntry = messageMap_CContrDlg();
 		return lpEntry;
 	}
 
@@ -492,7 +492,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CData_tani* dlg)
 	{
-		AFX_MSGMAP* lpEntry = ero();
+		AFX_MSGMAP* lpEntry = messageMap_CData_tani();
 		return lpEntry;
 	}
 
@@ -510,7 +510,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CDGmapDlg* dlg)
 	{
-		AFX_MSGMAP* lpEntry = eru();
+		AFX_MSGMAP* lpEntry = messageMap_CDGmapDlg();
 		return lpEntry;
 	}
 
@@ -529,7 +529,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CDialog_Test* dlg)
 	{
-		AFX_MSGMAP* lpEntry = esh();
+		AFX_MSGMAP* lpEntry = messageMap_CDialog_Test();
 		return lpEntry;
 	}
 
@@ -547,14 +547,14 @@ internal partial class Module1
 	{
 		DoDataExchange((CWnd*)dlg, pDX);
 		DDX_Check(pDX, 1122, (int*)((byte*)dlg + 168));
-		DDX_Text(pDX, 1119, (cm*)((byte*)dlg + 172));
-		DDX_Text(pDX, 1120, (cm*)((byte*)dlg + 176));
-		DDX_Text(pDX, 1121, (cm*)((byte*)dlg + 180));
+		DDX_Text(pDX, 1119, (CStringT*)((byte*)dlg + 172));
+		DDX_Text(pDX, 1120, (CStringT*)((byte*)dlg + 176));
+		DDX_Text(pDX, 1121, (CStringT*)((byte*)dlg + 180));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CExpiry_msg* dlg)
 	{
-		AFX_MSGMAP* lpEntry = esp();
+		AFX_MSGMAP* lpEntry = messageMap_CExpiry_msg();
 		return lpEntry;
 	}
 
@@ -618,7 +618,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CHansya* dlg)
 	{
-		AFX_MSGMAP* lpEntry = esx();
+		AFX_MSGMAP* lpEntry = messageMap_CHansya();
 		return lpEntry;
 	}
 
@@ -651,7 +651,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool IsEqual(cm* str1, sbyte* psz2)
+	internal static unsafe bool IsEqual(CStringT* str1, sbyte* psz2)
 	{
 		bool result = gxo(str1, psz2) == 0;
 		return result;
@@ -698,7 +698,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CPointD** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)eun());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCPointD());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -711,7 +711,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CHrb_Inf** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)euu());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCHrb_Inf());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -724,7 +724,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CCalArea** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)eva());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCCalArea());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -737,7 +737,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CCalValue** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)evg());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCCalValue());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -750,7 +750,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CAveArea** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)evm());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCAveArea());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -763,7 +763,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CDigitalMap** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)evs());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCDigitalMap());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -776,7 +776,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPoint** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)evy());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPoint());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -789,7 +789,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPolyLine** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)ewe());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPolyLine());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -802,7 +802,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContGroup** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)ewk());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContGroup());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -815,7 +815,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPara** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)ewq());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPara());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -828,7 +828,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CTriLineZokusei** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)eww());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCTriLineZokusei());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -841,7 +841,7 @@ internal partial class Module1
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CTriLine** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)exc());
+		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCTriLine());
 		CArchive* pResult = ar;
 		return pResult;
 	}
@@ -1049,7 +1049,7 @@ internal partial class Module1
 	internal static unsafe CSokutenZokusei* Assign(CSokutenZokusei* attr, CSokutenZokusei* other)
 	{
 		Assign((CPointD*)attr, (CPointD*)other);
-		gwq((cm*)((byte*)attr + 24), (cm*)((byte*)other + 24));
+		gwq((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
 		*(int*)((byte*)attr + 28) = *(int*)((byte*)other + 28);
 		*(int*)((byte*)attr + 32) = *(int*)((byte*)other + 32);
 		for (uint i = 0u; i < 8u; i = i + 1u)
@@ -1063,7 +1063,7 @@ internal partial class Module1
 	internal static unsafe CSokutenZokusei* Copy(CSokutenZokusei* attr, CSokutenZokusei* other)
 	{
 		Assign((CPointD*)attr, (CPointD*)other);
-		gwq((cm*)((byte*)attr + 24), (cm*)((byte*)other + 24));
+		gwq((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
 		*(int*)((byte*)attr + 28) = *(int*)((byte*)other + 28);
 		*(int*)((byte*)attr + 32) = *(int*)((byte*)other + 32);
 		for (uint i = 0u; i < 8u; i = i + 1u)

@@ -2,17 +2,17 @@ using System;
 
 unsafe partial class Module1
 {
-	internal static unsafe CArchive* WriteCString(CArchive* a, ATL.cm* str)  {
-	   AfxWriteStringLength(a, (uint)gwo((ATL.cq*)str), 0);
-	   gyb(a, (void*)gvz((ATL.cq*)str), (uint)gwo((ATL.cq*)str));
+	internal static unsafe CArchive* WriteCString(CArchive* a, ATL.CStringT* str)  {
+	   AfxWriteStringLength(a, (uint)gwo((ATL.CSimpleStringT*)str), 0);
+	   gyb(a, (void*)gvz((ATL.CSimpleStringT*)str), (uint)gwo((ATL.CSimpleStringT*)str));
 	   return a;
 	}
-	internal static ATL.gl* Construct(ATL.gl* a, uint nElements)  {
+	internal static ATL.CTempBufferW* Construct(ATL.CTempBufferW* a, uint nElements)  {
 	   a->_m_pstr = null;
 	   Allocate(a, nElements);
 	   return a;
 	}
-	internal static ATL.gm* Construct(ATL.gm* a, uint nElements)  {
+	internal static ATL.CTempBufferA* Construct(ATL.CTempBufferA* a, uint nElements)  {
 	   a->_m_pstr = null;
 	   Allocate(a, nElements);
 	   return a;
@@ -32,21 +32,21 @@ unsafe partial class Module1
 	internal static void* GetAdaptedObject(CDocument.CDocumentAdapter *a)  {
 	   return a->_pObject;
 	}
-	internal static void AllocateHeap(ATL.gm *a, uint nBytes)  {
+	internal static void AllocateHeap(ATL.CTempBufferA *a, uint nBytes)  {
 	   sbyte *p = (sbyte*)CrtAllocate(nBytes);
 	   if (p == null)
 	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
-	internal static sbyte* AllocateBytes(ATL.gm *a, uint nBytes)  {
+	internal static sbyte* AllocateBytes(ATL.CTempBufferA *a, uint nBytes)  {
 	   if (nBytes > 128u)
 	      AllocateHeap(a, nBytes);
 	   else
 	      a->_m_pstr = a->szBuffer;
 	   return a->_m_pstr;
 	}
-	internal static sbyte* Allocate(ATL.gm *a, uint nElements)  {
+	internal static sbyte* Allocate(ATL.CTempBufferA *a, uint nElements)  {
 	   sbyte *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 1u));
 	   return result;
 	}
@@ -55,14 +55,14 @@ unsafe partial class Module1
 	   void *memory = malloc(nBytes);
 	   return memory;
 	}
-	internal static void AllocateHeap(ATL.gl *a, uint nBytes)  {
+	internal static void AllocateHeap(ATL.CTempBufferW *a, uint nBytes)  {
 	   char *p = (char*)CrtAllocate(nBytes);
 	   if (p == null)
 	      ThrowHResult(-2147024882);
 	   a->_m_pstr = p;
 	}
 
-	internal static char* AllocateBytes(ATL.gl *a, uint nBytes)  {
+	internal static char* AllocateBytes(ATL.CTempBufferW *a, uint nBytes)  {
 	   if (nBytes > 128u)
 	      AllocateHeap(a, nBytes);
 	   else
@@ -83,31 +83,31 @@ unsafe partial class Module1
 	   return result;
 	}
 
-	internal static char* Allocate(ATL.gl *a, uint nElements)  {
+	internal static char* Allocate(ATL.CTempBufferW *a, uint nElements)  {
 	   char *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 2u));
 	   return result;
 	}
 
-	internal static char* GetBuffer(ATL.gl *a)  {
+	internal static char* GetBuffer(ATL.CTempBufferW *a)  {
 	   return (char*)a->_m_pstr;
 	}
-	internal static void FreeHeap(ATL.gl *a)  {
+	internal static void FreeHeap(ATL.CTempBufferW *a)  {
 	   CrtFree(a->_m_pstr);
 	}
-	internal static void Destruct(ATL.gl *a)  {
+	internal static void Destruct(ATL.CTempBufferW *a)  {
 	   if ((char *)a->_m_pstr != a->szBuffer)
 	      FreeHeap(a);
 	}
-	internal static sbyte* GetBuffer(ATL.gm *a)  {
+	internal static sbyte* GetBuffer(ATL.CTempBufferA *a)  {
 	   return a->_m_pstr;
 	}
 	internal static void CrtFree(void *p)  {
 	   free(p);
 	}
-	internal static void FreeHeap(ATL.gm *a)  {
+	internal static void FreeHeap(ATL.CTempBufferA *a)  {
 	   CrtFree(a->_m_pstr);
 	}
-	internal static void Destruct(ATL.gm *a)  {
+	internal static void Destruct(ATL.CTempBufferA *a)  {
 	   if ((sbyte *)a->_m_pstr != a->szBuffer)
 	      FreeHeap(a);
 	}
@@ -121,7 +121,7 @@ unsafe partial class Module1
 	}
 
 	internal static AFX_MSGMAP* GetMessageMap(CHRB_WINView *a)  {
-	   AFX_MSGMAP *result = fvy();
+	   AFX_MSGMAP *result = messageMap_CHRB_WINView();
 	   return result;
 	}
 

@@ -48,10 +48,10 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IsEqual(ATL.cm* str1, ATL.cm* str2)
+    internal static unsafe bool IsEqual(ATL.CStringT* str1, ATL.CStringT* str2)
     {
         // The strings are equal only when the comparison returns exactly zero.
-        bool equal = gxo(str1, gvz((ATL.cq*)str2)) == 0;
+        bool equal = gxo(str1, gvz((ATL.CSimpleStringT*)str2)) == 0;
         return equal;
     }
 
@@ -79,7 +79,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CSen_Edit* pThis)
     {
-        AFX_MSGMAP* messageMap = gik();
+        AFX_MSGMAP* messageMap = messageMap_CSen_Edit();
         return messageMap;
     }
 
@@ -143,7 +143,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CSen_settei* pThis)
     {
-        AFX_MSGMAP* messageMap = gir();
+        AFX_MSGMAP* messageMap = messageMap_CSen_settei();
         return messageMap;
     }
 
@@ -202,7 +202,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CSplshDlg* pThis)
     {
-        AFX_MSGMAP* messageMap = gjo();
+        AFX_MSGMAP* messageMap = messageMap_CSplshDlg();
         return messageMap;
     }
 
@@ -292,22 +292,22 @@ internal partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.im* Assign(ATL.im* pThis, ATL.im* lp)
+    internal static unsafe ATL.CComPtr2* Assign(ATL.CComPtr2* pThis, ATL.CComPtr2* lp)
     {
-        gon((ATL.lx*)pThis, *(int*)lp);
+        AtlComPtrAssign((ATL.CComPtrBase2*)pThis, *(int*)lp);
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ATL.io* Assign(ATL.io* pThis, ATL.io* lp)
+    internal static unsafe ATL.CComQIPtr* Assign(ATL.CComQIPtr* pThis, ATL.CComQIPtr* lp)
     {
-        Assign((ATL.ip*)pThis, (IUnknown*)*(int*)lp);
+        Assign((ATL.CComPtr*)pThis, (IUnknown*)*(int*)lp);
         return pThis;
     }
 
-    internal static unsafe void Release(ATL.ip* pThis)
+    internal static unsafe void Release(ATL.CComPtr* pThis)
     {
-        gok((ATL.lv*)pThis);
+        Release((ATL.CComPtrBase*)pThis);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -405,7 +405,7 @@ internal partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe CArchive* CopyConstruct(CArchive* pThis, CArchive* arSrc)
     {
-        gvx((ATL.cm*)((nint)pThis + 20));
+        gvx((ATL.CStringT*)((nint)pThis + 20));
         return pThis;
     }
 
@@ -492,7 +492,7 @@ internal partial class Module1
         }
         else
         {
-            ATL.lo* atoms = (ATL.lo*)((nint)pWinModule + 32);
+            ATL.CSimpleArray* atoms = (ATL.CSimpleArray*)((nint)pWinModule + 32);
             // Every class atom is unregistered before the atom array is freed. The lock is deleted
             // next, and the size field is zeroed last to mark the module terminated.
             for (int i = 0; i < GetSize(atoms); i++)
@@ -532,7 +532,7 @@ internal partial class Module1
 
     internal static unsafe ATL.CStringData* GetNilString(ATL.CAtlStringMgr* pThis)
     {
-        gmp((ATL.CStringData*)((nint)pThis + 8));
+        AddRef((ATL.CStringData*)((nint)pThis + 8));
         ATL.CStringData* data = (ATL.CStringData*)((nint)pThis + 8);
         return data;
     }
@@ -546,33 +546,33 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool InitBaseModule()
     {
-        gns();
+        InitAtlBaseModule();
         bool result = true;
         return result;
     }
 
     internal static void InitAtlModule()
     {
-        // drt is always true here, because InitBaseModule returns true once gns has run.
-        drt = InitBaseModule();
+        // AtlModuleInitialized is always true here, because InitBaseModule returns true once InitAtlBaseModule has run.
+        AtlModuleInitialized = InitBaseModule();
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe jz* CopyConstruct(jz* pThis, jz* cp)
+    internal static unsafe CComPtr3* CopyConstruct(CComPtr3* pThis, CComPtr3* cp)
     {
-        CopyConstruct((ki*)pThis, (ki*)cp);
+        CopyConstruct((CComPtrBase3*)pThis, (CComPtrBase3*)cp);
         return pThis;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe ki* CopyConstruct(ki* pThis, ki* cp)
+    internal static unsafe CComPtrBase3* CopyConstruct(CComPtrBase3* pThis, CComPtrBase3* cp)
     {
         *(int*)pThis = *(int*)cp;
-        goo(pThis);
+        AddRef(pThis);
         return pThis;
     }
 
-    internal static unsafe ushort* GetAt(ATL.lo* pThis, int nIndex)
+    internal static unsafe ushort* GetAt(ATL.CSimpleArray* pThis, int nIndex)
     {
         // An index outside 0..count-1 raises a structured exception with flag 1, which is
         // noncontinuable, so the indexing below is never reached.
@@ -586,7 +586,7 @@ internal partial class Module1
         return item;
     }
 
-    internal static unsafe void RemoveAll(ATL.lo* pThis)
+    internal static unsafe void RemoveAll(ATL.CSimpleArray* pThis)
     {
         if (*(int*)pThis != 0)
         {
@@ -600,13 +600,13 @@ internal partial class Module1
         *(int*)((nint)pThis + 8) = 0;
     }
 
-    internal static unsafe int GetSize(ATL.lo* pThis)
+    internal static unsafe int GetSize(ATL.CSimpleArray* pThis)
     {
         int count = *(int*)((nint)pThis + 4);
         return count;
     }
 
-    internal static unsafe ATL.lo* Construct(ATL.lo* pThis)
+    internal static unsafe ATL.CSimpleArray* Construct(ATL.CSimpleArray* pThis)
     {
         *(int*)pThis = 0;
         *(int*)((nint)pThis + 4) = 0;
@@ -614,9 +614,9 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe ATL.ip* Assign(ATL.ip* pThis, IUnknown* lp)
+    internal static unsafe ATL.CComPtr* Assign(ATL.CComPtr* pThis, IUnknown* lp)
     {
-        gop((ATL.lv*)pThis, lp);
+        AtlComPtrAssign((ATL.CComPtrBase*)pThis, lp);
         return pThis;
     }
 
@@ -639,117 +639,117 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe ATL.mb* Construct(ATL.mb* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory01* Construct(ATL.CTraceCategory01* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.md* Construct(ATL.md* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory02* Construct(ATL.CTraceCategory02* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mf* Construct(ATL.mf* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory03* Construct(ATL.CTraceCategory03* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mh* Construct(ATL.mh* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory04* Construct(ATL.CTraceCategory04* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mj* Construct(ATL.mj* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory05* Construct(ATL.CTraceCategory05* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mm* Construct(ATL.mm* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory06* Construct(ATL.CTraceCategory06* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mo* Construct(ATL.mo* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory07* Construct(ATL.CTraceCategory07* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mt* Construct(ATL.mt* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory08* Construct(ATL.CTraceCategory08* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mv* Construct(ATL.mv* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory09* Construct(ATL.CTraceCategory09* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.mz* Construct(ATL.mz* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory10* Construct(ATL.CTraceCategory10* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nb* Construct(ATL.nb* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory11* Construct(ATL.CTraceCategory11* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nd* Construct(ATL.nd* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory12* Construct(ATL.CTraceCategory12* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nf* Construct(ATL.nf* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory13* Construct(ATL.CTraceCategory13* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nh* Construct(ATL.nh* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory14* Construct(ATL.CTraceCategory14* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nj* Construct(ATL.nj* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory15* Construct(ATL.CTraceCategory15* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nl* Construct(ATL.nl* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory16* Construct(ATL.CTraceCategory16* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nn* Construct(ATL.nn* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory17* Construct(ATL.CTraceCategory17* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nq* Construct(ATL.nq* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory18* Construct(ATL.CTraceCategory18* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.ns* Construct(ATL.ns* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory19* Construct(ATL.CTraceCategory19* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nu* Construct(ATL.nu* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory20* Construct(ATL.CTraceCategory20* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.nw* Construct(ATL.nw* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory21* Construct(ATL.CTraceCategory21* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.oa* Construct(ATL.oa* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory22* Construct(ATL.CTraceCategory22* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
 
-    internal static unsafe ATL.oc* Construct(ATL.oc* pThis, sbyte* pszCategoryName)
+    internal static unsafe ATL.CTraceCategory23* Construct(ATL.CTraceCategory23* pThis, sbyte* pszCategoryName)
     {
         return pThis;
     }
@@ -790,7 +790,7 @@ internal partial class Module1
         return hr;
     }
 
-    internal static unsafe void Destruct(ATL.lo* pThis)
+    internal static unsafe void Destruct(ATL.CSimpleArray* pThis)
     {
         RemoveAll(pThis);
     }
@@ -805,9 +805,9 @@ internal partial class Module1
         return aligned;
     }
 
-    internal static unsafe void Destruct(ki* pThis)
+    internal static unsafe void Destruct(CComPtrBase3* pThis)
     {
-        goq(pThis);
+        Release(pThis);
     }
 
     internal static unsafe void DoDataExchange(Suisin* pThis, CDataExchange* pDX)
@@ -819,7 +819,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(Suisin* pThis)
     {
-        AFX_MSGMAP* messageMap = gpz();
+        AFX_MSGMAP* messageMap = messageMap_Suisin();
         return messageMap;
     }
 
@@ -862,7 +862,7 @@ internal partial class Module1
         // Stores the index of the checked button in the group that starts at control 1011, or -1
         // when none is checked.
         DDX_Radio(pDX, 1011, (int*)((nint)pThis + 2840));
-        DDX_Text(pDX, 1023, (ATL.cm*)((nint)pThis + 2844));
+        DDX_Text(pDX, 1023, (ATL.CStringT*)((nint)pThis + 2844));
         DDX_Text(pDX, 1022, (double*)((nint)pThis + 2848));
         DDX_Text(pDX, 1024, (double*)((nint)pThis + 2856));
         DDX_Text(pDX, 1003, (double*)((nint)pThis + 2864));
@@ -879,7 +879,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* GetMessageMap(CSys_Keisan* pThis)
     {
-        AFX_MSGMAP* messageMap = gqg();
+        AFX_MSGMAP* messageMap = messageMap_CSys_Keisan();
         return messageMap;
     }
 

@@ -40,7 +40,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CComPtrBase::Release: the slot is emptied and its reference given back.</summary>
-    internal static void gok(ATL.lv* p)
+    internal static void Release(ATL.CComPtrBase* p)
     {
         int held = p->p;
         if (held != 0)
@@ -50,12 +50,12 @@ internal static unsafe partial class Module1
         }
     }
 
-    internal static void gon(ATL.lx* p, int lp) => ComPtrAssign(&p->p, (IUnknown*)lp);
+    internal static void AtlComPtrAssign(ATL.CComPtrBase2* p, int lp) => ComPtrAssign(&p->p, (IUnknown*)lp);
 
-    internal static void gop(ATL.lv* p, IUnknown* lp) => ComPtrAssign(&p->p, lp);
+    internal static void AtlComPtrAssign(ATL.CComPtrBase* p, IUnknown* lp) => ComPtrAssign(&p->p, lp);
 
     /// <summary>The copied pointer takes its own reference.</summary>
-    internal static void goo(ki* p)
+    internal static void AddRef(CComPtrBase3* p)
     {
         if (p->p != 0)
         {
@@ -64,7 +64,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The counted pointer's destructor.</summary>
-    internal static void goq(ki* p)
+    internal static void Release(CComPtrBase3* p)
     {
         if (p->p != 0)
         {
@@ -73,10 +73,10 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CStringData::AddRef.</summary>
-    internal static void gmp(ATL.CStringData* data) => data->nRefs++;
+    internal static void AddRef(ATL.CStringData* data) => data->nRefs++;
 
     /// <summary>The base module's set-up: it takes the program's instance handle.</summary>
-    internal static void gns()
+    internal static void InitAtlBaseModule()
     {
         if (AtlBaseModule == null)
         {

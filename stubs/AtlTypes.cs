@@ -5,17 +5,17 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>CStringT: one 4-byte pointer to the characters, with a CStringData header of 16 bytes before them.</summary>
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cm { [FieldOffset(0)] internal int m_pszData; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CStringT { [FieldOffset(0)] internal int m_pszData; }
     /// <summary>CSimpleStringT, the base of cm, with the same layout.</summary>
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct cq { [FieldOffset(0)] internal int m_pszData; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CSimpleStringT { [FieldOffset(0)] internal int m_pszData; }
 
     /// <summary>CTempBuffer of wide characters with 128 bytes inline.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 136)]
-    internal unsafe struct gl { [FieldOffset(0)] internal char* _m_pstr; [FieldOffset(8)] internal fixed char szBuffer[64]; }
+    internal unsafe struct CTempBufferW { [FieldOffset(0)] internal char* _m_pstr; [FieldOffset(8)] internal fixed char szBuffer[64]; }
 
     /// <summary>CTempBuffer of bytes with 128 bytes inline.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 136)]
-    internal unsafe struct gm { [FieldOffset(0)] internal sbyte* _m_pstr; [FieldOffset(8)] internal fixed sbyte szBuffer[128]; }
+    internal unsafe struct CTempBufferA { [FieldOffset(0)] internal sbyte* _m_pstr; [FieldOffset(8)] internal fixed sbyte szBuffer[128]; }
 
     [StructLayout(LayoutKind.Explicit, Size = 8)] internal struct CTime { [FieldOffset(0)] internal long m_time; }
     [StructLayout(LayoutKind.Explicit, Size = 8)] internal struct CTimeSpan { [FieldOffset(0)] internal long m_timeSpan; }
@@ -34,11 +34,11 @@ namespace ATL
     [StructLayout(LayoutKind.Explicit, Size = 8)] internal struct CWin32Heap { [FieldOffset(4)] internal int m_hHeap; }
 
     // The counted pointers: one 4-byte slot holding the counted block.
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct im { [FieldOffset(0)] internal int p; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct io { [FieldOffset(0)] internal int p; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ip { [FieldOffset(0)] internal int p; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct lv { [FieldOffset(0)] internal int p; }
-    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct lx { [FieldOffset(0)] internal int p; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtr2 { [FieldOffset(0)] internal int p; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComQIPtr { [FieldOffset(0)] internal int p; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtr { [FieldOffset(0)] internal int p; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtrBase { [FieldOffset(0)] internal int p; }
+    [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtrBase2 { [FieldOffset(0)] internal int p; }
 
     [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComBSTR { [FieldOffset(0)] internal int m_str; }
     [StructLayout(LayoutKind.Explicit, Size = 16)] internal struct CComVariant { [FieldOffset(0)] internal tagVARIANT v; }
@@ -49,36 +49,36 @@ namespace ATL
     /// <summary>cbSize 0, the lock at 4, the create list at 28, the atom array at 32.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 44)] internal struct _ATL_WIN_MODULE70 { [FieldOffset(0)] internal int cbSize; }
     /// <summary>The atom array: buffer 0, count 4, capacity 8.</summary>
-    [StructLayout(LayoutKind.Explicit, Size = 12)] internal struct lo { [FieldOffset(0)] internal int m_aT; [FieldOffset(4)] internal int m_nSize; [FieldOffset(8)] internal int m_nAllocSize; }
+    [StructLayout(LayoutKind.Explicit, Size = 12)] internal struct CSimpleArray { [FieldOffset(0)] internal int m_aT; [FieldOffset(4)] internal int m_nSize; [FieldOffset(8)] internal int m_nAllocSize; }
 
     // The trace categories, which hold nothing.
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mb { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct md { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mf { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mh { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mj { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mm { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mo { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mt { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mv { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct mz { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nb { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nd { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nf { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nh { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nj { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nl { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nn { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nq { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ns { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nu { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct nw { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct oa { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct oc { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory01 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory02 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory03 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory04 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory05 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory06 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory07 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory08 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory09 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory10 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory11 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory12 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory13 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory14 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory15 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory16 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory17 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory18 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory19 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory20 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory21 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory22 { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CTraceCategory23 { }
 }
 
 /// <summary>There is no COM here: a counted block, its reference count at 4.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 8)] internal struct IUnknown { [FieldOffset(0)] internal int vtable; [FieldOffset(4)] internal int m_cRef; }
 /// <summary>Counted pointers over IUnknown: one 4-byte slot.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct jz { [FieldOffset(0)] internal int p; }
-[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct ki { [FieldOffset(0)] internal int p; }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtr3 { [FieldOffset(0)] internal int p; }
+[StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CComPtrBase3 { [FieldOffset(0)] internal int p; }

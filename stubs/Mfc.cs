@@ -116,7 +116,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CString(): the empty string, sharing the manager's nil data.</summary>
-    internal static ATL.cm* gvx(ATL.cm* str)
+    internal static ATL.CStringT* gvx(ATL.CStringT* str)
     {
         AfxGetStringManager();
         str->m_pszData = (int)GetNilString(stringManager) + 16;
@@ -133,14 +133,14 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~CString().</summary>
-    internal static void gwa(ATL.cm* str)
+    internal static void gwa(ATL.CStringT* str)
     {
         ReleaseStringData(str->m_pszData);
         str->m_pszData = 0;
     }
 
     /// <summary>operator=(const char*): the characters are copied into new data.</summary>
-    internal static ATL.cm* gwq(ATL.cm* str, sbyte* psz)
+    internal static ATL.CStringT* gwq(ATL.CStringT* str, sbyte* psz)
     {
         int length = psz == null ? 0 : (int)strlen(psz);
         ATL.CStringData* data = (ATL.CStringData*)malloc((uint)(16 + length + 1));
@@ -160,7 +160,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>operator=(const CString&amp;): the data is shared and counted.</summary>
-    internal static ATL.cm* gwq(ATL.cm* str, ATL.cm* src)
+    internal static ATL.CStringT* gwq(ATL.CStringT* str, ATL.CStringT* src)
     {
         if (str->m_pszData != src->m_pszData)
         {
@@ -172,7 +172,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Compare: below, equal to or above zero as strcmp.</summary>
-    internal static int gxo(ATL.cm* str, sbyte* psz)
+    internal static int gxo(ATL.CStringT* str, sbyte* psz)
     {
         byte* a = (byte*)str->m_pszData;
         byte* b = (byte*)psz;
@@ -184,9 +184,9 @@ internal static unsafe partial class Module1
         return *a - *b;
     }
 
-    internal static int gwo(ATL.cq* str) => ((ATL.CStringData*)(str->m_pszData - 16))->nDataLength;
+    internal static int gwo(ATL.CSimpleStringT* str) => ((ATL.CStringData*)(str->m_pszData - 16))->nDataLength;
 
-    internal static sbyte* gvz(ATL.cq* str) => (sbyte*)str->m_pszData;
+    internal static sbyte* gvz(ATL.CSimpleStringT* str) => (sbyte*)str->m_pszData;
 
     // ---- CArchive over a byte stream
 
@@ -606,12 +606,12 @@ internal static unsafe partial class Module1
         }
     }
 
-    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.cm* value)
+    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.CStringT* value)
     {
         Win32Window control = ExchangeControl(pDX, id);
         if (pDX->m_bSaveAndValidate == 0)
         {
-            control.Text = AnsiString(gvz((ATL.cq*)value));
+            control.Text = AnsiString(gvz((ATL.CSimpleStringT*)value));
             return;
         }
         sbyte* text = NewAnsiString(control.Text);

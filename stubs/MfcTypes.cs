@@ -33,8 +33,8 @@ internal unsafe struct CDocument
     internal struct CDocumentAdapter { [FieldOffset(0)] internal void* _pObject; }
 
     [FieldOffset(0)] internal int vtable;
-    [FieldOffset(32)] internal ATL.cm m_strTitle;
-    [FieldOffset(36)] internal ATL.cm m_strPathName;
+    [FieldOffset(32)] internal ATL.CStringT m_strTitle;
+    [FieldOffset(36)] internal ATL.CStringT m_strPathName;
     [FieldOffset(72)] internal int _m_bModified;
 }
 
@@ -102,7 +102,7 @@ internal struct CRect
 [StructLayout(LayoutKind.Explicit, Size = 40)]
 internal struct CArchive
 {
-    [FieldOffset(20)] internal ATL.cm m_strFileName;
+    [FieldOffset(20)] internal ATL.CStringT m_strFileName;
     [FieldOffset(24)] internal int m_nMode;
     [FieldOffset(28)] internal uint m_nObjectSchema;
     [FieldOffset(32)] internal System.IntPtr m_pStream;

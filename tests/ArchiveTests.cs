@@ -79,7 +79,7 @@ public unsafe class ArchiveTests
         pair[0].x = 7;
         pair[1].y = 8;
         Module1.SerializeElements(ar, pair, 2);
-        ATL.cm text;
+        ATL.CStringT text;
         Module1.gvx(&text);
         Module1.gwq(&text, Module1.NewAnsiString("abc"));
         Module1.WriteCString(ar, &text);
@@ -110,18 +110,18 @@ public unsafe class ArchiveTests
     // Each class: its runtime class, its own Serialize (the base one where it has none), and its ReadObject.
     static readonly (Func<IntPtr> cls, Action<IntPtr, IntPtr> store, Func<IntPtr, IntPtr> read)[] Classes =
     {
-        (() => (IntPtr)Module1.eun(), (o, a) => Module1.Serialize((CPointD*)o, (CArchive*)a, 1), a => { CPointD* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.euu(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CHrb_Inf* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.eva(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CCalArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evg(), (o, a) => Module1.Serialize((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evm(), (o, a) => Module1.Serialize((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evs(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CDigitalMap* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.evy(), (o, a) => Module1.Serialize((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.ewe(), (o, a) => Module1.Serialize((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.ewk(), (o, a) => Module1.Serialize((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.ewq(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CContPara* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.eww(), (o, a) => Module1.Serialize((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
-        (() => (IntPtr)Module1.exc(), (o, a) => Module1.Serialize((CTriLine*)o, (CArchive*)a, 1), a => { CTriLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCPointD(), (o, a) => Module1.Serialize((CPointD*)o, (CArchive*)a, 1), a => { CPointD* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCHrb_Inf(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CHrb_Inf* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCCalArea(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CCalArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCCalValue(), (o, a) => Module1.Serialize((CCalValue*)o, (CArchive*)a, 1), a => { CCalValue* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCAveArea(), (o, a) => Module1.Serialize((CAveArea*)o, (CArchive*)a, 1), a => { CAveArea* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCDigitalMap(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CDigitalMap* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCContPoint(), (o, a) => Module1.Serialize((CContPoint*)o, (CArchive*)a, 1), a => { CContPoint* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCContPolyLine(), (o, a) => Module1.Serialize((CContPolyLine*)o, (CArchive*)a, 1), a => { CContPolyLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCContGroup(), (o, a) => Module1.Serialize((CContGroup*)o, (CArchive*)a, 1), a => { CContGroup* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCContPara(), (o, a) => Module1.Serialize((CObject*)o, (CArchive*)a), a => { CContPara* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCTriLineZokusei(), (o, a) => Module1.Serialize((CTriLineZokusei*)o, (CArchive*)a, 1), a => { CTriLineZokusei* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
+        (() => (IntPtr)Module1.classCTriLine(), (o, a) => Module1.Serialize((CTriLine*)o, (CArchive*)a, 1), a => { CTriLine* p; Module1.ReadObject((CArchive*)a, &p); return (IntPtr)p; }),
     };
 
     [Fact]

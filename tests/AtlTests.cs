@@ -43,8 +43,8 @@ public unsafe class AtlTests
     [Fact]
     public void TempBuffersKeep128BytesInlineAndMoreOnTheHeap()
     {
-        ATL.gl w;
-        ATL.gm b;
+        ATL.CTempBufferW w;
+        ATL.CTempBufferA b;
         Assert.True(Module1.GetBuffer(Module1.Construct(&w, 64)) == w.szBuffer);
         Module1.Destruct(&w);
         Assert.True(Module1.GetBuffer(Module1.Construct(&b, 128)) == b.szBuffer);
@@ -60,8 +60,8 @@ public unsafe class AtlTests
     [Fact]
     public void BuffersThrowOnOverflowAndWhenTheHeapRefuses()
     {
-        ATL.gl* w = (ATL.gl*)Module1.NewObject(sizeof(ATL.gl));
-        ATL.gm* b = (ATL.gm*)Module1.NewObject(sizeof(ATL.gm));
+        ATL.CTempBufferW* w = (ATL.CTempBufferW*)Module1.NewObject(sizeof(ATL.CTempBufferW));
+        ATL.CTempBufferA* b = (ATL.CTempBufferA*)Module1.NewObject(sizeof(ATL.CTempBufferA));
         Assert.Equal(Overflow, Assert.Throws<COleException>(() => { Module1.Construct(w, 0x80000000u); }).m_sc);
         Assert.Throws<CMemoryException>(() => { Module1.Construct(b, 0x7FFFFFFFu); });
     }
@@ -129,7 +129,7 @@ public unsafe class AtlTests
         ATL._ATL_WIN_MODULE70* m = (ATL._ATL_WIN_MODULE70*)Module1.NewObject(44);
         m->cbSize = 44;
         *(int*)((byte*)m + 28) = 99;
-        ATL.lo* array = Module1.Construct((ATL.lo*)((byte*)m + 32));
+        ATL.CSimpleArray* array = Module1.Construct((ATL.CSimpleArray*)((byte*)m + 32));
         array->m_aT = (int)Module1.malloc((uint)(2 * atoms.Length));
         for (int i = 0; i < atoms.Length; i++)
         {
@@ -143,7 +143,7 @@ public unsafe class AtlTests
     public void WindowModuleSetsUpAndTearsDownItsLockAndAtoms()
     {
         ATL._ATL_WIN_MODULE70* m = WinModuleWithAtoms(0xC001, 0xC002);
-        ATL.lo* atoms = (ATL.lo*)((byte*)m + 32);
+        ATL.CSimpleArray* atoms = (ATL.CSimpleArray*)((byte*)m + 32);
         _RTL_CRITICAL_SECTION* lck = (_RTL_CRITICAL_SECTION*)((byte*)m + 4);
         Assert.Equal(0, Module1.AtlWinModuleInit(m));
         Assert.Equal(0, *(int*)((byte*)m + 28));
@@ -161,16 +161,16 @@ public unsafe class AtlTests
         m->cbSize = 40;
         Assert.Equal((InvalidArg, InvalidArg), (Module1.AtlWinModuleInit(m), Module1.AtlWinModuleTerm(m, null)));
         Assert.Equal((InvalidArg, InvalidArg), (Module1.AtlWinModuleInit(null), Module1.AtlWinModuleTerm(null, null)));
-        Assert.Equal(1, Module1.GetSize((ATL.lo*)((byte*)m + 32)));
+        Assert.Equal(1, Module1.GetSize((ATL.CSimpleArray*)((byte*)m + 32)));
         m->cbSize = 0;
         Assert.Equal(0, Module1.AtlWinModuleTerm(m, null));
-        Assert.Equal(1, Module1.GetSize((ATL.lo*)((byte*)m + 32)));
+        Assert.Equal(1, Module1.GetSize((ATL.CSimpleArray*)((byte*)m + 32)));
     }
 
     [Fact]
     public void AtomIndexOutOfRangeRaises()
     {
-        ATL.lo* atoms = (ATL.lo*)((byte*)WinModuleWithAtoms(0xC001, 0xC002) + 32);
+        ATL.CSimpleArray* atoms = (ATL.CSimpleArray*)((byte*)WinModuleWithAtoms(0xC001, 0xC002) + 32);
         foreach (int n in new[] { -1, 2 })
         {
             StructuredException e = Assert.Throws<StructuredException>(() => { Module1.GetAt(atoms, n); });
@@ -184,7 +184,7 @@ public unsafe class AtlTests
     public void ModuleSetUpAndStringManager()
     {
         Module1.InitAtlModule();
-        Assert.True(Module1.drt);
+        Assert.True(Module1.AtlModuleInitialized);
         Assert.True(Module1.GetModuleInstance(Module1.AtlBaseModule) == Module1.AfxFindResourceHandle(0, 0));
         ATL.IAtlStringMgr* manager = Module1.GetStringManager();
         ATL.CStringData* nil = Module1.GetNilString((ATL.CAtlStringMgr*)manager);
@@ -198,15 +198,15 @@ public unsafe class AtlTests
     public void CountedPointersCountTheirReferences()
     {
         IUnknown* u = Module1.NewUnknown(), v = Module1.NewUnknown();
-        ATL.im a = default, pu = new ATL.im { p = (int)u }, pv = new ATL.im { p = (int)v };
+        ATL.CComPtr2 a = default, pu = new ATL.CComPtr2 { p = (int)u }, pv = new ATL.CComPtr2 { p = (int)v };
         Module1.Assign(&a, &pu);
-        ATL.io c = default, cu = new ATL.io { p = (int)u };
+        ATL.CComQIPtr c = default, cu = new ATL.CComQIPtr { p = (int)u };
         Module1.Assign(&c, &cu);
-        jz e, eu = new jz { p = (int)u };
+        CComPtr3 e, eu = new CComPtr3 { p = (int)u };
         Module1.CopyConstruct(&e, &eu);
         Assert.Equal(((int)u, (int)u, (int)u, 4), (a.p, c.p, e.p, u->m_cRef));
-        Module1.Destruct((ki*)&e);
-        Module1.Release((ATL.ip*)&c);
+        Module1.Destruct((CComPtrBase3*)&e);
+        Module1.Release((ATL.CComPtr*)&c);
         Assert.Equal((0, 2), (c.p, u->m_cRef));
         Module1.Assign(&a, &pv);
         Assert.Equal((1, 2), (u->m_cRef, v->m_cRef));

@@ -99,7 +99,7 @@ public unsafe class DialogTests
     static void IntoField(byte* f, char kind, string v)
     {
         if (kind == 'd') *(double*)f = double.Parse(v, CultureInfo.InvariantCulture);
-        else if (kind == 's') Module1.gwq((ATL.cm*)f, Module1.NewAnsiString(v));
+        else if (kind == 's') Module1.gwq((ATL.CStringT*)f, Module1.NewAnsiString(v));
         else *(int*)f = int.Parse(v);
     }
 
@@ -249,7 +249,7 @@ public unsafe class DialogTests
     public void ExpiryMessageShowsTheInformationIconAndItsText()
     {
         CExpiry_msg* dlg = Module1.Construct(New<CExpiry_msg>());
-        Module1.gwq((ATL.cm*)((byte*)dlg + 172), Module1.NewAnsiString("31 days"));
+        Module1.gwq((ATL.CStringT*)((byte*)dlg + 172), Module1.NewAnsiString("31 days"));
         Open(dlg);
         Assert.Equal((int)Module1.LoadIconA(null, (sbyte*)32516), Control(dlg, 1118).Icon);
         Assert.Equal("31 days", Control(dlg, 1119).Text);

@@ -18,9 +18,9 @@ public unsafe class ModelTests
 
         // A survey point and its line links; a copy takes the links and shares the name.
         CSokutenZokusei* pt = New<CSokutenZokusei>(), copy = New<CSokutenZokusei>();
-        Module1.gvx((ATL.cm*)Slot(pt, 24));
-        Module1.gvx((ATL.cm*)Slot(copy, 24));
-        Module1.gwq((ATL.cm*)Slot(pt, 24), Module1.NewAnsiString("P7"));
+        Module1.gvx((ATL.CStringT*)Slot(pt, 24));
+        Module1.gvx((ATL.CStringT*)Slot(copy, 24));
+        Module1.gwq((ATL.CStringT*)Slot(pt, 24), Module1.NewAnsiString("P7"));
         Module1.ClearLines(pt);
         Module1.SetPosition(pt, 1.5, 2.5);
         Module1.AddLine(pt, 11);
@@ -49,9 +49,9 @@ public unsafe class ModelTests
 
         // A block's attribute copy (Copy) takes its fields and shares the name.
         CBlockZokusei* bz = New<CBlockZokusei>(), bc = New<CBlockZokusei>();
-        Module1.gvx((ATL.cm*)Slot(bz, 20));
-        Module1.gvx((ATL.cm*)Slot(bc, 20));
-        Module1.gwq((ATL.cm*)Slot(bz, 20), Module1.NewAnsiString("B1"));
+        Module1.gvx((ATL.CStringT*)Slot(bz, 20));
+        Module1.gvx((ATL.CStringT*)Slot(bc, 20));
+        Module1.gwq((ATL.CStringT*)Slot(bz, 20), Module1.NewAnsiString("B1"));
         Module1.SetPosition3(bz, 5, 6); Module1.SetFlag(bz, 1); Module1.SetNS_no(bz, 2); Module1.SetDepth(bz, 3.5);
         Module1.Copy(bc, bz);
         Assert.Equal(new[] { 6, 1, 2, 3.5 }, new[] { *Field(bc, 88), Module1.GetFlag(bc), Module1.GetNS_no(bc), Module1.GetDepth(bc) });
@@ -123,7 +123,7 @@ public unsafe class ModelTests
             p.x = i;
             Module1.AddPoint(pl, &p);
         }
-        fa* points = (fa*)((nint)pl + 4);
+        CPointDList* points = (CPointDList*)((nint)pl + 4);
         __POSITION* pos = Module1.GetHeadPosition(pl), back = Module1.GetTailPosition(pl);
         double[] walked = new double[6];
         for (int i = 0; i < 3; i++)
@@ -157,7 +157,7 @@ public unsafe class ModelTests
     public void EmptyListsRefuseHeadTailAndWalk()
     {
         CPolyLine* pl = New<CPolyLine>();
-        fa* points = (fa*)((nint)pl + 4);
+        CPointDList* points = (CPointDList*)((nint)pl + 4);
         Assert.Throws<CInvalidArgException>(() => Module1.GetHead(points));
         Assert.Throws<CInvalidArgException>(() => Module1.GetTail(points));
         CAveArea* area = &Document()->averkid;
