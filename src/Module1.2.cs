@@ -631,7 +631,7 @@ partial class Module1
         *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
         // The field at word 5 is copied through its own copy routine rather than word by word.
-        gwq((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
+        Assign((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
         Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
         Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
         Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
@@ -653,7 +653,7 @@ partial class Module1
         *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
         *(int*)((nint)a + 3 * 4) = *(int*)((nint)source + 3 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
-        gwq((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
+        Assign((ATL.CStringT*)((nint)a + 5 * 4), (ATL.CStringT*)((nint)source + 5 * 4));
         Assign((CPointD*)((nint)a + 6 * 4), (CPointD*)((nint)source + 6 * 4));
         Assign((CPointD*)((nint)a + 12 * 4), (CPointD*)((nint)source + 12 * 4));
         Assign((CPointD*)((nint)a + 18 * 4), (CPointD*)((nint)source + 18 * 4));
@@ -850,9 +850,9 @@ partial class Module1
         // A non-zero result means the archive is saving; otherwise the value is read back into the
         // field.
         if (IsStoring(archive) != 0)
-            foq(archive, *(double*)((nint)a + 8 * 4));
+            Write(archive, *(double*)((nint)a + 8 * 4));
         else
-            fop(archive, (double*)((nint)a + 8 * 4));
+            Read(archive, (double*)((nint)a + 8 * 4));
     }
 
     /// <summary>
@@ -1178,12 +1178,12 @@ partial class Module1
         if (IsStoring(archive) != 0)
         {
             WriteInt(archive, *(int*)((nint)a + 1 * 4));
-            foq(archive, *(double*)((nint)a + 2 * 4));
+            Write(archive, *(double*)((nint)a + 2 * 4));
         }
         else
         {
             ReadInt(archive, (int*)((nint)a + 1 * 4));
-            fop(archive, (double*)((nint)a + 2 * 4));
+            Read(archive, (double*)((nint)a + 2 * 4));
             // Rejects a negative count, and one so large that count * 48 bytes would not fit in 32
             // bits; 4294967295 / 48 = 89478485 points at most.
             if (*(int*)((nint)a + 1 * 4) < 0 || *(int*)((nint)a + 1 * 4) > (int)(4294967295u / (12u * 4u)))

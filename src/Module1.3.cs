@@ -588,7 +588,7 @@ internal partial class Module1
 
     internal static unsafe void Destruct(CPolyLineListBase* @this)
     {
-        gxy((CObList*)@this);
+        RemoveAll((CObList*)@this);
     }
 
     internal static unsafe void Serialize(CAveArea* @this, CArchive* archive, uint ver)
@@ -707,7 +707,7 @@ internal partial class Module1
 
     internal static unsafe __POSITION* AddTail(CPolyLineList* @this, CPolyLine* newElement)
     {
-        __POSITION* result = gxu((CObList*)@this, (CObject*)newElement);
+        __POSITION* result = AddTail((CObList*)@this, (CObject*)newElement);
         return result;
     }
 
@@ -887,7 +887,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void EnsureRead(CArchive* @this, void* lpBuf, uint nCount)
     {
-        if (gyc(@this, lpBuf, nCount) != nCount)
+        if (Read(@this, lpBuf, nCount) != nCount)
         {
             AfxThrowArchiveException(3, 0);
         }
@@ -924,7 +924,7 @@ internal partial class Module1
                 }
 
                 uint chunk = limited;
-                gyb(ar, ptr, chunk * 24u);
+                Write(ar, ptr, chunk * 24u);
                 remaining -= chunk;
                 ptr = (CPointD*)((nint)ptr + (int)(chunk * 24u));
             }
@@ -976,13 +976,13 @@ internal partial class Module1
 
     internal static unsafe CArchive* ReadInt(CArchive* @this, int* i)
     {
-        CArchive* result = fop(@this, i);
+        CArchive* result = Read(@this, i);
         return result;
     }
 
     internal static unsafe CArchive* WriteInt(CArchive* @this, int i)
     {
-        CArchive* result = foq(@this, i);
+        CArchive* result = Write(@this, i);
 
         return result;
     }
@@ -1033,12 +1033,12 @@ internal partial class Module1
 
     internal static unsafe void Destruct(CKaku_Idou* @this)
     {
-        gws((CDialog*)@this);
+        Destruct((CDialog*)@this);
     }
 
     internal static unsafe void Destruct(Suisin* @this)
     {
-        gws((CDialog*)@this);
+        Destruct((CDialog*)@this);
     }
 
     /// <summary>
@@ -1362,14 +1362,14 @@ internal partial class Module1
     internal static unsafe int ExitInstance(CHRB_WINApp* @this)
     {
         end_logout(ProtectType);
-        int result = gyq((CWinApp*)@this);
+        int result = ExitInstance((CWinApp*)@this);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IsNotEqual(ATL.CStringT* str1, sbyte* psz2)
     {
-        int compared = gxo(str1, psz2);
+        int compared = Compare(str1, psz2);
         bool result = compared != 0;
 
         return result;
@@ -1486,7 +1486,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetBaseClass_CHRB_WINDoc()
     {
-        CRuntimeClass* result = gzs();
+        CRuntimeClass* result = classCDocument();
         return result;
     }
 
@@ -1501,7 +1501,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void SetPathName(CHRB_WINDoc* @this, sbyte* lpszPathName, int bAddToMRU)
     {
-        gwq((ATL.CStringT*)((nint)@this + 2144), lpszPathName);
-        gzo((CDocument*)@this, lpszPathName, bAddToMRU);
+        Assign((ATL.CStringT*)((nint)@this + 2144), lpszPathName);
+        SetPathName((CDocument*)@this, lpszPathName, bAddToMRU);
     }
 }

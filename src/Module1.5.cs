@@ -10,7 +10,7 @@ static partial class Module1
         a->AL = A_0->AL;
         // The CString at offset 32 is copied through its own Assign rather than by plain assignment;
         // the CVkanji Destruct releases it through the CString Destruct.
-        gwq((ATL.CStringT*)((nint)a + 32), (ATL.CStringT*)((nint)A_0 + 32));
+        Assign((ATL.CStringT*)((nint)a + 32), (ATL.CStringT*)((nint)A_0 + 32));
         a->ZAL = A_0->ZAL;
         a->ILIN = A_0->ILIN;
         a->ILNO = A_0->ILNO;
@@ -37,7 +37,7 @@ static partial class Module1
         }
     }
     public static unsafe CGdiObject* SelectObject(CDC* a, CGdiObject* pObject) {
-        CGdiObject* b = hax(a->m_hDC, GetSafeHandle(pObject));
+        CGdiObject* b = SelectGdiObject(a->m_hDC, GetSafeHandle(pObject));
         return b;
     }
     public static unsafe int Ellipse(CDC* a, int x1, int y1, int x2, int y2) {
@@ -858,13 +858,13 @@ static partial class Module1
 
     public static unsafe CBitmap* SelectObject(CDC* a, CBitmap* pBitmap)
     {
-        CBitmap* returnValue = (CBitmap*)hax(a->m_hDC, GetSafeHandle(&pBitmap->CGdiObject));
+        CBitmap* returnValue = (CBitmap*)SelectGdiObject(a->m_hDC, GetSafeHandle(&pBitmap->CGdiObject));
         return returnValue;
     }
 
     public static unsafe int CreateCompatibleBitmap(CBitmap* a, CDC* pDC, int nWidth, int nHeight)
     {
-        int returnValue = gvv((CGdiObject*)a, (void*)CreateCompatibleBitmap(pDC->m_hDC, nWidth, nHeight));
+        int returnValue = Attach((CGdiObject*)a, (void*)CreateCompatibleBitmap(pDC->m_hDC, nWidth, nHeight));
         return returnValue;
     }
 
@@ -887,7 +887,7 @@ static partial class Module1
     }
     public static unsafe int CreateCompatibleDC(CDC* a, CDC* pDC)
     {
-        int returnValue = hba(a, CreateCompatibleDC(GetSafeHdc(pDC)));
+        int returnValue = Attach(a, CreateCompatibleDC(GetSafeHdc(pDC)));
         return returnValue;
     }
     public static unsafe int Rectangle(CDC* a, tagRECT* lpRect)
@@ -912,7 +912,7 @@ static partial class Module1
 
     public static unsafe CRuntimeClass* GetMainFrameBaseClass()
     {
-        CRuntimeClass* returnValue = hbp();
+        CRuntimeClass* returnValue = classCMDIFrameWnd();
         return returnValue;
     }
 
@@ -924,13 +924,13 @@ static partial class Module1
 
     public static unsafe void Destruct(CMDIFrameWnd* a)
     {
-        gwd(&a->baseclass_0);
+        Destruct(&a->baseclass_0);
     }
 
     public static unsafe int PreCreateWindow(CMainFrame* a, tagCREATESTRUCTA* cs)
     {
         int returnValue;
-        if (hbd(&a->baseclass_0, cs) == 0)
+        if (PreCreateWindow(&a->baseclass_0, cs) == 0)
         {
             returnValue = 0;
         }
@@ -1238,7 +1238,7 @@ static partial class Module1
 
     public static unsafe void Destruct(CVkanji* a)
     {
-        gwa((ATL.CStringT*)((nint)a + 32));
+        Destruct((ATL.CStringT*)((nint)a + 32));
     }
 
     public static unsafe CJun* Construct(CJun* a)

@@ -62,7 +62,7 @@ internal partial class Module1
 
         CHRB_WINDoc* doc = (CHRB_WINDoc*)NewObject(sizeof(CHRB_WINDoc));
         ConstructDocument((CDocument*)doc);
-        gvx((ATL.CStringT*)((nint)doc + 2144));
+        Construct((ATL.CStringT*)((nint)doc + 2144));
         Construct(&doc->averkid);
 
         CChildFrame* child = (CChildFrame*)NewObject(sizeof(CChildFrame));
@@ -200,62 +200,62 @@ internal partial class Module1
     // The runtime classes that ReadObject creates and loads objects by.
     internal static unsafe CRuntimeClass* classCPointD()
     {
-        return RuntimeClass("CPointD", sizeof(CPointD), 1u, gyk(), (o, ar, v) => Serialize((CPointD*)o, ar, v));
+        return RuntimeClass("CPointD", sizeof(CPointD), 1u, classCObject(), (o, ar, v) => Serialize((CPointD*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCHrb_Inf()
     {
-        return RuntimeClass("CHrb_Inf", sizeof(CHrb_Inf), 1u, gyk(), null);
+        return RuntimeClass("CHrb_Inf", sizeof(CHrb_Inf), 1u, classCObject(), null);
     }
 
     internal static unsafe CRuntimeClass* classCCalArea()
     {
-        return RuntimeClass("CCalArea", sizeof(CCalArea), 1u, gyk(), null);
+        return RuntimeClass("CCalArea", sizeof(CCalArea), 1u, classCObject(), null);
     }
 
     internal static unsafe CRuntimeClass* classCCalValue()
     {
-        return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, gyk(), (o, ar, v) => Serialize((CCalValue*)o, ar, v));
+        return RuntimeClass("CCalValue", sizeof(CCalValue), 1u, classCObject(), (o, ar, v) => Serialize((CCalValue*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCAveArea()
     {
-        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, gyk(), (o, ar, v) => Serialize((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
+        return RuntimeClass("CAveArea", sizeof(CAveArea), 1u, classCObject(), (o, ar, v) => Serialize((CAveArea*)o, ar, v), o => Construct((CAveArea*)o));
     }
 
     internal static unsafe CRuntimeClass* classCDigitalMap()
     {
-        return RuntimeClass("CDigitalMap", sizeof(CDigitalMap), 1u, gyk(), null);
+        return RuntimeClass("CDigitalMap", sizeof(CDigitalMap), 1u, classCObject(), null);
     }
 
     internal static unsafe CRuntimeClass* classCContPoint()
     {
-        return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, gyk(), (o, ar, v) => Serialize((CContPoint*)o, ar, v));
+        return RuntimeClass("CContPoint", sizeof(CContPoint), 1u, classCObject(), (o, ar, v) => Serialize((CContPoint*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCContPolyLine()
     {
-        return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, gyk(), (o, ar, v) => Serialize((CContPolyLine*)o, ar, v));
+        return RuntimeClass("CContPolyLine", sizeof(CContPolyLine), 1u, classCObject(), (o, ar, v) => Serialize((CContPolyLine*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCContGroup()
     {
-        return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, gyk(), (o, ar, v) => Serialize((CContGroup*)o, ar, v));
+        return RuntimeClass("CContGroup", sizeof(CContGroup), 1u, classCObject(), (o, ar, v) => Serialize((CContGroup*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCContPara()
     {
-        return RuntimeClass("CContPara", sizeof(CContPara), 1u, gyk(), null);
+        return RuntimeClass("CContPara", sizeof(CContPara), 1u, classCObject(), null);
     }
 
     internal static unsafe CRuntimeClass* classCTriLineZokusei()
     {
-        return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, gyk(), (o, ar, v) => Serialize((CTriLineZokusei*)o, ar, v));
+        return RuntimeClass("CTriLineZokusei", sizeof(CTriLineZokusei), 1u, classCObject(), (o, ar, v) => Serialize((CTriLineZokusei*)o, ar, v));
     }
 
     internal static unsafe CRuntimeClass* classCTriLine()
     {
-        return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, gyk(), (o, ar, v) => Serialize((CTriLine*)o, ar, v));
+        return RuntimeClass("CTriLine", sizeof(CTriLine), 1u, classCObject(), (o, ar, v) => Serialize((CTriLine*)o, ar, v));
     }
 
     // The dialogs' constructors: the base dialog with the dialog's own DoDataExchange, and its strings.
@@ -268,7 +268,7 @@ internal partial class Module1
     internal static unsafe CCom_Tab* Construct(CCom_Tab* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CCom_Tab*)w, dx));
-        gvx((ATL.CStringT*)((nint)dlg + 680));
+        Construct((ATL.CStringT*)((nint)dlg + 680));
         return dlg;
     }
 
@@ -281,12 +281,12 @@ internal partial class Module1
     internal static unsafe CContrDlg* Construct(CContrDlg* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CContrDlg*)w, dx));
-        gvx((ATL.CStringT*)((nint)dlg + 336));
-        gvx((ATL.CStringT*)((nint)dlg + 340));
-        gvx((ATL.CStringT*)((nint)dlg + 344));
-        gvx((ATL.CStringT*)((nint)dlg + 368));
-        gvx((ATL.CStringT*)((nint)dlg + 392));
-        gvx((ATL.CStringT*)((nint)dlg + 396));
+        Construct((ATL.CStringT*)((nint)dlg + 336));
+        Construct((ATL.CStringT*)((nint)dlg + 340));
+        Construct((ATL.CStringT*)((nint)dlg + 344));
+        Construct((ATL.CStringT*)((nint)dlg + 368));
+        Construct((ATL.CStringT*)((nint)dlg + 392));
+        Construct((ATL.CStringT*)((nint)dlg + 396));
         return dlg;
     }
 
@@ -311,9 +311,9 @@ internal partial class Module1
     internal static unsafe CExpiry_msg* Construct(CExpiry_msg* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CExpiry_msg*)w, dx), d => OnInitDialog((CExpiry_msg*)d));
-        gvx((ATL.CStringT*)((nint)dlg + 172));
-        gvx((ATL.CStringT*)((nint)dlg + 176));
-        gvx((ATL.CStringT*)((nint)dlg + 180));
+        Construct((ATL.CStringT*)((nint)dlg + 172));
+        Construct((ATL.CStringT*)((nint)dlg + 176));
+        Construct((ATL.CStringT*)((nint)dlg + 180));
         return dlg;
     }
 
@@ -356,7 +356,7 @@ internal partial class Module1
     internal static unsafe CSys_Keisan* Construct(CSys_Keisan* dlg)
     {
         ConstructDialog((CDialog*)dlg, (w, dx) => DoDataExchange((CSys_Keisan*)w, dx));
-        gvx((ATL.CStringT*)((nint)dlg + 2844));
+        Construct((ATL.CStringT*)((nint)dlg + 2844));
         return dlg;
     }
 

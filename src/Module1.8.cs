@@ -372,7 +372,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void UpdateFields(CSys_Keisan* pThis)
     {
-        gwh((CWnd*)pThis, 1);
+        UpdateData((CWnd*)pThis, 1);
     }
 
     /// <summary>
@@ -380,6 +380,6 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void OnOK(CContrCfm* pThis)
     {
-        gwj((CDialog*)pThis);
+        OnOK((CDialog*)pThis);
     }
 }

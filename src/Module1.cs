@@ -111,13 +111,13 @@ internal partial class Module1
 
 	internal static unsafe int CreatePenObject(CPen* pen, int nPenStyle, int nWidth, uint crColor)
 	{
-		int result = gvv((CGdiObject*)pen, (void*)CreatePen(nPenStyle, nWidth, crColor));
+		int result = Attach((CGdiObject*)pen, (void*)CreatePen(nPenStyle, nWidth, crColor));
 		return result;
 	}
 
 	internal static unsafe int CreateFontObject(CFont* font, int nHeight, int nWidth, int nEscapement, int nOrientation, int nWeight, byte bItalic, byte bUnderline, byte cStrikeOut, byte nCharSet, byte nOutPrecision, byte nClipPrecision, byte nQuality, byte nPitchAndFamily, sbyte* lpszFacename)
 	{
-		int result = gvv((CGdiObject*)font, (void*)CreateFontA(nHeight, nWidth, nEscapement, nOrientation, nWeight, bItalic, bUnderline, cStrikeOut, nCharSet, nOutPrecision, nClipPrecision, nQuality, nPitchAndFamily, lpszFacename));
+		int result = Attach((CGdiObject*)font, (void*)CreateFontA(nHeight, nWidth, nEscapement, nOrientation, nWeight, bItalic, bUnderline, cStrikeOut, nCharSet, nOutPrecision, nClipPrecision, nQuality, nPitchAndFamily, lpszFacename));
 		return result;
 	}
 
@@ -138,7 +138,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetChildFrameBaseClass()
 	{
-		CRuntimeClass* pResult = gwf();
+		CRuntimeClass* pResult = classCMDIChildWnd();
 		return pResult;
 	}
 
@@ -150,13 +150,13 @@ internal partial class Module1
 
 	internal static unsafe void Destruct(CMDIChildWnd* frame)
 	{
-		gwd((CFrameWnd*)frame);
+		Destruct((CFrameWnd*)frame);
 	}
 
 	internal static unsafe int PreCreateWindow(CChildFrame* frame, tagCREATESTRUCTA* cs)
 	{
 		int result;
-		if (gwc((CMDIChildWnd*)frame, cs) == 0)
+		if (PreCreateWindow((CMDIChildWnd*)frame, cs) == 0)
 		{
 			result = 0;
 		}
@@ -169,7 +169,7 @@ internal partial class Module1
 
 	internal static unsafe void ActivateFrame(CChildFrame* pThis, int nCmdShow)
 	{
-		gwb((CMDIChildWnd*)pThis, nCmdShow);
+		ActivateFrame((CMDIChildWnd*)pThis, nCmdShow);
 	}
 
 	internal static unsafe int GetFrameFlag(CMDIChildWnd* frame)
@@ -249,17 +249,17 @@ internal partial class Module1
 
 	internal static unsafe void OnOK(CCom_Tab* pThis)
 	{
-		gwj((CDialog*)pThis);
+		OnOK((CDialog*)pThis);
 	}
 
 	internal static unsafe void OnCancel(CCom_Tab* pThis)
 	{
-		gwi((CDialog*)pThis);
+		OnCancel((CDialog*)pThis);
 	}
 
 	internal static unsafe int CreateDialog(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
 	{
-		int result = epi(dialog, (ushort)nIDTemplate, pParentWnd);
+		int result = Create(dialog, (ushort)nIDTemplate, pParentWnd);
 		return result;
 	}
 
@@ -481,7 +481,7 @@ internal partial class Module1
 
 	internal static unsafe void Destruct(CData_tani* pThis)
 	{
-		gws((CDialog*)pThis);
+		Destruct((CDialog*)pThis);
 	}
 
 	internal static unsafe void DoDataExchange(CData_tani* dlg, CDataExchange* pDX)
@@ -516,7 +516,7 @@ internal partial class Module1
 
 	internal static unsafe void Destruct(CDialog_Test* pThis)
 	{
-		gws((CDialog*)pThis);
+		Destruct((CDialog*)pThis);
 	}
 
 	internal static unsafe void DoDataExchange(CDialog_Test* dlg, CDataExchange* pDX)
@@ -535,12 +535,12 @@ internal partial class Module1
 
 	internal static unsafe void OnOK(CDialog_Test* pThis)
 	{
-		gwj((CDialog*)pThis);
+		OnOK((CDialog*)pThis);
 	}
 
 	internal static unsafe void OnCancel(CDialog_Test* pThis)
 	{
-		gwi((CDialog*)pThis);
+		OnCancel((CDialog*)pThis);
 	}
 
 	internal static unsafe void DoDataExchange(CExpiry_msg* dlg, CDataExchange* pDX)
@@ -563,9 +563,9 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int OnInitDialog(CExpiry_msg* dlg)
 	{
-		gwk((CDialog*)dlg);
+		OnInitDialog((CDialog*)dlg);
 		// 32516 is the stock information icon (IDI_ASTERISK).
-		SetIcon((CStatic*)gxf((CWnd*)dlg, 1118), LoadIconA(null, (sbyte*)32516));
+		SetIcon((CStatic*)GetDlgItem((CWnd*)dlg, 1118), LoadIconA(null, (sbyte*)32516));
 		// Returning 1 lets Windows put focus on the first control.
 		int result = 1;
 		return result;
@@ -624,7 +624,7 @@ internal partial class Module1
 
 	internal static unsafe void Destruct(CWait* pThis)
 	{
-		gws((CDialog*)pThis);
+		Destruct((CDialog*)pThis);
 	}
 
 	/// <summary>
@@ -653,7 +653,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool IsEqual(CStringT* str1, sbyte* psz2)
 	{
-		bool result = gxo(str1, psz2) == 0;
+		bool result = Compare(str1, psz2) == 0;
 		return result;
 	}
 
@@ -665,7 +665,7 @@ internal partial class Module1
 
 	internal static unsafe int CreateSolidBrushObject(CBrush* brush, uint crColor)
 	{
-		int result = gvv((CGdiObject*)brush, (void*)CreateSolidBrush(crColor));
+		int result = Attach((CGdiObject*)brush, (void*)CreateSolidBrush(crColor));
 		return result;
 	}
 
@@ -677,7 +677,7 @@ internal partial class Module1
 
 	internal static unsafe int CreateHatchBrushObject(CBrush* brush, int nIndex, uint crColor)
 	{
-		int result = gvv((CGdiObject*)brush, (void*)CreateHatchBrush(nIndex, crColor));
+		int result = Attach((CGdiObject*)brush, (void*)CreateHatchBrush(nIndex, crColor));
 		return result;
 	}
 
@@ -689,7 +689,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetPointDBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
@@ -698,157 +698,157 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CPointD** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCPointD());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCPointD());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetHrbInfBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CHrb_Inf** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCHrb_Inf());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCHrb_Inf());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetCalAreaBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CCalArea** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCCalArea());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCCalArea());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetCalValueBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CCalValue** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCCalValue());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCCalValue());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetAveAreaBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CAveArea** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCAveArea());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCAveArea());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetDigitalMapBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CDigitalMap** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCDigitalMap());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCDigitalMap());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetContPointBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPoint** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPoint());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCContPoint());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetContPolyLineBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPolyLine** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPolyLine());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCContPolyLine());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetContGroupBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContGroup** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContGroup());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCContGroup());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetContParaBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CContPara** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCContPara());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCContPara());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetTriLineZokuseiBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CTriLineZokusei** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCTriLineZokusei());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCTriLineZokusei());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe CRuntimeClass* GetTriLineBaseClass()
 	{
-		CRuntimeClass* pResult = gyk();
+		CRuntimeClass* pResult = classCObject();
 		return pResult;
 	}
 
 	internal static unsafe CArchive* ReadObject(CArchive* ar, CTriLine** pOb)
 	{
-		*(int*)pOb = (int)gyj(ar, (CRuntimeClass*)classCTriLine());
+		*(int*)pOb = (int)ReadObject(ar, (CRuntimeClass*)classCTriLine());
 		CArchive* pResult = ar;
 		return pResult;
 	}
 
 	internal static unsafe void Destruct(CGamen* screen)
 	{
-		gvt((CWnd*)screen);
+		Destruct((CWnd*)screen);
 	}
 
 	/// <summary>
@@ -954,11 +954,11 @@ internal partial class Module1
 		// the other fills the fields in place.
 		if (IsStoring(archive) != 0)
 		{
-			foq(foq(archive, *(double*)((byte*)point + 8)), *(double*)((byte*)point + 16));
+			Write(Write(archive, *(double*)((byte*)point + 8)), *(double*)((byte*)point + 16));
 		}
 		else
 		{
-			fop(fop(archive, (double*)((byte*)point + 8)), (double*)((byte*)point + 16));
+			Read(Read(archive, (double*)((byte*)point + 8)), (double*)((byte*)point + 16));
 		}
 	}
 
@@ -1043,13 +1043,13 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Copy does the same field-by-field copy. The point part, then the member at 24 through gwq,
+	/// Copy does the same field-by-field copy. The point part, then the member at 24 through Assign,
 	/// then point number, mark, all eight slots and the count, so unused -1 slots carry over.
 	/// </summary>
 	internal static unsafe CSokutenZokusei* Assign(CSokutenZokusei* attr, CSokutenZokusei* other)
 	{
 		Assign((CPointD*)attr, (CPointD*)other);
-		gwq((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
+		Assign((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
 		*(int*)((byte*)attr + 28) = *(int*)((byte*)other + 28);
 		*(int*)((byte*)attr + 32) = *(int*)((byte*)other + 32);
 		for (uint i = 0u; i < 8u; i = i + 1u)
@@ -1063,7 +1063,7 @@ internal partial class Module1
 	internal static unsafe CSokutenZokusei* Copy(CSokutenZokusei* attr, CSokutenZokusei* other)
 	{
 		Assign((CPointD*)attr, (CPointD*)other);
-		gwq((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
+		Assign((CStringT*)((byte*)attr + 24), (CStringT*)((byte*)other + 24));
 		*(int*)((byte*)attr + 28) = *(int*)((byte*)other + 28);
 		*(int*)((byte*)attr + 32) = *(int*)((byte*)other + 32);
 		for (uint i = 0u; i < 8u; i = i + 1u)

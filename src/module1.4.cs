@@ -3,8 +3,8 @@ using System;
 unsafe partial class Module1
 {
 	internal static unsafe CArchive* WriteCString(CArchive* a, ATL.CStringT* str)  {
-	   AfxWriteStringLength(a, (uint)gwo((ATL.CSimpleStringT*)str), 0);
-	   gyb(a, (void*)gvz((ATL.CSimpleStringT*)str), (uint)gwo((ATL.CSimpleStringT*)str));
+	   AfxWriteStringLength(a, (uint)GetLength((ATL.CSimpleStringT*)str), 0);
+	   Write(a, (void*)GetString((ATL.CSimpleStringT*)str), (uint)GetLength((ATL.CSimpleStringT*)str));
 	   return a;
 	}
 	internal static ATL.CTempBufferW* Construct(ATL.CTempBufferW* a, uint nElements)  {
@@ -111,12 +111,12 @@ unsafe partial class Module1
 	   if ((sbyte *)a->_m_pstr != a->szBuffer)
 	      FreeHeap(a);
 	}
-	internal static CArchive* fop(CArchive *a, uint *u)  {
-	   return fop(a, (int*)u);
+	internal static CArchive* Read(CArchive *a, uint *u)  {
+	   return Read(a, (int*)u);
 	}
 
 	internal static CRuntimeClass* GetViewBaseClass()  {
-	   CRuntimeClass *runtimeClass = han();
+	   CRuntimeClass *runtimeClass = classCScrollView();
 	   return runtimeClass;
 	}
 
@@ -126,7 +126,7 @@ unsafe partial class Module1
 	}
 
 	internal static int PreCreateWindow(CHRB_WINView *a, tagCREATESTRUCTA *cs)  {
-	   return hak((CView*)a, cs);
+	   return PreCreateWindow((CView*)a, cs);
 	}
 	internal static void OnBeginPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
 	internal static void OnEndPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
@@ -230,7 +230,7 @@ unsafe partial class Module1
 	   SetCurrentSet(a, 0);
 	}
 	internal static void Destruct(zahyou_jiku *a)  {
-	   gws((CDialog*)a);
+	   Destruct((CDialog*)a);
 	}
 	internal static void fxq(CHRB_WINView *a)  {
 	   *(int*)(a->_m_byte372 + 0) = -1;
@@ -276,7 +276,7 @@ unsafe partial class Module1
 	}
 
 	internal static void OnSize(CHRB_WINView *a, uint nType, int cx, int cy)  {
-	   gzu((CScrollView*)a, nType, cx, cy);
+	   OnSize((CScrollView*)a, nType, cx, cy);
 	   *(int*)((nint)a + 80816) = cx;
 	   *(int*)((nint)a + 80820) = cy;
 	}
@@ -452,16 +452,13 @@ unsafe partial class Module1
 	   *(int*)((nint)a + 40404) = -1;
 	}
 	internal static int OnSetCursor(CWnd *a, CWnd *pWnd, uint nHitTest, uint message)  {
-	   return had(a);
+	   return Default(a);
 	}
 
 	internal static HICON__* LoadCursor(CWinApp *a, uint nIDResource)  {
 	   HICON__ *icon;
 	   icon = LoadCursorW(AfxFindResourceHandle((ushort)nIDResource, 12), (ushort)nIDResource);
 	   return icon;
-	}
-	internal static sbyte* strchr(sbyte *_String, int _Ch)  {
-	   return hdb(_String, _Ch);
 	}
 	internal static int Width(CRect *a)  {
 	   return a->_mfield8 - a->_mfield0;
@@ -473,10 +470,10 @@ unsafe partial class Module1
 	   return PatBlt(a->_m_byte4, x, y, nWidth, nHeight, dwRop);
 	}
 	internal static void gad(CWnd *a, uint nFlags, CPoint point)  {
-	   had(a);
+	   Default(a);
 	}
 	internal static CWaitCursor* Construct(CWaitCursor *a)  {
-	   hah((CCmdTarget*)AfxGetApp());
+	   BeginWaitCursor((CCmdTarget*)AfxGetApp());
 	   return a;
 	}
 	internal static CSize* Construct(CSize *a, int initCX, int initCY)  {
@@ -494,13 +491,13 @@ unsafe partial class Module1
 	   return a->_mfield12;
 	}
 	internal static void gas(CWnd *a, uint nFlags, CPoint point)  {
-	   had(a);
+	   Default(a);
 	}
 	internal static void gat(CWnd *a, uint nFlags, CPoint point)  {
-	   had(a);
+	   Default(a);
 	}
 	internal static void gau(CWnd *a, uint nFlags, CPoint point)  {
-	   had(a);
+	   Default(a);
 	}
 	internal static int Data_Dvt(sbyte *wk, double *dat, int *idt)  {
 	   int len = (int)strlen(wk);

@@ -51,7 +51,7 @@ internal partial class Module1
     internal static unsafe bool IsEqual(ATL.CStringT* str1, ATL.CStringT* str2)
     {
         // The strings are equal only when the comparison returns exactly zero.
-        bool equal = gxo(str1, gvz((ATL.CSimpleStringT*)str2)) == 0;
+        bool equal = Compare(str1, GetString((ATL.CSimpleStringT*)str2)) == 0;
         return equal;
     }
 
@@ -149,8 +149,8 @@ internal partial class Module1
 
     internal static unsafe void OnDestroy(CSen_settei* pThis)
     {
-        gwg((CWnd*)pThis);
-        hbu((CImageList*)((nint)pThis + 172));
+        OnDestroy((CWnd*)pThis);
+        DeleteImageList((CImageList*)((nint)pThis + 172));
     }
 
     internal static unsafe _IMAGELIST* GetSafeHandle(CImageList* pThis)
@@ -172,8 +172,8 @@ internal partial class Module1
 
     internal static unsafe CImageList* SetImageList(CComboBoxEx* pThis, CImageList* pImageList)
     {
-        // The image list is sent as its raw handle. hbw wraps the handle that comes back.
-        CImageList* previous = hbw(SendMessage((HWND__*)*(int*)((nint)pThis + 32), 1026u, 0u, (int)GetSafeHandle(pImageList)));
+        // The image list is sent as its raw handle. ImageListFromHandle wraps the handle that comes back.
+        CImageList* previous = ImageListFromHandle(SendMessage((HWND__*)*(int*)((nint)pThis + 32), 1026u, 0u, (int)GetSafeHandle(pImageList)));
         return previous;
     }
 
@@ -189,7 +189,7 @@ internal partial class Module1
     {
         // The module that holds the bitmap resource is looked up first, then the bitmap is loaded
         // from it.
-        int result = gvv((CGdiObject*)pThis, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
+        int result = Attach((CGdiObject*)pThis, (void*)LoadBitmapW(AfxFindResourceHandle((ushort)nIDResource, 2), (ushort)nIDResource));
         return result;
     }
 
@@ -246,9 +246,9 @@ internal partial class Module1
     internal static unsafe int Init(ATL.CComCriticalSection* pThis)
     {
         int hr = 0;
-        // hbz returns zero on failure. GetLastError is read right away, before any other call can
+        // InitializeCriticalSectionEx returns zero on failure. GetLastError is read right away, before any other call can
         // overwrite the last error.
-        if (hbz((_RTL_CRITICAL_SECTION*)pThis, 0u, 0u) == 0)
+        if (InitializeCriticalSectionEx((_RTL_CRITICAL_SECTION*)pThis, 0u, 0u) == 0)
         {
             hr = HRESULT_FROM_WIN32(GetLastError());
         }
@@ -405,7 +405,7 @@ internal partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe CArchive* CopyConstruct(CArchive* pThis, CArchive* arSrc)
     {
-        gvx((ATL.CStringT*)((nint)pThis + 20));
+        Construct((ATL.CStringT*)((nint)pThis + 20));
         return pThis;
     }
 
@@ -927,12 +927,12 @@ internal partial class Module1
 
     internal static unsafe void gra(CSys_Keisan* pThis)
     {
-        gwh((CWnd*)pThis, 1);
+        UpdateData((CWnd*)pThis, 1);
     }
 
     internal static unsafe void grb(CSys_Keisan* pThis)
     {
-        gwh((CWnd*)pThis, 1);
+        UpdateData((CWnd*)pThis, 1);
     }
 
     internal static unsafe void OnClose(CSys_Keisan* pThis)
@@ -955,10 +955,10 @@ internal partial class Module1
 
     internal static unsafe void SelectWholeText(CSys_Keisan* pThis)
     {
-        if (gwh((CWnd*)pThis, 1) != 0)
+        if (UpdateData((CWnd*)pThis, 1) != 0)
         {
             // The range 0 to -1 selects the whole text of the control bound at offset 1736. It
-            // runs only when gwh returns nonzero.
+            // runs only when UpdateData returns nonzero.
             SetSel((CEdit*)((nint)pThis + 1736), 0, -1, 0);
         }
     }
@@ -975,6 +975,6 @@ internal partial class Module1
 
     internal static unsafe void OnClose(CWnd* pThis)
     {
-        had(pThis);
+        Default(pThis);
     }
 }

@@ -136,7 +136,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>strchr: the first c in s, the terminating zero included, or null.</summary>
-    internal static sbyte* hdb(sbyte* s, int c)
+    internal static sbyte* strchr(sbyte* s, int c)
     {
         for (; ; s++)
         {

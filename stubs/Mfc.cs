@@ -89,7 +89,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>ExitInstance: the wParam of the last message is the exit code.</summary>
-    internal static int gyq(CWinApp* app) => (int)app->m_msgCur.wParam;
+    internal static int ExitInstance(CWinApp* app) => (int)app->m_msgCur.wParam;
 
     /// <summary>The resources are the program's own module's.</summary>
     internal static HINSTANCE__* AfxFindResourceHandle(ushort id, int type) => (HINSTANCE__*)AfxGetModuleState();
@@ -100,7 +100,7 @@ internal static unsafe partial class Module1
     internal static void AfxThrowArchiveException(int cause, int fileName) => throw new CArchiveException(cause);
 
     /// <summary>BeginWaitCursor: the hourglass (IDC_WAIT) becomes the cursor.</summary>
-    internal static void hah(CCmdTarget* target) => SetCursor(LoadCursorW(null, 32514));
+    internal static void BeginWaitCursor(CCmdTarget* target) => SetCursor(LoadCursorW(null, 32514));
 
     // ---- CString
 
@@ -116,7 +116,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CString(): the empty string, sharing the manager's nil data.</summary>
-    internal static ATL.CStringT* gvx(ATL.CStringT* str)
+    internal static ATL.CStringT* Construct(ATL.CStringT* str)
     {
         AfxGetStringManager();
         str->m_pszData = (int)GetNilString(stringManager) + 16;
@@ -133,14 +133,14 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~CString().</summary>
-    internal static void gwa(ATL.CStringT* str)
+    internal static void Destruct(ATL.CStringT* str)
     {
         ReleaseStringData(str->m_pszData);
         str->m_pszData = 0;
     }
 
     /// <summary>operator=(const char*): the characters are copied into new data.</summary>
-    internal static ATL.CStringT* gwq(ATL.CStringT* str, sbyte* psz)
+    internal static ATL.CStringT* Assign(ATL.CStringT* str, sbyte* psz)
     {
         int length = psz == null ? 0 : (int)strlen(psz);
         ATL.CStringData* data = (ATL.CStringData*)malloc((uint)(16 + length + 1));
@@ -160,7 +160,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>operator=(const CString&amp;): the data is shared and counted.</summary>
-    internal static ATL.CStringT* gwq(ATL.CStringT* str, ATL.CStringT* src)
+    internal static ATL.CStringT* Assign(ATL.CStringT* str, ATL.CStringT* src)
     {
         if (str->m_pszData != src->m_pszData)
         {
@@ -172,7 +172,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Compare: below, equal to or above zero as strcmp.</summary>
-    internal static int gxo(ATL.CStringT* str, sbyte* psz)
+    internal static int Compare(ATL.CStringT* str, sbyte* psz)
     {
         byte* a = (byte*)str->m_pszData;
         byte* b = (byte*)psz;
@@ -184,9 +184,9 @@ internal static unsafe partial class Module1
         return *a - *b;
     }
 
-    internal static int gwo(ATL.CSimpleStringT* str) => ((ATL.CStringData*)(str->m_pszData - 16))->nDataLength;
+    internal static int GetLength(ATL.CSimpleStringT* str) => ((ATL.CStringData*)(str->m_pszData - 16))->nDataLength;
 
-    internal static sbyte* gvz(ATL.CSimpleStringT* str) => (sbyte*)str->m_pszData;
+    internal static sbyte* GetString(ATL.CSimpleStringT* str) => (sbyte*)str->m_pszData;
 
     // ---- CArchive over a byte stream
 
@@ -194,7 +194,7 @@ internal static unsafe partial class Module1
     internal static CArchive* ArchiveOpen(CArchive* ar, Stream stream, int mode)
     {
         memset(ar, 0, (uint)sizeof(CArchive));
-        gvx(&ar->m_strFileName);
+        Construct(&ar->m_strFileName);
         ar->m_nMode = mode;
         ar->m_pStream = GCHandle.ToIntPtr(GCHandle.Alloc(stream));
         return ar;
@@ -204,13 +204,13 @@ internal static unsafe partial class Module1
     {
         GCHandle.FromIntPtr(ar->m_pStream).Free();
         ar->m_pStream = IntPtr.Zero;
-        gwa(&ar->m_strFileName);
+        Destruct(&ar->m_strFileName);
     }
 
     private static Stream ArchiveStream(CArchive* ar) => (Stream)GCHandle.FromIntPtr(ar->m_pStream).Target;
 
     /// <summary>Write: only a storing archive writes.</summary>
-    internal static void gyb(CArchive* ar, void* buffer, uint count)
+    internal static void Write(CArchive* ar, void* buffer, uint count)
     {
         if (IsLoading(ar) != 0)
         {
@@ -222,7 +222,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Read: as many bytes as the stream still holds, up to count.</summary>
-    internal static uint gyc(CArchive* ar, void* buffer, uint count)
+    internal static uint Read(CArchive* ar, void* buffer, uint count)
     {
         if (IsStoring(ar) != 0)
         {
@@ -238,27 +238,27 @@ internal static unsafe partial class Module1
         return (uint)total;
     }
 
-    internal static CArchive* fop(CArchive* ar, int* i)
+    internal static CArchive* Read(CArchive* ar, int* i)
     {
         EnsureRead(ar, i, 4u);
         return ar;
     }
 
-    internal static CArchive* fop(CArchive* ar, double* d)
+    internal static CArchive* Read(CArchive* ar, double* d)
     {
         EnsureRead(ar, d, 8u);
         return ar;
     }
 
-    internal static CArchive* foq(CArchive* ar, int i)
+    internal static CArchive* Write(CArchive* ar, int i)
     {
-        gyb(ar, &i, 4u);
+        Write(ar, &i, 4u);
         return ar;
     }
 
-    internal static CArchive* foq(CArchive* ar, double d)
+    internal static CArchive* Write(CArchive* ar, double d)
     {
-        gyb(ar, &d, 8u);
+        Write(ar, &d, 8u);
         return ar;
     }
 
@@ -269,25 +269,25 @@ internal static unsafe partial class Module1
         ushort word = 0xFFFE;
         if (bUnicode != 0)
         {
-            gyb(ar, &escape, 1u);
-            gyb(ar, &word, 2u);
+            Write(ar, &escape, 1u);
+            Write(ar, &word, 2u);
         }
         if (length < 255u)
         {
             byte b = (byte)length;
-            gyb(ar, &b, 1u);
+            Write(ar, &b, 1u);
             return;
         }
-        gyb(ar, &escape, 1u);
+        Write(ar, &escape, 1u);
         if (length < 0xFFFEu)
         {
             word = (ushort)length;
-            gyb(ar, &word, 2u);
+            Write(ar, &word, 2u);
             return;
         }
         word = 0xFFFF;
-        gyb(ar, &word, 2u);
-        gyb(ar, &length, 4u);
+        Write(ar, &word, 2u);
+        Write(ar, &length, 4u);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ internal static unsafe partial class Module1
     /// length and the name of a registered class, which must be the requested class or derive from
     /// it. An object of that class is then created and loaded through its Serialize.
     /// </summary>
-    internal static CObject* gyj(CArchive* ar, CRuntimeClass* requested)
+    internal static CObject* ReadObject(CArchive* ar, CRuntimeClass* requested)
     {
         ushort tag, schema, length;
         EnsureRead(ar, &tag, 2u);
@@ -367,11 +367,11 @@ internal static unsafe partial class Module1
         runtimeClasses[AnsiString((sbyte*)cls->m_lpszClassName)] = (int)cls;
     }
 
-    internal static CRuntimeClass* gyk() => RuntimeClass("CObject", sizeof(CObject), 0xFFFF, null, null);
-    internal static CRuntimeClass* gwf() => RuntimeClass("CMDIChildWnd", sizeof(CMDIChildWnd), 0xFFFF, gyk(), null);
-    internal static CRuntimeClass* gzs() => RuntimeClass("CDocument", sizeof(CDocument), 0xFFFF, gyk(), null);
-    internal static CRuntimeClass* han() => RuntimeClass("CScrollView", sizeof(CScrollView), 0xFFFF, gyk(), null);
-    internal static CRuntimeClass* hbp() => RuntimeClass("CMDIFrameWnd", sizeof(CMDIFrameWnd), 0xFFFF, gyk(), null);
+    internal static CRuntimeClass* classCObject() => RuntimeClass("CObject", sizeof(CObject), 0xFFFF, null, null);
+    internal static CRuntimeClass* classCMDIChildWnd() => RuntimeClass("CMDIChildWnd", sizeof(CMDIChildWnd), 0xFFFF, classCObject(), null);
+    internal static CRuntimeClass* classCDocument() => RuntimeClass("CDocument", sizeof(CDocument), 0xFFFF, classCObject(), null);
+    internal static CRuntimeClass* classCScrollView() => RuntimeClass("CScrollView", sizeof(CScrollView), 0xFFFF, classCObject(), null);
+    internal static CRuntimeClass* classCMDIFrameWnd() => RuntimeClass("CMDIFrameWnd", sizeof(CMDIFrameWnd), 0xFFFF, classCObject(), null);
 
     /// <summary>The message map of a class, made once; its base map is the named base class's. No entries are routed here.</summary>
     internal static AFX_MSGMAP* MessageMap(string className, string baseClassName)
@@ -389,7 +389,7 @@ internal static unsafe partial class Module1
     // ---- CObList
 
     /// <summary>AddTail: a new node at the tail holding the element; its position is returned.</summary>
-    internal static __POSITION* gxu(CObList* list, CObject* element)
+    internal static __POSITION* AddTail(CObList* list, CObject* element)
     {
         CObList.CNode* node = (CObList.CNode*)NewObject(sizeof(CObList.CNode));
         node->data = (int)element;
@@ -402,7 +402,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>RemoveAll: the nodes are freed; the elements are not.</summary>
-    internal static void gxy(CObList* list)
+    internal static void RemoveAll(CObList* list)
     {
         for (int node = list->m_pNodeHead; node != 0;)
         {
@@ -464,19 +464,19 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~CWnd().</summary>
-    internal static void gvt(CWnd* wnd) => DestroyWindow(wnd);
+    internal static void Destruct(CWnd* wnd) => DestroyWindow(wnd);
 
     /// <summary>Default: DefWindowProc answers 0 to the messages the program passes on.</summary>
-    internal static int had(CWnd* wnd) => 0;
+    internal static int Default(CWnd* wnd) => 0;
 
     /// <summary>OnDestroy.</summary>
-    internal static void gwg(CWnd* wnd) => had(wnd);
+    internal static void OnDestroy(CWnd* wnd) => Default(wnd);
 
     /// <summary>
     /// GetDlgItem. There are no dialog templates here, so a control that the template would hold
     /// is made the first time it is asked for.
     /// </summary>
-    internal static CWnd* gxf(CWnd* wnd, int id) => FromHandle(DialogItem(wnd->m_hWnd, id));
+    internal static CWnd* GetDlgItem(CWnd* wnd, int id) => FromHandle(DialogItem(wnd->m_hWnd, id));
 
     private static int DialogItem(int hDlg, int id)
     {
@@ -490,12 +490,12 @@ internal static unsafe partial class Module1
     internal static CDialog* ConstructDialog(CDialog* dialog, DataExchangeProc doDataExchange, InitDialogProc onInitDialog = null)
     {
         dialog->baseclass_0.vtable = dialogVirtuals.Count;
-        dialogVirtuals.Add(new DialogVirtuals { DoDataExchange = doDataExchange, OnInitDialog = onInitDialog ?? gwk });
+        dialogVirtuals.Add(new DialogVirtuals { DoDataExchange = doDataExchange, OnInitDialog = onInitDialog ?? OnInitDialog });
         return dialog;
     }
 
     /// <summary>Create: the dialog's window is made and its OnInitDialog runs.</summary>
-    internal static int epi(CDialog* dialog, ushort templateId, CWnd* parent)
+    internal static int Create(CDialog* dialog, ushort templateId, CWnd* parent)
     {
         CreateEx((CWnd*)dialog, parent, 0);
         dialogVirtuals[dialog->baseclass_0.vtable].OnInitDialog(dialog);
@@ -503,23 +503,23 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>OnInitDialog: the fields go into the controls.</summary>
-    internal static int gwk(CDialog* dialog)
+    internal static int OnInitDialog(CDialog* dialog)
     {
-        gwh((CWnd*)dialog, 0);
+        UpdateData((CWnd*)dialog, 0);
         return 1;
     }
 
     /// <summary>OnOK: the controls are taken into the fields; when they pass, the dialog ends with IDOK.</summary>
-    internal static void gwj(CDialog* dialog)
+    internal static void OnOK(CDialog* dialog)
     {
-        if (gwh((CWnd*)dialog, 1) != 0)
+        if (UpdateData((CWnd*)dialog, 1) != 0)
         {
             EndDialog(dialog, 1);
         }
     }
 
     /// <summary>OnCancel: the dialog ends with IDCANCEL.</summary>
-    internal static void gwi(CDialog* dialog) => EndDialog(dialog, 2);
+    internal static void OnCancel(CDialog* dialog) => EndDialog(dialog, 2);
 
     internal static void EndDialog(CDialog* dialog, int result)
     {
@@ -528,10 +528,10 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~CDialog().</summary>
-    internal static void gws(CDialog* dialog) => gvt((CWnd*)dialog);
+    internal static void Destruct(CDialog* dialog) => Destruct((CWnd*)dialog);
 
     /// <summary>UpdateData: runs the dialog's own DoDataExchange; 0 when a value was refused.</summary>
-    internal static int gwh(CWnd* wnd, int bSaveAndValidate)
+    internal static int UpdateData(CWnd* wnd, int bSaveAndValidate)
     {
         CDataExchange dx = new CDataExchange { m_bSaveAndValidate = bSaveAndValidate, m_pDlgWnd = (int)wnd };
         try
@@ -611,11 +611,11 @@ internal static unsafe partial class Module1
         Win32Window control = ExchangeControl(pDX, id);
         if (pDX->m_bSaveAndValidate == 0)
         {
-            control.Text = AnsiString(gvz((ATL.CSimpleStringT*)value));
+            control.Text = AnsiString(GetString((ATL.CSimpleStringT*)value));
             return;
         }
         sbyte* text = NewAnsiString(control.Text);
-        gwq(value, text);
+        Assign(value, text);
         delete(text);
     }
 
@@ -676,24 +676,24 @@ internal static unsafe partial class Module1
     // ---- frames, views and documents
 
     /// <summary>CMDIFrameWnd::PreCreateWindow.</summary>
-    internal static int hbd(CMDIFrameWnd* frame, tagCREATESTRUCTA* cs) => 1;
+    internal static int PreCreateWindow(CMDIFrameWnd* frame, tagCREATESTRUCTA* cs) => 1;
 
     /// <summary>CMDIChildWnd::PreCreateWindow: the frame is a child window (WS_CHILD).</summary>
-    internal static int gwc(CMDIChildWnd* frame, tagCREATESTRUCTA* cs)
+    internal static int PreCreateWindow(CMDIChildWnd* frame, tagCREATESTRUCTA* cs)
     {
         cs->style |= 0x40000000;
         return 1;
     }
 
     /// <summary>CView::PreCreateWindow: the view clips its siblings (WS_CLIPSIBLINGS).</summary>
-    internal static int hak(CView* view, tagCREATESTRUCTA* cs)
+    internal static int PreCreateWindow(CView* view, tagCREATESTRUCTA* cs)
     {
         cs->style |= 0x04000000;
         return 1;
     }
 
     /// <summary>CMDIChildWnd::ActivateFrame: the frame is shown as asked.</summary>
-    internal static void gwb(CMDIChildWnd* frame, int nCmdShow)
+    internal static void ActivateFrame(CMDIChildWnd* frame, int nCmdShow)
     {
         Win32Window window = FindWindow(((CWnd*)frame)->m_hWnd);
         if (window != null)
@@ -703,10 +703,10 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>~CFrameWnd().</summary>
-    internal static void gwd(CFrameWnd* frame) => gvt((CWnd*)frame);
+    internal static void Destruct(CFrameWnd* frame) => Destruct((CWnd*)frame);
 
     /// <summary>CScrollView::OnSize: the client area takes the new size.</summary>
-    internal static void gzu(CScrollView* view, uint nType, int cx, int cy)
+    internal static void OnSize(CScrollView* view, uint nType, int cx, int cy)
     {
         Win32Window window = FindWindow(((CWnd*)view)->m_hWnd);
         if (window != null)
@@ -719,24 +719,24 @@ internal static unsafe partial class Module1
     /// <summary>CDocument's constructor.</summary>
     internal static CDocument* ConstructDocument(CDocument* doc)
     {
-        gvx(&doc->m_strTitle);
-        gvx(&doc->m_strPathName);
+        Construct(&doc->m_strTitle);
+        Construct(&doc->m_strPathName);
         return doc;
     }
 
     /// <summary>SetPathName: the path, and the file's name as the title.</summary>
-    internal static void gzo(CDocument* doc, sbyte* path, int bAddToMRU)
+    internal static void SetPathName(CDocument* doc, sbyte* path, int bAddToMRU)
     {
-        gwq(&doc->m_strPathName, path);
+        Assign(&doc->m_strPathName, path);
         sbyte* title = NewAnsiString(Path.GetFileName(AnsiString(path).Replace('\\', '/')));
-        gwq(&doc->m_strTitle, title);
+        Assign(&doc->m_strTitle, title);
         delete(title);
     }
 
     // ---- GDI object wrappers
 
     /// <summary>CGdiObject::Attach.</summary>
-    internal static int gvv(CGdiObject* obj, void* hObject)
+    internal static int Attach(CGdiObject* obj, void* hObject)
     {
         if (hObject == null)
         {
@@ -747,7 +747,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CDC::Attach.</summary>
-    internal static int hba(CDC* dc, HDC__* hDC)
+    internal static int Attach(CDC* dc, HDC__* hDC)
     {
         if (hDC == null)
         {
@@ -758,7 +758,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>SelectObject: the object it replaces, in a temporary wrapper, or null.</summary>
-    internal static CGdiObject* hax(int hDC, void* hObject)
+    internal static CGdiObject* SelectGdiObject(int hDC, void* hObject)
     {
         int previous = SelectObject(hDC, (int)hObject);
         if (previous == 0)
@@ -771,7 +771,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CImageList::DeleteImageList.</summary>
-    internal static int hbu(CImageList* list)
+    internal static int DeleteImageList(CImageList* list)
     {
         int deleted = list->m_hImageList == 0 ? 0 : ImageList_Destroy(list->m_hImageList);
         list->m_hImageList = 0;
@@ -779,7 +779,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>CImageList::FromHandle: a temporary wrapper, or null for no list.</summary>
-    internal static CImageList* hbw(int hImageList)
+    internal static CImageList* ImageListFromHandle(int hImageList)
     {
         if (hImageList == 0)
         {

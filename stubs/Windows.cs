@@ -283,7 +283,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>InitializeCriticalSectionEx.</summary>
-    internal static int hbz(_RTL_CRITICAL_SECTION* cs, uint spinCount, uint flags) => InitializeCriticalSectionAndSpinCount(cs, spinCount);
+    internal static int InitializeCriticalSectionEx(_RTL_CRITICAL_SECTION* cs, uint spinCount, uint flags) => InitializeCriticalSectionAndSpinCount(cs, spinCount);
 
     internal static void EnterCriticalSection(_RTL_CRITICAL_SECTION* cs)
     {

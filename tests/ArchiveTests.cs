@@ -80,8 +80,8 @@ public unsafe class ArchiveTests
         pair[1].y = 8;
         Module1.SerializeElements(ar, pair, 2);
         ATL.CStringT text;
-        Module1.gvx(&text);
-        Module1.gwq(&text, Module1.NewAnsiString("abc"));
+        Module1.Construct(&text);
+        Module1.Assign(&text, Module1.NewAnsiString("abc"));
         Module1.WriteCString(ar, &text);
         Module1.ArchiveClose(ar);
 
@@ -96,7 +96,7 @@ public unsafe class ArchiveTests
         CPointD* pair2 = (CPointD*)Module1.NewObject(2 * 24);
         Module1.SerializeElements(ar, pair2, 2);
         byte* chars = stackalloc byte[5];
-        Assert.Equal(4u, Module1.gyc(ar, chars, 5));
+        Assert.Equal(4u, Module1.Read(ar, chars, 5));
         Assert.Equal(new double[] { 1.25, -2.5, 3, 4, 5, 7, 8 },
             new[] { pd2->x, pd2->y, *Field(v2, 16), *Field(v2, 24), Module1.GetValue(v2, 0), pair2[0].x, pair2[1].y });
         Assert.Equal(Fields(g), Fields(g2));
@@ -134,8 +134,8 @@ public unsafe class ArchiveTests
             MemoryStream stored = new MemoryStream();
             CArchive* ar = Open(stored, 0);
             ushort* tag = stackalloc ushort[] { 0xFFFF, 1, (ushort)name.Length };
-            Module1.gyb(ar, tag, 6);
-            Module1.gyb(ar, Module1.NewAnsiString(name), (uint)name.Length);
+            Module1.Write(ar, tag, 6);
+            Module1.Write(ar, Module1.NewAnsiString(name), (uint)name.Length);
             IntPtr obj = (IntPtr)Module1.NewObject(cls->m_nObjectSize);
             if (name == "CAveArea") Module1.Construct((CAveArea*)obj);
             c.store(obj, (IntPtr)ar);
@@ -160,8 +160,8 @@ public unsafe class ArchiveTests
         CTriLineZokusei* e = Module1.GetData(line);
         Module1.SetStart(e, 1); Module1.SetEnd(e, 2); Module1.SetStart(e + 1, 3); Module1.SetEnd(e + 1, 4); Module1.SetIndexX(e + 1, 5);
         ushort* tag = stackalloc ushort[] { 0xFFFF, 1, 8 };
-        Module1.gyb(ar, tag, 6);
-        Module1.gyb(ar, Module1.NewAnsiString("CTriLine"), 8);
+        Module1.Write(ar, tag, 6);
+        Module1.Write(ar, Module1.NewAnsiString("CTriLine"), 8);
         Module1.Serialize(line, ar, 1);
         Module1.ArchiveClose(ar);
 

@@ -52,7 +52,7 @@ public unsafe class DialogTests
 
     static byte* Open(void* dlg)
     {
-        Assert.Equal(1, Module1.epi((CDialog*)dlg, 0, MainFrame()));
+        Assert.Equal(1, Module1.Create((CDialog*)dlg, 0, MainFrame()));
         return (byte*)dlg;
     }
 
@@ -99,7 +99,7 @@ public unsafe class DialogTests
     static void IntoField(byte* f, char kind, string v)
     {
         if (kind == 'd') *(double*)f = double.Parse(v, CultureInfo.InvariantCulture);
-        else if (kind == 's') Module1.gwq((ATL.CStringT*)f, Module1.NewAnsiString(v));
+        else if (kind == 's') Module1.Assign((ATL.CStringT*)f, Module1.NewAnsiString(v));
         else *(int*)f = int.Parse(v);
     }
 
@@ -130,14 +130,14 @@ public unsafe class DialogTests
                     if (kind[k] == 'x') Control(dlg, id[k]).Items.AddRange(new[] { "a", "b", "c" });
                     IntoControl(dlg, kind[k], id[k], Value(kind[k], k, 0));
                 }
-                Assert.True(Module1.gwh((CWnd*)dlg, 1) == 1, fields);
+                Assert.True(Module1.UpdateData((CWnd*)dlg, 1) == 1, fields);
                 for (int k = 0; k < e.Length; k++)
                 {
                     if (kind[k] == 'w') continue;
                     Assert.Equal(e[k] + " " + Value(kind[k], k, 0), e[k] + " " + OfField(dlg + at[k], kind[k]));
                     IntoField(dlg + at[k], kind[k], Value(kind[k], k, 1));
                 }
-                Assert.True(Module1.gwh((CWnd*)dlg, 0) == 1, fields);
+                Assert.True(Module1.UpdateData((CWnd*)dlg, 0) == 1, fields);
                 for (int k = 0; k < e.Length; k++)
                 {
                     if (kind[k] == 'w') continue;
@@ -150,10 +150,10 @@ public unsafe class DialogTests
                     foreach (string bad in new[] { "-" + (kind[k] == 'd' ? "0.5" : "1"), kind[k] == 'd' ? max + step : (int.Parse(max) + 1).ToString() })
                     {
                         IntoControl(dlg, kind[k], id[k], bad);
-                        Assert.True(Module1.gwh((CWnd*)dlg, 1) == 0, e[k] + " took " + bad);
+                        Assert.True(Module1.UpdateData((CWnd*)dlg, 1) == 0, e[k] + " took " + bad);
                     }
                     IntoControl(dlg, kind[k], id[k], max);
-                    Assert.True(Module1.gwh((CWnd*)dlg, 1) == 1, e[k] + " refused " + max);
+                    Assert.True(Module1.UpdateData((CWnd*)dlg, 1) == 1, e[k] + " refused " + max);
                 }
             }
         });
@@ -249,7 +249,7 @@ public unsafe class DialogTests
     public void ExpiryMessageShowsTheInformationIconAndItsText()
     {
         CExpiry_msg* dlg = Module1.Construct(New<CExpiry_msg>());
-        Module1.gwq((ATL.CStringT*)((byte*)dlg + 172), Module1.NewAnsiString("31 days"));
+        Module1.Assign((ATL.CStringT*)((byte*)dlg + 172), Module1.NewAnsiString("31 days"));
         Open(dlg);
         Assert.Equal((int)Module1.LoadIconA(null, (sbyte*)32516), Control(dlg, 1118).Icon);
         Assert.Equal("31 days", Control(dlg, 1119).Text);

@@ -18,9 +18,9 @@ public unsafe class ModelTests
 
         // A survey point and its line links; a copy takes the links and shares the name.
         CSokutenZokusei* pt = New<CSokutenZokusei>(), copy = New<CSokutenZokusei>();
-        Module1.gvx((ATL.CStringT*)Slot(pt, 24));
-        Module1.gvx((ATL.CStringT*)Slot(copy, 24));
-        Module1.gwq((ATL.CStringT*)Slot(pt, 24), Module1.NewAnsiString("P7"));
+        Module1.Construct((ATL.CStringT*)Slot(pt, 24));
+        Module1.Construct((ATL.CStringT*)Slot(copy, 24));
+        Module1.Assign((ATL.CStringT*)Slot(pt, 24), Module1.NewAnsiString("P7"));
         Module1.ClearLines(pt);
         Module1.SetPosition(pt, 1.5, 2.5);
         Module1.AddLine(pt, 11);
@@ -49,9 +49,9 @@ public unsafe class ModelTests
 
         // A block's attribute copy (Copy) takes its fields and shares the name.
         CBlockZokusei* bz = New<CBlockZokusei>(), bc = New<CBlockZokusei>();
-        Module1.gvx((ATL.CStringT*)Slot(bz, 20));
-        Module1.gvx((ATL.CStringT*)Slot(bc, 20));
-        Module1.gwq((ATL.CStringT*)Slot(bz, 20), Module1.NewAnsiString("B1"));
+        Module1.Construct((ATL.CStringT*)Slot(bz, 20));
+        Module1.Construct((ATL.CStringT*)Slot(bc, 20));
+        Module1.Assign((ATL.CStringT*)Slot(bz, 20), Module1.NewAnsiString("B1"));
         Module1.SetPosition3(bz, 5, 6); Module1.SetFlag(bz, 1); Module1.SetNS_no(bz, 2); Module1.SetDepth(bz, 3.5);
         Module1.Copy(bc, bz);
         Assert.Equal(new[] { 6, 1, 2, 3.5 }, new[] { *Field(bc, 88), Module1.GetFlag(bc), Module1.GetNS_no(bc), Module1.GetDepth(bc) });
