@@ -8,7 +8,6 @@ partial class Module1
     /// </summary>
     internal static unsafe CLineZokusei* Copy(CLineZokusei* a, CLineZokusei* source)
     {
-        CLineZokusei* functionReturnValue = default;
         Assign((CPointD*)a, (CPointD*)source);
         Assign((CPointD*)((nint)a + 24), (CPointD*)((nint)source + 24));
         *(int*)((nint)a + 48) = *(int*)((nint)source + 48);
@@ -23,30 +22,23 @@ partial class Module1
         *(double*)((nint)a + 88) = *(double*)((nint)source + 88);
         *(double*)((nint)a + 96) = *(double*)((nint)source + 96);
         *(int*)((nint)a + 104) = *(int*)((nint)source + 104);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     internal static unsafe int GetPointNo(CLine* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe int ezn(CLine* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 1 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 1 * 4);
     }
 
     internal static unsafe bool SetPointNo(CLine* a, int pn)
     {
-        bool functionReturnValue = default;
         *(int*)a = pn;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -61,140 +53,104 @@ partial class Module1
 
     internal static unsafe bool SetPosition1(CLineZokusei* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 8) = x;
         *(double*)((nint)a + 16) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPosition2(CLineZokusei* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 32) = x;
         *(double*)((nint)a + 40) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPointNo1(CLineZokusei* a, int pn)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 48) = pn;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPointNo2(CLineZokusei* a, int pn)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 52) = pn;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPointNo3(CLineZokusei* a, int pn)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 72) = pn;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetLs(CLineZokusei* a, int ls)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 76) = ls;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetTbl(CLineZokusei* a, int tbl)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 80) = tbl;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetRf(CLineZokusei* a, double rf)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 88) = rf;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetKt(CLineZokusei* a, double kt)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 96) = kt;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetFlag(CLineZokusei* a, int fl)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 104) = fl;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetPointNo1(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 48);
-        return functionReturnValue;
+        return *(int*)((nint)a + 48);
     }
 
     internal static unsafe int GetPointNo2(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 52);
-        return functionReturnValue;
+        return *(int*)((nint)a + 52);
     }
 
     internal static unsafe int GetPointNo3(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 72);
-        return functionReturnValue;
+        return *(int*)((nint)a + 72);
     }
 
     internal static unsafe int GetFlag(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 104);
-        return functionReturnValue;
+        return *(int*)((nint)a + 104);
     }
 
     internal static unsafe int GetLs(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 76);
-        return functionReturnValue;
+        return *(int*)((nint)a + 76);
     }
 
     internal static unsafe int GetTbl(CLineZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 80);
-        return functionReturnValue;
+        return *(int*)((nint)a + 80);
     }
 
     internal static unsafe double GetRf(CLineZokusei* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 88);
-        return functionReturnValue;
+        return *(double*)((nint)a + 88);
     }
 
     internal static unsafe double GetKt(CLineZokusei* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 96);
-        return functionReturnValue;
+        return *(double*)((nint)a + 96);
     }
 
     /// <summary>
@@ -202,41 +158,31 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlock_Sima* Construct(CBlock_Sima* a)
     {
-        CBlock_Sima* functionReturnValue = default;
         *(int*)a = 0;
         *(int*)((nint)a + 1 * 4) = -1;
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     internal static unsafe int GetBlockNo(CBlock_Sima* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe int GetNodeNo(CBlock_Sima* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 1 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 1 * 4);
     }
 
     internal static unsafe bool SetBlockNo(CBlock_Sima* a, int bno)
     {
-        bool functionReturnValue = default;
         *(int*)a = bno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetNodeNo(CBlock_Sima* a, int nno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 4) = nno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -249,17 +195,13 @@ partial class Module1
 
     internal static unsafe int GetCount(CBlock_Sm* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetCount(CBlock_Sm* a, int cnt)
     {
-        bool functionReturnValue = default;
         *(int*)a = cnt;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -268,13 +210,11 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlock_Riku* Construct(CBlock_Riku* a)
     {
-        CBlock_Riku* functionReturnValue = default;
         *(int*)a = 0;
         *(int*)((nint)a + 2 * 4) = 0;
         *(int*)((nint)a + 4 * 4) = 0;
         *(int*)((nint)a + 5 * 4) = -1;
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -283,77 +223,57 @@ partial class Module1
     /// </summary>
     internal static unsafe bool FreeBuffer1(CBlock_Riku* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool FreeBuffer2(CBlock_Riku* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 3 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetBlockNo(CBlock_Riku* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 4 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 4 * 4);
     }
 
     internal static unsafe int GetNodeNo(CBlock_Riku* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 5 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 5 * 4);
     }
 
     internal static unsafe int GetCount1(CBlock_Riku* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe int GetCount2(CBlock_Riku* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 2 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 2 * 4);
     }
 
     internal static unsafe bool SetBlockNo(CBlock_Riku* a, int bno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 4 * 4) = bno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetNodeNo(CBlock_Riku* a, int nno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 5 * 4) = nno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetCount(CBlock_Rk* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetCount(CBlock_Rk* a, int cnt)
     {
-        bool functionReturnValue = default;
         *(int*)a = cnt;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -362,72 +282,54 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlock_Mizu* Construct(CBlock_Mizu* a)
     {
-        CBlock_Mizu* functionReturnValue = default;
         *(int*)a = 0;
         *(int*)((nint)a + 2 * 4) = 0;
         *(int*)((nint)a + 3 * 4) = -1;
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     internal static unsafe bool FreeBuffer(CBlock_Mizu* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetBlockNo(CBlock_Mizu* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 2 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 2 * 4);
     }
 
     internal static unsafe int GetNodeNo(CBlock_Mizu* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 3 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 3 * 4);
     }
 
     internal static unsafe int GetCount(CBlock_Mizu* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetBlockNo(CBlock_Mizu* a, int bno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 2 * 4) = bno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetNodeNo(CBlock_Mizu* a, int nno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 3 * 4) = nno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetCount(CBlock_Mz* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetCount(CBlock_Mz* a, int cnt)
     {
-        bool functionReturnValue = default;
         *(int*)a = cnt;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -436,12 +338,10 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlock_Mesh* Construct(CBlock_Mesh* a)
     {
-        CBlock_Mesh* functionReturnValue = default;
         *(int*)a = 0;
         *(int*)((nint)a + 3 * 4) = 0;
         *(int*)((nint)a + 4 * 4) = -1;
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -449,173 +349,129 @@ partial class Module1
     /// </summary>
     internal static unsafe bool FreeBuffers(CBlock_Mesh* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
         Free((void*)*(int*)((nint)a + 2 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetBlockNo(CBlock_Mesh* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 3 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 3 * 4);
     }
 
     internal static unsafe int GetNodeNo(CBlock_Mesh* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 4 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 4 * 4);
     }
 
     internal static unsafe int GetCount(CBlock_Mesh* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetBlockNo(CBlock_Mesh* a, int bno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 3 * 4) = bno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetNodeNo(CBlock_Mesh* a, int nno)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 4 * 4) = nno;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int GetCount(CBlock_Ms* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe bool SetCount(CBlock_Ms* a, int cnt)
     {
-        bool functionReturnValue = default;
         *(int*)a = cnt;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool FreeBuffer1(CBlockZokusei* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 1 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool FreeBuffer2(CBlockZokusei* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 2 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool FreeBuffer3(CBlockZokusei* a)
     {
-        bool functionReturnValue = default;
         Free((void*)*(int*)((nint)a + 4 * 4));
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPosition1(CBlockZokusei* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 8 * 4) = x;
         *(double*)((nint)a + 10 * 4) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPosition2(CBlockZokusei* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 14 * 4) = x;
         *(double*)((nint)a + 16 * 4) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPosition3(CBlockZokusei* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 20 * 4) = x;
         *(double*)((nint)a + 22 * 4) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetFlag(CBlockZokusei* a, int flag)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 24 * 4) = flag;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetNS_no(CBlockZokusei* a, int NS_no)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 25 * 4) = NS_no;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetDepth(CBlockZokusei* a, double dep)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 26 * 4) = dep;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe int fdl(CBlockZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     internal static unsafe int fdm(CBlockZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 3 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 3 * 4);
     }
 
     internal static unsafe int GetFlag(CBlockZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 24 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 24 * 4);
     }
 
     internal static unsafe int GetNS_no(CBlockZokusei* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 25 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 25 * 4);
     }
 
     internal static unsafe double GetDepth(CBlockZokusei* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 26 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 26 * 4);
     }
 
     /// <summary>
@@ -624,7 +480,6 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlockZokusei* Assign(CBlockZokusei* a, CBlockZokusei* source)
     {
-        CBlockZokusei* functionReturnValue = default;
         *(int*)a = *(int*)source;
         *(int*)((nint)a + 1 * 4) = *(int*)((nint)source + 1 * 4);
         *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
@@ -638,8 +493,7 @@ partial class Module1
         *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
         *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
         *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -647,7 +501,6 @@ partial class Module1
     /// </summary>
     internal static unsafe CBlockZokusei* Copy(CBlockZokusei* a, CBlockZokusei* source)
     {
-        CBlockZokusei* functionReturnValue = default;
         *(int*)a = *(int*)source;
         *(int*)((nint)a + 1 * 4) = *(int*)((nint)source + 1 * 4);
         *(int*)((nint)a + 2 * 4) = *(int*)((nint)source + 2 * 4);
@@ -660,15 +513,12 @@ partial class Module1
         *(int*)((nint)a + 24 * 4) = *(int*)((nint)source + 24 * 4);
         *(int*)((nint)a + 25 * 4) = *(int*)((nint)source + 25 * 4);
         *(double*)((nint)a + 26 * 4) = *(double*)((nint)source + 26 * 4);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     internal static unsafe int feb(CBlock* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)a;
-        return functionReturnValue;
+        return *(int*)a;
     }
 
     /// <summary>
@@ -676,9 +526,7 @@ partial class Module1
     /// </summary>
     internal static unsafe bool fej(CBlock* a, CDC* pDC, int index)
     {
-        bool functionReturnValue = default;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -686,72 +534,54 @@ partial class Module1
     /// </summary>
     internal static unsafe bool fel(CBlock* a, CDC* pDC, int index)
     {
-        bool functionReturnValue = default;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe double GetPitch(CCalArea* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 14 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 14 * 4);
     }
 
     internal static unsafe int fes(CCalArea* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 16 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 16 * 4);
     }
 
     internal static unsafe int fet(CCalArea* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 17 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 17 * 4);
     }
 
     internal static unsafe bool feu(CCalArea* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 4 * 4) = x;
         *(double*)((nint)a + 6 * 4) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool fev(CCalArea* a, double x, double y)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 10 * 4) = x;
         *(double*)((nint)a + 12 * 4) = y;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool SetPitch(CCalArea* a, double pit)
     {
-        bool functionReturnValue = default;
         *(double*)((nint)a + 14 * 4) = pit;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool fex(CCalArea* a, int ms)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 16 * 4) = ms;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     internal static unsafe bool fey(CCalArea* a, int ms)
     {
-        bool functionReturnValue = default;
         *(int*)((nint)a + 17 * 4) = ms;
-        functionReturnValue = true;
-        return functionReturnValue;
+        return true;
     }
 
     /// <summary>
@@ -773,16 +603,12 @@ partial class Module1
 
     internal static unsafe int GetGridColumn(CCalValue* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 12 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 12 * 4);
     }
 
     internal static unsafe int GetGridRow(CCalValue* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 13 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 13 * 4);
     }
 
     internal static unsafe void SetPosition(CCalValue* a, double x, double y)
@@ -829,14 +655,12 @@ partial class Module1
     /// </summary>
     internal static unsafe CCalValue* Assign(CCalValue* a, CCalValue* second)
     {
-        CCalValue* functionReturnValue = default;
         Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
         *(double*)((nint)a + 8 * 4) = *(double*)((nint)second + 8 * 4);
         *(double*)((nint)a + 10 * 4) = *(double*)((nint)second + 10 * 4);
         *(int*)((nint)a + 12 * 4) = *(int*)((nint)second + 12 * 4);
         *(int*)((nint)a + 13 * 4) = *(int*)((nint)second + 13 * 4);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -937,16 +761,12 @@ partial class Module1
 
     internal static unsafe double fft(CContPara* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 2 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 2 * 4);
     }
 
     internal static unsafe double ffu(CContPara* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 4 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 4 * 4);
     }
 
     internal static unsafe double GetClrr1(CContPara* a, int sw)
@@ -1106,9 +926,7 @@ partial class Module1
 
     internal static unsafe double GetZ(CContHgtPos* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 12 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 12 * 4);
     }
 
     internal static unsafe void SetZ(CContHgtPos* a, double z)
@@ -1122,13 +940,11 @@ partial class Module1
     /// </summary>
     internal static unsafe CContPoint* Assign(CContPoint* a, CContPoint* second)
     {
-        CContPoint* functionReturnValue = default;
         Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
         *(int*)((nint)a + 8 * 4) = *(int*)((nint)second + 8 * 4);
         *(int*)((nint)a + 9 * 4) = *(int*)((nint)second + 9 * 4);
         *(int*)((nint)a + 10 * 4) = *(int*)((nint)second + 10 * 4);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -1157,12 +973,10 @@ partial class Module1
     /// </summary>
     internal static unsafe CContPolyLine* Assign(CContPolyLine* a, CContPolyLine* second)
     {
-        CContPolyLine* functionReturnValue = default;
         *(int*)((nint)a + 1 * 4) = *(int*)((nint)second + 1 * 4);
         *(double*)((nint)a + 2 * 4) = *(double*)((nint)second + 2 * 4);
         *(int*)((nint)a + 4 * 4) = *(int*)((nint)second + 4 * 4);
-        functionReturnValue = a;
-        return functionReturnValue;
+        return a;
     }
 
     /// <summary>
@@ -1211,9 +1025,7 @@ partial class Module1
 
     internal static unsafe int GetCount(CContPolyLine* a)
     {
-        int functionReturnValue = default;
-        functionReturnValue = *(int*)((nint)a + 1 * 4);
-        return functionReturnValue;
+        return *(int*)((nint)a + 1 * 4);
     }
 
     /// <summary>
@@ -1227,9 +1039,7 @@ partial class Module1
 
     internal static unsafe double GetZ(CContPolyLine* a)
     {
-        double functionReturnValue = default;
-        functionReturnValue = *(double*)((nint)a + 2 * 4);
-        return functionReturnValue;
+        return *(double*)((nint)a + 2 * 4);
     }
 
     internal static unsafe void SetZ(CContPolyLine* a, double z)
