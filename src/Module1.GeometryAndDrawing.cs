@@ -110,7 +110,7 @@ static partial class Module1
     // 左右判定
     public static unsafe int kchk_Left_Right(CPointD* a, int acnt)
     {
-        int returnValue = default;
+        int Peak_Ptr = default;
         int UpperY_Ptr;
         int LR;
 
@@ -125,28 +125,28 @@ static partial class Module1
             if ((a + UpperY_Ptr)->y < mnus)
             {
                 //上端位置二点（山）ポインタ検索
-                mnus = (a + UpperY_Ptr)->y; returnValue = UpperY_Ptr;
+                mnus = (a + UpperY_Ptr)->y; Peak_Ptr = UpperY_Ptr;
             }
         }
-        UpperY = (a + returnValue)->x; LowerY = (a + returnValue)->y;
+        UpperY = (a + Peak_Ptr)->x; LowerY = (a + Peak_Ptr)->y;
         // 山位置の角度
 
         double mno, mnq;
-        // The next vertex is read at returnValue + 1 with no wrap. When the extreme vertex is the
+        // The next vertex is read at Peak_Ptr + 1 with no wrap. When the extreme vertex is the
         // last one (acnt - 1), this reads a[acnt]. The polygon must therefore be stored closed,
         // with a[acnt] repeating a[0].
-        mno = (a + (returnValue + 1))->x;
-        mnq = (a + (returnValue + 1))->y;
+        mno = (a + (Peak_Ptr + 1))->x;
+        mnq = (a + (Peak_Ptr + 1))->y;
         // 次ポインタの角度
-        if (returnValue == 0)
+        if (Peak_Ptr == 0)
         {
             LowerY_P = (a + (acnt - 1))->x;
             LowerY_F = (a + (acnt - 1))->y;
         } // 前ポインタの角度
         else
         {
-            LowerY_P = (a + (returnValue - 1))->x;
-            LowerY_F = (a + (returnValue - 1))->y;
+            LowerY_P = (a + (Peak_Ptr - 1))->x;
+            LowerY_F = (a + (Peak_Ptr - 1))->y;
         }
 
         Angle = atan2(mnq - LowerY, mno - UpperY);
@@ -243,7 +243,7 @@ static partial class Module1
     // 左右判定
     public static unsafe int ychk_Left_Right(CPointD* a, int acnt)
     {
-        int returnValue = default;
+        int Peak_Ptr = default;
         int UpperY_Ptr;
         int LR;
 
@@ -284,18 +284,18 @@ static partial class Module1
             if (*(mp + UpperY_Ptr) < mnus)
             {
                 //上端位置二点（山）ポインタ検索
-                mnus = *(mp + UpperY_Ptr); returnValue = UpperY_Ptr;
+                mnus = *(mp + UpperY_Ptr); Peak_Ptr = UpperY_Ptr;
             }
         }
-        UpperY = (a + returnValue)->x; LowerY = *(mp + returnValue);
+        UpperY = (a + Peak_Ptr)->x; LowerY = *(mp + Peak_Ptr);
         // 山位置の角度
 
         double mno, mnq;
-        mno = (a + (returnValue + 1))->x;
-        mnq = *(mp + (returnValue + 1));
+        mno = (a + (Peak_Ptr + 1))->x;
+        mnq = *(mp + (Peak_Ptr + 1));
         // 次ポインタの角度
 
-        if (returnValue == 0)
+        if (Peak_Ptr == 0)
         {
 
             LowerY_P = (a + (acnt - 1))->x;
@@ -303,8 +303,8 @@ static partial class Module1
         } // 前ポインタの角度
         else
         {
-            LowerY_P = (a + (returnValue - 1))->x;
-            LowerY_F = *(mp + (returnValue - 1));
+            LowerY_P = (a + (Peak_Ptr - 1))->x;
+            LowerY_F = *(mp + (Peak_Ptr - 1));
         }
 
         // Freed before the angle maths, since every value needed has already been copied into
@@ -714,8 +714,7 @@ static partial class Module1
                 }
             }
         }
-        var returnValue = srch;
-        return returnValue;
+        return srch;
     }
 
     //--------------------------------
@@ -852,20 +851,17 @@ static partial class Module1
 
     public static unsafe int BitBlt(CDC* a, int x, int y, int nWidth, int nHeight, CDC* pSrcDC, int xSrc, int ySrc, uint dwRop)
     {
-        int returnValue = BitBlt(a->m_hDC, x, y, nWidth, nHeight, GetSafeHdc(pSrcDC), xSrc, ySrc, dwRop);
-        return returnValue;
+        return BitBlt(a->m_hDC, x, y, nWidth, nHeight, GetSafeHdc(pSrcDC), xSrc, ySrc, dwRop);
     }
 
     public static unsafe CBitmap* SelectObject(CDC* a, CBitmap* pBitmap)
     {
-        CBitmap* returnValue = (CBitmap*)SelectGdiObject(a->m_hDC, GetSafeHandle(&pBitmap->CGdiObject));
-        return returnValue;
+        return (CBitmap*)SelectGdiObject(a->m_hDC, GetSafeHandle(&pBitmap->CGdiObject));
     }
 
     public static unsafe int CreateCompatibleBitmap(CBitmap* a, CDC* pDC, int nWidth, int nHeight)
     {
-        int returnValue = Attach((CGdiObject*)a, (void*)CreateCompatibleBitmap(pDC->m_hDC, nWidth, nHeight));
-        return returnValue;
+        return Attach((CGdiObject*)a, (void*)CreateCompatibleBitmap(pDC->m_hDC, nWidth, nHeight));
     }
 
     public static unsafe HDC__* GetSafeHdc(CDC* a)
@@ -887,13 +883,11 @@ static partial class Module1
     }
     public static unsafe int CreateCompatibleDC(CDC* a, CDC* pDC)
     {
-        int returnValue = Attach(a, CreateCompatibleDC(GetSafeHdc(pDC)));
-        return returnValue;
+        return Attach(a, CreateCompatibleDC(GetSafeHdc(pDC)));
     }
     public static unsafe int Rectangle(CDC* a, tagRECT* lpRect)
     {
-        int returnValue = Rectangle(a->m_hDC, lpRect->left, lpRect->top, lpRect->right, lpRect->bottom);
-        return returnValue;
+        return Rectangle(a->m_hDC, lpRect->left, lpRect->top, lpRect->right, lpRect->bottom);
     }
 
     // 角度指示
@@ -906,20 +900,17 @@ static partial class Module1
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CKaku_Idou* a)
     {
-        AFX_MSGMAP* returnValue = messageMap_CKaku_Idou();
-        return returnValue;
+        return messageMap_CKaku_Idou();
     }
 
     public static unsafe CRuntimeClass* GetMainFrameBaseClass()
     {
-        CRuntimeClass* returnValue = classCMDIFrameWnd();
-        return returnValue;
+        return classCMDIFrameWnd();
     }
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CMainFrame* a)
     {
-        AFX_MSGMAP* returnValue = messageMap_CMainFrame();
-        return returnValue;
+        return messageMap_CMainFrame();
     }
 
     public static unsafe void Destruct(CMDIFrameWnd* a)
@@ -944,14 +935,12 @@ static partial class Module1
 
     public static unsafe uint GetHelpID(CFrameWnd* a)
     {
-        var returnValue = (uint)(*(int*)((nint)a + 212));
-        return returnValue;
+        return (uint)(*(int*)((nint)a + 212));
     }
 
     public static unsafe int LoadToolBar(CToolBar* a, uint nIDResource)
     {
-        var returnValue = LoadToolBar(a, (ushort)nIDResource);
-        return returnValue;
+        return LoadToolBar(a, (ushort)nIDResource);
     }
 
     public static unsafe CPointF* Construct(CPointF* a)
@@ -1343,14 +1332,12 @@ static partial class Module1
 
     public static unsafe AFX_MSGMAP* GetMessageMap(CPrgrsDlg* a)
     {
-        AFX_MSGMAP* returnValue = messageMap_CPrgrsDlg();
-        return returnValue;
+        return messageMap_CPrgrsDlg();
     }
 
     // ATL::IAtlStringMgr* GetStringManager()
     public static unsafe ATL.IAtlStringMgr* GetStringManager()
     {
-        var returnValue = AfxGetStringManager();
-        return returnValue;
+        return AfxGetStringManager();
     }
 }
