@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Jobs 2 to 5: wave maths, map and screen, plane geometry, and sort, search and read.
+// Wave maths, map and screen, plane geometry, and sort, search and read.
 public unsafe class GeometryTests
 {
     static CHRB_WINView* View()
