@@ -78,8 +78,7 @@ internal partial class Module1
 			err = Math.Abs(f / df / next);
 			len = next;
 		}
-		double result = len;
-		return result;
+		return len;
 	}
 
 	/// <summary>
@@ -105,8 +104,7 @@ internal partial class Module1
 		double t5 = Math.Pow(t, 5.0);
 		double e = Math.Exp(-z * z);
 		double erf = 1.0 - ((a1 * t1 + a2 * t2 + a3 * t3 + a4 * t4 + a5 * t5) * e);
-		double result = erf;
-		return result;
+		return erf;
 	}
 
 	internal static unsafe int CreatePenObject(CPen* pen, int nPenStyle, int nWidth, uint crColor)
@@ -132,8 +130,7 @@ internal partial class Module1
 
 	internal static unsafe void* Allocate(uint nSize)
 	{
-		void* lpAddress = @new(nSize);
-		return lpAddress;
+		return @new(nSize);
 	}
 
 	internal static unsafe CRuntimeClass* GetChildFrameBaseClass()
@@ -276,8 +273,7 @@ internal partial class Module1
 	{
 		// A null wrapper yields a null handle instead of a read.
 		long hwndRet = (wnd == null) ? 0L : (long)(*(int*)((byte*)wnd + 32));
-		HWND__* result = (HWND__*)((nint)hwndRet);
-		return result;
+		return (HWND__*)((nint)hwndRet);
 	}
 
 	internal static unsafe int ShowMessage(CWnd* wnd, sbyte* lpszText, sbyte* lpszCaption, uint nType)
@@ -318,11 +314,11 @@ internal partial class Module1
 	/// </summary>
 	internal static int HRESULT_FROM_WIN32(uint x)
 	{
-		uint tmp;
+		uint hresult;
 		unchecked
 		{
-			if ((int)x <= 0) tmp = x; else tmp = (x & 0xffffu) | (7u << 16) | 2147483648u;
-			return (int)tmp;
+			if ((int)x <= 0) hresult = x; else hresult = (x & 0xffffu) | (7u << 16) | 2147483648u;
+			return (int)hresult;
 		}
 	}
 
@@ -378,8 +374,7 @@ internal partial class Module1
 
 	internal static unsafe int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
 	{
-		int ret = SendMessageA(hWnd, Msg, wParam, lParam);
-		return ret;
+		return SendMessageA(hWnd, Msg, wParam, lParam);
 	}
 
 	internal static unsafe void ResetContent(CComboBox* combo)
@@ -898,10 +893,10 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe int SetScreenOrigin(CGamen* screen, int zx, int zy)
+	internal static unsafe int SetScreenOrigin(CGamen* screen, int gx, int gy)
 	{
-		*(int*)((byte*)screen + 144) = zx;
-		*(int*)((byte*)screen + 148) = zy;
+		*(int*)((byte*)screen + 144) = gx;
+		*(int*)((byte*)screen + 148) = gy;
 		int result = 0;
 		return result;
 	}
@@ -936,10 +931,10 @@ internal partial class Module1
 		dcal_cvt(mx, 30000 - my, *(int*)((byte*)screen + 144), *(int*)((byte*)screen + 148), Math.Cos(-*(double*)((byte*)screen + 152) * 3.1415926535897931 / 180.0), Math.Sin(-*(double*)((byte*)screen + 152) * 3.1415926535897931 / 180.0), 1.0 / *(double*)((byte*)screen + 160), *(double*)((byte*)screen + 128), *(double*)((byte*)screen + 136), xx, yy);
 	}
 
-	internal static unsafe CPointD* Assign(CPointD* point, CPointD* second)
+	internal static unsafe CPointD* Assign(CPointD* point, CPointD* other)
 	{
-		*(double*)((byte*)point + 8) = *(double*)((byte*)second + 8);
-		*(double*)((byte*)point + 16) = *(double*)((byte*)second + 16);
+		*(double*)((byte*)point + 8) = *(double*)((byte*)other + 8);
+		*(double*)((byte*)point + 16) = *(double*)((byte*)other + 16);
 		return point;
 	}
 
@@ -963,12 +958,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// cnt is an index into the eight link slots at offsets 36 to 64; unused slots hold -1 after
+	/// slot is an index into the eight link slots at offsets 36 to 64; unused slots hold -1 after
 	/// ClearLines.
 	/// </summary>
-	internal static unsafe int GetLine(CSokutenZokusei* attr, int cnt)
+	internal static unsafe int GetLine(CSokutenZokusei* attr, int slot)
 	{
-		int result = *(int*)((byte*)attr + 36 + cnt * 4);
+		int result = *(int*)((byte*)attr + 36 + slot * 4);
 		return result;
 	}
 
