@@ -152,13 +152,13 @@ internal partial class Module1
         Destruct((CObject*)@this);
     }
 
-    internal static unsafe CTriLineZokusei* Assign(CTriLineZokusei* @this, CTriLineZokusei* second)
+    internal static unsafe CTriLineZokusei* Assign(CTriLineZokusei* @this, CTriLineZokusei* source)
     {
-        *(int*)((nint)@this + 4) = *(int*)((nint)second + 4);
-        *(int*)((nint)@this + 8) = *(int*)((nint)second + 8);
-        *(int*)((nint)@this + 12) = *(int*)((nint)second + 12);
-        *(int*)((nint)@this + 16) = *(int*)((nint)second + 16);
-        *(double*)((nint)@this + 24) = *(double*)((nint)second + 24);
+        *(int*)((nint)@this + 4) = *(int*)((nint)source + 4);
+        *(int*)((nint)@this + 8) = *(int*)((nint)source + 8);
+        *(int*)((nint)@this + 12) = *(int*)((nint)source + 12);
+        *(int*)((nint)@this + 16) = *(int*)((nint)source + 16);
+        *(double*)((nint)@this + 24) = *(double*)((nint)source + 24);
 
         return @this;
     }
@@ -689,12 +689,12 @@ internal partial class Module1
     /// returns true.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool GetData(CTablet* @this, CPointD* A_0, CPointD* A_1, double* A_2, int* A_3)
+    internal static unsafe bool GetData(CTablet* @this, CPointD* point1, CPointD* point2, double* realValue, int* intValue)
     {
-        Assign(A_0, (CPointD*)@this);
-        Assign(A_1, (CPointD*)((nint)@this + 24));
-        *A_2 = *(double*)((nint)@this + 48);
-        *A_3 = *(int*)((nint)@this + 56);
+        Assign(point1, (CPointD*)@this);
+        Assign(point2, (CPointD*)((nint)@this + 24));
+        *realValue = *(double*)((nint)@this + 48);
+        *intValue = *(int*)((nint)@this + 56);
 
         return true;
     }
@@ -778,9 +778,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CPointD* GetNext(CPointDList* @this, __POSITION** rPosition)
     {
-        CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)rPosition;
-        *(int*)rPosition = *(int*)ptr;
-        CPointD* result = (CPointD*)((nint)ptr + 8);
+        CPointDList.CNode* node = (CPointDList.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)node;
+        CPointD* result = (CPointD*)((nint)node + 8);
 
         return result;
     }
@@ -790,9 +790,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CPointD* GetPrev(CPointDList* @this, __POSITION** rPosition)
     {
-        CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)rPosition;
-        *(int*)rPosition = *(int*)((nint)ptr + 4);
-        CPointD* result = (CPointD*)((nint)ptr + 8);
+        CPointDList.CNode* node = (CPointDList.CNode*)*(int*)rPosition;
+        *(int*)rPosition = *(int*)((nint)node + 4);
+        CPointD* result = (CPointD*)((nint)node + 8);
 
         return result;
     }
@@ -816,7 +816,7 @@ internal partial class Module1
         }
         else
         {
-            CPointDList.CNode* ptr = (CPointDList.CNode*)*(int*)((nint)@this + 4);
+            CPointDList.CNode* node = (CPointDList.CNode*)*(int*)((nint)@this + 4);
 
             while (true)
             {
@@ -828,10 +828,10 @@ internal partial class Module1
                     break;
                 }
 
-                ptr = (CPointDList.CNode*)*(int*)ptr;
+                node = (CPointDList.CNode*)*(int*)node;
             }
 
-            result = (__POSITION*)ptr;
+            result = (__POSITION*)node;
         }
 
         return result;
@@ -843,14 +843,14 @@ internal partial class Module1
     /// </summary>
     internal static unsafe CObject** GetNext(CObList* @this, __POSITION** rPosition)
     {
-        CObList.CNode* ptr = (CObList.CNode*)*(int*)rPosition;
-        if (ptr == null)
+        CObList.CNode* node = (CObList.CNode*)*(int*)rPosition;
+        if (node == null)
         {
             AfxThrowInvalidArgException();
         }
 
-        *(int*)rPosition = *(int*)ptr;
-        CObject** result = (CObject**)((nint)ptr + 8);
+        *(int*)rPosition = *(int*)node;
+        CObject** result = (CObject**)((nint)node + 8);
 
         return result;
     }
@@ -908,50 +908,48 @@ internal partial class Module1
         if (IsStoring(ar) != 0)
         {
             uint remaining = (uint)nCount;
-            CPointD* ptr = pElements;
+            CPointD* point = pElements;
 
             while (remaining > 0u)
             {
-                uint limited;
+                uint chunk;
 
                 if (remaining >= 89478485u)
                 {
-                    limited = 89478485u;
+                    chunk = 89478485u;
                 }
                 else
                 {
-                    limited = remaining;
+                    chunk = remaining;
                 }
 
-                uint chunk = limited;
-                Write(ar, ptr, chunk * 24u);
+                Write(ar, point, chunk * 24u);
                 remaining -= chunk;
-                ptr = (CPointD*)((nint)ptr + (int)(chunk * 24u));
+                point = (CPointD*)((nint)point + (int)(chunk * 24u));
             }
 
             return;
         }
 
         uint remainingToRead = (uint)nCount;
-        CPointD* ptr2 = pElements;
+        CPointD* pointToRead = pElements;
 
         while (remainingToRead > 0u)
         {
-            uint limitedRead;
+            uint chunkRead;
 
             if (remainingToRead >= 89478485u)
             {
-                limitedRead = 89478485u;
+                chunkRead = 89478485u;
             }
             else
             {
-                limitedRead = remainingToRead;
+                chunkRead = remainingToRead;
             }
 
-            uint chunkRead = limitedRead;
-            EnsureRead(ar, ptr2, chunkRead * 24u);
+            EnsureRead(ar, pointToRead, chunkRead * 24u);
             remainingToRead -= chunkRead;
-            ptr2 = (CPointD*)((nint)ptr2 + (int)(chunkRead * 24u));
+            pointToRead = (CPointD*)((nint)pointToRead + (int)(chunkRead * 24u));
         }
     }
 
@@ -966,8 +964,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* @new(uint _Size, void* _Where)
     {
-        void* result = _Where;
-        return result;
+        return _Where;
     }
 
     internal static unsafe void delete(void* A_0, void* A_1)
@@ -1304,8 +1301,7 @@ internal partial class Module1
             difference += fullTurn;
         }
 
-        double result = difference;
-        return result;
+        return difference;
     }
 
     /// <summary>
@@ -1370,9 +1366,8 @@ internal partial class Module1
     internal static unsafe bool IsNotEqual(ATL.CStringT* str1, sbyte* psz2)
     {
         int compared = Compare(str1, psz2);
-        bool result = compared != 0;
 
-        return result;
+        return compared != 0;
     }
 
     internal static unsafe uint GetApplicationRecoveryPingInterval(CWinApp* @this)
@@ -1382,8 +1377,7 @@ internal partial class Module1
 
     internal static unsafe void* GetApplicationRecoveryParameter(CWinApp* @this)
     {
-        void* result = null;
-        return result;
+        return null;
     }
 
     internal static unsafe uint GetApplicationRestartFlags(CWinApp* @this)

@@ -47,8 +47,8 @@ partial class Module1
     /// </summary>
     internal static unsafe void Destruct(CLine* a)
     {
-        CLineZokusei* ptr = (CLineZokusei*)*(int*)((nint)a + 2 * 4);
-        void* released = ptr != null ? DeleteArray(ptr, 3u) : null;
+        CLineZokusei* attribute = (CLineZokusei*)*(int*)((nint)a + 2 * 4);
+        void* released = attribute != null ? DeleteArray(attribute, 3u) : null;
     }
 
     internal static unsafe bool SetPosition1(CLineZokusei* a, double x, double y)
@@ -653,13 +653,13 @@ partial class Module1
     /// Copies the position, both values and both grid indices; the base object part is left as it
     /// was.
     /// </summary>
-    internal static unsafe CCalValue* Assign(CCalValue* a, CCalValue* second)
+    internal static unsafe CCalValue* Assign(CCalValue* a, CCalValue* source)
     {
-        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
-        *(double*)((nint)a + 8 * 4) = *(double*)((nint)second + 8 * 4);
-        *(double*)((nint)a + 10 * 4) = *(double*)((nint)second + 10 * 4);
-        *(int*)((nint)a + 12 * 4) = *(int*)((nint)second + 12 * 4);
-        *(int*)((nint)a + 13 * 4) = *(int*)((nint)second + 13 * 4);
+        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)source + 2 * 4));
+        *(double*)((nint)a + 8 * 4) = *(double*)((nint)source + 8 * 4);
+        *(double*)((nint)a + 10 * 4) = *(double*)((nint)source + 10 * 4);
+        *(int*)((nint)a + 12 * 4) = *(int*)((nint)source + 12 * 4);
+        *(int*)((nint)a + 13 * 4) = *(int*)((nint)source + 13 * 4);
         return a;
     }
 
@@ -849,15 +849,14 @@ partial class Module1
     /// </summary>
     internal static unsafe void fgc(CContPara* a, double hl4, double mp)
     {
-        double d;
+        double larger;
 
         if (hl4 > mp)
-            d = hl4;
+            larger = hl4;
         else
-            d = mp;
+            larger = mp;
 
-        var value = d;
-        *(double*)((nint)a + 2 * 4) = Math.Sqrt(Math.Pow(value, 2d) + Math.Pow(mp, 2d)) * 1.3d;
+        *(double*)((nint)a + 2 * 4) = Math.Sqrt(Math.Pow(larger, 2d) + Math.Pow(mp, 2d)) * 1.3d;
     }
 
     /// <summary>
@@ -865,15 +864,14 @@ partial class Module1
     /// </summary>
     internal static unsafe void fgd(CContPara* a, double hl4, double mp)
     {
-        double d;
+        double smaller;
 
         if (hl4 < mp)
-            d = hl4;
+            smaller = hl4;
         else
-            d = mp;
+            smaller = mp;
 
-        var value = d;
-        *(double*)((nint)a + 4 * 4) = value / 18d;
+        *(double*)((nint)a + 4 * 4) = smaller / 18d;
     }
 
     internal static unsafe void SetClrr1(CContPara* a, int sw, double clrr1)
@@ -935,15 +933,15 @@ partial class Module1
     }
 
     /// <summary>
-    /// Copies the position and three int fields from second; the base object part is left as it
+    /// Copies the position and three int fields from source; the base object part is left as it
     /// was.
     /// </summary>
-    internal static unsafe CContPoint* Assign(CContPoint* a, CContPoint* second)
+    internal static unsafe CContPoint* Assign(CContPoint* a, CContPoint* source)
     {
-        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)second + 2 * 4));
-        *(int*)((nint)a + 8 * 4) = *(int*)((nint)second + 8 * 4);
-        *(int*)((nint)a + 9 * 4) = *(int*)((nint)second + 9 * 4);
-        *(int*)((nint)a + 10 * 4) = *(int*)((nint)second + 10 * 4);
+        Assign((CPointD*)((nint)a + 2 * 4), (CPointD*)((nint)source + 2 * 4));
+        *(int*)((nint)a + 8 * 4) = *(int*)((nint)source + 8 * 4);
+        *(int*)((nint)a + 9 * 4) = *(int*)((nint)source + 9 * 4);
+        *(int*)((nint)a + 10 * 4) = *(int*)((nint)source + 10 * 4);
         return a;
     }
 
@@ -971,11 +969,11 @@ partial class Module1
     /// Copies the count, the height and the point buffer slot, so both objects then point at the
     /// same buffer, and freeing it through one leaves the other pointing at freed memory.
     /// </summary>
-    internal static unsafe CContPolyLine* Assign(CContPolyLine* a, CContPolyLine* second)
+    internal static unsafe CContPolyLine* Assign(CContPolyLine* a, CContPolyLine* source)
     {
-        *(int*)((nint)a + 1 * 4) = *(int*)((nint)second + 1 * 4);
-        *(double*)((nint)a + 2 * 4) = *(double*)((nint)second + 2 * 4);
-        *(int*)((nint)a + 4 * 4) = *(int*)((nint)second + 4 * 4);
+        *(int*)((nint)a + 1 * 4) = *(int*)((nint)source + 1 * 4);
+        *(double*)((nint)a + 2 * 4) = *(double*)((nint)source + 2 * 4);
+        *(int*)((nint)a + 4 * 4) = *(int*)((nint)source + 4 * 4);
         return a;
     }
 
