@@ -256,9 +256,9 @@ internal partial class Module1
         return *(int*)(*(int*)((nint)a + 32) + i * 4);
     }
 
-    internal static unsafe void SetFlag(CDigitalMap* a, int i, int v)
+    internal static unsafe void SetFlag(CDigitalMap* a, int i, int flag)
     {
-        *(int*)(*(int*)((nint)a + 32) + i * 4) = v;
+        *(int*)(*(int*)((nint)a + 32) + i * 4) = flag;
     }
 
     /// <summary>
@@ -329,8 +329,8 @@ internal partial class Module1
     internal static unsafe void DrawAveAreaElement(CHRB_WINView* a, CDC* pDC, int cnt, int sw, int size)
     {
         CAveArea* area = &GetDocument(a)->averkid;
-        CCalValue* e = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
-        DrawValueDot(a, pDC, *(double*)((nint)e + 16), *(double*)((nint)e + 24), GetValue(e, sw), sw, size);
+        CCalValue* element = (CCalValue*)(*(int*)((nint)area + 44) + cnt * 56);
+        DrawValueDot(a, pDC, *(double*)((nint)element + 16), *(double*)((nint)element + 24), GetValue(element, sw), sw, size);
     }
 
     /// <summary>Nonzero when set sw is already the one the document shows (its int at 692).</summary>

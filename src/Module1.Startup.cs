@@ -24,8 +24,7 @@ internal partial class Module1
         CHRB_WINApp* app = (CHRB_WINApp*)NewObject(sizeof(CHRB_WINApp));
         ConstructWinApp((CWinApp*)app, NewAnsiString("Program"));
         InitInstance(app);
-        int result = ExitInstance(app);
-        return result;
+        return ExitInstance(app);
     }
 
     /// <summary>

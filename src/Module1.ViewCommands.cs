@@ -33,10 +33,10 @@ unsafe partial class Module1
 	   return a->_pObject;
 	}
 	internal static void AllocateHeap(ATL.CTempBufferA *a, uint nBytes)  {
-	   sbyte *p = (sbyte*)CrtAllocate(nBytes);
-	   if (p == null)
+	   sbyte *buffer = (sbyte*)CrtAllocate(nBytes);
+	   if (buffer == null)
 	      ThrowHResult(-2147024882);
-	   a->_m_pstr = p;
+	   a->_m_pstr = buffer;
 	}
 
 	internal static sbyte* AllocateBytes(ATL.CTempBufferA *a, uint nBytes)  {
@@ -47,19 +47,17 @@ unsafe partial class Module1
 	   return a->_m_pstr;
 	}
 	internal static sbyte* Allocate(ATL.CTempBufferA *a, uint nElements)  {
-	   sbyte *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 1u));
-	   return result;
+	   return AllocateBytes(a, AtlMultiplyThrow(nElements, 1u));
 	}
 
 	internal static void* CrtAllocate(uint nBytes)  {
-	   void *memory = malloc(nBytes);
-	   return memory;
+	   return malloc(nBytes);
 	}
 	internal static void AllocateHeap(ATL.CTempBufferW *a, uint nBytes)  {
-	   char *p = (char*)CrtAllocate(nBytes);
-	   if (p == null)
+	   char *buffer = (char*)CrtAllocate(nBytes);
+	   if (buffer == null)
 	      ThrowHResult(-2147024882);
-	   a->_m_pstr = p;
+	   a->_m_pstr = buffer;
 	}
 
 	internal static char* AllocateBytes(ATL.CTempBufferW *a, uint nBytes)  {
@@ -72,20 +70,19 @@ unsafe partial class Module1
 
 	internal static int AtlMultiplyUInt(uint *piResult, uint iLeft, uint iRight)  {
 	   int result;
-	   ulong ul = (ulong)iLeft * (ulong)iRight;
-	   if (ul > 0xffffffffu)
+	   ulong product = (ulong)iLeft * (ulong)iRight;
+	   if (product > 0xffffffffu)
 	      result = HRESULT_FROM_WIN32(534u);
 	   else
 	   {
-	      *(int *)piResult = (int)ul;
+	      *(int *)piResult = (int)product;
 	      result = 0;
 	   }
 	   return result;
 	}
 
 	internal static char* Allocate(ATL.CTempBufferW *a, uint nElements)  {
-	   char *result = AllocateBytes(a, AtlMultiplyThrow(nElements, 2u));
-	   return result;
+	   return AllocateBytes(a, AtlMultiplyThrow(nElements, 2u));
 	}
 
 	internal static char* GetBuffer(ATL.CTempBufferW *a)  {
@@ -116,13 +113,11 @@ unsafe partial class Module1
 	}
 
 	internal static CRuntimeClass* GetViewBaseClass()  {
-	   CRuntimeClass *runtimeClass = classCScrollView();
-	   return runtimeClass;
+	   return classCScrollView();
 	}
 
 	internal static AFX_MSGMAP* GetMessageMap(CHRB_WINView *a)  {
-	   AFX_MSGMAP *result = messageMap_CHRB_WINView();
-	   return result;
+	   return messageMap_CHRB_WINView();
 	}
 
 	internal static int PreCreateWindow(CHRB_WINView *a, tagCREATESTRUCTA *cs)  {
@@ -131,8 +126,8 @@ unsafe partial class Module1
 	internal static void OnBeginPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo){}
 	internal static void OnEndPrinting(CHRB_WINView *a,CDC *pDC, CPrintInfo *pInfo)  {
 
-	   CHRB_WINDoc *d = GetDocument(a);
-	   FreeDrawingRecords(d);
+	   CHRB_WINDoc *doc = GetDocument(a);
+	   FreeDrawingRecords(doc);
 	}
 	internal static void OnResetExtents(CHRB_WINView *a)  {
 	   FitDrawing(a);
@@ -178,21 +173,21 @@ unsafe partial class Module1
 	}
     internal static void fxe(CHRB_WINView* a)
     {
-        bool fxe_00;
+        bool toggled;
         if (1 == *(byte*)((nint)a + 80472))
-            fxe_00 = false;
+            toggled = false;
         else
-            fxe_00 = true;
-        *(bool*)((nint)a + 80472) = fxe_00;
+            toggled = true;
+        *(bool*)((nint)a + 80472) = toggled;
         Redraw(a);
     }
 	internal static void fxg(CHRB_WINView *a)  {
-	   bool fxg_00;
+	   bool toggled;
 	   if (1 == *(byte *)((nint)a + 80473))
-	      fxg_00 = false;
+	      toggled = false;
 	   else
-	      fxg_00 = true;
-	   *(bool*)((nint)a + 80473) = fxg_00;
+	      toggled = true;
+	   *(bool*)((nint)a + 80473) = toggled;
 	   Redraw(a);
 	}
 	internal static void fxj(CHRB_WINView *a)  {
@@ -224,8 +219,8 @@ unsafe partial class Module1
 	   Redraw(a);
 	}
 	internal static void OnShowDataSet0(CHRB_WINView *a)  {
-	   int n = IsCurrentSet(a, 0);
-	   if (n != 0)
+	   int isCurrent = IsCurrentSet(a, 0);
+	   if (isCurrent != 0)
 	      return;
 	   SetCurrentSet(a, 0);
 	}
@@ -266,8 +261,8 @@ unsafe partial class Module1
 	   *(int*)(a->_m_byte364 + 0) = 350;
 	}
 	internal static void OnShowDataSet1(CHRB_WINView *a)  {
-	   int n = IsCurrentSet(a, 1);
-	   if (n != 0)
+	   int isCurrent = IsCurrentSet(a, 1);
+	   if (isCurrent != 0)
 	      return;
 	   SetCurrentSet(a, 1);
 	}
@@ -295,12 +290,12 @@ unsafe partial class Module1
 	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
-	   int n;
+	   int setIndex;
 	   if (*(int*)((nint)doc + 692) == 0)
-	      n = 0;
+	      setIndex = 0;
 	   else
-	      n = 1;
-	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      setIndex = 1;
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + setIndex * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 105;
 	}
@@ -309,12 +304,12 @@ unsafe partial class Module1
 	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
-	   int n;
+	   int setIndex;
 	   if (*(int*)((nint)doc + 692) == 0)
-	      n = 0;
+	      setIndex = 0;
 	   else
-	      n = 1;
-	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      setIndex = 1;
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + setIndex * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 106;
 	}
@@ -323,12 +318,12 @@ unsafe partial class Module1
 	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
-	   int n;
+	   int setIndex;
 	   if (*(int*)((nint)doc + 692) == 0)
-	      n = 0;
+	      setIndex = 0;
 	   else
-	      n = 1;
-	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      setIndex = 1;
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + setIndex * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 107;
 	}
@@ -337,12 +332,12 @@ unsafe partial class Module1
 	   CHRB_WINDoc *doc = GetDocument(a);
 	   if (*(int*)((nint)doc + 696) < 2)
 	      return;
-	   int n;
+	   int setIndex;
 	   if (*(int*)((nint)doc + 692) == 0)
-	      n = 0;
+	      setIndex = 0;
 	   else
-	      n = 1;
-	   if (GetCount((CContGroup*)((nint)doc + 2000 + n * 64)) <= 0)
+	      setIndex = 1;
+	   if (GetCount((CContGroup*)((nint)doc + 2000 + setIndex * 64)) <= 0)
 	      return;
 	   *(int*)(a->_m_byte364 + 0) = 108;
 	   *(int*)((nint)a + 80592) = 0;
@@ -414,12 +409,12 @@ unsafe partial class Module1
 	}
     internal static void fzp(CHRB_WINView* a)
     {
-        bool fzp_00;
+        bool toggled;
         if (1 == *(byte*)((nint)a + 80474))
-            fzp_00 = false;
+            toggled = false;
         else
-            fzp_00 = true;
-        *(bool*)((nint)a + 80474) = fzp_00;
+            toggled = true;
+        *(bool*)((nint)a + 80474) = toggled;
         Redraw(a);
     }
 	internal static void fzr(CHRB_WINView *a)  {
@@ -456,9 +451,7 @@ unsafe partial class Module1
 	}
 
 	internal static HICON__* LoadCursor(CWinApp *a, uint nIDResource)  {
-	   HICON__ *icon;
-	   icon = LoadCursorW(AfxFindResourceHandle((ushort)nIDResource, 12), (ushort)nIDResource);
-	   return icon;
+	   return LoadCursorW(AfxFindResourceHandle((ushort)nIDResource, 12), (ushort)nIDResource);
 	}
 	internal static int Width(CRect *a)  {
 	   return a->_mfield8 - a->_mfield0;
@@ -503,17 +496,17 @@ unsafe partial class Module1
 	   int len = (int)strlen(wk);
 	   if (len < 1)
 	      return -1;
-	   int p = 0;
-	   *(double *)((nint)dat + p * 8) = 0.0;
-	   int n2 = 0;
-	   int k = 1;
-	   double p3 = 1.0;
+	   int count = 0;
+	   *(double *)((nint)dat + count * 8) = 0.0;
+	   int digitSeen = 0;
+	   int sign = 1;
+	   double fractionScale = 1.0;
 	   wk[len] = (sbyte)32;
 
       int j = 0;
       while (j <= len) {
-         int l =  wk[j];
-	      switch (l)
+         int ch =  wk[j];
+	      switch (ch)
 	      {
 	      case '\r':
 	         break;
@@ -521,24 +514,24 @@ unsafe partial class Module1
 	         break;
 	      case ' ':
 	      case ',':
-	         if (n2 == 0)
+	         if (digitSeen == 0)
 	            break;
-	         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) * (double)k;
-	         *(int*)((nint)idt + p * 4) = (int)*(double *)((nint)dat + p * 8);
-	         p += 1;
-	         *(double *)((nint)dat + p * 8) = 0.0;
-	         n2 = 0;
-	         k = 1;
-	         p3 = 1.0;
+	         *(double *)((nint)dat + count * 8) = *(double *)((nint)dat + count * 8) * (double)sign;
+	         *(int*)((nint)idt + count * 4) = (int)*(double *)((nint)dat + count * 8);
+	         count += 1;
+	         *(double *)((nint)dat + count * 8) = 0.0;
+	         digitSeen = 0;
+	         sign = 1;
+	         fractionScale = 1.0;
 		      break;
 	      case '-':
-		      k = -1;
+		      sign = -1;
 		      break;
 	      case '.':
-		      p3 = 0.1;
+		      fractionScale = 0.1;
 		      break;
 	      default:
-	         switch (l) {
+	         switch (ch) {
 			      case '0':
 			      case '1':
 			      case '2':
@@ -549,15 +542,15 @@ unsafe partial class Module1
 			      case '7':
 			      case '8':
 			      case '9':
-				      if (p3 > 0.5)
-				         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) * 10.0 + (double)(int)(wk[j] - 48);
+				      if (fractionScale > 0.5)
+				         *(double *)((nint)dat + count * 8) = *(double *)((nint)dat + count * 8) * 10.0 + (double)(int)(wk[j] - 48);
 				      else
 				      {
-				         *(double *)((nint)dat + p * 8) = *(double *)((nint)dat + p * 8) + (double)((wk[j] - 48) * p3);
-				         p3 = p3 * 0.1;
+				         *(double *)((nint)dat + count * 8) = *(double *)((nint)dat + count * 8) + (double)((wk[j] - 48) * fractionScale);
+				         fractionScale = fractionScale * 0.1;
 				      }
-				      if (n2 == 0)
-				         n2 = 1;
+				      if (digitSeen == 0)
+				         digitSeen = 1;
 				      break;
 	            default:
 				         break;
@@ -566,7 +559,7 @@ unsafe partial class Module1
 	      }
          j++;
 	   }
-	   return p;
+	   return count;
 	}
 
 	internal static int FindNearestPoint(CHRB_WINDoc *a, double mx, double my)  {
@@ -574,20 +567,20 @@ unsafe partial class Module1
 	      return -1;
 	   if (*(int*)((nint)a + 872) == 1)
 	      return 0;
-	   int p = 0;
-	   var j = sqrt(pow(*(double*)((nint)a + 904 + 8) - mx, 2.0) + pow(*(double*)((nint)a + 904 + 16) - my, 2.0));
-	   int n = 1;
-	   while (n < *(int*)((nint)a + 872))
+	   int nearest = 0;
+	   var nearestDistance = sqrt(pow(*(double*)((nint)a + 904 + 8) - mx, 2.0) + pow(*(double*)((nint)a + 904 + 16) - my, 2.0));
+	   int i = 1;
+	   while (i < *(int*)((nint)a + 872))
 	   {
-	      var k = sqrt(pow(*(double *)((nint)a + 904 + n * 24 + 8) - mx, 2.0) + pow(*(double *)((nint)a + 904 + n * 24 + 16) - my, 2.0));
-	      if (j > k)
+	      var distance = sqrt(pow(*(double *)((nint)a + 904 + i * 24 + 8) - mx, 2.0) + pow(*(double *)((nint)a + 904 + i * 24 + 16) - my, 2.0));
+	      if (nearestDistance > distance)
 	      {
-	         p = n;
-	         j = k;
+	         nearest = i;
+	         nearestDistance = distance;
 	      }
-	      n += 1;
+	      i += 1;
 	   }
-	   return p;
+	   return nearest;
 	}
 	internal static int DispatchMessage(tagMSG *lpMsg)  {
 	   return DispatchMessageA(lpMsg);
@@ -619,47 +612,45 @@ unsafe partial class Module1
 	   return *(int*)((nint)a + 80668 + 12) - dat * *(double *)((nint)a + 80696);
 	}
 	internal static int PlotPixel(CHRB_WINView *a, double xa, double ya, CDC *pDC)  {
-	   int result;
-	   int n2 = (int)ToScreenX(a, xa);
-	   int n = (int)ToScreenY(a, ya);
-	   SetPixel(pDC, n2, n, 0);
-	   result = 0;
-	   return result;
+	   int sx = (int)ToScreenX(a, xa);
+	   int sy = (int)ToScreenY(a, ya);
+	   SetPixel(pDC, sx, sy, 0);
+	   return 0;
 	}
 
 	internal static int PlotArc(CHRB_WINView *a, double xs, double ys, double xc, double yc, double xe, double ye, int ic, CDC *pDC)
 	{
 	   double endAngle;
-	   double n;
-	   double n2 = 0.017453292519943295;
-	   n = 0.0;
+	   double startAngle;
+	   double radiansPerDegree = 0.017453292519943295;
+	   startAngle = 0.0;
 	   endAngle = 0.0;
 	   if (ic != 1)
 	   {
-	      double n3 = xs;
-		   var j = ys;
+	      double swapX = xs;
+		   var swapY = ys;
 		   xs = xe;
 		   ys = ye;
-		   xe = n3;
-		   ye = j;
+		   xe = swapX;
+		   ye = swapY;
 	   }
-	   var n5 = sqrt((xs - xc) * (xs - xc) + (ys - yc) * (ys - yc));
-	   double n4 = sqrt((xe - xc) * (xe - xc) + (ye - yc) * (ye - yc));
-	   var radius = (n5 + n4) / 2.0;
+	   var startRadius = sqrt((xs - xc) * (xs - xc) + (ys - yc) * (ys - yc));
+	   double endRadius = sqrt((xe - xc) * (xe - xc) + (ye - yc) * (ye - yc));
+	   var radius = (startRadius + endRadius) / 2.0;
 	   if (Math.Abs(xs - xc) > 0.001 || Math.Abs(ys - yc) > 0.001)
-	      n = Math.Atan2(ys - yc, xs - xc) / n2;
+	      startAngle = Math.Atan2(ys - yc, xs - xc) / radiansPerDegree;
 	   if (Math.Abs(xe - xc) > 0.001 || Math.Abs(ye - yc) > 0.001)
-	      endAngle = Math.Atan2(ye - yc, xe - xc) / n2;
-	   if (n < 0.0)
-	      n += 360.0;
+	      endAngle = Math.Atan2(ye - yc, xe - xc) / radiansPerDegree;
+	   if (startAngle < 0.0)
+	      startAngle += 360.0;
 	   if (endAngle < 0.0)
 	      endAngle += 360.0;
-	   if (n >= endAngle)
+	   if (startAngle >= endAngle)
 	      endAngle += 360.0;
 	   if (xs == xe && ys == ye)
-	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 1, pDC);
+	      PlotCircleArc(a, xc, yc, radius, startAngle, endAngle, 1, pDC);
 	   else
-	      PlotCircleArc(a, xc, yc, radius, n, endAngle, 2, pDC);
+	      PlotCircleArc(a, xc, yc, radius, startAngle, endAngle, 2, pDC);
 	   PenPlot(a, xe, ye, 3, pDC);
 	   return 0;
 	}
@@ -670,65 +661,65 @@ unsafe partial class Module1
 	   return 0;
 	}
 
-	internal static int PlotEllipseArc(CHRB_WINView *h, double xa, double ya, double a, double b, double c, double d, double e, int iv, CDC *pDC)
+	internal static int PlotEllipseArc(CHRB_WINView *h, double xa, double ya, double rx, double ry, double rotation, double startAngle, double endAngle, int iv, CDC *pDC)
 	{
-	   double v8;
-	   double n3;
-	   double n4;
-	   double n5;
+	   double maxRadius;
+	   double startRad;
+	   double rotationRad;
+	   double angleStep;
 	   double n6 = 0.017453292519943278;
-	   if (a > b)
-	      v8 = a;
+	   if (rx > ry)
+	      maxRadius = rx;
 	   else
-	      v8 = b;
-	   n4 = c * n6;
-	   n3 = d * n6;
-	   n6 = e * n6;
-	   int ip = (int)(Math.Abs(n6 - n3) * v8 * 10.0);
+	      maxRadius = ry;
+	   rotationRad = rotation * n6;
+	   startRad = startAngle * n6;
+	   n6 = endAngle * n6;
+	   int ip = (int)(Math.Abs(n6 - startRad) * maxRadius * 10.0);
 	   if (ip < 8)
 	      ip = 8;
-	   n5 = (n6 - n3) / ip;
-	   int r;
+	   angleStep = (n6 - startRad) / ip;
+	   int pen;
 	   if (iv == 2)
-	      r = 2;
+	      pen = 2;
 	   else
-	      r = 3;
+	      pen = 3;
 	   for (int i = 0; i < ip + 1; i += 1)
 	   {
-	      var n0 = a * Math.Cos(n5 * (double)i + n3);
-	      var n1 = b * Math.Sin(n5 * (double)i + n3);
-	      var dx = n0 * Math.Cos(n4) - n1 * Math.Sin(n4) + xa;
-	      var dy = n1 * Math.Cos(n4) + n0 * Math.Sin(n4) + ya;
-	      PenPlot(h, dx, dy, r, pDC);
-	      r = 2;
+	      var localX = rx * Math.Cos(angleStep * (double)i + startRad);
+	      var localY = ry * Math.Sin(angleStep * (double)i + startRad);
+	      var dx = localX * Math.Cos(rotationRad) - localY * Math.Sin(rotationRad) + xa;
+	      var dy = localY * Math.Cos(rotationRad) + localX * Math.Sin(rotationRad) + ya;
+	      PenPlot(h, dx, dy, pen, pDC);
+	      pen = 2;
 	   }
 	   return 0;
 	}
 	internal static int PlotArrow(CHRB_WINView *a, double xa, double ya, double xb, double yb, double al, double aw, int ic, CDC *pDC)
 	{
-	   double x;
-	   var x0 = xb - xa;
-	   x = yb - ya;
-	   var n = Math.Sqrt(x0 * x0 + x * x);
-	   x0 = x0 / n;
-	   x = x / n;
-	   var n0 = xa + x0 * al + x * (aw / 2.0);
-	   var n3 = ya + x * al - x0 * (aw / 2.0);
-	   var n2 = xa + x0 * al - x * (aw / 2.0);
-	   var n1 = ya + x * al + x0 * (aw / 2.0);
-	   var n5 = xb - x0 * al + x * (aw / 2.0);
-	   var n4 = yb - x * al - x0 * (aw / 2.0);
-	   var n10 = xb - x0 * al - x * (aw / 2.0);
-	   var n6 = yb - x * al + x0 * (aw / 2.0);
+	   double uy;
+	   var ux = xb - xa;
+	   uy = yb - ya;
+	   var length = Math.Sqrt(ux * ux + uy * uy);
+	   ux = ux / length;
+	   uy = uy / length;
+	   var startWing1X = xa + ux * al + uy * (aw / 2.0);
+	   var startWing1Y = ya + uy * al - ux * (aw / 2.0);
+	   var startWing2X = xa + ux * al - uy * (aw / 2.0);
+	   var startWing2Y = ya + uy * al + ux * (aw / 2.0);
+	   var endWing1X = xb - ux * al + uy * (aw / 2.0);
+	   var endWing1Y = yb - uy * al - ux * (aw / 2.0);
+	   var endWing2X = xb - ux * al - uy * (aw / 2.0);
+	   var endWing2Y = yb - uy * al + ux * (aw / 2.0);
 	   if (ic > 19)
 	   {
-	      DrawLine(a, n0, n3, xa, ya, 1.0, 0.0, 1, 1, pDC);
-	      DrawLine(a, n2, n1, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	      DrawLine(a, startWing1X, startWing1Y, xa, ya, 1.0, 0.0, 1, 1, pDC);
+	      DrawLine(a, startWing2X, startWing2Y, xa, ya, 1.0, 0.0, 1, 1, pDC);
 	   }
 	   if (ic > 9)
 	      DrawLine(a, xa, ya, xb, yb, 1.0, 0.0, 1, 1, pDC);
-	   DrawLine(a, n5, n4, xb, yb, 1.0, 0.0, 1, 1, pDC);
-	   DrawLine(a, n10, n6, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   DrawLine(a, endWing1X, endWing1Y, xb, yb, 1.0, 0.0, 1, 1, pDC);
+	   DrawLine(a, endWing2X, endWing2Y, xb, yb, 1.0, 0.0, 1, 1, pDC);
 	   return 0;
 	}
 	internal static void ResetExtents(CHRB_WINView *a)  {
