@@ -2,57 +2,51 @@ using System;
 
 static partial class Module1
 {
-    public static unsafe CVkanji* Assign(CVkanji* a, CVkanji* A_0)
+    public static unsafe CVkanji* Assign(CVkanji* a, CVkanji* source)
     {
-        a->ANG = A_0->ANG;
-        a->DL = A_0->DL;
-        a->RL = A_0->RL;
-        a->AL = A_0->AL;
+        a->ANG = source->ANG;
+        a->DL = source->DL;
+        a->RL = source->RL;
+        a->AL = source->AL;
         // The CString at offset 32 is copied through its own Assign rather than by plain assignment;
         // the CVkanji Destruct releases it through the CString Destruct.
-        Assign((ATL.CStringT*)((nint)a + 32), (ATL.CStringT*)((nint)A_0 + 32));
-        a->ZAL = A_0->ZAL;
-        a->ILIN = A_0->ILIN;
-        a->ILNO = A_0->ILNO;
-        a->LUX = A_0->LUX;
-        var b = a;
-        return b;
+        Assign((ATL.CStringT*)((nint)a + 32), (ATL.CStringT*)((nint)source + 32));
+        a->ZAL = source->ZAL;
+        a->ILIN = source->ILIN;
+        a->ILNO = source->ILNO;
+        a->LUX = source->LUX;
+        return a;
     }
 
     public static unsafe void* GetSafeHandle(CGdiObject* a) {
-        int c;
+        int handle;
         if (a == null)
         {
-            c = 0;
+            handle = 0;
         }
         else
         {
-            c = a->m_hObject;
+            handle = a->m_hObject;
         }
         checked
         {
             // A null object maps to a null handle.
-            void* b = (void*)(unchecked((nint)c));
-            return b;
+            return (void*)(unchecked((nint)handle));
         }
     }
     public static unsafe CGdiObject* SelectObject(CDC* a, CGdiObject* pObject) {
-        CGdiObject* b = SelectGdiObject(a->m_hDC, GetSafeHandle(pObject));
-        return b;
+        return SelectGdiObject(a->m_hDC, GetSafeHandle(pObject));
     }
     public static unsafe int Ellipse(CDC* a, int x1, int y1, int x2, int y2) {
-        int b = Ellipse(a->m_hDC, x1, y1, x2, y2);
-        return b;
+        return Ellipse(a->m_hDC, x1, y1, x2, y2);
     }
     public static unsafe uint SetPixel(CDC* a, int x, int y, uint crColor) {
-        uint b = SetPixel(a->m_hDC, x, y, crColor);
-        return b;
+        return SetPixel(a->m_hDC, x, y, crColor);
     }
     public static unsafe tagRECT* ToLPRECT(CRect* a) {
         checked
         {
-            tagRECT* b = (tagRECT*)(unchecked((nint)a));
-            return b;
+            return (tagRECT*)(unchecked((nint)a));
         }
     }
     public static unsafe CRect* Construct(CRect* a, int l, int t, int r, int b) {
@@ -114,44 +108,44 @@ static partial class Module1
         int UpperY_Ptr;
         int LR;
 
-        double Angle, Angle_Bef, UpperY, LowerY_P, LowerY, LowerY_F;
-        double mnus;
+        double Angle, Angle_Bef, Peak_X, Bef_X, Peak_Y, Bef_Y;
+        double Min_Y;
 
-        mnus = 99999999.99;
+        Min_Y = 99999999.99;
         // Finds the vertex with the smallest y. With strict '<' the first such vertex wins a tie.
         // If acnt is zero, index 0 is used anyway.
         for (UpperY_Ptr = 0; UpperY_Ptr < acnt; UpperY_Ptr = UpperY_Ptr + 1)
         {
-            if ((a + UpperY_Ptr)->y < mnus)
+            if ((a + UpperY_Ptr)->y < Min_Y)
             {
                 //上端位置二点（山）ポインタ検索
-                mnus = (a + UpperY_Ptr)->y; Peak_Ptr = UpperY_Ptr;
+                Min_Y = (a + UpperY_Ptr)->y; Peak_Ptr = UpperY_Ptr;
             }
         }
-        UpperY = (a + Peak_Ptr)->x; LowerY = (a + Peak_Ptr)->y;
+        Peak_X = (a + Peak_Ptr)->x; Peak_Y = (a + Peak_Ptr)->y;
         // 山位置の角度
 
-        double mno, mnq;
+        double Next_X, Next_Y;
         // The next vertex is read at Peak_Ptr + 1 with no wrap. When the extreme vertex is the
         // last one (acnt - 1), this reads a[acnt]. The polygon must therefore be stored closed,
         // with a[acnt] repeating a[0].
-        mno = (a + (Peak_Ptr + 1))->x;
-        mnq = (a + (Peak_Ptr + 1))->y;
+        Next_X = (a + (Peak_Ptr + 1))->x;
+        Next_Y = (a + (Peak_Ptr + 1))->y;
         // 次ポインタの角度
         if (Peak_Ptr == 0)
         {
-            LowerY_P = (a + (acnt - 1))->x;
-            LowerY_F = (a + (acnt - 1))->y;
+            Bef_X = (a + (acnt - 1))->x;
+            Bef_Y = (a + (acnt - 1))->y;
         } // 前ポインタの角度
         else
         {
-            LowerY_P = (a + (Peak_Ptr - 1))->x;
-            LowerY_F = (a + (Peak_Ptr - 1))->y;
+            Bef_X = (a + (Peak_Ptr - 1))->x;
+            Bef_Y = (a + (Peak_Ptr - 1))->y;
         }
 
-        Angle = atan2(mnq - LowerY, mno - UpperY);
+        Angle = atan2(Next_Y - Peak_Y, Next_X - Peak_X);
 
-        Angle_Bef = atan2(LowerY_F - LowerY, LowerY_P - UpperY);
+        Angle_Bef = atan2(Bef_Y - Peak_Y, Bef_X - Peak_X);
 
         // Compares the directions of the edges leaving and entering the extreme vertex to get the
         // winding direction. LR = 1 or 0 is what kchk_naigai takes as LRsw, which sets the order
@@ -172,65 +166,65 @@ static partial class Module1
     // 内外判定
     public static unsafe bool kchk_naigai(double mx, double my, CPointD* a, int acnt, int LRsw)
     {
-        double v, dv;
-        dv = 0.0;
+        double angleDiff, angleSum;
+        angleSum = 0.0;
         int wk_kno;
         // Winding-angle test. It sums the signed angle that each edge subtends at (mx, my). The
         // LRsw = 1 branch reads a[acnt] down to a[0], and the LRsw = 0 branch reads a[0] up to
         // a[acnt], so a[acnt] must exist.
         for (int cnt = 0; cnt < acnt; cnt = cnt + 1)
         {
-            int mno;
+            int nextIndex;
             if (LRsw == 0)
             {
                 wk_kno = cnt;
                 // 左
-                mno = wk_kno + 1;
+                nextIndex = wk_kno + 1;
             }
             else
             {
                 wk_kno = acnt - cnt;
                 // 右
-                mno = wk_kno - 1;
+                nextIndex = wk_kno - 1;
             }
 
-            double v1, v2;
-            v2 = atan2((a + wk_kno)->y - my, (a + wk_kno)->x - mx); // 角度
-            if (v2 < 0.0)
+            double angleNext, angleThis;
+            angleThis = atan2((a + wk_kno)->y - my, (a + wk_kno)->x - mx); // 角度
+            if (angleThis < 0.0)
             {
-                v2 = 2.0 * Math.PI + v2; // 角度
+                angleThis = 2.0 * Math.PI + angleThis; // 角度
             }
 
-            v1 = atan2((a + mno)->y - my, (a + mno)->x - mx); // 角度
-            if (v1 < 0.0)
+            angleNext = atan2((a + nextIndex)->y - my, (a + nextIndex)->x - mx); // 角度
+            if (angleNext < 0.0)
             {
-                v1 = 2.0 * Math.PI + v1; // 角度
+                angleNext = 2.0 * Math.PI + angleNext; // 角度
             }
 
             // Each angle is first mapped into [0, 2π). The difference is then folded into [-π, π]
-            // so an edge that crosses the 0/2π seam counts by its short way round. For example, v2
-            // = 0.1 and v1 = 6.2 give -6.1, which becomes about 0.18.
-            v = v2 - v1; // 角度
-            if (v < -Math.PI)
+            // so an edge that crosses the 0/2π seam counts by its short way round. For example,
+            // angleThis = 0.1 and angleNext = 6.2 give -6.1, which becomes about 0.18.
+            angleDiff = angleThis - angleNext; // 角度
+            if (angleDiff < -Math.PI)
             {
-                v = v + 2.0 * Math.PI;
+                angleDiff = angleDiff + 2.0 * Math.PI;
             }
 
-            if (v > Math.PI)
+            if (angleDiff > Math.PI)
             {
-                v = v - 2.0 * Math.PI;
+                angleDiff = angleDiff - 2.0 * Math.PI;
             }
 
-            dv = dv + v;
+            angleSum = angleSum + angleDiff;
         }
-        dv = Math.Abs(dv); // 角度
+        angleSum = Math.Abs(angleSum); // 角度
         // Note the mapping: a total of about 2π gives false, and a total of about 0 gives true.
         // Any other total also gives false. A point on an edge still sums to 0 or 2π, as its edge
         // counts a half turn one way or the other. The tolerance is 0.001 rad.
-        if(Math.Abs(dv - 2 * Math.PI) < 0.001)
+        if(Math.Abs(angleSum - 2 * Math.PI) < 0.001)
         {
             return false;
-        }else if(Math.Abs(dv - 0.0) < 0.001)
+        }else if(Math.Abs(angleSum - 0.0) < 0.001)
         {
             return true;
         }
@@ -247,26 +241,26 @@ static partial class Module1
         int UpperY_Ptr;
         int LR;
 
-        double Angle, Angle_Bef, UpperY, LowerY_P, LowerY, LowerY_F;
-        double mnus;
+        double Angle, Angle_Bef, Peak_X, Bef_X, Peak_Y, Bef_Y;
+        double Min_Y;
         double* mp;
-        int n;
+        int allocCount;
 
         // Room for acnt + 2 doubles, because index acnt is written as well. A count above
-        // 536870911 would overflow n * 8, so it is sent as -1 instead. A null result ends the
-        // process.
-        n = acnt + 2;
+        // 536870911 would overflow allocCount * 8, so it is sent as -1 instead. A null result
+        // ends the process.
+        allocCount = acnt + 2;
 
-        int tmp_0004;
-        if ((uint)n <= 536870911U)
+        int allocBytes;
+        if ((uint)allocCount <= 536870911U)
         {
-            tmp_0004 = n * 8;
+            allocBytes = allocCount * 8;
         }
         else
         {
-            tmp_0004 = -1;
+            allocBytes = -1;
         }
-        mp = (double*)Allocate((uint)tmp_0004);
+        mp = (double*)Allocate((uint)allocBytes);
         if (mp == null)
         {
             exit(1);
@@ -278,42 +272,42 @@ static partial class Module1
         {
             *(mp + UpperY_Ptr) = 30000.0 - (a + UpperY_Ptr)->y;
         }
-        mnus = 99999999.99;
+        Min_Y = 99999999.99;
         for (UpperY_Ptr = 0; UpperY_Ptr < acnt; UpperY_Ptr = UpperY_Ptr + 1)
         {
-            if (*(mp + UpperY_Ptr) < mnus)
+            if (*(mp + UpperY_Ptr) < Min_Y)
             {
                 //上端位置二点（山）ポインタ検索
-                mnus = *(mp + UpperY_Ptr); Peak_Ptr = UpperY_Ptr;
+                Min_Y = *(mp + UpperY_Ptr); Peak_Ptr = UpperY_Ptr;
             }
         }
-        UpperY = (a + Peak_Ptr)->x; LowerY = *(mp + Peak_Ptr);
+        Peak_X = (a + Peak_Ptr)->x; Peak_Y = *(mp + Peak_Ptr);
         // 山位置の角度
 
-        double mno, mnq;
-        mno = (a + (Peak_Ptr + 1))->x;
-        mnq = *(mp + (Peak_Ptr + 1));
+        double Next_X, Next_Y;
+        Next_X = (a + (Peak_Ptr + 1))->x;
+        Next_Y = *(mp + (Peak_Ptr + 1));
         // 次ポインタの角度
 
         if (Peak_Ptr == 0)
         {
 
-            LowerY_P = (a + (acnt - 1))->x;
-            LowerY_F = *(mp + (acnt - 1));
+            Bef_X = (a + (acnt - 1))->x;
+            Bef_Y = *(mp + (acnt - 1));
         } // 前ポインタの角度
         else
         {
-            LowerY_P = (a + (Peak_Ptr - 1))->x;
-            LowerY_F = *(mp + (Peak_Ptr - 1));
+            Bef_X = (a + (Peak_Ptr - 1))->x;
+            Bef_Y = *(mp + (Peak_Ptr - 1));
         }
 
         // Freed before the angle maths, since every value needed has already been copied into
         // locals.
         Free(mp); /*Deallocate Memory*/
 
-        Angle = atan2(mnq - LowerY, mno - UpperY);
+        Angle = atan2(Next_Y - Peak_Y, Next_X - Peak_X);
 
-        Angle_Bef = atan2(LowerY_F - LowerY, LowerY_P - UpperY);
+        Angle_Bef = atan2(Bef_Y - Peak_Y, Bef_X - Peak_X);
 
         if (Angle < Angle_Bef)
         {
@@ -333,25 +327,25 @@ static partial class Module1
     public static unsafe int ychk_naigai(double mx, double my, CPointD* a, int acnt, int LRsw)
     {
         int returnValue;
-        double v, dv;
+        double angleDiff, angleSum;
         // The test point gets the same 30000 - y flip as the vertices, so the angles are taken in
         // one frame.
         double my2 = 30000.0 - my;
         double* mp;
-        int n;
+        int allocCount;
 
-        n = acnt + 2;
+        allocCount = acnt + 2;
 
-        int tmp_0004;
-        if ((uint)n <= 536870911U)
+        int allocBytes;
+        if ((uint)allocCount <= 536870911U)
         {
-            tmp_0004 = n * 8;
+            allocBytes = allocCount * 8;
         }
         else
         {
-            tmp_0004 = -1;
+            allocBytes = -1;
         }
-        mp = (double*)Allocate((uint)tmp_0004);
+        mp = (double*)Allocate((uint)allocBytes);
         if (mp == null)
         {
             exit(1);
@@ -362,58 +356,58 @@ static partial class Module1
         }
 
 
-        dv = 0.0;
+        angleSum = 0.0;
         int wk_kno;
         for (int cnt = 0; cnt < acnt; cnt = cnt + 1)
         {
-            int mno;
+            int nextIndex;
             if (LRsw == 0)
             {
                 wk_kno = cnt;
                 // 左
-                mno = wk_kno + 1;
+                nextIndex = wk_kno + 1;
             }
             else
             {
                 wk_kno = acnt - cnt;
                 // 右
-                mno = wk_kno - 1;
+                nextIndex = wk_kno - 1;
             }
 
-            double v1, v2;
-            v2 = atan2(*(mp + wk_kno) - my2, (a + wk_kno)->x - mx); // 角度
-            if (v2 < 0.0)
+            double angleNext, angleThis;
+            angleThis = atan2(*(mp + wk_kno) - my2, (a + wk_kno)->x - mx); // 角度
+            if (angleThis < 0.0)
             {
-                v2 = 2.0 * Math.PI + v2;
+                angleThis = 2.0 * Math.PI + angleThis;
             }
             // 角度
 
-            v1 = atan2(*(mp + mno) - my2, (a + mno)->x - mx); // 角度
-            if (v1 < 0.0)
+            angleNext = atan2(*(mp + nextIndex) - my2, (a + nextIndex)->x - mx); // 角度
+            if (angleNext < 0.0)
             {
-                v1 = 2.0 * Math.PI + v1;
+                angleNext = 2.0 * Math.PI + angleNext;
             }
 
-            v = v2 - v1; // 角度
-            if (v < -Math.PI)
+            angleDiff = angleThis - angleNext; // 角度
+            if (angleDiff < -Math.PI)
             {
-                v = v + 2.0 * Math.PI;
+                angleDiff = angleDiff + 2.0 * Math.PI;
             }
 
-            if (v > Math.PI)
+            if (angleDiff > Math.PI)
             {
-                v = v - 2.0 * Math.PI;
+                angleDiff = angleDiff - 2.0 * Math.PI;
             }
-            dv = dv + v;
+            angleSum = angleSum + angleDiff;
         }
         Free(mp); /*Deallocate Memory*/
         // Unlike kchk_naigai, this returns 0 for a total of about 2π, 1 for about 0, and 2 for
         // anything else. The total is not passed through Abs first, so a sum of -2π falls into 2.
-        if (Math.Abs(dv - 2 * Math.PI) < 0.001)
+        if (Math.Abs(angleSum - 2 * Math.PI) < 0.001)
         {
             returnValue = 0;
         }
-        else if (Math.Abs(dv - 0.0) < 0.001)
+        else if (Math.Abs(angleSum - 0.0) < 0.001)
         {
             returnValue = 1;
         }
@@ -429,28 +423,28 @@ static partial class Module1
     public static unsafe void p_contdrw(double xa, double yaa, double xb, double ybb, double dat, int idt, int ndt, double hight, double dl, double* xk, double* yk, double* rd)
     {
 
-        double aaa, total;
-        double c = ybb;
-        total = yaa;
-        double xsa, xsb, s, ysa, ende;
-        int n = ndt;
+        double aaa, startY;
+        double endY = ybb;
+        startY = yaa;
+        double xsa, xsb, s, nagasa, ende;
+        int charCount = ndt;
 
         // The text takes up hight * ndt along the segment. xsa is the margin left on each side, so
         // the text is centred. dl is a perpendicular offset from the line.
-        ende = hight * n;
+        ende = hight * charCount;
 
-        ysa = Math.Sqrt((xa - xb) * (xa - xb) + (c - total) * (c - total));
+        nagasa = Math.Sqrt((xa - xb) * (xa - xb) + (endY - startY) * (endY - startY));
 
-        xsa = (ysa - ende) * 0.5;
+        xsa = (nagasa - ende) * 0.5;
 
         aaa = 0.0;
         xsb = 0.0;
-        if (Math.Abs(xa - xb) > 1.0e-10 || Math.Abs(c - total) > 1.0e-10)
+        if (Math.Abs(xa - xb) > 1.0e-10 || Math.Abs(endY - startY) > 1.0e-10)
         {
             // The y difference is reversed (yaa - ybb), so the angle is measured in screen
             // coordinates where y grows downward. This is why yk subtracts the sine term. The
             // 1e-10 guards avoid atan2(0, 0).
-            aaa = atan2(total - c, xb - xa);
+            aaa = atan2(startY - endY, xb - xa);
         }
 
         if (Math.Abs(dl) > 1.0e-10 || Math.Abs(xsa) > 1.0e-10)
@@ -467,28 +461,28 @@ static partial class Module1
     // 計算/ 始点、終点と点座標を元に足を下した点の座標を求める
     public static unsafe int ycal_asi(double xa, double ya, double xb, double yb, double xc, double yc, double* xk, double* yk, int sw)
     {
-        double tmp;
+        double t;
         int returnValue;
-        // Projects point C onto line AB. tmp is the parameter along AB, where 0 is A and 1 is B.
-        // Example: A(0,0), B(10,0), C(4,3) gives tmp = 0.4 and a foot at (4,0). A zero-length AB
+        // Projects point C onto line AB. t is the parameter along AB, where 0 is A and 1 is B.
+        // Example: A(0,0), B(10,0), C(4,3) gives t = 0.4 and a foot at (4,0). A zero-length AB
         // returns -1 and leaves xk and yk unwritten.
-        double dfy = (xb - xa) * (xc - xa) + (yb - ya) * (yc - ya);
+        double dot = (xb - xa) * (xc - xa) + (yb - ya) * (yc - ya);
 
-        double dsy = (xa - xb) * (xa - xb) + (ya - yb) * (ya - yb);
+        double lenSq = (xa - xb) * (xa - xb) + (ya - yb) * (ya - yb);
 
-        if (Math.Abs(dsy) < 1.0e-10)
+        if (Math.Abs(lenSq) < 1.0e-10)
         {
             returnValue = -1;
         }
         else
         {
 
-            tmp = dfy / dsy;
-            *xk = xa * (1.0 - tmp) + tmp * xb;
-            *yk = ya * (1.0 - tmp) + tmp * yb;
+            t = dot / lenSq;
+            *xk = xa * (1.0 - t) + t * xb;
+            *yk = ya * (1.0 - t) + t * yb;
 
             // Counts as inner within a 1e-9 tolerance at both ends.
-            if (tmp < 1.0000000010 && tmp > -0.000000001)
+            if (t < 1.0000000010 && t > -0.000000001)
             {
                 returnValue = 0; /* inner */
             }
@@ -498,13 +492,13 @@ static partial class Module1
                 // foot lies, in units of AB's length, instead of the x coordinate.
                 if (sw == 1)
                 {
-                    if (tmp < 0.0)
+                    if (t < 0.0)
                     {
-                        *xk = Math.Abs(tmp);
+                        *xk = Math.Abs(t);
                     }
                     else
                     {
-                        *xk = tmp - 1;
+                        *xk = t - 1;
                     }
                 }
 
@@ -519,44 +513,44 @@ static partial class Module1
     public static unsafe void sort_deline(int* ln, int lno)
     {
         {
-            int tmp = lno;
-            int tmp_, i;
+            int gap = lno;
+            int j, i;
 
             while (true)
             {
                 // Comb sort with shrink factor 1.3. Gaps of 9 or 10 are bumped to 11, the usual
                 // "comb sort 11" tweak. The loop ends only once a pass with gap 1 makes no swap.
                 // The order is ascending. lno of 0 or 1 ends after one empty pass.
-                tmp = (int)(tmp / 1.3);
+                gap = (int)(gap / 1.3);
 
-                if (tmp < 1)
+                if (gap < 1)
                 {
-                    tmp = 1;
+                    gap = 1;
                 }
-                else if (tmp == 9 || tmp == 10)
+                else if (gap == 9 || gap == 10)
                 {
-                    tmp = 11;
+                    gap = 11;
                 }
 
                 int change = 0;
 
-                for (i = 0; i < (lno - tmp); i++)
+                for (i = 0; i < (lno - gap); i++)
                 {
-                    tmp_ = i + tmp;
-                    if (*(ln + i) <= *(ln + tmp_))
+                    j = i + gap;
+                    if (*(ln + i) <= *(ln + j))
                     {
                         continue;
                     }
 
-                    int work;
-                    work = *(ln + i);
-                    *(ln + i) = *(ln + tmp_);
-                    *(ln + tmp_) = work;
+                    int swap;
+                    swap = *(ln + i);
+                    *(ln + i) = *(ln + j);
+                    *(ln + j) = swap;
                     change = change + 1;
 
                 }
 
-                if (change == 0 && tmp == 1)
+                if (change == 0 && gap == 1)
                 {
                     break;
                 }
@@ -569,53 +563,53 @@ static partial class Module1
     public static unsafe void sort_xy(int* xx, int* yy, int* cntp)
     {
         {
-            int tmp;
-            int tmp_, i;
+            int gap;
+            int j, i;
 
-            tmp = *cntp;
+            gap = *cntp;
 
             while (true)
             {
-                tmp = (int)(tmp / 1.3);
+                gap = (int)(gap / 1.3);
 
-                if (tmp < 1)
+                if (gap < 1)
                 {
-                    tmp = 1;
+                    gap = 1;
                 }
-                else if (tmp == 9 || tmp == 10)
+                else if (gap == 9 || gap == 10)
                 {
-                    tmp = 11;
+                    gap = 11;
                 }
 
                 int change = 0;
 
-                int tmp_2;
-                int tmp_3;
-                for (i = 0; i < (*cntp - tmp); i++)
+                int swapX;
+                int swapY;
+                for (i = 0; i < (*cntp - gap); i++)
                 {
-                    tmp_ = i + tmp;
+                    j = i + gap;
                     // Sorts by x, then by y. Both arrays are swapped together so the pairs stay
                     // aligned.
-                    if (*(xx + i) < (*(xx + tmp_)))
+                    if (*(xx + i) < (*(xx + j)))
                     {
                         continue;
                     }
-                    if (*(xx + i) == (*(xx + tmp_)) && *(yy + i) <= *(yy + tmp_))
+                    if (*(xx + i) == (*(xx + j)) && *(yy + i) <= *(yy + j))
                     {
                         continue;
                     }
 
-                    tmp_2 = *(xx + i);
-                    *(xx + i) = *(xx + tmp_);
-                    *(xx + tmp_) = tmp_2;
-                    tmp_3 = *(yy + i);
-                    *(yy + i) = *(yy + tmp_);
-                    *(yy + tmp_) = tmp_3;
+                    swapX = *(xx + i);
+                    *(xx + i) = *(xx + j);
+                    *(xx + j) = swapX;
+                    swapY = *(yy + i);
+                    *(yy + i) = *(yy + j);
+                    *(yy + j) = swapY;
                     change = change + 1;
 
                 }
 
-                if (change == 0 && tmp == 1)
+                if (change == 0 && gap == 1)
                 {
                     break;
                 }
@@ -866,19 +860,18 @@ static partial class Module1
 
     public static unsafe HDC__* GetSafeHdc(CDC* a)
     {
-        int c;
+        int handle;
         if (a == null)
         {
-            c = 0;
+            handle = 0;
         }
         else
         {
-            c = a->m_hDC;
+            handle = a->m_hDC;
         }
         checked
         {
-            HDC__* b = (HDC__*)(unchecked((nint)c));
-            return b;
+            return (HDC__*)(unchecked((nint)handle));
         }
     }
     public static unsafe int CreateCompatibleDC(CDC* a, CDC* pDC)
@@ -1251,7 +1244,7 @@ static partial class Module1
     public static unsafe int p_cntdrw(double xa, double ya, double xb, double yb, double dat, int idt, int ndt, double hight, double dl, double* xk, double* yk, double* rd)
     {
         double aaa, total;
-        int iky;
+        int charCount;
         double xsa, ysa;
         int m_idt;
         double s, wa;
@@ -1262,7 +1255,7 @@ static partial class Module1
         // 6.
         if (idt == 1)
         {
-            iky = ndt;
+            charCount = ndt;
             wa = dat;
             m_idt = 0;
             if (wa < 0.0)
@@ -1282,21 +1275,21 @@ static partial class Module1
             }
 
             aaa = Math.Log10(Math.Floor(aaa + 0.5) + 0.1) + 2.0;
-            if (iky < 0)
+            if (charCount < 0)
             {
                 aaa = aaa - 1.0;
             }
 
-            iky = (int)Math.Floor(aaa) + ndt + m_idt;
+            charCount = (int)Math.Floor(aaa) + ndt + m_idt;
         }
         else
         {
-            iky = ndt;
+            charCount = ndt;
         }
 
         double xsb;
         int returnValue;
-        var ende = hight * iky;
+        var ende = hight * charCount;
         var nagasa = Math.Sqrt((xa - xb) * (xa - xb) + (ya - yb) * (ya - yb));
 
         xsa = (nagasa - ende) * 0.5;
