@@ -166,8 +166,7 @@ internal partial class Module1
             handle = *(int*)((nint)pThis + 4);
         }
 
-        _IMAGELIST* imageList = (_IMAGELIST*)handle;
-        return imageList;
+        return (_IMAGELIST*)handle;
     }
 
     internal static unsafe CImageList* SetImageList(CComboBoxEx* pThis, CImageList* pImageList)
@@ -253,15 +252,13 @@ internal partial class Module1
             hr = HRESULT_FROM_WIN32(GetLastError());
         }
 
-        int result = hr;
-        return result;
+        return hr;
     }
 
     internal static unsafe int Term(ATL.CComCriticalSection* pThis)
     {
         DeleteCriticalSection((_RTL_CRITICAL_SECTION*)pThis);
-        int result = 0;
-        return result;
+        return 0;
     }
 
     internal static unsafe HINSTANCE__* GetModuleInstance(ATL.CAtlBaseModule* pThis)
@@ -276,18 +273,18 @@ internal partial class Module1
         return block;
     }
 
-    internal static unsafe void Free(ATL.CWin32Heap* pThis, void* p)
+    internal static unsafe void Free(ATL.CWin32Heap* pThis, void* block)
     {
         // A null pointer is skipped. The HeapFree result is not checked.
-        if (p != null)
+        if (block != null)
         {
-            int freed = HeapFree(*(int*)((nint)pThis + 4), 0u, p);
+            int freed = HeapFree(*(int*)((nint)pThis + 4), 0u, block);
         }
     }
 
-    internal static unsafe uint GetSize(ATL.CWin32Heap* pThis, void* p)
+    internal static unsafe uint GetSize(ATL.CWin32Heap* pThis, void* block)
     {
-        uint size = HeapSize(*(int*)((nint)pThis + 4), 0u, p);
+        uint size = HeapSize(*(int*)((nint)pThis + 4), 0u, block);
         return size;
     }
 
@@ -321,8 +318,7 @@ internal partial class Module1
             ThrowHResult(-2147024882);
         }
 
-        ATL.CComBSTR* result = pThis;
-        return result;
+        return pThis;
     }
 
     internal static unsafe char* Copy(ATL.CComBSTR* pThis)
@@ -398,8 +394,7 @@ internal partial class Module1
 
     internal static int _AfxInitManaged()
     {
-        int result = 0;
-        return result;
+        return 0;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
@@ -523,8 +518,7 @@ internal partial class Module1
         else
         {
             *(int*)((nint)pWinModule + 28) = 0;
-            int result = Init((ATL.CComCriticalSection*)((nint)pWinModule + 4));
-            hr = result;
+            hr = Init((ATL.CComCriticalSection*)((nint)pWinModule + 4));
         }
 
         return hr;
@@ -547,8 +541,7 @@ internal partial class Module1
     internal static unsafe bool InitBaseModule()
     {
         InitAtlBaseModule();
-        bool result = true;
-        return result;
+        return true;
     }
 
     internal static void InitAtlModule()

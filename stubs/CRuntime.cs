@@ -18,15 +18,15 @@ internal static unsafe partial class Module1
     private static void HeapInit()
     {
         // PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS
-        IntPtr p = mmap((IntPtr)HeapBase, (UIntPtr)(uint)LowHeapSize, 3, 0x22, -1, IntPtr.Zero);
-        if ((long)p == -1 || (long)p + LowHeapSize > int.MaxValue)
+        IntPtr region = mmap((IntPtr)HeapBase, (UIntPtr)(uint)LowHeapSize, 3, 0x22, -1, IntPtr.Zero);
+        if ((long)region == -1 || (long)region + LowHeapSize > int.MaxValue)
         {
             throw new OutOfMemoryException("the low heap could not be mapped below 2 GB");
         }
-        heapStart = (byte*)p;
-        freeList = (int)p;
-        *(int*)p = LowHeapSize;
-        *(int*)((byte*)p + 4) = 0;
+        heapStart = (byte*)region;
+        freeList = (int)region;
+        *(int*)region = LowHeapSize;
+        *(int*)((byte*)region + 4) = 0;
     }
 
     internal static void* malloc(uint size)
@@ -127,12 +127,12 @@ internal static unsafe partial class Module1
 
     internal static uint strlen(sbyte* s)
     {
-        uint n = 0;
-        while (s[n] != 0)
+        uint length = 0;
+        while (s[length] != 0)
         {
-            n++;
+            length++;
         }
-        return n;
+        return length;
     }
 
     /// <summary>strchr: the first c in s, the terminating zero included, or null.</summary>

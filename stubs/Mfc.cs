@@ -52,21 +52,21 @@ internal static unsafe partial class Module1
     /// <summary>Zeroed memory from the low heap for an object of the given size.</summary>
     internal static void* NewObject(int size)
     {
-        void* p = @new((uint)size);
-        if (p == null)
+        void* block = @new((uint)size);
+        if (block == null)
         {
             AfxThrowMemoryException();
         }
-        return memset(p, 0, (uint)size);
+        return memset(block, 0, (uint)size);
     }
 
     /// <summary>A zero-terminated copy of text on the low heap.</summary>
     internal static sbyte* NewAnsiString(string text)
     {
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
-        sbyte* p = (sbyte*)NewObject(bytes.Length + 1);
-        Marshal.Copy(bytes, 0, (IntPtr)p, bytes.Length);
-        return p;
+        sbyte* copy = (sbyte*)NewObject(bytes.Length + 1);
+        Marshal.Copy(bytes, 0, (IntPtr)copy, bytes.Length);
+        return copy;
     }
 
     // ---- the module state, the application and MFC's exceptions
@@ -229,10 +229,10 @@ internal static unsafe partial class Module1
             AfxThrowArchiveException(4, 0);
         }
         byte[] bytes = new byte[count];
-        int total = 0, n;
-        while (total < count && (n = ArchiveStream(ar).Read(bytes, total, (int)count - total)) > 0)
+        int total = 0, bytesRead;
+        while (total < count && (bytesRead = ArchiveStream(ar).Read(bytes, total, (int)count - total)) > 0)
         {
-            total += n;
+            total += bytesRead;
         }
         Marshal.Copy(bytes, 0, (IntPtr)buffer, total);
         return (uint)total;
@@ -274,8 +274,8 @@ internal static unsafe partial class Module1
         }
         if (length < 255u)
         {
-            byte b = (byte)length;
-            Write(ar, &b, 1u);
+            byte lengthByte = (byte)length;
+            Write(ar, &lengthByte, 1u);
             return;
         }
         Write(ar, &escape, 1u);
@@ -310,9 +310,9 @@ internal static unsafe partial class Module1
         EnsureRead(ar, &schema, 2u);
         EnsureRead(ar, &length, 2u);
         byte[] name = new byte[length];
-        fixed (byte* p = name)
+        fixed (byte* pName = name)
         {
-            EnsureRead(ar, p, length);
+            EnsureRead(ar, pName, length);
         }
         runtimeClasses.TryGetValue(System.Text.Encoding.ASCII.GetString(name), out int found);
         CRuntimeClass* cls = (CRuntimeClass*)found;

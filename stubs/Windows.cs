@@ -94,8 +94,8 @@ internal static unsafe partial class Module1
 
     internal static int SendMessageA(HWND__* hWnd, uint msg, uint wParam, int lParam)
     {
-        Win32Window w = FindWindow((int)hWnd);
-        if (w == null)
+        Win32Window window = FindWindow((int)hWnd);
+        if (window == null)
         {
             return 0;
         }
@@ -104,69 +104,69 @@ internal static unsafe partial class Module1
         {
             case 384u: // LB_ADDSTRING
             case 323u: // CB_ADDSTRING
-                w.Items.Add(AnsiString((sbyte*)lParam));
-                return w.Items.Count - 1;
+                window.Items.Add(AnsiString((sbyte*)lParam));
+                return window.Items.Count - 1;
             case 385u: // LB_INSERTSTRING: a selection at or after the new line moves down with it
-                int at = (int)wParam == -1 ? w.Items.Count : (int)wParam;
-                if (at > w.Items.Count) return -1;
-                w.Items.Insert(at, AnsiString((sbyte*)lParam));
-                if (w.Selection >= at) w.Selection++;
+                int at = (int)wParam == -1 ? window.Items.Count : (int)wParam;
+                if (at > window.Items.Count) return -1;
+                window.Items.Insert(at, AnsiString((sbyte*)lParam));
+                if (window.Selection >= at) window.Selection++;
                 return at;
             case 386u: // LB_DELETESTRING
-                if (wParam >= (uint)w.Items.Count) return -1;
-                w.Items.RemoveAt((int)wParam);
-                if (w.Selection == (int)wParam) w.Selection = -1;
-                else if (w.Selection > (int)wParam) w.Selection--;
-                return w.Items.Count;
+                if (wParam >= (uint)window.Items.Count) return -1;
+                window.Items.RemoveAt((int)wParam);
+                if (window.Selection == (int)wParam) window.Selection = -1;
+                else if (window.Selection > (int)wParam) window.Selection--;
+                return window.Items.Count;
             case 388u: // LB_RESETCONTENT
             case 331u: // CB_RESETCONTENT
-                w.Items.Clear();
-                w.Selection = -1;
+                window.Items.Clear();
+                window.Selection = -1;
                 return 0;
             case 390u: // LB_SETCURSEL
             case 334u: // CB_SETCURSEL
-                w.Selection = (int)wParam < w.Items.Count ? (int)wParam : -1;
-                return w.Selection;
+                window.Selection = (int)wParam < window.Items.Count ? (int)wParam : -1;
+                return window.Selection;
             case 392u: // LB_GETCURSEL
             case 327u: // CB_GETCURSEL
-                return w.Selection;
+                return window.Selection;
             case 395u: // LB_GETCOUNT
-                return w.Items.Count;
+                return window.Items.Count;
             case 0x402u: // PBM_SETPOS, or CBEM_SETIMAGELIST for a ComboBoxEx32
-                if (w.ClassName == "ComboBoxEx32")
+                if (window.ClassName == "ComboBoxEx32")
                 {
-                    previous = w.ImageList;
-                    w.ImageList = lParam;
+                    previous = window.ImageList;
+                    window.ImageList = lParam;
                     return previous;
                 }
-                previous = w.Position;
-                w.Position = Math.Min(Math.Max((int)wParam, w.RangeLower), w.RangeUpper);
+                previous = window.Position;
+                window.Position = Math.Min(Math.Max((int)wParam, window.RangeLower), window.RangeUpper);
                 return previous;
             case 0x404u: // PBM_SETSTEP
-                previous = w.Step;
-                w.Step = (int)wParam;
+                previous = window.Step;
+                window.Step = (int)wParam;
                 return previous;
             case 0x405u: // PBM_STEPIT: past the upper end the position wraps to the lower
-                previous = w.Position;
-                w.Position += w.Step;
-                if (w.Position > w.RangeUpper) w.Position = w.RangeLower + (w.Position - w.RangeUpper);
+                previous = window.Position;
+                window.Position += window.Step;
+                if (window.Position > window.RangeUpper) window.Position = window.RangeLower + (window.Position - window.RangeUpper);
                 return previous;
             case 0x406u: // PBM_SETRANGE32: the position is kept within the new range
-                previous = (w.RangeLower & 0xFFFF) | (w.RangeUpper << 16);
-                w.RangeLower = (int)wParam;
-                w.RangeUpper = lParam;
-                w.Position = Math.Min(Math.Max(w.Position, w.RangeLower), w.RangeUpper);
+                previous = (window.RangeLower & 0xFFFF) | (window.RangeUpper << 16);
+                window.RangeLower = (int)wParam;
+                window.RangeUpper = lParam;
+                window.Position = Math.Min(Math.Max(window.Position, window.RangeLower), window.RangeUpper);
                 return previous;
             case 177u: // EM_SETSEL: an end of -1 runs to the end of the text
-                w.SelectionStart = (int)wParam;
-                w.SelectionEnd = lParam == -1 ? w.Text.Length : lParam;
+                window.SelectionStart = (int)wParam;
+                window.SelectionEnd = lParam == -1 ? window.Text.Length : lParam;
                 return 1;
             case 183u: // EM_SCROLLCARET
-                w.CaretShown = true;
+                window.CaretShown = true;
                 return 1;
             case 368u: // STM_SETICON
-                previous = w.Icon;
-                w.Icon = (int)wParam;
+                previous = window.Icon;
+                window.Icon = (int)wParam;
                 return previous;
             default:
                 return 0;
