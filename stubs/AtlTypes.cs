@@ -6,7 +6,7 @@ namespace ATL
 {
     /// <summary>CStringT: one 4-byte pointer to the characters, with a CStringData header of 16 bytes before them.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CStringT { [FieldOffset(0)] internal int m_pszData; }
-    /// <summary>CSimpleStringT, the base of cm, with the same layout.</summary>
+    /// <summary>CSimpleStringT, the base of CStringT, with the same layout.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 4)] internal struct CSimpleStringT { [FieldOffset(0)] internal int m_pszData; }
 
     /// <summary>CTempBuffer of wide characters with 128 bytes inline.</summary>
